@@ -1,0 +1,172 @@
+using System.Collections.Generic;
+using BehaviorDesigner.Runtime.Tasks;
+using IxneLix.MetaGame;
+using SelbeRix;
+using SelbeRix.Common.ClientEvents;
+using SelbeRix.Config;
+using UnityEngine;
+
+namespace BehaviorDesigner.Runtime.Tasks
+{
+	/// <summary>
+	/// Parallel that runs its children only when every action id in preActionId has been recorded
+	/// earlier.
+	/// </summary>
+	[global::BehaviorDesigner.Runtime.Tasks.TaskCategory("--Aniland--")]
+	public class PersistentPostCondition : global::BehaviorDesigner.Runtime.Tasks.Composite, IPersistentNode
+	{
+		private int currentChildIndex;
+
+		private global::BehaviorDesigner.Runtime.Tasks.TaskStatus[] executionStatus;
+
+		public List<global::BehaviorDesigner.Runtime.SharedInt> preActionId;
+
+		private bool complete;
+
+		public int TaskId { get; set; }
+
+		public int ActionId
+		{
+			get
+			{
+				// Reads the tree variable each time; the setter discards values, so TaskId gets
+				// set and ActionId never does.
+				return (int)base.Owner.GetVariable("actionId").GetValue();
+			}
+			set
+			{
+			}
+		}
+
+		public override void OnAwake()
+		{
+			this.executionStatus = new global::BehaviorDesigner.Runtime.Tasks.TaskStatus[base.Children.Count];
+		}
+
+		public override void OnStart()
+		{
+			// Records this id before checking, so a later node that lists it as a prerequisite
+			// passes.
+			LogicSingleton<PlayerLogic>.GetInstance().CharacterLogic.AddActionIdData(this.ActionId);
+			this.complete = true;
+			// An empty preActionId list leaves complete true, so the children run.
+			foreach (global::BehaviorDesigner.Runtime.SharedInt sharedInt in this.preActionId)
+			{
+				bool flag = LogicSingleton<PlayerLogic>.GetInstance().CharacterLogic.HasActionIdData(sharedInt.Value);
+				this.complete = (this.complete && flag);
+			}
+			bool flag2 = !this.complete;
+			if (flag2)
+			{
+				// Marks every child End so they are skipped; each child is cast to
+				// PersistentAction, and a child of any other type fails here.
+				foreach (global::BehaviorDesigner.Runtime.Tasks.Task task in base.Children)
+				{
+					PersistentAction persistentAction = task as PersistentAction;
+					persistentAction.SavedStatus = eNodeSavedStatus.End;
+				}
+			}
+		}
+
+		public override void OnChildStarted(int childIndex)
+		{
+			this.currentChildIndex++;
+			this.executionStatus[childIndex] = global::BehaviorDesigner.Runtime.Tasks.TaskStatus.Running;
+		}
+
+		/// <summary>
+		/// When prerequisites are missing the node succeeds at once; otherwise it follows the same
+		/// rule as PersistentParallel, where any failure counts as Success.
+		/// </summary>
+		public override global::BehaviorDesigner.Runtime.Tasks.TaskStatus OverrideStatus(global::BehaviorDesigner.Runtime.Tasks.TaskStatus status)
+		{
+			bool flag = !this.complete;
+			global::BehaviorDesigner.Runtime.Tasks.TaskStatus result;
+			if (flag)
+			{
+				result = global::BehaviorDesigner.Runtime.Tasks.TaskStatus.Success;
+			}
+			else
+			{
+				bool flag2 = true;
+				for (int i = 0; i < this.executionStatus.Length; i++)
+				{
+					bool flag3 = this.executionStatus[i] == global::BehaviorDesigner.Runtime.Tasks.TaskStatus.Running;
+					if (flag3)
+					{
+						flag2 = false;
+					}
+					else
+					{
+						bool flag4 = this.executionStatus[i] == global::BehaviorDesigner.Runtime.Tasks.TaskStatus.Failure;
+						if (flag4)
+						{
+							return global::BehaviorDesigner.Runtime.Tasks.TaskStatus.Success;
+						}
+					}
+				}
+				result = ((!flag2) ? global::BehaviorDesigner.Runtime.Tasks.TaskStatus.Running : global::BehaviorDesigner.Runtime.Tasks.TaskStatus.Success);
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Same child order as Serialize, keeping the saved state list aligned.
+		/// </summary>
+		public virtual void DeSerialize(PBTaskEventRecord record)
+		{
+			for (int i = 0; i < base.Children.Count; i++)
+			{
+				IPersistentNode persistentNode = base.Children[i] as IPersistentNode;
+				bool flag = persistentNode != null;
+				if (flag)
+				{
+					persistentNode.DeSerialize(record);
+				}
+			}
+		}
+
+		public virtual void Serialize(PBTaskEventRecord record)
+		{
+			for (int i = 0; i < base.Children.Count; i++)
+			{
+				IPersistentNode persistentNode = base.Children[i] as IPersistentNode;
+				bool flag = persistentNode != null;
+				if (flag)
+				{
+					persistentNode.Serialize(record);
+				}
+			}
+		}
+
+		public void PreImport()
+		{
+			for (int i = 0; i < base.Children.Count; i++)
+			{
+				IPersistentNode persistentNode = base.Children[i] as IPersistentNode;
+				bool flag = persistentNode != null;
+				if (flag)
+				{
+					persistentNode.PreImport();
+				}
+			}
+		}
+
+		public void PreExport()
+		{
+			for (int i = 0; i < base.Children.Count; i++)
+			{
+				IPersistentNode persistentNode = base.Children[i] as IPersistentNode;
+				bool flag = persistentNode != null;
+				if (flag)
+				{
+					persistentNode.PreExport();
+				}
+			}
+		}
+
+		public void NotifyEvent(ClientEvent evt)
+		{
+		}
+	}
+}

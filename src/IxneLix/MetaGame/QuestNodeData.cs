@@ -1,0 +1,54 @@
+using System.Collections;
+using System.IO;
+using BehaviorDesigner.Runtime.Tasks;
+using SelbeRix;
+using SelbeRix.Config;
+using ProtoBuf;
+
+namespace IxneLix.MetaGame
+{
+	public static class QuestNodeData
+	{
+		/// <summary>
+		/// Serializes the node tree into a record and makes sure the task folder exists before
+		/// opening the file under actionId.
+		/// </summary>
+		public static void Save(int actionId, IPersistentNode node)
+		{
+			PBTaskEventRecord pBTaskEventRecord = new PBTaskEventRecord();
+			node.Serialize(pBTaskEventRecord);
+			bool flag = !Directory.Exists(AssetPathDefine.ArchivesPath + "/task");
+			if (flag)
+			{
+				Directory.CreateDirectory(AssetPathDefine.ArchivesPath + "/task");
+			}
+			string path = string.Format("{0}/task/{1}", AssetPathDefine.ArchivesPath, actionId);
+			using (File.OpenWrite(path))
+			{
+			}
+		}
+
+		/// <summary>
+		/// Returns the file's record only in the sense of reading it; a missing file or a null
+		/// record both end without applying state.
+		/// </summary>
+		public static IEnumerator Load(int actionId, IPersistentNode node)
+		{
+			string path = string.Format("{0}/task/{1}", AssetPathDefine.ArchivesPath, actionId);
+			bool flag = File.Exists(path);
+			if (flag)
+			{
+				using (Stream stream = File.OpenRead(path))
+				{
+					PBTaskEventRecord pBTaskEventRecord = Serializer.Deserialize<PBTaskEventRecord>(stream);
+					bool flag2 = pBTaskEventRecord == null;
+					if (flag2)
+					{
+						yield break;
+					}
+				}
+			}
+			yield break;
+		}
+	}
+}

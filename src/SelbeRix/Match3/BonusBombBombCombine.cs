@@ -1,0 +1,5 @@
+namespace SelbeRix.Match3
+{
+    // 合成会触发位置
+    public delegate void BonusBombBombCombine(Position pos, ICellChip chip1, ICellChip chip2);
+}

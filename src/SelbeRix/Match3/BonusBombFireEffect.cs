@@ -1,0 +1,5 @@
+namespace SelbeRix.Match3
+{
+    // 发射
+    public delegate void BonusBombFireEffect(Position pos, ICell[] affectCells, eBombExplodeType explodeType);
+}

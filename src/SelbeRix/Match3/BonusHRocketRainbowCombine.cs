@@ -1,0 +1,5 @@
+namespace SelbeRix.Match3
+{
+    // 合成会触发位置 cell0 横向火箭，cell1 彩虹
+    public delegate void BonusHRocketRainbowCombine(ICell cell0, ICell cell1);
+}

@@ -1,0 +1,5 @@
+namespace SelbeRix.Match3
+{
+    // 合成会触发位置 cell0 纵向火箭，cell1 横向火箭
+    public delegate void BonusVRocketHRocketCombine(ICell cell0, ICell cell1);
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+using System;
+using Telvovio.Collections.Constraint;
+/// <summary>
+/// Tile that plays a Spine object on revert in place of its sprite.
+/// </summary>
+public class SpineElement : SpecialElement {
+
+    public GameObject _spineObj;
+
+	public override void ChangeTile(Action callback = null)
+	{
+    }
+
+    public override void RevertTile(Action callback = null)
+    {
+        if (element == null)
+        {
+            element = this.GetComponent<MapElement>();
+        }
+        if (element != null)
+        {
+            GameObject obj = GameObject.Instantiate(_spineObj, transform) as GameObject;
+            if (obj != null)
+            {
+                element.renderer.enabled = false;
+                // An empty animation name is passed as it stands.
+                obj.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationState.SetAnimation(0, string.Empty, false);
+            }
+        }
+    }
+
+	public override void InitTile()
+	{
+    }
+
+	public override void OnChanged()
+	{
+    }
+
+	public override void OnLoad()
+	{
+    }
+
+	public override void OnUnLoad()
+	{
+    }
+}

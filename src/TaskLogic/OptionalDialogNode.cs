@@ -1,0 +1,18 @@
+using XNode;
+using UnityEngine;
+using SelbeRix.Util;
+using SelbeRix.Config;
+
+namespace TaskLogic
+{
+    [NodeTint ("#66CCBBAA")]
+    [NodeWidth(560)]
+    [CreateNodeMenu("")]
+    public class OptionalDialogNode : DialogNode
+    {
+        public OptionalDialogNode()
+        {
+
+        }
+    }
+}
