@@ -1,0 +1,156 @@
+// Stand-in for UnityEngine's Gizmos, immediate-mode GUI (headless: nothing is drawn or clicked), Network, AndroidJava* (off Android), Profiler.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+
+namespace UnityEngine
+{
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+        public static void DrawCube(Vector3 center, Vector3 size) { }
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+    }
+
+    public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8, Used = 12, Ignore = 11 }
+    public sealed class Event
+    {
+        public static Event current { get; set; }
+        public EventType type { get; set; }
+        public Vector2 mousePosition { get; set; }
+        public Vector2 delta { get; set; }
+        public int button { get; set; }
+        public KeyCode keyCode { get; set; }
+        public char character { get; set; }
+        public bool shift { get; set; }
+        public bool control { get; set; }
+        public bool alt { get; set; }
+        public bool isMouse => type <= EventType.MouseDrag;
+        public bool isKey => type == EventType.KeyDown || type == EventType.KeyUp;
+        public bool isScrollWheel => type == EventType.ScrollWheel;
+        public void Use() => type = EventType.Used;
+    }
+
+    public sealed class GUIContent
+    {
+        public string text { get; set; } = "";
+        public Texture image { get; set; }
+        public string tooltip { get; set; } = "";
+        public GUIContent() { }
+        public GUIContent(string text) { this.text = text; }
+        public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
+        public GUIContent(Texture image) { this.image = image; }
+        public static GUIContent none => new GUIContent();
+    }
+    public sealed class GUIStyle
+    {
+        public int fontSize { get; set; }
+        public FontStyle fontStyle { get; set; }
+        public TextAnchor alignment { get; set; }
+        public bool wordWrap { get; set; }
+        public bool richText { get; set; } = true;
+        public GUIStyle() { }
+        public GUIStyle(GUIStyle other) { fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment; wordWrap = other.wordWrap; richText = other.richText; }
+    }
+    public sealed class GUISkin : ScriptableObject
+    {
+        public GUIStyle label { get; set; } = new GUIStyle();
+        public GUIStyle button { get; set; } = new GUIStyle();
+        public GUIStyle box { get; set; } = new GUIStyle();
+        public GUIStyle textField { get; set; } = new GUIStyle();
+        public GUIStyle window { get; set; } = new GUIStyle();
+    }
+    public sealed class GUILayoutOption { internal readonly string kind; internal readonly float value; internal GUILayoutOption(string k, float v) { kind = k; value = v; } }
+
+    public static class GUI
+    {
+        public static GUISkin skin { get; set; } = new GUISkin();
+        public static Color color { get; set; } = Color.white;
+        public static Color backgroundColor { get; set; } = Color.white;
+        public static bool enabled { get; set; } = true;
+        public static int depth { get; set; }
+        public static void Label(Rect position, string text) { }
+        public static void Label(Rect position, string text, GUIStyle style) { }
+        public static void Box(Rect position, string text) { }
+        public static bool Button(Rect position, string text) => false;
+        public static bool Button(Rect position, string text, GUIStyle style) => false;
+        public static string TextField(Rect position, string text) => text;
+        public static void DrawTexture(Rect position, Texture image) { }
+    }
+    public static class GUILayout
+    {
+        public static GUILayoutOption Width(float w) => new GUILayoutOption("w", w);
+        public static GUILayoutOption Height(float h) => new GUILayoutOption("h", h);
+        public static GUILayoutOption ExpandWidth(bool e) => new GUILayoutOption("ew", e ? 1 : 0);
+        public static void Label(string text, params GUILayoutOption[] options) { }
+        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
+        public static bool Button(string text, params GUILayoutOption[] options) => false;
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => false;
+        public static string TextField(string text, params GUILayoutOption[] options) => text;
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => value;
+        public static void Space(float pixels) { }
+        public static void FlexibleSpace() { }
+        public static void BeginHorizontal(params GUILayoutOption[] options) { }
+        public static void EndHorizontal() { }
+        public static void BeginVertical(params GUILayoutOption[] options) { }
+        public static void EndVertical() { }
+        public static void BeginArea(Rect screenRect) { }
+        public static void EndArea() { }
+        public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) => scrollPosition;
+        public static void EndScrollView() { }
+    }
+
+    public struct NetworkPlayer
+    {
+        public string ipAddress => Dns.GetHostAddresses(Dns.GetHostName()).FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(a))?.ToString() ?? "127.0.0.1";
+    }
+    public static class Network
+    {
+        public static NetworkPlayer player => new NetworkPlayer();
+    }
+
+    // Off Android, Unity's Java bridge is unavailable: every use throws, as the engine does outside an Android player.
+    public class AndroidJavaObject : IDisposable
+    {
+        public AndroidJavaObject(string className, params object[] args) => throw new Exception("AndroidJavaObject is only supported on Android (" + className + ")");
+        protected AndroidJavaObject() { }
+        public void Call(string methodName, params object[] args) => throw new Exception("Java calls are only supported on Android");
+        public T Call<T>(string methodName, params object[] args) => throw new Exception("Java calls are only supported on Android");
+        public T Get<T>(string fieldName) => throw new Exception("Java calls are only supported on Android");
+        public void CallStatic(string methodName, params object[] args) => throw new Exception("Java calls are only supported on Android");
+        public T CallStatic<T>(string methodName, params object[] args) => throw new Exception("Java calls are only supported on Android");
+        public T GetStatic<T>(string fieldName) => throw new Exception("Java calls are only supported on Android");
+        public void Dispose() { }
+    }
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) => throw new Exception("AndroidJavaClass is only supported on Android (" + className + ")");
+    }
+    public class AndroidJavaProxy
+    {
+        public readonly string javaInterface;
+        public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+    }
+}
+
+namespace UnityEngine.Profiling
+{
+    public static class Profiler
+    {
+        static readonly Stack<(string, DateTime)> samples = new Stack<(string, DateTime)>();
+        public static bool enabled { get; set; }
+        public static void BeginSample(string name) => samples.Push((name, DateTime.UtcNow));
+        public static void BeginSample(string name, Object targetObject) => BeginSample(name);
+        public static void EndSample() { if (samples.Count > 0) samples.Pop(); }
+        public static long GetTotalAllocatedMemoryLong() => GC.GetTotalMemory(false);
+        public static long GetTotalReservedMemoryLong() => GC.GetGCMemoryInfo().HeapSizeBytes;
+        public static long GetMonoUsedSizeLong() => GC.GetTotalMemory(false);
+    }
+}
