@@ -46,19 +46,19 @@ public class GridElementData
         {
             switch (index)
             {
-                case (int)EGridLayer.GroundLayerFirstTile:
+                case (int)EMapGridLayer.ML_FirstTile:
                     return firstTileData;
-                case (int)EGridLayer.GroundLayerSecondTile:
+                case (int)EMapGridLayer.ML_SecondTile:
                     return secondTileData;
-                case (int)EGridLayer.GroundLayerThirdTile:
+                case (int)EMapGridLayer.ML_ThirdTile:
                     return thirdTileData;
-                case (int)EGridLayer.GroundLayerFourthTile:
+                case (int)EMapGridLayer.ML_FourthTile:
                     return fourthTileData;
-                case (int)EGridLayer.BuildingLayer:
+                case (int)EMapGridLayer.ML_Building:
                     return buildingData;
-                case (int)EGridLayer.DecorateLayerFirst:
+                case (int)EMapGridLayer.ML_FirstDecorate:
                     return firstDecorateData;
-                case (int)EGridLayer.DecorateLayerSecond:
+                case (int)EMapGridLayer.ML_SecondDecorate:
                     return secondDecorateData;
                 default:
                     return null;
@@ -68,25 +68,25 @@ public class GridElementData
         {
             switch (index)
             {
-                case (int)EGridLayer.GroundLayerFirstTile:
+                case (int)EMapGridLayer.ML_FirstTile:
                     firstTileData = value;
                     break;
-                case (int)EGridLayer.GroundLayerSecondTile:
+                case (int)EMapGridLayer.ML_SecondTile:
                     secondTileData = value;
                     break;
-                case (int)EGridLayer.GroundLayerThirdTile:
+                case (int)EMapGridLayer.ML_ThirdTile:
                     thirdTileData = value;
                     break;
-                case (int)EGridLayer.GroundLayerFourthTile:
+                case (int)EMapGridLayer.ML_FourthTile:
                     fourthTileData = value;
                     break;
-                case (int)EGridLayer.BuildingLayer:
+                case (int)EMapGridLayer.ML_Building:
                     buildingData = value;
                     break;
-                case (int)EGridLayer.DecorateLayerFirst:
+                case (int)EMapGridLayer.ML_FirstDecorate:
                     firstDecorateData = value;
                     break;
-                case (int)EGridLayer.DecorateLayerSecond:
+                case (int)EMapGridLayer.ML_SecondDecorate:
                     secondDecorateData = value;
                     break;
                 default:

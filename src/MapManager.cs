@@ -245,24 +245,24 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
             PBMapGrid grid = chunk.grids[gridIdxInChunk];
             grid.available &= overrideGrid.available;
 
-            PBMapGridLayer[] gridLayers = new PBMapGridLayer[(int)EMapGridLayer.MGL_Invalid];
+            PBMapGridLayer[] gridLayers = new PBMapGridLayer[(int)EMapGridLayer.ML_Count];
             //先填充初始数据
             for (int index = 0; index < grid.layers.Count; index++)
             {
                 gridLayers[(int)grid.layers[index].layer] = grid.layers[index];
             }
 
-            PBMapGridLayer[] overrideGridLayers = new PBMapGridLayer[(int)EMapGridLayer.MGL_Invalid];
+            PBMapGridLayer[] overrideGridLayers = new PBMapGridLayer[(int)EMapGridLayer.ML_Count];
             //用覆盖层数据更新
             for (int index = 0; index < overrideGrid.layers.Count; index++)
             {
                 overrideGridLayers[(int)overrideGrid.layers[index].layer] = overrideGrid.layers[index];
             }
 
-            for (int i = 0; i < (int)EMapGridLayer.MGL_Invalid; i++)
+            for (int i = 0; i < (int)EMapGridLayer.ML_Count; i++)
             {
                 //跳过不处理的层级
-                if (i == (int)EMapGridLayer.MGL_Weed)
+                if (gridLayers[i]?.type == EMapGridLayerBindType.MBT_Weed)
                 {
                     continue;
                 }
@@ -272,7 +272,7 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
 
             grid.layers.Clear();
             //重新填充数据
-            for (int i = 0; i < (int)EMapGridLayer.MGL_Invalid; i++)
+            for (int i = 0; i < (int)EMapGridLayer.ML_Count; i++)
             {
                 if (gridLayers[i] != null)
                 {
@@ -391,24 +391,24 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
         PBMapGrid grid = chunk.grids[gridIdxInChunk];
         PBMapGrid overrideGrid = step.grids[idxInStatusList];
 
-        PBMapGridLayer[] gridLayers = new PBMapGridLayer[(int)EMapGridLayer.MGL_Invalid];
+        PBMapGridLayer[] gridLayers = new PBMapGridLayer[(int)EMapGridLayer.ML_Count];
         //先填充初始数据
         for (int index = 0; index < grid.layers.Count; index++)
         {
             gridLayers[(int)grid.layers[index].layer] = grid.layers[index];
         }
 
-        PBMapGridLayer[] overrideGridLayers = new PBMapGridLayer[(int)EMapGridLayer.MGL_Invalid];
+        PBMapGridLayer[] overrideGridLayers = new PBMapGridLayer[(int)EMapGridLayer.ML_Count];
         //用覆盖层数据更新
         for (int index = 0; index < overrideGrid.layers.Count; index++)
         {
             overrideGridLayers[(int)overrideGrid.layers[index].layer] = overrideGrid.layers[index];
         }
 
-        for (int i = 0; i < (int)EMapGridLayer.MGL_Invalid; i++)
+        for (int i = 0; i < (int)EMapGridLayer.ML_Count; i++)
         {
             //跳过不处理的层级
-            if (i == (int)EMapGridLayer.MGL_Weed)
+            if (gridLayers[i]?.type == EMapGridLayerBindType.MBT_Weed)
             {
                 continue;
             }
@@ -418,7 +418,7 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
 
         grid.layers.Clear();
         //重新填充数据
-        for (int i = 0; i < (int)EMapGridLayer.MGL_Invalid; i++)
+        for (int i = 0; i < (int)EMapGridLayer.ML_Count; i++)
         {
             if (gridLayers[i] != null)
             {
@@ -900,7 +900,7 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
 
     private void UnLoadMapGrid(GridElement gridElement, bool setParent = false, bool deactive = false)
     {
-        for (int i = 0; i < (int)EMapGridLayer.MGL_Invalid; i++)
+        for (int i = 0; i < (int)EMapGridLayer.ML_Count; i++)
         {
             MapElement element = gridElement[(EMapGridLayer)i];
             if (element != null)
@@ -1015,7 +1015,7 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
 
             reduce.GridIdx = gridElement.elementID;
             reduce.Pivot = gridElement.pivot;
-            for (int j = 0; j < ((int)EMapGridLayer.MGL_Invalid); j++)
+            for (int j = 0; j < ((int)EMapGridLayer.ML_Count); j++)
             {
                 PBMapGridLayer layer = MapUtility.GetGridLayer(step.grids[i], (EMapGridLayer)j);
                 MapElement element = gridElement[(EMapGridLayer)j];
@@ -1042,7 +1042,7 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
 
         public UnityEngine.Vector3 Pivot;
 
-        public MapElement[] Elements = new MapElement[(int)EMapGridLayer.MGL_Invalid];
+        public MapElement[] Elements = new MapElement[(int)EMapGridLayer.ML_Count];
     }
 
     /// <summary>
@@ -1093,7 +1093,7 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
 
             reduce.GridIdx = gridElement.elementID;
             reduce.Pivot = gridElement.pivot;
-            for (int j = 0; j < ((int)EMapGridLayer.MGL_Invalid); j++)
+            for (int j = 0; j < ((int)EMapGridLayer.ML_Count); j++)
             {
                 PBMapGridLayer layer = MapUtility.GetGridLayer(step.grids[i], (EMapGridLayer)j);
                 MapElement element = gridElement[(EMapGridLayer)j];
@@ -1133,7 +1133,7 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
         for (int i = 0; i < status.grid_idxes.Count; i++)
         {
             GridElement gridElement = gridContainer[status.grid_idxes[i]];
-            for (int j = 0; j < ((int)EMapGridLayer.MGL_Invalid); j++)
+            for (int j = 0; j < ((int)EMapGridLayer.ML_Count); j++)
             {
                 MapElement element = gridElement[(EMapGridLayer)j];
                 if (element != null)
@@ -1184,7 +1184,7 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
         for (int i = 0; i < status.grid_idxes.Count; i++)
         {
             GridElement gridElement = gridContainer[status.grid_idxes[i]];
-            for (int j = 0; j < ((int)EMapGridLayer.MGL_Invalid); j++)
+            for (int j = 0; j < ((int)EMapGridLayer.ML_Count); j++)
             {
                 MapElement element = gridElement[(EMapGridLayer)j];
                 if (element != null)
@@ -1641,12 +1641,12 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
         }
 
         //标记资源等待加载
-        for (int i = 0; i < (int)EMapGridLayer.MGL_Invalid; i++)
+        for (int i = 0; i < (int)EMapGridLayer.ML_Count; i++)
         {
             gridElement.SetLoadedState((EMapGridLayer)i, true);
         }
 
-        for (int i = 0; i < (int)EMapGridLayer.MGL_Invalid; i++)
+        for (int i = 0; i < (int)EMapGridLayer.ML_Count; i++)
         {
             bool needUnload = false;
             MapResBase proxy = gridElement.GetProxy((EMapGridLayer)i);
@@ -1764,7 +1764,7 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
         if (loadResFlag != null)
         {
             bool loaded = true;
-            for (int i = 0; i < (int)EMapGridLayer.MGL_Invalid; i++)
+            for (int i = 0; i < (int)EMapGridLayer.ML_Count; i++)
             {
                 if (!gridElement.GetLoadedState((EMapGridLayer)i))
                 {
@@ -1783,7 +1783,7 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
     private eInitState _state;
     private bool _loadBreak = false;
     PBMap _map;
-    private static PBMapGridLayer[] _layersTemp = new PBMapGridLayer[(int)EMapGridLayer.MGL_Invalid];
+    private static PBMapGridLayer[] _layersTemp = new PBMapGridLayer[(int)EMapGridLayer.ML_Count];
     private static PBMap _cachedMap = null;
     private string _mapId;
     private delegate void CallbackBeforeLoadMapGrid(GridElement element, EMapGridLayer layer);
@@ -1895,7 +1895,7 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
         if (loadResFlag != null)
         {
             bool loaded = true;
-            for (int i = 0; i < (int)EMapGridLayer.MGL_Invalid; i++)
+            for (int i = 0; i < (int)EMapGridLayer.ML_Count; i++)
             {
                 if (!gridElement.GetLoadedState((EMapGridLayer)i))
                 {

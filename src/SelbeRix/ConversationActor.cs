@@ -258,18 +258,18 @@ namespace SelbeRix
 
                 // The out-of-place move runs only for left-side positions and only once until the
                 // actor moves back; the higher left positions also turn the skeleton.
-                if (enable && !m_IsOutOfPos && m_Pos >= ActorPos.LEFT_POSITION_1)
+                if (enable && !m_IsOutOfPos && m_Pos >= ActorPos.eAP_5)
                 {
-                    if (m_Pos >= ActorPos.LEFT_POSITION_2)
+                    if (m_Pos >= ActorPos.eAP_6)
                     {
                         m_CharAnim.Skeleton.FlipX = false;
                     }
                     m_OutdoorMove.DORestartById("OutdoorMove");
                     m_IsOutOfPos = true;
                 }
-                else if (!enable && m_IsOutOfPos && m_Pos >= ActorPos.LEFT_POSITION_1)
+                else if (!enable && m_IsOutOfPos && m_Pos >= ActorPos.eAP_5)
                 {
-                    if (m_Pos >= ActorPos.LEFT_POSITION_2)
+                    if (m_Pos >= ActorPos.eAP_6)
                     {
                         m_CharAnim.Skeleton.FlipX = true;
                     }
@@ -281,7 +281,7 @@ namespace SelbeRix
             {
                 // Without options, a character that had moved out goes back to its origin over 0.5
                 // s and is turned back.
-                if (m_IsOutOfPos && m_Pos >= ActorPos.LEFT_POSITION_1)
+                if (m_IsOutOfPos && m_Pos >= ActorPos.eAP_5)
                 {
                     m_CharAnim.Skeleton.FlipX = true;
                     m_CharAnim.rectTransform.DOLocalMove(m_OriginPos, 0.5f);

@@ -485,7 +485,7 @@ namespace SelbeRix
             }
             gameObject.SetActive(false);
 
-            if (GameManager.TutorialState != ETutorialState.NONE)
+            if (GameManager.TutorialState != eTutorialState.None)
             {
                 MonoBehaviourSingleton<ClientEventManager>.GetInstance().PushEvent(NetManagertoLua.GameEventID.E_Tutorial_SelectOption, true, 0f, new object[] { m_DialogGroup });
             }

@@ -143,7 +143,7 @@ namespace SelbeRix
         {
             if (pack == null)
                 return;
-            if (pack.item_type == EItemType.Invalid)
+            if (pack.item_type == EItemType.Item_None)
                 return;
             if (pack.item_type == EItemType.Item_Coin)
             {

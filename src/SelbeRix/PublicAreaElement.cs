@@ -102,7 +102,7 @@ namespace SelbeRix
                 {
                     switch (reward.type)
                     {
-                        case SelbeRix.Config.ERewardType.Reward_Coin:
+                        case SelbeRix.Config.ERewardType.ERT_Currency_Coin:
                             {
                                 PlayerDataProxy.AddGold(reward.num);
                             }
@@ -154,7 +154,7 @@ namespace SelbeRix
 
             MonoBehaviourSingleton<BuildingManager>.instance.UnregisterPublicTrigger(triggerId);
 
-            if (GameManager.TutorialState == ETutorialState.NONE)
+            if (GameManager.TutorialState == eTutorialState.None)
             {
                 MonoBehaviourSingleton<MapManager>.GetInstance().ChangeTriggerState(areaId, true);
             }

@@ -574,7 +574,7 @@ namespace SelbeRix
                 MonoBehaviourSingleton<GameMessageManager>.instance.UnRegisterHandler(EMessageId.MSG_MailCountUpdate_Response);
             }
 
-            EMailOperatorType mailOpType = isEnabled ? EMailOperatorType.MailOpType_Open : EMailOperatorType.MailOpType_Close;
+            EMailOperatorType mailOpType = isEnabled ? EMailOperatorType.MOT_Ask : EMailOperatorType.MOT_Del;
             MonoBehaviourSingleton<GameMessageManager>.instance.SendMessage<PBMailOperatorRequest>(EMessageId.MSG_MailCheckingEnabled_Request, new PBMailOperatorRequest()
             { 
                 type = mailOpType

@@ -98,7 +98,7 @@ namespace SelbeRix
                 int _i = i;
                 items[i].onClick.AddListener(() =>
                 {
-                    if (GameManager.TutorialState != eTutorialState.eFin && inTutorial)
+                    if (GameManager.TutorialState != eTutorialState.None && inTutorial)
                     {
                         inTutorial = false;
                         SelbeRix.Common.MonoBehaviourSingleton<SelbeRix.Tutorial.TutorialManager>.GetInstance().NextTutorial();
@@ -351,7 +351,7 @@ namespace SelbeRix
                         {
                             SelbeRix.Common.MonoBehaviourSingleton<BuildingManager>.instance.ConfirmAppearance();
                             CloseSelect();
-                            if (GameManager.TutorialState != eTutorialState.eFin)
+                            if (GameManager.TutorialState != eTutorialState.None)
                             {
                                 UIManager.GetInstance().CloseUI("p_publicEditPanel");
                             }
@@ -364,7 +364,7 @@ namespace SelbeRix
                     {
                         SelbeRix.Common.MonoBehaviourSingleton<BuildingManager>.instance.ConfirmAppearance();
                         CloseSelect();
-                        if (GameManager.TutorialState != eTutorialState.eFin)
+                        if (GameManager.TutorialState != eTutorialState.None)
                         {
                             UIManager.GetInstance().CloseUI("p_publicEditPanel");
                         }
@@ -379,7 +379,7 @@ namespace SelbeRix
         }
         void Cancel()
         {
-            if (GameManager.TutorialState != eTutorialState.eFin)
+            if (GameManager.TutorialState != eTutorialState.None)
             {
                 UIManager.GetInstance().CloseUI("p_publicEditPanel");
             }

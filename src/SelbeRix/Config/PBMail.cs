@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using ProtoBuf;
 using System.Xml.Serialization;
-using SelbeRix.Protocols;
 
 namespace SelbeRix.Config { 
     /// <summary>

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using ProtoBuf;
-using PBCommon;
 namespace SelbeRix.Config
 {
   /// <summary>

@@ -20,7 +20,7 @@ namespace SelbeRix.Match3
                         // The combined rocket bonus resolves at random, with even odds, to one
                         // concrete bonus type before the chip is built.
                         var id = SingletonDestroyOnLoad<LevelController>.Inst.Random.NextInt(2);
-                        var bonusType = id == 0 ? EBonusType.Bonus_Bird : EBonusType.Bonus_Rocket;
+                        var bonusType = id == 0 ? EBonusType.Bonus_HRocket : EBonusType.Bonus_VRocket;
                         data = MonoBehaviourSingleton<LevelManager>.instance.GetChipData(bonusType);
                     }
                     return new ChipBonus(data, grade);

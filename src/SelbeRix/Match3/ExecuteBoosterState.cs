@@ -82,7 +82,7 @@ namespace SelbeRix.Match3
                             allCells.Add(chip.Cell);
                         }
                         // A bonus chip is set off rather than destroyed outright.
-                        if (chip.Data.bonus_type != PBBonusType.BT_None)
+                        if (chip.Data.bonus_type != EBonusType.Bonus_None)
                         {
                             _chessBoard.TriggerBonus(cell.Pos, null);
                         }
@@ -121,7 +121,7 @@ namespace SelbeRix.Match3
                         {
                             break;
                         }
-                        else if (chip.Data.bonus_type != PBBonusType.BT_None)//传送带保留，不进行销毁
+                        else if (chip.Data.bonus_type != EBonusType.Bonus_None)//传送带保留，不进行销毁
                         {
                             targetChip = chip;
                             node = node.Next;

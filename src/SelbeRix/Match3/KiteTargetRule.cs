@@ -617,10 +617,10 @@ namespace SelbeRix.Match3
             int addPriority = 0;
             for (int i = 0; i < this.Data.cells.Count; i++)
             {
-                // Infection rules apply only in the fallback pass with infection on; KC_None rules
+                // Infection rules apply only in the fallback pass with infection on; KC_Normal rules
                 // apply only otherwise.
                 bool useConfig = infection && notGoal;
-                if (useConfig && this.Data.cells[i].cell_type == EKiteTargetCellType.KC_None 
+                if (useConfig && this.Data.cells[i].cell_type == EKiteTargetCellType.KC_Normal 
                     || !useConfig && this.Data.cells[i].cell_type == EKiteTargetCellType.KC_Infection)
                 {
                     continue;

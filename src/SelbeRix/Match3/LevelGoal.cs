@@ -101,7 +101,7 @@ namespace SelbeRix.Match3
                     PBChipCollect collectTypeData = MonoBehaviourSingleton<LevelManager>.instance.GetCollectType(collectId);
                     // Without a collect entry the default is the fly-then-anim timing, which waits
                     // CollectFlyFrame frames.
-                    ECollectDisplayType collectDisplayType = collectTypeData != null ? (ECollectDisplayType)collectTypeData.collect_type : ECollectDisplayType.Collect_FlyThenAnim;
+                    ECollectDisplayType collectDisplayType = collectTypeData != null ? (ECollectDisplayType)collectTypeData.collect_type : ECollectDisplayType.Collect_AnimThenFly;
                     if (collectDisplayType == ECollectDisplayType.Collect_NoAnim)
                     {
                         this._finalAnimEndFrame = FrameSchedule.Inst.FrameCount;

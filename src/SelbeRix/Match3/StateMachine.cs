@@ -24,7 +24,7 @@ namespace SelbeRix.Match3
         public bool HasLeftBottom = false;
         public bool HasRightBottom = false;
         
-        public SelbeRix.Config.EBonusType BonusType = SelbeRix.Config.EBonusType.None;
+        public SelbeRix.Config.EBonusType BonusType = SelbeRix.Config.EBonusType.Bonus_None;
         public eBonusFormationType BonusFormationType = eBonusFormationType.Normal;
 
         public SwapMatchConfig(SelbeRix.Config.EBonusType bonusType, eBonusFormationType bonusFormationType)

@@ -452,7 +452,7 @@ namespace SelbeRix.Network
 
 			var buff = Util.ProtoSerialize<SelbeRix.Config.PBLoginCheckAccountRequest>(reqmsg);
 			userId = accountId;
-			PostMessage(loginURL, accountId, (int)SelbeRix.Config.EMessageType.MSGTYPE_CS_CHECK_ACCOUNT, verifyMsg, buff, (result) =>
+			PostMessage(loginURL, accountId, (int)SelbeRix.Config.EMessageType.MSGTYPE_CSLOGIN_CHECKACCOUNT, verifyMsg, buff, (result) =>
 			{
 				SelbeRix.Config.PBLoginCheckAccountResponse answer = Util.ProtoDeserialize<SelbeRix.Config.PBLoginCheckAccountResponse>(result.receiveData);
 				verifyMsg = answer.token;

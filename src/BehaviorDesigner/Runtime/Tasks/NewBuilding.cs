@@ -43,7 +43,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			}
 			// A New node starts the build fresh. A Running node, restored from a save, rebuilds
 			// the map step and resumes the timer from the stored building_time.
-			if(SavedStatus == eNodeSavedStatus.New){
+			if(SavedStatus == eNodeSavedStatus.InActive){
 				BuildingManager.instance.InitNewBuildingData(_buildId.Value);
 				MapManager.instance.isVirtual = true;
 				var ChangeFlag = MapManager.instance.ChangeMapStatusStep(buildingData.areaId, buildingData.stepId);
