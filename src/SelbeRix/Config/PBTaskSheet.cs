@@ -121,16 +121,22 @@ namespace SelbeRix.Config
         /// Fields with no ProtoMember or XML-ignore tag are left out of the proto data; being
         /// public, they are still written as XML elements.
         /// </summary>
+        [XmlElement("m_bRewardChest", Order = 16)]
         public bool m_bRewardChest = false;
 
+        [XmlElement("m_bRewardBoosters", Order = 17)]
         public bool m_bRewardBoosters = false;
 
+        [XmlElement("m_BoosterId1", Order = 18)]
         public int m_BoosterId1;
 
+        [XmlElement("m_BoosterCount1", Order = 19)]
         public int m_BoosterCount1 = 0;
 
+        [XmlElement("m_BoosterId2", Order = 20)]
         public int m_BoosterId2;
     
+        [XmlElement("m_BoosterCount2", Order = 21)]
         public int m_BoosterCount2 = 0;
 
         public string GetTaskTitle() {
