@@ -7,6 +7,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Spine;
 using Spine.Unity;
+using SelbeRix.Config;
 
 namespace SelbeRix
 {

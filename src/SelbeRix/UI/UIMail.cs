@@ -219,7 +219,7 @@ public class UIMail :  UIBase
                     }
                     else
                     {
-                        LogicSingleton<PlayerLogic>.GetInstance().ItemLogic.AddBooster(receiveData.add_item[index].item_ID, receiveData.add_item[index].item_count);
+                        LogicSingleton<PlayerLogic>.GetInstance().ItemLogic.AddBooster((uint)receiveData.add_item[index].item_ID, (uint)receiveData.add_item[index].item_count);
                     }
                 }
                 result = true;
