@@ -170,6 +170,7 @@ namespace UnityEngine
                 return;
             }
             Stop();
+            foreach (var w in Headless.coroutines.Where(x => x.wait == this).ToList()) w.Advance();
         }
         internal bool Ready(Headless.Phase phase)
         {

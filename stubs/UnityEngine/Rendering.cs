@@ -169,6 +169,7 @@ namespace UnityEngine
     {
         public Mesh sharedMesh { get; set; }
         public Transform[] bones { get; set; } = new Transform[0];
+        public Transform rootBone { get; set; }
     }
     public enum LineAlignment { View, TransformZ }
     public sealed class LineRenderer : Renderer
@@ -206,6 +207,7 @@ namespace UnityEngine
         public Font font { get; set; }
         public int fontSize { get; set; }
         public float characterSize { get; set; } = 1;
+        public float offsetZ { get; set; }
         public Color color { get; set; } = Color.white;
         public TextAnchor anchor { get; set; }
         public TextAlignment alignment { get; set; }

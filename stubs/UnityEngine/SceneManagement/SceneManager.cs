@@ -44,7 +44,7 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadScene(NameOf(sceneBuildIndex), mode);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
-            var op = new AsyncOperation { progress_ = 0.9f };
+            var op = new AsyncOperation();
             pending.Add((sceneName, mode, op));
             return op;
         }
@@ -59,7 +59,7 @@ namespace UnityEngine.SceneManagement
         {
             foreach (var p in pending.ToArray())
             {
-                if (p.op != null && !p.op.allowSceneActivation) continue;
+                if (p.op != null && !p.op.allowSceneActivation) { p.op.progress_ = 0.9f; continue; }
                 pending.Remove(p);
                 var s = new SceneData { name = p.name, buildIndex = Array.IndexOf(buildScenes, p.name) };
                 if (p.mode == LoadSceneMode.Single)
