@@ -69,13 +69,13 @@ namespace SelbeRix
 
         public override IEnumerator PlayOpenAnim()
         {
-            Util.PlayEffSound("panel_open");
+            LuaFramework.Util.PlayEffSound("panel_open");
             yield return YieldPlayAnimation(GetComponent<Animation>(), "BuyBoosters_open");
         }
 
         public override IEnumerator PlayCloseAnim()
         {
-            Util.PlayEffSound("panel_close");
+            LuaFramework.Util.PlayEffSound("panel_close");
             yield return YieldPlayAnimation(GetComponent<Animation>(), "BuyBoosters_close");
         }
 

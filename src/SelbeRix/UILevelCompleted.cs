@@ -33,7 +33,7 @@ namespace SelbeRix
         }
         public override IEnumerator PlayOpenAnim()
         {
-            Util.PlayEffSound("level_complete");
+            LuaFramework.Util.PlayEffSound("level_complete");
             yield return YieldPlayAnimation(_animation, "LevelCompleted_open");
         }
         public override IEnumerator PlayCloseAnim()
@@ -67,7 +67,7 @@ namespace SelbeRix
             if (_btnSkip.GetComponent<CanvasGroup>().alpha < 0.5f)
                 return;
 
-            Util.PlayEffSound("button_click");
+            LuaFramework.Util.PlayEffSound("button_click");
 
             // Guards against a second skip while the close started by the first one is still
             // running.

@@ -71,13 +71,13 @@ namespace SelbeRix
         }
         public override IEnumerator PlayOpenAnim()
         {
-            Util.PlayEffSound("level_lose");
+            LuaFramework.Util.PlayEffSound("level_lose");
             yield return YieldPlayAnimation(GetComponent<Animation>(), "LevelContinue_open");
         }
 
         public override IEnumerator PlayCloseAnim()
         {
-            Util.PlayEffSound("panel_close");
+            LuaFramework.Util.PlayEffSound("panel_close");
             yield return YieldPlayAnimation(GetComponent<Animation>(), "LevelContinue_close");
         }
 

@@ -106,13 +106,13 @@ namespace SelbeRix
         }
         public override IEnumerator PlayOpenAnim()
         {
-            Util.PlayEffSound("celebration_after_level");
+            LuaFramework.Util.PlayEffSound("celebration_after_level");
             yield return YieldPlayAnimation(_animation, "LevelFinished_open");
         }
 
         public override IEnumerator PlayCloseAnim()
         {
-            Util.PlayEffSound("collect_reward_after_level");
+            LuaFramework.Util.PlayEffSound("collect_reward_after_level");
 
             LevelController levelController = LevelController.Inst;
             // Defaults to one star when there is no level or score, so the reward flight always
@@ -305,7 +305,7 @@ namespace SelbeRix
         }
         private void OnClickContinueBtn()
         {
-            Util.PlayEffSound("button_click");
+            LuaFramework.Util.PlayEffSound("button_click");
             // Stops repeated taps from closing the screen or starting the exit coroutine more than
             // once.
             if (_clickContinueBtn)

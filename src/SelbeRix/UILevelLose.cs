@@ -49,13 +49,13 @@ namespace SelbeRix
 
         public override System.Collections.IEnumerator PlayOpenAnim()
         {
-            Util.PlayEffSound("panel_open");
+            LuaFramework.Util.PlayEffSound("panel_open");
             yield return YieldPlayAnimation(GetComponent<Animation>(), "LevelLose_open");
         }
 
         public override System.Collections.IEnumerator PlayCloseAnim()
         {
-            Util.PlayEffSound("panel_close");
+            LuaFramework.Util.PlayEffSound("panel_close");
             yield return YieldPlayAnimation(GetComponent<Animation>(), "LevelLose_close");
         }
 

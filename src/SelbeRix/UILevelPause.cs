@@ -35,19 +35,19 @@ namespace SelbeRix
         {
             // A toggle that is on means the matching audio is paused, so each toggle is synced to
             // the current pause state when the screen opens.
-            _musicBtn.isOn = Util.IsBgMusicPaused();
-            _soundBtn.isOn = Util.IsEffAudioPaused();
+            _musicBtn.isOn = LuaFramework.Util.IsBgMusicPaused();
+            _soundBtn.isOn = LuaFramework.Util.IsEffAudioPaused();
         }
 
         public override System.Collections.IEnumerator PlayOpenAnim()
         {
-            Util.PlayEffSound("panel_open");
+            LuaFramework.Util.PlayEffSound("panel_open");
             yield return null;
         }
 
         public override System.Collections.IEnumerator PlayCloseAnim()
         {
-            Util.PlayEffSound("panel_close");
+            LuaFramework.Util.PlayEffSound("panel_close");
             yield return null;
         }
 
@@ -96,27 +96,27 @@ namespace SelbeRix
         private void OnSoundToggleChange(bool selected)
         {
             // The click sound plays before effects are paused, and also when they are resumed.
-            Util.PlayEffSound("click_round_bubbly_button");
+            LuaFramework.Util.PlayEffSound("click_round_bubbly_button");
             if (selected)
             {
-                Util.PauseEffSound();
+                LuaFramework.Util.PauseEffSound();
             }
             else
             {
-                Util.UnPauseEffAudio();
+                LuaFramework.Util.UnPauseEffAudio();
             }
         }
 
         private void OnMusicToggleChange(bool selected)
         {
-            Util.PlayEffSound("click_round_bubbly_button");
+            LuaFramework.Util.PlayEffSound("click_round_bubbly_button");
             if (selected)
             {
-                Util.PauseBgAudio();
+                LuaFramework.Util.PauseBgAudio();
             }
             else
             {
-                Util.UnPauseBgAudio();
+                LuaFramework.Util.UnPauseBgAudio();
             }
         }
         #endregion

@@ -142,11 +142,11 @@ namespace SelbeRix
         {
             if (_retry)
             {
-                Util.PlayEffSound("level_restart");
+                LuaFramework.Util.PlayEffSound("level_restart");
             }
             else
             {
-                Util.PlayEffSound("panel_open");
+                LuaFramework.Util.PlayEffSound("panel_open");
             }
             // The panel starts from zero scale on every open, so the scale-up always plays from
             // nothing even if the last close was interrupted.
@@ -156,7 +156,7 @@ namespace SelbeRix
 
         public override PlayAnimYield CloseAnim()
         {
-            Util.PlayEffSound("panel_close");
+            LuaFramework.Util.PlayEffSound("panel_close");
             return YieldTween(_scaleRoot.DOScale(0, 0.3f).SetEase(Ease.InBack));
         }
 
@@ -468,7 +468,7 @@ namespace SelbeRix
         /// </summary>
         void SelectBooster1()
         {
-            Util.PlayEffSound("click_round_bubbly_button");
+            LuaFramework.Util.PlayEffSound("click_round_bubbly_button");
             if (_frontProducts == null || _frontProducts.Count < 1)
             {
                 return;
@@ -494,7 +494,7 @@ namespace SelbeRix
 
         void SelectBooster2()
         {
-            Util.PlayEffSound("click_round_bubbly_button");
+            LuaFramework.Util.PlayEffSound("click_round_bubbly_button");
             if (_frontProducts == null || _frontProducts.Count < 2)
             {
                 return;
@@ -519,7 +519,7 @@ namespace SelbeRix
 
         void SelectBooster3()
         {
-            Util.PlayEffSound("click_round_bubbly_button");
+            LuaFramework.Util.PlayEffSound("click_round_bubbly_button");
             if (_frontProducts == null || _frontProducts.Count < 3)
             {
                 return;

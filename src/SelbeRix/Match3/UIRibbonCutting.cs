@@ -45,7 +45,7 @@ namespace SelbeRix.Match3
             // started, and it is logged at most once per drag.
             if (_couldDrag && Vector3.Distance(_beginPos, Input.mousePosition) > 30f)
             {
-                Util.Log("滑动彩带");
+                LuaFramework.Util.Log("滑动彩带");
                 _couldDrag = false;
             }
         }

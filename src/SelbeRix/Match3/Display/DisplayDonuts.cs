@@ -75,7 +75,7 @@ namespace SelbeRix.Match3.Display
                  Match3Config.donutsCollectPath.speedCurve, null, null, () =>
                 {
                     // 播放收集音频
-                    Util.PlayEffSound("level_collect_goal");
+                    LuaFramework.Util.PlayEffSound("level_collect_goal");
                     base.OnCollect(chipId, to, onComplete);
                     // Calls the base destroy directly, since this override skips destruction for
                     // collected chips.

@@ -1419,7 +1419,7 @@ namespace SelbeRix.Match3.Display
             ECollectDisplayType collectDisplayType = collectInfo == null ? ECollectDisplayType.Collect_NoAnim:(ECollectDisplayType)collectInfo.collect_type;
             if (collectDisplayType == ECollectDisplayType.Collect_NoAnim)
             {
-                Util.PlayEffSound("level_collect_goal");
+                LuaFramework.Util.PlayEffSound("level_collect_goal");
                 if (OnCollectComplete != null)
                 {
                     OnCollectComplete(chipId);
@@ -1496,7 +1496,7 @@ namespace SelbeRix.Match3.Display
                 mat.SetFloat("_Clip", 1f);
                 gameInstance.transform.DOKill();
                 GameInstanceManager.GetInstance().AddCache(gameInstance, true);
-                Util.PlayEffSound("level_collect_goal");
+                LuaFramework.Util.PlayEffSound("level_collect_goal");
                 if (OnCollectComplete != null)
                 {
                     OnCollectComplete(chipId);

@@ -439,7 +439,7 @@ namespace SelbeRix.Match3.UI
                                 return;
                             }
                         }
-                        Util.PlayEffSound("click_round_bubbly_button");
+                        LuaFramework.Util.PlayEffSound("click_round_bubbly_button");
                         chessBoard.ClearSelectedPos();
                         chessBoard.SetSelectedBooster(eBoosterType.HeavyHammer);
                         SelectBoosters(true, panel.btnHeavyHammer.transform);
@@ -478,7 +478,7 @@ namespace SelbeRix.Match3.UI
                             }
                         }
 
-                        Util.PlayEffSound("click_round_bubbly_button");
+                        LuaFramework.Util.PlayEffSound("click_round_bubbly_button");
                         chessBoard.ClearSelectedPos();
                         chessBoard.SetSelectedBooster(eBoosterType.Hammer);
                         this.SelectBoosters(true, panel.btnLightHammer.transform);
@@ -493,7 +493,7 @@ namespace SelbeRix.Match3.UI
                     break;
                 case 3:
                 {
-                    Util.PlayEffSound("button_click");
+                    LuaFramework.Util.PlayEffSound("button_click");
                     UIManager.instance.OpenUI("LevelPause");   
                 }
                     break;
