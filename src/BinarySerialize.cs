@@ -53,7 +53,7 @@ public class BinarySerialize : ISerialize
         {
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (!f.IsNotSerialized)
+                if ((f.Attributes & FieldAttributes.NotSerialized) == 0)
                 {
                     yield return f;
                 }
