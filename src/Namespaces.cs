@@ -21,7 +21,6 @@ namespace Puzzle.Common { }
 namespace Puzzle.Match3.Element { }
 namespace SelbeRix.BluePrint { }
 namespace SelbeRix.Chess { }
-namespace SelbeRix.Common.Coroutine { }
 namespace SelbeRix.Common.UI { }
 namespace SelbeRix.Configs { }
 namespace SelbeRix.Core { }
@@ -33,9 +32,7 @@ namespace SelbeRix.GameProtocol { }
 namespace SelbeRix.Gameplay { }
 namespace SelbeRix.HGUI { }
 namespace SelbeRix.HTTP { }
-namespace SelbeRix.LevelController { }
 namespace SelbeRix.LogicCore { }
-namespace SelbeRix.Match3.Config { }
 namespace SelbeRix.Match3.Logic { }
 namespace SelbeRix.Match3.Runtime { }
 namespace SelbeRix.MatchFramework { }
@@ -46,9 +43,7 @@ namespace SelbeRix.Tools { }
 namespace SelbeRix.UI.Common.CustomDataType { }
 namespace SelbeRix.UI.Common.Visitors { }
 namespace SelbeRix.UI.Controller { }
-namespace SelbeRix.Util { }
 namespace SelbeRix.Utility { }
-namespace SelbeRix.Utils { }
 namespace SelbeRix.View { }
 namespace TableUtil { }
 namespace Telvovio.Collections.Constraint { }

@@ -5,7 +5,6 @@ using DG.Tweening;
 
 using SelbeRix.Config;
 using ConfigurationCollection;
-using SelbeRix.Utils;
 using LuaFramework;
 using Newtonsoft.Json;
 using SelbeRix.HTTP;

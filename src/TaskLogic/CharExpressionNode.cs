@@ -1,6 +1,5 @@
 using XNode;
 using UnityEngine;
-using SelbeRix.Util;
 using System;
 using SelbeRix.Config;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using XNode;
 using System;
-using SelbeRix.Util;
 using SelbeRix.Config;
 
 namespace TaskLogic

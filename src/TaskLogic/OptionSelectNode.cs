@@ -1,6 +1,5 @@
 using XNode;
 using UnityEngine;
-using SelbeRix.Util;
 using SelbeRix.Config;
 
 namespace TaskLogic

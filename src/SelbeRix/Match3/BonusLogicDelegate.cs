@@ -1,4 +1,3 @@
-using SelbeRix.Utils;
 using System;
 
 namespace SelbeRix.Match3

@@ -3,7 +3,6 @@ using BrivaTiaTool;
 using SelbeRix.MatchFramework;
 using SelbeRix.Utility;
 using SelbeRix.Config;
-using Debug = SelbeRix.Utility.PuzzleDebug;
 using UnityEngine.Profiling;
 
 namespace SelbeRix.Match3

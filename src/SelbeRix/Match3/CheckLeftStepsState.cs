@@ -1,4 +1,3 @@
-using SelbeRix.Common.Coroutine;
 using UnityEngine;
 
 namespace SelbeRix.Match3

@@ -1,4 +1,3 @@
-using SelbeRix.Common.Coroutine;
 using SelbeRix.Config;
 
 namespace SelbeRix.Match3

@@ -1,6 +1,5 @@
 using BrivaTiaTool;
 using UnityEngine;
-using Debug = SelbeRix.Utility.PuzzleDebug;
 
 namespace SelbeRix.Match3
 {

@@ -1,7 +1,6 @@
 using BrivaTiaTool;
 using SelbeRix.Utility;
 using System.Diagnostics;
-using Debug = SelbeRix.Utility.PuzzleDebug;
 using UnityEngine.Profiling;
 using SelbeRix.Match3.Display;
 using SelbeRix.Config;

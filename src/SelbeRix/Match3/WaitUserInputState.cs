@@ -1,4 +1,3 @@
-using SelbeRix.Common.Coroutine;
 using SelbeRix.NetworkSystem;
 using UnityEngine;
 using SelbeRix.Config;

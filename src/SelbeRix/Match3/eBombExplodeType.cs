@@ -1,4 +1,3 @@
-using Debug = SelbeRix.Utility.PuzzleDebug;
 
 namespace SelbeRix.Match3
 {

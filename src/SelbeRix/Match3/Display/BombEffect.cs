@@ -2,6 +2,7 @@ namespace SelbeRix.Match3.Display {
     using UnityEngine;
     using DG.Tweening;
     using SelbeRix;
+    using SelbeRix.Common;
 
     public class BombEffect {
 

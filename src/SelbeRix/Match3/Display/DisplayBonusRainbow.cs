@@ -1,6 +1,7 @@
 using UnityEngine;
 using DG.Tweening;
 using Spine;
+using SelbeRix.Common;
 
 namespace SelbeRix.Match3.Display {
     public class DisplayBonusRainbow : DisplayChipBonus

@@ -6,7 +6,6 @@ using SelbeRix.Config;
 using SelbeRix.Common;
 using SelbeRix.UI;
 using SelbeRix.UI.Controller;
-using SelbeRix.LevelController;
 using Spine.Unity;
 
 namespace SelbeRix.Match3.Display

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SelbeRix.Common;
 using UnityEngine;
 using SelbeRix.Config;
-using SelbeRix.LevelController;
 using Spine;
 using SelbeRix.UI.Common.Visitors;
 

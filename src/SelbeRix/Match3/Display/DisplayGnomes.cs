@@ -2,7 +2,6 @@ using UnityEngine;
 using DG.Tweening;
 using SelbeRix.Config;
 using SelbeRix.Common;
-using SelbeRix.LevelController;
 using Spine;
 
 namespace SelbeRix.Match3.Display

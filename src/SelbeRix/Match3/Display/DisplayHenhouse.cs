@@ -1,6 +1,5 @@
 using SelbeRix.Config;
 using UnityEngine;
-using SelbeRix.LevelController;
 using Encoder = AltSrc.GifEncoder.Encoder;
 using SelbeRix.Common;
 using DG.Tweening;

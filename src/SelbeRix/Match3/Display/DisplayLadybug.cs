@@ -6,11 +6,9 @@ using SelbeRix.Config;
 using SelbeRix.Common;
 using SelbeRix.UI;
 using SelbeRix.UI.Controller;
-using SelbeRix.LevelController;
 using Spine.Unity;
 using SelbeRix.Match3.Data;
 using Spine;
-using GameState = SelbeRix.LevelController.GameState;
 using lib.GuideAlert;
 
 namespace SelbeRix.Match3.Display

@@ -3,7 +3,6 @@ using UnityEngine;
 using DG.Tweening;
 using SelbeRix.Config;
 using SelbeRix.Common;
-using SelbeRix.LevelController;
 using SelbeRix.Match3.Data;
 using Spine;
 using SelbeRix.UI.Common.CustomDataType;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using SelbeRix.Config;
+using SelbeRix.Common;
 using DG.Tweening;
 
 namespace SelbeRix.Match3.Display

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Spine;
+using SelbeRix.Common;
 using UnityEngine;
 
 namespace SelbeRix.Match3.Display {

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using SelbeRix.Config;
-using SelbeRix.Match3.Config;
 using UnityEngine;
 
 public struct Pos

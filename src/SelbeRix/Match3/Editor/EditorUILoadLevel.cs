@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.IO;
-using SelbeRix.Utils;
 using SelbeRix.Common;
 using SelbeRix.Common.Match3;
 using System.Collections.Generic;
