@@ -1,13 +1,17 @@
 // Stands in for DOTween (DG.Tweening.DOTween): creates tweens and plays them each frame from a hidden runner.
 using System;
 using System.Collections.Generic;
+using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 using UnityEngine;
 
-namespace DG.Tweening
+namespace DG.Tweening.Plugins.Options
 {
     public struct NoOptions { }
+}
 
+namespace DG.Tweening
+{
     public static class DOTween
     {
         static readonly List<Tween> tweens = new List<Tween>();

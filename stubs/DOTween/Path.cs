@@ -1,13 +1,13 @@
 // Stands in for DOTween Pro's path tweens: Path, PathType, PathMode, PathOptions, DOTweenPath and Core.Utils.Angle2D.
 using System;
 using System.Collections.Generic;
+using DG.Tweening.Core;
+using DG.Tweening.Plugins.Core.PathCore;
+using DG.Tweening.Plugins.Options;
 using UnityEngine;
 
-namespace DG.Tweening
+namespace DG.Tweening.Plugins.Options
 {
-    public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D }
-
     public struct PathOptions
     {
         public PathMode mode;
@@ -15,6 +15,10 @@ namespace DG.Tweening
         public float lookAhead;
         public Vector3 up;
     }
+}
+
+namespace DG.Tweening.Plugins.Core.PathCore
+{
 
     // The waypoints, with the position the tween starts from put before them; travelled at even speed.
     public class Path
@@ -85,6 +89,12 @@ namespace DG.Tweening
         // Index in wps of the waypoint the tween is heading to at this percentage.
         public int GetWaypointIndexFromPerc(float perc) => SegmentAt(perc, out _);
     }
+}
+
+namespace DG.Tweening
+{
+    public enum PathType { Linear, CatmullRom }
+    public enum PathMode { Ignore, Full3D, TopDown2D }
 
     public class DOTweenPath : MonoBehaviour
     {

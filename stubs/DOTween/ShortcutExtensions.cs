@@ -1,5 +1,6 @@
 // Stands in for DOTween's shortcut extensions (DOMove, DOScale, DORotate, DOColor, ...) on Unity's own components.
 using System;
+using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 using UnityEngine;
 

@@ -1,14 +1,68 @@
 // Stands in for DOTween (DG.Tweening): Tween, Tweener, TweenerCore and Sequence, played on the frame loop.
 using System;
 using System.Collections.Generic;
+using DG.Tweening.Core;
 using DG.Tweening.Core.Enums;
 using UnityEngine;
+
+namespace DG.Tweening.Core
+{
+    public delegate T DOGetter<out T>();
+    public delegate void DOSetter<in T>(T pNewValue);
+
+    public class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct
+    {
+        public T2 startValue, endValue;
+        public TPlugOptions plugOptions;
+        public DOGetter<T1> getter;
+        public DOSetter<T1> setter;
+        internal Func<T1, T2> capture;
+        internal Func<TweenerCore<T1, T2, TPlugOptions>, float, T1> eval;
+        internal Action<TweenerCore<T1, T2, TPlugOptions>> onStartup;
+        bool fromSet;
+
+        internal override void Startup()
+        {
+            if (!fromSet) startValue = capture(getter());
+            onStartup?.Invoke(this);
+        }
+
+        internal override void Render(float percent) => setter(eval(this, Eased(percent)));
+
+        // From: the given end becomes the start and the target jumps there now.
+        internal override void ApplyFrom()
+        {
+            if (noFrom) return;
+            T2 current = capture(getter());
+            startValue = endValue;
+            endValue = current;
+            fromSet = startedUp = true;
+            onStartup?.Invoke(this);
+            setter(eval(this, 0));
+        }
+
+        public TweenerCore<T1, T2, TPlugOptions> ChangeStartValue(T2 newStartValue)
+        {
+            startValue = newStartValue;
+            fromSet = true;
+            return this;
+        }
+
+        // Takes the new end and starts over from where the target is now, still playing.
+        public TweenerCore<T1, T2, TPlugOptions> ChangeEndValue(T2 newEndValue)
+        {
+            endValue = newEndValue;
+            fromSet = startedUp = false;
+            elapsed = 0;
+            isComplete = false;
+            return this;
+        }
+    }
+}
 
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public delegate T DOGetter<out T>();
-    public delegate void DOSetter<in T>(T pNewValue);
 
     public enum LoopType { Restart, Yoyo }
     public enum RotateMode { Fast }
@@ -111,55 +165,6 @@ namespace DG.Tweening
     public abstract class Tweener : Tween
     {
         internal abstract void ApplyFrom();
-    }
-
-    public class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct
-    {
-        public T2 startValue, endValue;
-        public TPlugOptions plugOptions;
-        public DOGetter<T1> getter;
-        public DOSetter<T1> setter;
-        internal Func<T1, T2> capture;
-        internal Func<TweenerCore<T1, T2, TPlugOptions>, float, T1> eval;
-        internal Action<TweenerCore<T1, T2, TPlugOptions>> onStartup;
-        bool fromSet;
-
-        internal override void Startup()
-        {
-            if (!fromSet) startValue = capture(getter());
-            onStartup?.Invoke(this);
-        }
-
-        internal override void Render(float percent) => setter(eval(this, Eased(percent)));
-
-        // From: the given end becomes the start and the target jumps there now.
-        internal override void ApplyFrom()
-        {
-            if (noFrom) return;
-            T2 current = capture(getter());
-            startValue = endValue;
-            endValue = current;
-            fromSet = startedUp = true;
-            onStartup?.Invoke(this);
-            setter(eval(this, 0));
-        }
-
-        public TweenerCore<T1, T2, TPlugOptions> ChangeStartValue(T2 newStartValue)
-        {
-            startValue = newStartValue;
-            fromSet = true;
-            return this;
-        }
-
-        // Takes the new end and starts over from where the target is now, still playing.
-        public TweenerCore<T1, T2, TPlugOptions> ChangeEndValue(T2 newEndValue)
-        {
-            endValue = newEndValue;
-            fromSet = startedUp = false;
-            elapsed = 0;
-            isComplete = false;
-            return this;
-        }
     }
 
     public sealed class Sequence : Tween
