@@ -7,6 +7,8 @@ namespace SelbeRix
     {
         private static T s_Instance;
 
+        public static T instance { get { return GetInstance(); } }
+
         public static T GetInstance()
         {
             if (s_Instance == null)

@@ -16,6 +16,8 @@ namespace SelbeRix
     public abstract class UIBase : MonoBehaviour
     {
         public int Canvas = 2; //定义UI是在哪个Canvas下的
+        // Panel events; UnityEngine.EventType would otherwise take the name.
+        public enum EventType { EndPutElement = 5101, CancelPutElement, FinishOpening, FinishConversation = (int)NetManagertoLua.GameEventID.E_Task_FinishConversation }
         /// <summary>
         /// 打开关闭动画完成
         /// </summary>

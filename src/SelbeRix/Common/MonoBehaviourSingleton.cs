@@ -16,6 +16,8 @@ namespace SelbeRix.Common
 
         }
 
+        public static T Instance { get { return GetInstance(); } }
+
         public static T GetInstance()
         {
             var type = typeof(T);
@@ -38,6 +40,7 @@ namespace SelbeRix.Common
             if (null != this && this == GetInstance()) {
                 lock (type) {
                     if (null != this && this == GetInstance()) {
+                        OnReleaseSingleton();
                         instanceMap [type] = null;
                         GameObject.Destroy (gameObject);
                     }
@@ -50,13 +53,16 @@ namespace SelbeRix.Common
             if (instance == null)
             {
                 var go = new GameObject(typeof(T).Name + "Entity");
+                DontDestroyOnLoad(go);
                 instance = go.AddComponent<T>();
             }
             var realType = instance.GetType();
             instanceMap[realType] = instance;
-            instance.DelayInit();
+            instance.OnSingletonCreate();
         }
 
-        protected virtual void DelayInit() { }
+        protected virtual void OnSingletonCreate() { }
+
+        public virtual void OnReleaseSingleton() { }
     }
 }

@@ -102,7 +102,7 @@ namespace SelbeRix.Common.Resource
                 fun(key, clip);
             }
             catch (System.Exception ex) {
-                SelbeRix.Common.DebugWrapper.GetInstance().LogError(ex.ToString());
+                DebugWrapper.GetInstance().LogError(ex.ToString());
                 mCacheCounter.AddValue(key, clip, false, true);
                 return;
             }
