@@ -36,7 +36,7 @@ namespace UnityEngine.Networking
     {
         public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT", kHttpVerbHEAD = "HEAD", kHttpVerbDELETE = "DELETE";
 
-        static readonly HttpClient client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = true }) { Timeout = Timeout.InfiniteTimeSpan };
+        static readonly System.Net.Http.HttpClient client = new System.Net.Http.HttpClient { Timeout = Timeout.InfiniteTimeSpan };
         static readonly List<UnityWebRequest> running = new List<UnityWebRequest>();
 
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();

@@ -69,6 +69,7 @@ namespace UnityEngine.UI
         [SerializeField] Sprite m_Sprite;
         [SerializeField] float m_FillAmount = 1f;
         public Type type;
+        public float alphaHitTestMinimumThreshold;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }

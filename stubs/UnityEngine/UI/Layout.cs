@@ -4,6 +4,13 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    // Unity keeps RectOffset in UnityEngine; the core stand-in has none yet, so the layout groups carry their own.
+    [System.Serializable]
+    public class RectOffset
+    {
+        public int left, right, top, bottom;
+    }
+
     [RequireComponent(typeof(RectTransform))]
     public abstract class LayoutGroup : UIBehaviour
     {

@@ -10,7 +10,13 @@ namespace UnityEngine.UI
     {
         [SerializeField] bool m_Interactable = true;
 
+        public Graphic targetGraphic;
+
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
+        public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
+
+        // As the editor does when the component is added: the graphic on the same object.
+        protected override void Awake() { if (targetGraphic == null) targetGraphic = GetComponent<Graphic>(); }
 
         public virtual bool IsInteractable() { return m_Interactable; }
 
