@@ -1,9 +1,8 @@
 // Stands in for the Spine Unity runtime: SkeletonDataAsset (reads the Spine JSON export it names), SkeletonRenderer,
-// SkeletonAnimation and SkeletonGraphic (advance their AnimationState each frame), SkeletonUtility(Bone),
+// SkeletonAnimation (advances its AnimationState each frame), SkeletonUtility(Bone),
 // MeshGenerator, WaitForSpineAnimationComplete. Headless: nothing is drawn.
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Spine.Unity
 {
@@ -30,7 +29,7 @@ namespace Spine.Unity
 
     public class MeshGenerator { }
 
-    public class SkeletonRenderer : MonoBehaviour, ISkeletonComponent
+    public class SkeletonRenderer : MonoBehaviour
     {
         public SkeletonDataAsset skeletonDataAsset;
         [NonSerialized] protected Skeleton skeletonState;
@@ -50,7 +49,7 @@ namespace Spine.Unity
         }
     }
 
-    public class SkeletonAnimation : SkeletonRenderer, IAnimationStateComponent
+    public class SkeletonAnimation : SkeletonRenderer
     {
         [SerializeField] protected string _animationName;
         public bool loop;
@@ -76,33 +75,6 @@ namespace Spine.Unity
             base.Initialize(overwrite);
             animState = new AnimationState(SkeletonDataAsset.StateDataOf(skeletonDataAsset));
             if (!string.IsNullOrEmpty(_animationName)) animState.SetAnimation(0, _animationName, loop);
-        }
-
-        public virtual void Update() => AnimationState.Update(Time.deltaTime);
-    }
-
-    public class SkeletonGraphic : MaskableGraphic, ISkeletonComponent, IAnimationStateComponent
-    {
-        public SkeletonDataAsset skeletonDataAsset;
-        public string startingAnimation;
-        public bool startingLoop;
-        [NonSerialized] Skeleton skeletonState;
-        [NonSerialized] AnimationState animState;
-
-        public SkeletonDataAsset SkeletonDataAsset => skeletonDataAsset;
-        public Skeleton Skeleton { get { Initialize(false); return skeletonState; } }
-        public SkeletonData SkeletonData => Skeleton.data;
-        public AnimationState AnimationState { get { Initialize(false); return animState; } }
-
-        protected override void Awake() { base.Awake(); Initialize(false); }
-
-        public void Initialize(bool overwrite)
-        {
-            if (animState != null && !overwrite) return;
-            AnimationStateData data = SkeletonDataAsset.StateDataOf(skeletonDataAsset);
-            skeletonState = new Skeleton(data.skeletonData);
-            animState = new AnimationState(data);
-            if (!string.IsNullOrEmpty(startingAnimation)) animState.SetAnimation(0, startingAnimation, startingLoop);
         }
 
         public virtual void Update() => AnimationState.Update(Time.deltaTime);
