@@ -5,6 +5,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading;
@@ -192,8 +193,11 @@ namespace UnityEngine.Networking
         }
 
         // Each frame: hands received data to the download handler, then finishes requests whose transfer ended.
+        // While transfers run, a frame lasts at most its own time in real time, as a frame on a device would.
         internal static void Pump()
         {
+            var pending = running.Where(r => !r.task.IsCompleted).Select(r => (Task)r.task).ToArray();
+            if (pending.Length > 0) Task.WaitAny(pending, TimeSpan.FromSeconds(Headless.FrameTime));
             foreach (var r in running.ToArray()) r.Step();
         }
 
