@@ -96,6 +96,7 @@ namespace UnityEngine
         }
         public byte[] GetRawTextureData() { var b = new byte[pixels.Length * 4]; for (int i = 0; i < pixels.Length; i++) { b[i * 4] = pixels[i].r; b[i * 4 + 1] = pixels[i].g; b[i * 4 + 2] = pixels[i].b; b[i * 4 + 3] = pixels[i].a; } return b; }
         public byte[] EncodeToPNG() => ImageCodec.Png(width, height, pixels);
+        public byte[] EncodeToJPG(int quality = 75) => ImageCodec.Jpg(width, height, pixels, quality);
         public bool LoadImage(byte[] data, bool markNonReadable = false)
         {
             if (!ImageCodec.Size(data, out int w, out int h)) return false;

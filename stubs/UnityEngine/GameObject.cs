@@ -14,7 +14,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal SceneData sceneData;
-        bool active = true;
+        bool active_ = true;
         public int layer { get; set; }
         public bool isStatic { get; set; }
         public string tag { get; set; } = "Untagged";
@@ -36,14 +36,15 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public Transform transform => (Transform)components[0];
         public Scene scene => new Scene(sceneData);
-        public bool activeSelf => active;
-        public bool activeInHierarchy => active && !destroyed && (transform.parent != null ? transform.parent.gameObject.activeInHierarchy : sceneData != null);
+        public bool activeSelf => active_;
+        [Obsolete] public bool active { get => activeInHierarchy; set => SetActive(value); }
+        public bool activeInHierarchy => active_ && !destroyed && (transform.parent != null ? transform.parent.gameObject.activeInHierarchy : sceneData != null);
 
         public void SetActive(bool value)
         {
-            if (active == value || destroyed) return;
+            if (active_ == value || destroyed) return;
             bool was = activeInHierarchy;
-            active = value;
+            active_ = value;
             if (activeInHierarchy != was) Lifecycle.HierarchyChanged(this, !was);
         }
         public bool CompareTag(string t) => tag == t;
