@@ -22,8 +22,8 @@ namespace UnityEngine.UI
         public RectTransform content;
         public int totalCount;
         [NonSerialized] public object[] objectsToFill;
-        readonly List<Transform> cells = new List<Transform>();
-        int firstIndex;
+        [NonSerialized] readonly List<Transform> cells = new List<Transform>();
+        [NonSerialized] int firstIndex;
 
         public void RefillCells(int offset = 0)
         {
