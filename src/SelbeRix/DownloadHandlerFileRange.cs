@@ -79,7 +79,7 @@ namespace SelbeRix
             _stream.Flush();
         }
 
-        public new void Dispose()
+        public override void Dispose()
         {
             _stream.Dispose();
             base.Dispose();
