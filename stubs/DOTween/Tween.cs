@@ -75,7 +75,7 @@ namespace DG.Tweening
         public object target;
         public float duration;
         public Ease easeType = Ease.OutQuad;
-        public TweenCallback onStart, onUpdate, onComplete, onKill;
+        public TweenCallback onStart, onUpdate, onComplete;
         public bool active = true;
         internal float delay, overshoot = 1.70158f, elapsed, delayElapsed;
         internal AnimationCurve easeCurve;
@@ -158,7 +158,6 @@ namespace DG.Tweening
             if (complete && !isComplete && loops >= 0) GoTo(FullDuration, true);
             if (!active) return;
             active = false;
-            onKill?.Invoke();
         }
     }
 
