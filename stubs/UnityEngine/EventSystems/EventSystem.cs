@@ -80,7 +80,7 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get; set; }
 
         public int pixelDragThreshold = 10;
-        GameObject m_Selected;
+        [System.NonSerialized] GameObject m_Selected;
 
         public GameObject currentSelectedGameObject { get { return m_Selected; } }
 

@@ -9,7 +9,8 @@ namespace UnityEngine.Events
     [System.Serializable]
     public abstract class UnityEventBase
     {
-        internal readonly List<System.Delegate> listeners = new List<System.Delegate>();
+        // Runtime listeners: Instantiate does not copy them, as in Unity.
+        [System.NonSerialized] internal readonly List<System.Delegate> listeners = new List<System.Delegate>();
 
         public void RemoveAllListeners() { listeners.Clear(); }
 

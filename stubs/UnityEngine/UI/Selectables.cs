@@ -114,7 +114,7 @@ namespace UnityEngine.UI
     public class ToggleGroup : UIBehaviour
     {
         [SerializeField] bool m_AllowSwitchOff;
-        readonly List<Toggle> m_Toggles = new List<Toggle>();
+        [System.NonSerialized] readonly List<Toggle> m_Toggles = new List<Toggle>();
 
         public bool allowSwitchOff { get { return m_AllowSwitchOff; } set { m_AllowSwitchOff = value; } }
 
