@@ -14,8 +14,6 @@ namespace BehaviorDesigner.Runtime.Tasks
     public abstract class Task
     {
         public Behavior Owner { get; set; }
-        public GameObject gameObject => Owner != null ? Owner.gameObject : null;
-        public Transform transform => Owner != null ? Owner.transform : null;
 
         internal bool running;
         internal TaskStatus lastStatus;
@@ -28,7 +26,6 @@ namespace BehaviorDesigner.Runtime.Tasks
         public virtual void OnReset() { }
 
         public Coroutine StartCoroutine(IEnumerator routine) => Owner.StartCoroutine(routine);
-        public void StopCoroutine(IEnumerator routine) => Owner.StopCoroutine(routine);
     }
 
     public abstract class Action : Task { }
@@ -56,8 +53,6 @@ namespace BehaviorDesigner.Runtime.Tasks
         public virtual void OnChildExecuted(int childIndex, TaskStatus childStatus) { }
         public virtual TaskStatus OverrideStatus(TaskStatus status) => status;
         public virtual void OnConditionalAbort(int childIndex) { nextChild = childIndex; }
-
-        public void AddChild(Task child, int index) => children.Insert(index, child);
     }
 
     public abstract class Composite : ParentTask

@@ -74,7 +74,6 @@ namespace XNode
         }
 
         public NodeGraph graph;
-        public Vector2 position;
         public List<Connection> connections = new List<Connection>();
 
         Dictionary<string, NodePort> ports;
