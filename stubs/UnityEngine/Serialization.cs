@@ -66,9 +66,10 @@ namespace UnityEngine
                     var nd = (IDictionary)Activator.CreateInstance(v.GetType());
                     foreach (DictionaryEntry e in d) nd[Copy(e.Key, map)] = Copy(e.Value, map);
                     return nd;
-                case IList l when v.GetType().IsGenericType:
-                    var nl = (IList)Activator.CreateInstance(v.GetType());
-                    foreach (var e in l) nl.Add(Copy(e, map));
+                case Delegate _: return null;
+                case IEnumerable l when v.GetType().IsGenericType && v.GetType().GetMethod("Add") is MethodInfo add && add.GetParameters().Length == 1:
+                    var nl = Activator.CreateInstance(v.GetType());
+                    foreach (var e in l) if (!(e is Delegate)) add.Invoke(nl, new[] { Copy(e, map) });
                     return nl;
             }
             var t = v.GetType();
