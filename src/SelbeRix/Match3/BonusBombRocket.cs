@@ -305,7 +305,7 @@ namespace SelbeRix.Match3
                         // cleared right after it.
                         triggerList.SetTempInfections(lst1);
                         
-                        BonusHelper.EnterDestroyState(container, cell, isHRocket ? eCellDestroyType.DestoryByHRocket : eCellDestroyType.DestoryByVRocket, pos, detroyProtectFrame, triggerList, wallDestoryMask);
+                        BonusHelper.EnterDestroyState(container, cell, isHRocket ? eCellDestroyType.DestroyByHRocket : eCellDestroyType.DestroyByVRocket, pos, detroyProtectFrame, triggerList, wallDestoryMask);
                         triggerList.ClearTempInfections();
                     }
                 }
@@ -319,7 +319,7 @@ namespace SelbeRix.Match3
                         CellInfect.GetInfection(cell, CellInfect.InfectType.Explode, lst2);
                         triggerList.SetTempInfections(lst2);
                         
-                        BonusHelper.EnterDestroyState(container, cell, isHRocket ? eCellDestroyType.DestoryByHRocket : eCellDestroyType.DestoryByVRocket, pos, detroyProtectFrame, triggerList, wallDestoryMask);
+                        BonusHelper.EnterDestroyState(container, cell, isHRocket ? eCellDestroyType.DestroyByHRocket : eCellDestroyType.DestroyByVRocket, pos, detroyProtectFrame, triggerList, wallDestoryMask);
                         triggerList.ClearTempInfections();
                     }
                 }

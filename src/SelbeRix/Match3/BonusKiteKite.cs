@@ -45,7 +45,7 @@ namespace SelbeRix.Match3
                     for (var i = 0; i < targetCells.Count; i++)
                     {
                         // All targets are flagged before any kite launches.
-                        targetCells[i].SetFlag(eCellFlag.OnBonusKiteFlying);
+                        targetCells[i].SetFlag(eCellFlag.KiteFlyTarget);
                     }
                     for (var i = 0; i < targetCells.Count; i++)
                     {

@@ -68,7 +68,7 @@ namespace SelbeRix.Match3
                         var target = kiteTargetCells[i];
 
                         // 增加固定标识
-                        target.SetFlag(eCellFlag.Fixed);
+                        target.SetFlag(eCellFlag.KiteFlyTarget);
 
                         var dx = (target.Pos.X - pos.X) * Match3Config.FallingStraightLen;
                         var dy = (target.Pos.Y - pos.Y) * Match3Config.FallingStraightLen;

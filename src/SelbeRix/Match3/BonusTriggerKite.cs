@@ -63,7 +63,7 @@ namespace SelbeRix.Match3 {
                         if (kiteTargets != null && kiteTargets.Count > 0) {
                             for (int i = 0; i < kiteTargets.Count; i++) {
                                 // 先设置标记, 走完飞行段之后才会从格子头上的风筝传到飞行段
-                                kiteTargets[i].SetFlag(eCellFlag.KiteFling);
+                                kiteTargets[i].SetFlag(eCellFlag.KiteFlyTarget);
                             }
 
                             for (int i = 0; i < kiteTargets.Count; i++) {
@@ -230,14 +230,14 @@ namespace SelbeRix.Match3 {
 
                         // The KiteFling flag set before launch is cleared only on landing, so the
                         // target stays marked for the whole flight.
-                        targetCell.RemoveFlag(eCellFlag.KiteFling);
+                        targetCell.RemoveFlag(eCellFlag.KiteFlyTarget);
                         BonusHelper.EnterDestroyState(container as ChessBoard, targetCell, eCellDestroyType.DestroyByKiteFly, pos,
                             Match3Config.CellDestroyLockFrame, triggerList, 0, true);
                     } else {
                         BonusLogicDelegate.Inst.RaiseBonusKiteEndEffectWithBonus(pos, targetCell, bonusType);
 
                         FrameSchedule.Inst.RegisterDelayAction(eFrameActionPriority.Other, () => {
-                            targetCell.RemoveFlag(eCellFlag.KiteFling);
+                            targetCell.RemoveFlag(eCellFlag.KiteFlyTarget);
                             BonusTriggerController.Inst.StartBonusEffect(targetCell.Pos, bonusType, triggerList);
                         }, Match3Config.KiteFlyEndTriggerDelayFrame);
                     }

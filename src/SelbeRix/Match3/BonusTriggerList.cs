@@ -7,7 +7,7 @@ namespace SelbeRix.Match3 {
     /// damage records, carried infections and destroy options.
     /// </summary>
     public class BonusTriggerList {
-        public eBombExplodeType         BombExplodeType              = eBombExplodeType.None; // 炸弹爆炸大小
+        public eBombExplodeType         BombExplodeType              = eBombExplodeType.Normal; // 炸弹爆炸大小
         public bool                     RocketIncludeSelf; // 火箭消除是否包括自己
         public bool                     RocketIncludeNear;
         public bool                     RocketIncludeCross; //是否需要检测十字相邻点

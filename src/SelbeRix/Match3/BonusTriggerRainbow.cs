@@ -30,7 +30,7 @@ namespace SelbeRix.Match3 {
             }
 
             ICell originalCell = container.GetCell(pos);
-            eCellFlag op = eCellFlag.BlockRainbow;
+            eCellFlag op = eCellFlag.BlockRainbowSelect;
             // The rainbow cell locks itself and owns the locks on all selected cells, so the same
             // cell must unlock them later.
             originalCell.LockFallingBy(originalCell);
@@ -97,7 +97,7 @@ namespace SelbeRix.Match3 {
                                     originalCell.RemoveFlag(op);
                                     // Walls are broken before the cell is destroyed, and the
                                     // destroy type is then switched for the cell itself.
-                                    originalCell.DestoryWalls(eCellFlag.ReceiveRightLeft | eCellFlag.ReceiveUpDown, param, triggerList);
+                                    originalCell.DestoryWalls((int)(eWallMask.Hor | eWallMask.Vel), param, triggerList);
 
                                     param.DestroyType = eCellDestroyType.MatchingCascade;
                                     originalCell.Destroy(param, triggerList);

@@ -259,7 +259,7 @@ public class BonusTriggerRocket : BonusTrigger
                             BonusHelper.EnterDestroyState(
                                 container as ChessBoard,
                                 cells0[n],
-                                isHRocket ? eCellDestroyType.Rocket : eCellDestroyType.VelRocket,
+                                isHRocket ? eCellDestroyType.DestroyByHRocket : eCellDestroyType.DestroyByVRocket,
                                 pos,
                                 Match3Config.CellDestroyLockFrame,
                                 triggerList,
@@ -283,7 +283,7 @@ public class BonusTriggerRocket : BonusTrigger
                         BonusHelper.EnterDestroyState(
                             container as ChessBoard,
                             cells0[n],
-                            isHRocket ? eCellDestroyType.Rocket : eCellDestroyType.VelRocket,
+                            isHRocket ? eCellDestroyType.DestroyByHRocket : eCellDestroyType.DestroyByVRocket,
                             pos,
                             Match3Config.CellDestroyLockFrame,
                             triggerList,
@@ -309,7 +309,7 @@ public class BonusTriggerRocket : BonusTrigger
                     BonusHelper.EnterDestroyState(
                         container as ChessBoard,
                         cell,
-                        isHRocket ? eCellDestroyType.Rocket : eCellDestroyType.VelRocket,
+                        isHRocket ? eCellDestroyType.DestroyByHRocket : eCellDestroyType.DestroyByVRocket,
                         pos,
                         Match3Config.CellDestroyLockFrame,
                         triggerList,
@@ -331,7 +331,7 @@ public class BonusTriggerRocket : BonusTrigger
                     BonusHelper.EnterDestroyState(
                         container as ChessBoard,
                         cell,
-                        isHRocket ? eCellDestroyType.Rocket : eCellDestroyType.VelRocket,
+                        isHRocket ? eCellDestroyType.DestroyByHRocket : eCellDestroyType.DestroyByVRocket,
                         pos,
                         Match3Config.CellDestroyLockFrame,
                         triggerList,

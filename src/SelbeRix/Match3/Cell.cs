@@ -733,7 +733,7 @@ namespace SelbeRix.Match3
             // Any chip that a hammer cannot destroy marks the whole cell NoHammer.
             if (!chip.CouldDestroyByHammer)
             {
-                SetFlag((int)eCellFlag.NoHammer);
+                SetFlag((int)eCellFlag.BlockHammer);
             }
 
             if (chip.CouldInteractive)
@@ -853,7 +853,7 @@ namespace SelbeRix.Match3
 
             if (!chip.CouldDestroyByHammer)
             {
-                RemoveFlag((int)eCellFlag.NoHammer);
+                RemoveFlag((int)eCellFlag.BlockHammer);
             }
 
             if (chip.CouldInteractive)
@@ -1626,6 +1626,9 @@ namespace SelbeRix.Match3
                 (Container as ChessBoard).AddKiteFlyTargetCell(this);
             }
         }
+
+        public void SetFlag(eCellFlag flag) { SetFlag((int)flag); }
+        public void RemoveFlag(eCellFlag flag) { RemoveFlag((int)flag); }
 
         public void RemoveFlag(int flag)
         {

@@ -1,5 +1,6 @@
 using SelbeRix.Config;
 using System.Collections.Generic;
+using SelbeRix.Match3.Editor;
 
 namespace SelbeRix.Match3
 {

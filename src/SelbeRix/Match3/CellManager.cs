@@ -55,6 +55,7 @@ namespace SelbeRix.Match3
     {
         // 墙面不能被重力影响
         UnReachableByGravity = 0X01,
+        UnReachableBySelf = 0X02,
         UnReachable = 0X04,
         UnReachableDirectly = 0X08,
         // 标记为一个链末端，用于计算3连方块
@@ -76,6 +77,7 @@ namespace SelbeRix.Match3
         NoBoosters = 0X1000,
 
         Area = 0X2000,
+        AnimationLock = 0X4000,
 
         // 上有墙
         UpWall = 0X8000,
@@ -96,5 +98,9 @@ namespace SelbeRix.Match3
         HaveInitFixedChip = 0X400000,
         // 不能触发传播的格子
         BlockInfect = 0X2000000,
+        InSwiping = 0X800000,
+        IsBirthPoint = 0X1000000,
+        HasInteractChip = 0X4000000,
+        FreezeInfect = 0X8000000,
     }
 }

@@ -38,11 +38,11 @@ namespace SelbeRix.Match3
                 // This uses the same source order as Wait: portal first, then straight, then
                 // vertical, then diagonal. The cell moves to Wait only when one of them can feed
                 // it.
-                if (OwnerCell.PreStraightPortalCell != null && OwnerCell.PreStraightPortalCell.State != eCellState.Invalid)
+                if (OwnerCell.PreStraightPortalCell != null && OwnerCell.PreStraightPortalCell.State != eCellState.None)
                 {
                     hasStatePreparedFalling = true;
                 }
-                else if (OwnerCell.PreStraightCell != null && OwnerCell.PreStraightCell.State != eCellState.Invalid &&
+                else if (OwnerCell.PreStraightCell != null && OwnerCell.PreStraightCell.State != eCellState.None &&
                          !Cell.IsPreStraightCellBlockByWall(OwnerCell.PreStraightCell, OwnerCell))
                 {
                     hasStatePreparedFalling = true;
@@ -51,7 +51,7 @@ namespace SelbeRix.Match3
                 {
                     foreach (var preCell in OwnerCell.PreCells)
                     {
-                        if (preCell.State != eCellState.Invalid && !Cell.IsPreStraightCellBlockByWall(preCell, OwnerCell))
+                        if (preCell.State != eCellState.None && !Cell.IsPreStraightCellBlockByWall(preCell, OwnerCell))
                         {
                             hasStatePreparedFalling = true;
                             break;
@@ -62,7 +62,7 @@ namespace SelbeRix.Match3
                     {
                         foreach (var preDialCell in OwnerCell.PreDiagonalCells)
                         {
-                            if (preDialCell.State != eCellState.Invalid &&
+                            if (preDialCell.State != eCellState.None &&
                                 !Cell.IsPreDiagonalCellBlockByWall(preDialCell, OwnerCell))
                             {
                                 hasStatePreparedFalling = true;

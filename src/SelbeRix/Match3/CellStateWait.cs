@@ -61,14 +61,14 @@ namespace SelbeRix.Match3
             var chessBoard = level.ChessBoard;
 
             //穿越优先级最高，其次是直接下落的格子，再次是斜方向上的格子
-            if (OwnerCell.PreStraightPortalCell != null && OwnerCell.PreStraightPortalCell.State != eCellState.Invalid)
+            if (OwnerCell.PreStraightPortalCell != null && OwnerCell.PreStraightPortalCell.State != eCellState.None)
             {
                 if (OwnerCell.PreStraightPortalCell.IsPreparedFalling)
                     FallingFromTo(OwnerCell.PreStraightPortalCell, OwnerCell, false);
                 return;
             }
 
-            if (OwnerCell.PreStraightCell != null && OwnerCell.PreStraightCell.State != eCellState.Invalid &&
+            if (OwnerCell.PreStraightCell != null && OwnerCell.PreStraightCell.State != eCellState.None &&
                 !Cell.IsPreStraightCellBlockByWall(OwnerCell.PreStraightCell, OwnerCell))
             {
                 if (OwnerCell.PreStraightCell.IsPreparedFalling)
@@ -78,7 +78,7 @@ namespace SelbeRix.Match3
 
 
             bool hasStatePreparedFalling = false;
-            var verticalCells = OwnerCell.PreCells.Where(c => c.State != eCellState.Invalid &&
+            var verticalCells = OwnerCell.PreCells.Where(c => c.State != eCellState.None &&
                                                               !Cell.IsPreStraightCellBlockByWall(c, OwnerCell))
                 .ToArray();
             // When vertical sources exist but none are ready, the cell waits for them instead of
@@ -104,7 +104,7 @@ namespace SelbeRix.Match3
             if (OwnerCell.PreDiagonalCells.Count > 0)
             {
                 var dialCells = OwnerCell.PreDiagonalCells
-                    .Where(c => c.State != eCellState.Invalid &&
+                    .Where(c => c.State != eCellState.None &&
                                 !Cell.IsPreDiagonalCellBlockByWall(c, OwnerCell)).ToArray();
                 if (dialCells.Length > 0)
                 {
@@ -172,7 +172,7 @@ namespace SelbeRix.Match3
 
             //event raise 
             SingletonDestroyOnLoad<CellLogicDelegate>.Inst.RaiseCellChipDrop(toCell, toCell.FallingProcess.Chips,
-                FrameSchedule.Inst.FrameCount, eDropMethod.Fall, toCell.FallingProcess);
+                FrameSchedule.Inst.FrameCount, (int)eDropMethod.Fall, toCell.FallingProcess);
         }
 
         List<ICell> _couldFallingDialognalCells = new List<ICell>();

@@ -34,7 +34,7 @@ namespace SelbeRix.Match3
                 {
                     // The checks run now and again after the delay, because the cell can change
                     // state or lose its chip in the delay frames.
-                    if (cell.State == eCellState.Filled || cell.State == eCellState.Idle)
+                    if (cell.State == eCellState.Filled || cell.State == eCellState.Wait)
                     {
                         if (cell.FirstDestroyableChip != null &&
                             cell.FirstDestroyableChip.CouldDestroyByHammer)
@@ -51,7 +51,7 @@ namespace SelbeRix.Match3
                             FrameSchedule.Inst.RegisterDelayAction(eFrameActionPriority.Other,
                                 () =>
                                 {
-                                    if (cell.State == eCellState.Filled || cell.State == eCellState.Idle)
+                                    if (cell.State == eCellState.Filled || cell.State == eCellState.Wait)
                                     {
                                         if (cell.FirstDestroyableChip != null &&
                                             cell.FirstDestroyableChip.CouldDestroyByHammer)

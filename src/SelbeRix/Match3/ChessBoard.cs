@@ -5,6 +5,7 @@ using UnityEngine;
 using SelbeRix.Config;
 using SelbeRix.Match3.Display;
 using SelbeRix.Match3.Editor;
+using Mechanism;
 
 
 
@@ -129,7 +130,7 @@ namespace SelbeRix.Match3
             }
             // A list that already has a trigger type other than Default gets its blast settings
             // reset to the normal values, so every blast starts from the same settings.
-            if (triggerList != null && triggerList.LastTriggerType != eBonusTriggerType.Default)
+            if (triggerList != null && triggerList.LastTriggerType != eBonusTriggerType.None)
             {
                 triggerList.BombExplodeType = eBombExplodeType.Normal;
                 triggerList.UnLockFalling = true;
@@ -2568,7 +2569,7 @@ namespace SelbeRix.Match3
             // cells that falling chips can reach from a birth point.
             for (int i = 0; i < _runtimeCells.Length; i++)
             {
-                _runtimeCells[i].SetFlag(eCellFlag.NotInitializeBirthReachable);
+                _runtimeCells[i].SetFlag(eCellFlag.UnReachable);
             }
 
             HashSet<ICell> birthCells = new HashSet<ICell>();
@@ -2734,7 +2735,7 @@ namespace SelbeRix.Match3
             {
                 return;
             }
-            cell.RemoveFlag(eCellFlag.NotInitializeBirthReachable);
+            cell.RemoveFlag(eCellFlag.UnReachable);
             cells.Add(cell);
 
             if (cell.NextStraightCell != null)
@@ -3064,7 +3065,7 @@ namespace SelbeRix.Match3
 
                     // 消除引起感染
 
-                    CellInfect.CheckInfectEachOther(_matchingCells, isAutoMatch ? CellInfect.InfectType.SAME_COLOR_AUTOMATIC : CellInfect.InfectType.SAME_COLOR, eCellDestroyType.Matching);
+                    CellInfect.CheckInfectEachOther(_matchingCells, isAutoMatch ? CellInfect.InfectType.AutoMatch : CellInfect.InfectType.SwapMatch, eCellDestroyType.Matching);
                 }
                 else
                 {
@@ -3082,7 +3083,7 @@ namespace SelbeRix.Match3
                         cell.Destroy(new CellDestroyParam(eCellDestroyType.Matching));
                     }
 
-                    CellInfect.CheckInfectEachOther(_matchingCells, isAutoMatch ? CellInfect.InfectType.SAME_COLOR_AUTOMATIC : CellInfect.InfectType.SAME_COLOR, eCellDestroyType.Matching);
+                    CellInfect.CheckInfectEachOther(_matchingCells, isAutoMatch ? CellInfect.InfectType.AutoMatch : CellInfect.InfectType.SwapMatch, eCellDestroyType.Matching);
                 }
 
                 // The combo counter multiplies the base score before it is incremented. The first
@@ -3539,12 +3540,12 @@ namespace SelbeRix.Match3
         /// once after frameCount ticks. The chips are exchanged only on success, after the
         /// animation.
         /// </summary>
-        public void playSwapAnim(Position pos1, Position pos2, bool isSuccess, Action successCallback, bool isSwapBlocked)
+        public void playSwapAnim(Position pos1, Position pos2, bool isSuccess, System.Action successCallback, bool isSwapBlocked)
         {
             Cell cell1 = GetCell(pos1);
             Cell cell2 = GetCell(pos2);
             int frameCount = isSuccess ? Match3Config.SuccessSwapFrame : Match3Config.FailSwapFrame;
-            Action callback = () =>
+            System.Action callback = () =>
             {
                 frameCount--;
                 if (frameCount > 0)

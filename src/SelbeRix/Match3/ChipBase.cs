@@ -287,12 +287,12 @@ namespace SelbeRix.Match3
             {
                 // AdditionalCells enter the destroyed state too, so multi-cell chips free their
                 // whole area.
-                this.Cell.EnterState(eCellState.InDestroyed, new CellStateJudgeFallingParam() { LockFrame = param.LockFrame, DestroyProtect = param.CellDestroyProtect});
+                this.Cell.EnterState(eCellState.JudgeFalling, new CellStateJudgeFallingParam() { LockFrame = param.LockFrame, DestroyProtect = param.CellDestroyProtect});
                 if (AdditionalCells != null)
                 {
                     for(int i = 0; i < AdditionalCells.Length; i++)
                     {
-                        AdditionalCells[i].EnterState(eCellState.InDestroyed, new CellStateJudgeFallingParam() { LockFrame = param.LockFrame, DestroyProtect = param.CellDestroyProtect});
+                        AdditionalCells[i].EnterState(eCellState.JudgeFalling, new CellStateJudgeFallingParam() { LockFrame = param.LockFrame, DestroyProtect = param.CellDestroyProtect});
                     }
                 }
 

@@ -19,6 +19,7 @@ namespace SelbeRix.Match3
     /// </summary>
     public enum eCellDestroyType
     {
+        None = -1,
         Matching,
         MatchingCascade,
         MatchingCascadeKiteFly,

@@ -116,6 +116,8 @@ namespace SelbeRix.Match3
         /// </summary>
         void SetFlag(int flag);
         void RemoveFlag(int flag);
+        void SetFlag(eCellFlag flag);
+        void RemoveFlag(eCellFlag flag);
 
         ICellChip SpawnChip(PBChip data, int grade, eSpawnType type = eSpawnType.Default);
         /// <summary>

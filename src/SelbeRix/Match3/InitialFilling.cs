@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using SelbeRix.Common;
 using SelbeRix.Config;
 using SelbeRix.Match3.Editor;
+using Mechanism;
+using Utils = Mechanism.Share;
 using UnityEngine;
 
 namespace SelbeRix.Match3

@@ -18,7 +18,7 @@ namespace SelbeRix.Match3
         public SpriteMask chessboardMask;
         private Canvas m_UiRoot;
 
-        public static Action LoadEnd = null;
+        public static System.Action LoadEnd = null;
 
         public GameCtrl GameCtrl { get; private set; }
         public BackgroundCtrl BackgroundCtrl { get; private set; }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using SelbeRix.Common;
 using UnityEngine;
 using static SelbeRix.Config.EChipType;
-using Position = SelbeRix.Common.Position;
+using Position = SelbeRix.Match3.Position;
 
 namespace SelbeRix.Match3
 {

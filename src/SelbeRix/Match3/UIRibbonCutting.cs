@@ -9,6 +9,7 @@ using Spine.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using AnimationState = Spine.AnimationState;
+using Animation = UnityEngine.Animation;
 
 namespace SelbeRix.Match3
 {
