@@ -60,7 +60,3 @@ public enum DirectionType
     Right,
 
 }
-
-public delegate void DragCallback();
-
-public delegate void DraggingCallback(Vector2 pos);

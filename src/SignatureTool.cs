@@ -11,6 +11,7 @@ using SelbeRix.Config;
 
 public delegate void DragCallback();
 public delegate void DraggingCallback(Vector2 screenPos);
+public delegate void LoadTextureCallback(Texture texture);
 
 //用于玩家签名
 public class SignatureTool : MonoBehaviour , IDragHandler ,IEndDragHandler , IBeginDragHandler

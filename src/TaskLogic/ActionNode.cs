@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using TableUtil;
-using UnityEditor;
 using UnityEngine;
 using XNode;
 using SelbeRix.Config;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TableUtil;
-using UnityEditor;
 using UnityEngine;
 using XNode;
 using SelbeRix.Config;
