@@ -39,25 +39,6 @@ namespace UnityEngine
         public static bool operator !=(Color x, Color y) => !(x == y);
         public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
         public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
-        public static void RGBToHSV(Color c, out float H, out float S, out float V)
-        {
-            float max = c.maxColorComponent, min = Mathf.Min(Mathf.Min(c.r, c.g), c.b), d = max - min;
-            V = max; S = max > 0 ? d / max : 0;
-            if (d == 0) { H = 0; return; }
-            float h = max == c.r ? (c.g - c.b) / d : max == c.g ? 2 + (c.b - c.r) / d : 4 + (c.r - c.g) / d;
-            h /= 6; if (h < 0) h += 1; H = h;
-        }
-        public static Color HSVToRGB(float H, float S, float V, bool hdr = true)
-        {
-            if (S == 0) return new Color(V, V, V);
-            float h = (H - Mathf.Floor(H)) * 6; int i = (int)h; float f = h - i;
-            float p = V * (1 - S), q = V * (1 - S * f), t = V * (1 - S * (1 - f));
-            switch (i % 6)
-            {
-                case 0: return new Color(V, t, p); case 1: return new Color(q, V, p); case 2: return new Color(p, V, t);
-                case 3: return new Color(p, q, V); case 4: return new Color(t, p, V); default: return new Color(V, p, q);
-            }
-        }
         public bool Equals(Color o) => r == o.r && g == o.g && b == o.b && a == o.a;
         public override bool Equals(object o) => o is Color c && Equals(c);
         public override int GetHashCode() => ((Vector4)this).GetHashCode();

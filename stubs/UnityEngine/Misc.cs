@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Gizmos, immediate-mode GUI (headless: nothing is drawn or clicked), Network, AndroidJava* (off Android), Profiler.
+// Stand-in for UnityEngine's Gizmos, immediate-mode GUI (headless: nothing is drawn or clicked), Network, AndroidJava* (off Android), Profiler (samples aren't kept).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -82,7 +82,6 @@ namespace UnityEngine
         public static bool Button(Rect position, string text) => false;
         public static bool Button(Rect position, string text, GUIStyle style) => false;
         public static string TextField(Rect position, string text) => text;
-        public static void DrawTexture(Rect position, Texture image) { }
     }
     public static class GUILayout
     {
@@ -103,8 +102,6 @@ namespace UnityEngine
         public static void EndVertical() { }
         public static void BeginArea(Rect screenRect) { }
         public static void EndArea() { }
-        public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) => scrollPosition;
-        public static void EndScrollView() { }
     }
 
     public struct NetworkPlayer
@@ -144,13 +141,7 @@ namespace UnityEngine.Profiling
 {
     public static class Profiler
     {
-        static readonly Stack<(string, DateTime)> samples = new Stack<(string, DateTime)>();
-        public static bool enabled { get; set; }
-        public static void BeginSample(string name) => samples.Push((name, DateTime.UtcNow));
-        public static void BeginSample(string name, Object targetObject) => BeginSample(name);
-        public static void EndSample() { if (samples.Count > 0) samples.Pop(); }
-        public static long GetTotalAllocatedMemoryLong() => GC.GetTotalMemory(false);
-        public static long GetTotalReservedMemoryLong() => GC.GetGCMemoryInfo().HeapSizeBytes;
-        public static long GetMonoUsedSizeLong() => GC.GetTotalMemory(false);
+        public static void BeginSample(string name) { }
+        public static void EndSample() { }
     }
 }

@@ -54,24 +54,6 @@ namespace UnityEngine
         }
         public override Bounds bounds { get { var b = new Bounds(transform.TransformPoint(center), Vector3.zero); var e = size / 2; foreach (var sx in new[] { -1, 1 }) foreach (var sy in new[] { -1, 1 }) foreach (var sz in new[] { -1, 1 }) b.Encapsulate(transform.TransformPoint(center + new Vector3(e.x * sx, e.y * sy, e.z * sz))); return b; } }
     }
-    public sealed class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        float WorldRadius { get { var s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)); } }
-        internal override bool Hit(Ray ray, out float dist, out Vector3 normal)
-        {
-            var c = transform.TransformPoint(center); float r = WorldRadius;
-            var oc = ray.origin - c; float b = Vector3.Dot(oc, ray.direction), q = oc.sqrMagnitude - r * r, disc = b * b - q;
-            dist = 0; normal = Vector3.zero;
-            if (disc < 0) return false;
-            dist = -b - Mathf.Sqrt(disc); if (dist < 0) dist = -b + Mathf.Sqrt(disc);
-            if (dist < 0) return false;
-            normal = (ray.GetPoint(dist) - c).normalized;
-            return true;
-        }
-        public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.one * WorldRadius * 2);
-    }
 
     public static class Physics
     {
@@ -149,11 +131,5 @@ namespace UnityEngine
     {
         public Vector2 size { get; set; } = Vector2.one;
         internal override Rect LocalRect => new Rect(offset - size / 2, size);
-    }
-    public sealed class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-        internal override Rect LocalRect => new Rect(offset - Vector2.one * radius, Vector2.one * radius * 2);
-        public override bool OverlapPoint(Vector2 point) => Live && ((Vector2)transform.InverseTransformPoint(point) - offset).sqrMagnitude <= radius * radius;
     }
 }

@@ -57,7 +57,6 @@ namespace UnityEngine
                 .Select(f => Path.ChangeExtension(Path.GetRelativePath(Root, f), null).Replace('\\', '/')).Distinct()
                 .Select(p => Load(p, type)).Where(o => o != null).ToArray();
         }
-        public static T GetBuiltinResource<T>(string path) where T : Object => (T)AssetReader.Placeholder(typeof(T), Path.GetFileNameWithoutExtension(path));
         public static void UnloadAsset(Object assetToUnload) { foreach (var k in cache.Where(kv => kv.Value == assetToUnload).Select(kv => kv.Key).ToList()) cache.Remove(k); }
         public static AsyncOperation UnloadUnusedAssets()
         {
@@ -65,9 +64,6 @@ namespace UnityEngine
             var op = new AsyncOperation(); op.Finish();
             return op;
         }
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object => FindObjectsOfTypeAll(typeof(T)).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfTypeAll(Type type) =>
-            GameObject.SceneObjects().SelectMany(g => new Object[] { g }.Concat(g.components)).Concat(cache.Values).Where(o => o && type.IsInstanceOfType(o)).Distinct().ToArray();
     }
 
     // Turns one stored asset (a file in Resources or an entry of a bundle) into an object of the asked type.
@@ -262,7 +258,6 @@ namespace UnityEngine
         }
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { var r = new AssetBundleCreateRequest { bundle = LoadFromMemory(binary) }; r.Finish(); return r; }
         public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() => loadedBundles.ToArray();
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (var b in loadedBundles.ToArray()) b.Unload(unloadAllObjects); }
 
         public bool isStreamedSceneAssetBundle => false;
         public string[] GetAllAssetNames() => assets.Select(kv => kv.Key).ToArray();
