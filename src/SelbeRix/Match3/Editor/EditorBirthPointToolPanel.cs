@@ -100,7 +100,7 @@ namespace SelbeRix.Match3.Editor
 			{
 					PointerEventData pevent = evt as PointerEventData;
 					// PointerClick passes PointerEventData, so the cast is expected to succeed.
-					MouseEvent(pevent.button, t_menu); 
+					MouseEvent((eEditorSimulateMouseButton)pevent.button, t_menu); 
 			});
 
 			trigger.triggers.Add(entry);
@@ -153,7 +153,7 @@ namespace SelbeRix.Match3.Editor
 				entry.callback.AddListener((BaseEventData evt) =>
 				{
 					PointerEventData pevent = evt as PointerEventData;
-					MouseEvent(pevent.button, t_menu);
+					MouseEvent((eEditorSimulateMouseButton)pevent.button, t_menu);
 				});
 
 				trigger.triggers.Add(entry);

@@ -74,7 +74,7 @@ namespace SelbeRix.Match3.Editor
 				cmentry.callback.AddListener((BaseEventData evt) => { 
 					PointerEventData pevent = evt as PointerEventData;
 					UIChipMenu tmenu = chipInst.GetComponent<UIChipMenu>();
-					HandleMouse(pevent.button, tmenu); 
+					HandleMouse((eEditorSimulateMouseButton)pevent.button, tmenu); 
 				});
 				cmtrigger.triggers.Add(cmentry);
 

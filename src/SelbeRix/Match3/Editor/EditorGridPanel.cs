@@ -516,7 +516,7 @@ namespace SelbeRix.Match3.Editor
                     GetGridIdx(eventData.position, out x, out y);
                     if (IsIndexValid(x, y))
                     {
-                        EditorBrush.Current.MouseUpdate(this, eventData.button, x, y, eventData.position);
+                        EditorBrush.Current.MouseUpdate(this, (eEditorSimulateMouseButton)eventData.button, x, y, eventData.position);
                     }
                 }
             }
@@ -580,7 +580,7 @@ namespace SelbeRix.Match3.Editor
                     if (IsIndexValid(x, y))
                     {
                         _brushing = true;
-                        EditorBrush.Current.MouseDown(this, eventData.button, x, y, eventData.position);
+                        EditorBrush.Current.MouseDown(this, (eEditorSimulateMouseButton)eventData.button, x, y, eventData.position);
                     }
                 }
             }
@@ -594,7 +594,7 @@ namespace SelbeRix.Match3.Editor
                 GetGridIdx(eventData.position, out x, out y);
                 if (IsIndexValid(x, y))
                 {
-                    EditorBrush.Current.MouseUp(this, eventData.button, x, y, eventData.position);
+                    EditorBrush.Current.MouseUp(this, (eEditorSimulateMouseButton)eventData.button, x, y, eventData.position);
                 }
             }
         }

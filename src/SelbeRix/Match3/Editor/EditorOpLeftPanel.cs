@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using UnityEngine;
 using UnityEngine.UI;
 using SelbeRix.Config;
+using SelbeRix.Common;
 using SelbeRix.Common.ClientEvents;
 using SelbeRix.Common.Match3;
 using IxneLix.Login;

@@ -76,7 +76,7 @@ namespace SelbeRix.Match3.Editor
 
 		public void Close()
 		{
-			MonoBehaviourSingleton<EditorUIMgr>.GetInstance().ShowGridPanel();
+			MonoBehaviourSingleton<EditorUIMgr>.GetInstance().ShowGridPanel(true);
 			MonoBehaviourSingleton<EditorUIMgr>.GetInstance().HideUI("brithpoint_weightPanel");
 		}
 
@@ -184,7 +184,7 @@ namespace SelbeRix.Match3.Editor
 				entry.callback.AddListener(delegate(BaseEventData evt)
 				{
 					PointerEventData pointerEventData2 = evt as PointerEventData;
-					HandleMouse(pointerEventData2.button, key.chip_id);
+					HandleMouse((eEditorSimulateMouseButton)pointerEventData2.button, key.chip_id);
 				});
 				eventTrigger.triggers.Add(entry);
 				chips.Add(key.chip_id, component.gameObject);

@@ -1,4 +1,5 @@
 using SelbeRix.Config;
+using SelbeRix.Common;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -125,7 +126,7 @@ namespace SelbeRix.Match3.Editor
 			entry.callback.AddListener(delegate(BaseEventData evt)
 			{
 				PointerEventData pointerEventData = evt as PointerEventData;
-				HandleMouse(pointerEventData.button, chip_id);
+				HandleMouse((eEditorSimulateMouseButton)pointerEventData.button, chip_id);
 			});
 			eventTrigger.triggers.Add(entry);
 			if (chips.ContainsKey(chip_id))
@@ -222,7 +223,7 @@ namespace SelbeRix.Match3.Editor
 			// one chip.
 			if (SingletonBase<EditorLevelDataMgr>.GetInstance().CurrentLevel.level_weight_bp[pattern_index] == null || SingletonBase<EditorLevelDataMgr>.GetInstance().CurrentLevel.level_weight_bp[pattern_index].chips.Count < 1)
 			{
-				MonoBehaviourSingleton<EditorUIMgr>.GetInstance().ShowTip("not have chips", isMove: true);
+				MonoBehaviourSingleton<EditorUIMgr>.GetInstance().ShowTip("not have chips", is_second: true);
 			}
 			else
 			{
