@@ -68,7 +68,7 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) list.Add(go);
                 foreach (var c in go.components)
-                    if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) list.Add(c);
+                    if (type.IsInstanceOfType(c)) list.Add(c);
             }
             return list.ToArray();
         }

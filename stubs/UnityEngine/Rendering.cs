@@ -10,9 +10,9 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
+        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
         public static Camera current => main;
-        public static Camera[] allCameras => Object.FindObjectsOfType<Camera>();
+        public static Camera[] allCameras => Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();
         public static int allCamerasCount => allCameras.Length;
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5;
