@@ -22,6 +22,11 @@ namespace SelbeRix.Match3
 
         }
 
+        protected static void CheckAddInfection(BonusTriggerList triggerList, ICell cell)
+        {
+            BonusTrigger.CheckAddInfection(triggerList, cell);
+        }
+
         /// <summary>
         /// List must have been set by the controller before Combine runs.
         /// </summary>

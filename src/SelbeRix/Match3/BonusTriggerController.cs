@@ -37,7 +37,7 @@ namespace SelbeRix.Match3 {
         /// Full activation of a chip's bonus: raises the trigger event, registers the trigger in
         /// the active list before running it, then scores it.
         /// </summary>
-        public void StartBonus(Position pos, ICellChip chip, ICellChip swapChip, BonusTriggerList triggerList) {
+        public void StartBonus(Position pos, ICellChip chip, ICellChip swapChip, BonusTriggerList triggerList = null) {
             if (_container == null) {
                 _container = LevelController.Inst.Level.ChessBoard;
             }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using SelbeRix.Common;
 using SelbeRix.Config;
 
 namespace SelbeRix.Match3

@@ -193,7 +193,7 @@ namespace SelbeRix.Match3
                     continue;
                 }
 
-                Cell cell = chessBoard.GetCell((uint)pos.x, (uint)pos.y);
+                Cell cell = chessBoard.GetCell(pos.x, pos.y);
                 if (cell == null)
                 {
                     continue;

@@ -642,7 +642,7 @@ namespace SelbeRix.Match3
         /// </summary>
         /// <param name="data"></param>
         /// <returns></returns>
-        public ICellChip SpawnChip(PBChip data, int grade, eSpawnType type = eSpawnType.Default)
+        public ICellChip SpawnChip(PBChip data, int grade = 0, eSpawnType type = eSpawnType.Default)
         {
             // The chip is set up and added first. A colour-layer chip then moves a waiting cell to
             // Filled, listeners are told, and an infection source counts toward the level goal as

@@ -37,7 +37,7 @@ namespace SelbeRix.Match3
         /// This is the only public way to fire onCellSelect; the event name is lower-case unlike
         /// the others, and subscribers must use that exact name.
         /// </summary>
-        public void RaiseCellSelect(Position? position, bool isSelected, bool isPress)
+        public void RaiseCellSelect(Position? position, bool isSelected, bool isPress = false)
         {
             onCellSelect?.Invoke(position, isSelected, isPress);
         }
@@ -137,13 +137,13 @@ namespace SelbeRix.Match3
         /// <summary>
         /// isSuccess lets listeners play a failed-use effect as well as a successful one.
         /// </summary>
-        public void RaiseCellUseBooster(eBoosterType boosterType, ICell cell1, ICell cell2, bool isSuccess)
+        public void RaiseCellUseBooster(eBoosterType boosterType, ICell cell1 = null, ICell cell2 = null, bool isSuccess = true)
         {
             OnCellUseBooster?.Invoke(boosterType, cell1, cell2, isSuccess);
         }
 
         //------------------------------ 定制事件和回调定义 ------------------------------//
-        public void RaiseCellBlanketCarpet(ICell cell, ICell fromCell, eCellDestroyType desType, int desPriority)
+        public void RaiseCellBlanketCarpet(ICell cell, ICell fromCell, eCellDestroyType desType, int desPriority = 0)
         {
             // desPriority is passed through unchanged for listeners to rank overlapping carpet
             // effects.

@@ -3645,7 +3645,7 @@ namespace SelbeRix.Match3
         /// 选择Booster
         /// </summary>
         /// <param name="booster"></param>
-        public void SetSelectedBooster(eBoosterType? booster)
+        public void SetSelectedBooster(eBoosterType? booster = null)
         {
             SelectedBooster = booster;
         }

@@ -578,7 +578,7 @@ namespace SelbeRix.Match3
             // Midpoint of the two cells, pushed half a cell onto the shared side when both pipes
             // lie on the same side. For example, cells (2,3) and (3,3) both on side 0 give (2.5,
             // 3.5).
-            var jointPoint = (Vector2)curPos + (Vector2)(nextPos - curPos) * 0.5f;
+            var jointPoint = curPos + (nextPos - curPos) * 0.5f;
             if (curPipes.Side == nextPipes.Side)
             {
                 switch (curPipes.Side)

@@ -175,7 +175,7 @@ namespace SelbeRix.Match3
                 int index = (int)SingletonDestroyOnLoad<LevelController>.Inst.Random.NextInt((uint)(cells.Length));
                 var cell = cells[index];
 
-                var cellst = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetKiteTarget(cell.Pos, remainCount);
+                var cellst = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetKiteTarget(cell.Pos, remainCount, BonusTriggerList.New());
                 foreach (var c in cellst)
                 {
                     if (c.FirstDestroyableChip != null)

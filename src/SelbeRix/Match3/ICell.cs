@@ -119,7 +119,7 @@ namespace SelbeRix.Match3
         void SetFlag(eCellFlag flag);
         void RemoveFlag(eCellFlag flag);
 
-        ICellChip SpawnChip(PBChip data, int grade, eSpawnType type = eSpawnType.Default);
+        ICellChip SpawnChip(PBChip data, int layer = 0, eSpawnType spawnType = eSpawnType.Default);
         /// <summary>
         /// The chip reserves the cell so falling will not fill it, but it is not shown yet.
         /// </summary>

@@ -75,7 +75,7 @@ namespace SelbeRix.Match3
         /// <summary>
         /// Returns at most count distinct cells; fewer if the board has too few candidates.
         /// </summary>
-        public List<ICell> GetCellsWithGoalChipId(List<uint> goalChipIds, Position kitePos, ICell[] cells, int count, BonusTriggerList bonusTriggerList, bool infection)
+        public List<ICell> GetCellsWithGoalChipId(List<uint> goalChipIds, Position kitePos, ICell[] cells, int count, BonusTriggerList bonusTriggerList, bool infection = false)
         {
             // The scratch arrays are shared between calls and must start empty each time.
             Array.Clear(selected, 0, selected.Length);

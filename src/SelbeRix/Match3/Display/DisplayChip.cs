@@ -452,7 +452,7 @@ namespace SelbeRix.Match3.Display
 
         }
 
-        public bool IsSpinePlaying(int index)
+        public bool IsSpinePlaying(int index = 0)
         {
             if (SpineAnimationState != null && SpineAnimationState.GetCurrent(index) != null)
                 return true;

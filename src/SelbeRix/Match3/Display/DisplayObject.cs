@@ -97,7 +97,7 @@ namespace SelbeRix.Match3.Display
         }
 
         LinkedList<ActionQueue> _actionQueues = new LinkedList<ActionQueue>();
-        public DisplayObjectActionQueue AccquireActionQueue(bool occupyMove, bool occupyAnim)
+        public DisplayObjectActionQueue AccquireActionQueue(bool occupyMove = true, bool occupyAnim = true)
         {
             DisplayObjectActionQueue queue = new DisplayObjectActionQueue(this, occupyMove, occupyAnim);
             // A new movement queue destroys and removes every existing queue that also claims

@@ -98,7 +98,7 @@ namespace SelbeRix.Match3.Display
         }
 
         //动画
-        public void RunAnim(string animName, bool loop, Action<string> evtHandle = null)
+        public void RunAnim(string animName, bool loop = true, Action<string> evtHandle = null)
         {
             Terminate();
             SpineAnimAction action = new SpineAnimAction(animName, loop, evtHandle);

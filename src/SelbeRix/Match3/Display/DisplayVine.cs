@@ -272,12 +272,12 @@ namespace SelbeRix.Match3.Display
                             LevelDisplayController.Inst.VineSet.AddCorners(curPipes.soil, gameInst);
                         });
                     }
-                }, Config.Match3Config.PipesWaterFlowFrame - 10);
+                }, Match3Config.PipesWaterFlowFrame - 10);
             }
             FrameSchedule.Inst.RegisterDelayAction(eFrameActionPriority.Other, () =>
             {
                 RecusiveNextPipes(curPipes.nextPipes);
-            }, Config.Match3Config.PipesWaterFlowFrame);
+            }, Match3Config.PipesWaterFlowFrame);
         }
     }
 }

@@ -319,7 +319,7 @@ namespace SelbeRix.Match3.Display
                 for (int j = 0; j < range.GetLength(1); j++)
                 {
                     var pos = range[i, j];
-                    var cell = Match3.Display.LevelController.Inst.Level.ChessBoard.GetCell(point + pos, true);
+                    var cell = LevelController.Inst.Level.ChessBoard.GetCell(point + pos, true);
                     if (cell != null)
                     {
                         var itr = cell.FirstCouldSwapChipNode;
