@@ -7,6 +7,7 @@ namespace Config { }
 namespace ConfigurationCollection { }
 namespace Framework.Log { }
 namespace Framework.Res { }
+namespace GameCenterSDK.RefGameCenter { }
 namespace GameClient { }
 namespace GameLogic.AI { }
 namespace GameUtils { }
@@ -14,6 +15,8 @@ namespace Games.M3.Consts { }
 namespace LevelObject { }
 namespace Lib.Core { }
 namespace LinqTools { }
+namespace LuaInterface { }
+namespace Newtonsoft.Json { }
 namespace Nirvana { }
 namespace PT.PBWhiteBoardCommon { }
 namespace PopStar.Common { }
@@ -47,7 +50,11 @@ namespace SelbeRix.Utility { }
 namespace SelbeRix.View { }
 namespace TableUtil { }
 namespace Telvovio.Collections.Constraint { }
+namespace Tencent.TDR.DataReport { }
 namespace TowerLevelLogic { }
+namespace UnityEngine.Rendering { }
+namespace UnityEngine.UI.Extensions { }
+namespace XLua { }
 namespace clientlua.Foundation.Event { }
 namespace clientlua.Foundation.Utility { }
 namespace lib.GuideAlert { }

@@ -1,4 +1,4 @@
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using System;
 using System.IO;
 using UnityEngine;
@@ -26,7 +26,7 @@ namespace SelbeRix
                         {
                             break;
                         }
-                        crc32Stream.Update(buffer, 0, n);
+                        crc32Stream.Update(new ArraySegment<byte>(buffer, 0, n));
                     }
                     value = crc32Stream.Value;
                 }
@@ -56,7 +56,7 @@ namespace SelbeRix
                     {
                         break;
                     }
-                    crc32Stream.Update(buffer, 0, n);
+                    crc32Stream.Update(new ArraySegment<byte>(buffer, 0, n));
                 }
                 value = crc32Stream.Value;
                 return true;

@@ -13,11 +13,6 @@ namespace SelbeRix
     /// </summary>
     public delegate bool GameObjectLoadComplete(string key, GameObject obj);
 
-    /// <summary>
-    /// Both values are uint, so quantity is never negative.
-    /// </summary>
-    public delegate void HandlePlayerBoostersNumChanged(uint boosterProductid, uint quantity);
-
     public delegate void HandlePlayerMapStatusConfirmed();
 
     public delegate void HandlePlayerMapStatusStepIdxRealChange(int gridIdx, string statusId, int stepIdx);

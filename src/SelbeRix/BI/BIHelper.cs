@@ -292,7 +292,7 @@ namespace SelbeRix.BI
                 if (Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork)
                 {
                     // Uses the legacy Network API to get the LAN address on Wi-Fi.
-                    return Network.player.ipAddress;
+                    return UnityEngine.Network.player.ipAddress;
                 }
 
                 if (Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork)
