@@ -498,7 +498,7 @@ public abstract class CharacterBase : MonoBehaviour
                     underBT = true;
                     currentBt = bt;
                     MonoBehaviourSingleton<TaskEventManager>.GetInstance()
-                        .StartAction(0, bt, null);
+                        .StartAction(0, bt, null, b => EndBehaviourTree(new ClientEvent(4001, new object[] { 0, bt })));
                     // Event 4001 carries the finished tree id as parameter 1. EndBehaviourTree
                     // checks it against currentBt.
                     MonoBehaviourSingleton<ClientEventManager>.GetInstance().RegisterEvent(

@@ -46,7 +46,7 @@ public class CharacterManager : MonoBehaviourSingleton<CharacterManager> {
         _characterNodeDic = new Dictionary<int, CharacterNode>();
         _characterGroupDic = new Dictionary<int, CharacterGroupNode>();
         var mGraph = Resources.Load<CharacterGraph>("Character Graph");
-        foreach (CharDataNodeBase node in mGraph.nodes) {
+        foreach (CharDataNodeBase node in mGraph.nodes.OfType<CharDataNodeBase>()) {
             if (node is CharacterNode) {
                 // Add throws if two nodes share an m_TmpCharId, so ids must be unique within each
                 // node kind.

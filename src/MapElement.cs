@@ -61,7 +61,7 @@ public class MapElement : MonoBehaviour
         interactionPoint = index;
     }
 
-    void Start()
+    void Awake()
     {
        // Stays null when the object has no SpecialElement component.
        m_SpecialElement= this.GetComponent<SpecialElement>();

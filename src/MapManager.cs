@@ -699,7 +699,7 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
         int gridRowIdxInChunk = gridRowIdx % chunkSize;
         int gridColIdxInChunk = gridColIdx % chunkSize;
 
-        gridIdxInChunk = gridRowIdxInChunk * chunkSize + gridColIdxInChunk;
+        gridIdxInChunk = gridRowIdxInChunk * Mathf.Min(chunkSize, colSize - chunkColIdx * chunkSize) + gridColIdxInChunk;
     }
 
     #region 地图数据序列化

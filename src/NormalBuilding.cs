@@ -144,8 +144,7 @@ public class NormalBuilding : BuildingBase
 
     protected override void CallbackOnPointerUp(BaseEventData data)
     {
-        // The base pointer-down handler is called here, not the pointer-up one.
-        base.CallbackOnPointerDown(data);
+        base.CallbackOnPointerUp(data);
         if (CameraController.IsLock)
         {
             return;

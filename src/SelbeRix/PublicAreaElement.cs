@@ -91,7 +91,7 @@ namespace SelbeRix
             // The screen shows only the first reward's amount, while AddReward grants every coin
             // reward.
             MonoBehaviourSingleton<UIManager>.GetInstance().OpenUI("UIMilestoneComplete", new UIMilestoneComplete.UIMilestoneCompleteData(UIMilestoneComplete.EContinueType.RibbonCutting, 
-                EItemType.Item_Coin, this.config.rewards[0].num, string.Empty, this.config.id));
+                EItemType.Item_Coin, this.config.rewards[0].num, string.Empty, this.config.id, 0));
         }
 
         private void AddReward()

@@ -38,6 +38,7 @@ namespace TaskLogic
 
         protected override void OnCreateDataNode(int dataId)
         {
+            base.OnCreateDataNode(dataId);
             m_Data.task_type = ETaskType.Task_Milestone;
             m_Data.event_code = ETriggerEvent.Event_TaskProgressPoint;
             m_Data.reward_type = EItemType.Item_Coin;

@@ -23,14 +23,14 @@ namespace IxneLix.MetaGame
 				Directory.CreateDirectory(AssetPathDefine.ArchivesPath + "/task");
 			}
 			string path = string.Format("{0}/task/{1}", AssetPathDefine.ArchivesPath, actionId);
-			using (File.OpenWrite(path))
+			using (Stream stream = File.Create(path))
 			{
+				Serializer.Serialize(stream, pBTaskEventRecord);
 			}
 		}
 
 		/// <summary>
-		/// Returns the file's record only in the sense of reading it; a missing file or a null
-		/// record both end without applying state.
+		/// Applies the saved record to the node tree; a missing file or a null record leaves it as is.
 		/// </summary>
 		public static IEnumerator Load(int actionId, IPersistentNode node)
 		{
@@ -46,6 +46,7 @@ namespace IxneLix.MetaGame
 					{
 						yield break;
 					}
+					node.DeSerialize(pBTaskEventRecord);
 				}
 			}
 			yield break;

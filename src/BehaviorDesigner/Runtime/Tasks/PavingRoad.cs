@@ -161,7 +161,7 @@ namespace BehaviorDesigner.Runtime.Tasks
             yield return MapManager.instance.StartCoroutine(BuildingManager.instance.RegularChangeSpecialCoroutine(roads, BuildingManager.PavingType.Vertical, 1, true));
             if (config.roadId != 0)
 			{
-				UIManager.GetInstance().OpenUI("p_namePanel");
+				UIManager.GetInstance().OpenUI("p_namePanel", UIName.ENameType.RoadName, config);
 			}else{
 				_end = true;
 			}

@@ -32,7 +32,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			yield return loader;
 			List<Cloud> clouds = loader.Data;
 			// Passes the list without a null check, unlike RemoveWeed.
-			yield return MonoBehaviourSingleton<BuildingManager>.GetInstance().RandomChangeSpecialCoroutine<Cloud>(clouds, 1f, true);
+			yield return MonoBehaviourSingleton<BuildingManager>.GetInstance().RandomChangeSpecialCoroutine<Cloud>(clouds, 1f, false);
 			yield return new WaitForSeconds(1f);
 			MonoBehaviourSingleton<MapManager>.GetInstance().ChangeMapStatusStep(this._areaId.Value, this._stepId.Value);
 			this._end = true;
