@@ -1,15 +1,122 @@
-// The start: does Unity's part for the headless game (data folders, the startup scene's root objects,
-// the frame loop). It grows with the Unity stand-in in stubs/UnityEngine.
+// The start: does Unity's part for the headless game (data folders, the startup scene's root objects, the frame
+// loop, each loaded scene's root objects), starts the servers' stand-in and stands in for the screen and touch.
 using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using SelbeRix;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Host
 {
     public static class Program
     {
+        public const int FrameLimit = 20000;
+        public static string Reached;
+
+
+        // args: [--offline] [data folder]; the data folder (default <repo>/persistent, or $GAME_DATA) holds the
+        // device's persistentDataPath (device/) and the servers' store (server/).
         public static int Main(string[] args)
         {
-            Console.WriteLine("host: the game library is built; the Unity stand-in that starts it is not in yet.");
+            var data = args.FirstOrDefault(a => !a.StartsWith("--")) ?? Environment.GetEnvironmentVariable("GAME_DATA");
+            var server = Start(data, !args.Contains("--offline"));
+            string line;
+            bool quit = false;
+            while (!quit && !Headless.QuitRequested && (line = Console.ReadLine()) != null) quit = !Command(line.Trim());
+            if (!quit) Run(() => Scenes.AtTown() || Scenes.Stuck, FrameLimit);
+            Console.WriteLine("host: " + (Scenes.AtTown() ? "reached the town" : "stopped in scene " + (Reached ?? "Startup")));
+            server?.Stop();
             return 0;
+        }
+
+        /// Sets the folders, starts the servers' stand-in (when online) and builds the startup scene.
+        public static Servers.GameServers Start(string data, bool online)
+        {
+            var repo = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(repo, "Assets", "Resources"))) repo = Path.GetDirectoryName(repo.TrimEnd('/', '\\'));
+            data ??= Path.Combine(repo, "persistent");
+            Headless.dataPath = Path.Combine(repo, "Assets");
+            Headless.persistentDataPath = Path.Combine(data, "device");
+            Headless.SceneBuilder = Scenes.Build;
+            Servers.GameServers server = null;
+            if (online)
+            {
+                var root = JsonUtility.FromJson<SelbeRix.Config.PBAppRoot>(File.ReadAllText(Path.Combine(Headless.dataPath, "Resources", "app_root.json")));
+                server = new Servers.GameServers(Path.Combine(data, "server"), new Uri(root.server_list.update_control).Port);
+                server.Start();
+            }
+            Scenes.Startup();
+            return server;
+        }
+
+        public static bool Run(Func<bool> done, int frames)
+        {
+            for (int i = 0; i < frames && !Headless.QuitRequested && !done(); i++) { Headless.Step(); Thread.Sleep(1); }
+            return done();
+        }
+
+        static bool Command(string line)
+        {
+            var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            switch (w.FirstOrDefault())
+            {
+                case null: return true;
+                case "quit": return false;
+                case "wait": Run(() => false, w.Length > 1 ? int.Parse(w[1]) : 1); return true;
+                case "screen": Screen(); return true;
+                case "click":
+                case "drag":
+                    var from = Find(w.ElementAtOrDefault(1));
+                    var to = w[0] == "drag" ? Find(w.ElementAtOrDefault(2)) : from;
+                    if (from != null && to != null) Touch(from, to);
+                    return true;
+                default: Console.WriteLine("host: commands are click <path>, drag <from> <to>, wait <frames>, screen, quit"); return true;
+            }
+        }
+
+        static GameObject Find(string path)
+        {
+            var go = path == null ? null : GameObject.Find(path);
+            if (go == null) Console.WriteLine("host: no active object " + path);
+            return go;
+        }
+
+        // A finger down on from, moved to to over a few frames, then lifted: pointer events and Input as Unity gives them.
+        static void Touch(GameObject from, GameObject to)
+        {
+            Vector2 a = from.transform.position, b = to.transform.position;
+            Input.mousePosition = a;
+            Input.Press(KeyCode.Mouse0);
+            PointerInput.Down(from, a);
+            Headless.Step();
+            for (int i = 1; from != to && i <= 5; i++)
+            {
+                var p = Vector2.Lerp(a, b, i / 5f);
+                Input.mousePosition = p;
+                PointerInput.Enter(to, p);
+                PointerInput.Drag(p);
+                Headless.Step();
+            }
+            PointerInput.Up();
+            Input.Release(KeyCode.Mouse0);
+            Headless.Step();
+        }
+
+        // The active objects under the canvases, with their texts.
+        static void Screen()
+        {
+            foreach (var c in UnityEngine.Object.FindObjectsOfType<Canvas>().Where(c => c.transform.parent == null && c.gameObject.activeInHierarchy))
+                Print(c.transform, 0);
+        }
+
+        static void Print(Transform t, int depth)
+        {
+            var text = t.GetComponent<Text>();
+            Console.WriteLine(new string(' ', depth * 2) + t.name + (text != null && !string.IsNullOrEmpty(text.text) ? ": " + text.text : ""));
+            foreach (Transform child in t) if (child.gameObject.activeSelf) Print(child, depth + 1);
         }
     }
 }

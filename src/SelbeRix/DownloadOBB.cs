@@ -10,7 +10,8 @@ namespace SelbeRix
 {
     public class DownloadOBB : DownloadHandlerScript
     {
-        const string URL = "https://cdn.example/client";
+        // On the CDN of app_root's update server.
+        static string URL => new Uri(new Uri(JsonUtility.FromJson<SelbeRix.Config.PBAppRoot>(Resources.Load("app_root").ToString()).server_list.update_control), "/cdn/client").ToString();
 
         /// <summary>
         /// Never cleared. A retry whose config request fails reuses the info parsed on an earlier

@@ -162,12 +162,13 @@ namespace SelbeRix
             if (System.IO.File.Exists(localList))
             {
                 m_DownloadingList = ProtoBufUtility.LoadPbFromJsonFile<PBFileVersionList>(localList);
-                if (m_DownloadingList.data_version != m_TargetDataVersion)
+                if (m_DownloadingList == null || m_DownloadingList.data_version != m_TargetDataVersion)
                 {
                     CancelDownloading();
                 }
+                else StartCoroutine(BatchDownload());
             }
-            else
+            if (!System.IO.File.Exists(localList))
             {
                 FileUtility.TryDelete(GetLocalTempPath(PendingList));
 				

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Gizmos, immediate-mode GUI (headless: nothing is drawn or clicked), Network, AndroidJava* (off Android), Profiler (samples aren't kept).
+// Stand-in for UnityEngine's Gizmos, immediate-mode GUI (headless: nothing is drawn or clicked), Network, AndroidJava* (answering as a device), Profiler (samples aren't kept).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -113,22 +113,41 @@ namespace UnityEngine
         public static NetworkPlayer player => new NetworkPlayer();
     }
 
-    // Off Android, Unity's Java bridge is unavailable: every use throws, as the engine does outside an Android player.
+    // Off Android there is no JVM: the bridge answers the calls the game makes as an Android device with storage room
+    // and every permission granted; any other call throws, as a missing Java method does.
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) => throw new Exception("AndroidJavaObject is only supported on Android (" + className + ")");
+        readonly string name;
+        readonly object value;
+        public AndroidJavaObject(string className, params object[] args) { name = className; value = args?.FirstOrDefault(); }
         protected AndroidJavaObject() { }
-        public void Call(string methodName, params object[] args) => throw new Exception("Java calls are only supported on Android");
-        public T Call<T>(string methodName, params object[] args) => throw new Exception("Java calls are only supported on Android");
-        public T Get<T>(string fieldName) => throw new Exception("Java calls are only supported on Android");
-        public void CallStatic(string methodName, params object[] args) => throw new Exception("Java calls are only supported on Android");
-        public T CallStatic<T>(string methodName, params object[] args) => throw new Exception("Java calls are only supported on Android");
-        public T GetStatic<T>(string fieldName) => throw new Exception("Java calls are only supported on Android");
+        object Answer(string member) => (name, member) switch
+        {
+            (_, "hasPermission") => true,
+            (_, "requestPermission") => null,
+            ("android.os.Environment", "getExternalStorageState") => "mounted",
+            ("android.os.Environment", "getExternalStorageDirectory") => new AndroidJavaObject("java.io.File", Application.persistentDataPath),
+            ("java.io.File", "getAbsolutePath") => value,
+            ("com.unity3d.player.UnityPlayer", "currentActivity") => new AndroidJavaObject("android.app.Activity"),
+            ("android.app.Activity", "getPackageName") => Application.identifier,
+            ("android.app.Activity", "getPackageManager") => new AndroidJavaObject("android.content.pm.PackageManager"),
+            ("android.content.pm.PackageManager", "getPackageInfo") => new AndroidJavaObject("android.content.pm.PackageInfo"),
+            ("android.content.pm.PackageInfo", "versionCode") => Application.version.Split('.').Aggregate(0, (a, p) => a * 1000 + int.Parse(p)),
+            ("android.app.Activity", "GetSDCardBlockSize") => 4096L,
+            ("android.app.Activity", "GetSDCardAvailableBlockCount") => new System.IO.DriveInfo(Application.persistentDataPath).AvailableFreeSpace / 4096,
+            _ => throw new Exception("AndroidJavaException: java.lang.NoSuchMethodError: " + name + "." + member),
+        };
+        public void Call(string methodName, params object[] args) => Answer(methodName);
+        public T Call<T>(string methodName, params object[] args) => (T)Answer(methodName);
+        public T Get<T>(string fieldName) => (T)Answer(fieldName);
+        public void CallStatic(string methodName, params object[] args) => Answer(methodName);
+        public T CallStatic<T>(string methodName, params object[] args) => (T)Answer(methodName);
+        public T GetStatic<T>(string fieldName) => (T)Answer(fieldName);
         public void Dispose() { }
     }
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) => throw new Exception("AndroidJavaClass is only supported on Android (" + className + ")");
+        public AndroidJavaClass(string className) : base(className) { }
     }
     public class AndroidJavaProxy
     {

@@ -1,0 +1,116 @@
+// The scenes' root objects with the serialized fields the scenes set. Classes not in the build yet are named, so a
+// scene whose scripts are missing says so and the run stops there.
+using System;
+using System.Linq;
+using SelbeRix;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class Scenes
+    {
+        public static bool Stuck;
+
+        static GameObject Node(string name, Transform parent, bool active = true)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.SetActive(active);
+            if (parent != null) go.transform.SetParent(parent, false);
+            return go;
+        }
+
+        static T Add<T>(string name, Transform parent, bool active = true) where T : Component => Node(name, parent, active).AddComponent<T>();
+
+        static Button Btn(string name, Transform parent, string text, out Text label)
+        {
+            var b = Add<Button>(name, parent);
+            label = Add<Text>("Text", b.transform);
+            label.text = text;
+            return b;
+        }
+
+        // A script by its class name (null, and the run stops, while it isn't in the build).
+        static Component Script(GameObject go, string type)
+        {
+            var t = typeof(GameStartup).Assembly.GetType(type);
+            if (t == null) { Console.WriteLine("host: " + type + " is not in the build yet"); Stuck = true; return null; }
+            return go.AddComponent(t);
+        }
+
+        static GameObject Root(string name, Action<GameObject> fill)
+        {
+            var go = Node(name, null, false);
+            fill(go);
+            go.SetActive(true);
+            return go;
+        }
+
+        static void EventSystem() => Root("EventSystem", go => { go.AddComponent<EventSystem>(); });
+
+        // The startup scene: GameStartup on the canvas, the loading view UIResLoading and the permission tip.
+        public static void Startup()
+        {
+            Stuck = false;
+            EventSystem();
+            Root("Canvas", go =>
+            {
+                go.AddComponent<Canvas>();
+                go.AddComponent<CanvasScaler>();
+                var loading = Add<UIResLoading>("Loading", go.transform, false);
+                var l = loading.transform;
+                loading.IndicateText = Add<Text>("IndicateText", l);
+                loading.ProgressText = Add<Text>("ProgressText", l);
+                loading.ProgressSlider = Add<Slider>("ProgressSlider", l);
+                loading.MessageBox = Node("MessageBox", l, false);
+                var m = loading.MessageBox.transform;
+                loading.MessageText = Add<Text>("MessageText", m);
+                loading.MessageBtn = Btn("MessageBtn", m, "OK", out loading.SingleOkText);
+                loading.MessageOkBtn = Btn("MessageOkBtn", m, "OK", out loading.OkText);
+                loading.MessageCancelBtn = Btn("MessageCancelBtn", m, "Cancel", out loading.CancelText);
+                var permission = go.AddComponent<AndroidPermissionManager>();
+                permission.TipText = Add<Text>("TipText", go.transform, false);
+                permission.ContinueBtn = Btn("ContinueBtn", go.transform, "Continue", out _);
+                permission.ContinueBtn.gameObject.SetActive(false);
+                var install = go.AddComponent<InstallManager>();
+                install.CanvasRoot = (RectTransform)go.transform;
+                install._loadingScript = loading;
+                install.LoadingUI = loading.gameObject;
+                go.AddComponent<GameStartup>().GameModeSelection = Node("GameModeSelection", go.transform, false).transform;
+            });
+        }
+
+        public static void Build(string scene)
+        {
+            Console.WriteLine("host: loading scene " + scene);
+            Program.Reached = scene;
+            switch (scene)
+            {
+                case "LaunchGame":
+                    EventSystem();
+                    Canvases();
+                    Root("LauncherGame", go => Script(go, "SelbeRix.LauncherGame"));
+                    break;
+                default:
+                    Console.WriteLine("host: no scene " + scene);
+                    Stuck = true;
+                    break;
+            }
+        }
+
+        // The UI canvases: UIManager opens its views under Canvas0..Canvas3 of the root Canvas, seen by GuiCamera.
+        static void Canvases()
+        {
+            Root("GuiCamera", go => go.AddComponent<Camera>());
+            Root("Canvas", go =>
+            {
+                go.AddComponent<Canvas>();
+                go.AddComponent<CanvasScaler>();
+                for (int i = 0; i < 4; i++) Add<Canvas>("Canvas" + i, go.transform);
+            });
+        }
+
+        public static bool AtTown() => UnityEngine.Object.FindObjectsOfType<Canvas>().Any(c => c.gameObject.activeInHierarchy && c.transform.Cast<Transform>().Any(t => t.name.StartsWith("GameView") && t.gameObject.activeInHierarchy));
+    }
+}
