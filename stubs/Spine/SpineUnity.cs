@@ -6,7 +6,6 @@ using UnityEngine;
 
 namespace Spine.Unity
 {
-    [CreateAssetMenu]
     public class SkeletonDataAsset : ScriptableObject
     {
         public TextAsset skeletonJSON;
