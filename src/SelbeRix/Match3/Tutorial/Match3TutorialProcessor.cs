@@ -194,7 +194,7 @@ namespace SelbeRix.Match3.Tutorial
             {
                 MonoBehaviourSingleton<BIManager>.instance
                     .LogTutorials(MonoBehaviourSingleton<SelbeRix.Tutorial.TutorialManager>.instance.Data.id,
-                        stepData.move);
+                        stepData.move, 0);
             }
 
             // Set per step; OnClearStep restores it to true.
