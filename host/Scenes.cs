@@ -13,9 +13,9 @@ namespace Host
     {
         public static bool Stuck;
 
-        static GameObject Node(string name, Transform parent, bool active = true)
+        static GameObject Node(string name, Transform parent, bool active = true, bool rect = true)
         {
-            var go = new GameObject(name, typeof(RectTransform));
+            var go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
             go.SetActive(active);
             if (parent != null) go.transform.SetParent(parent, false);
             return go;
@@ -39,9 +39,9 @@ namespace Host
             return go.AddComponent(t);
         }
 
-        static GameObject Root(string name, Action<GameObject> fill)
+        static GameObject Root(string name, Action<GameObject> fill, bool rect = true)
         {
-            var go = Node(name, null, false);
+            var go = Node(name, null, false, rect);
             fill(go);
             go.SetActive(true);
             return go;
@@ -91,6 +91,22 @@ namespace Host
                     EventSystem();
                     Canvases();
                     Root("LauncherGame", go => Script(go, "SelbeRix.LauncherGame"));
+                    break;
+                case "MetaGame":
+                    EventSystem();
+                    Canvases();
+                    // The town's camera: its controller starts disabled (MetaGameLaunch enables it once the map is in).
+                    Root("Main Camera", go =>
+                    {
+                        go.tag = "MainCamera";
+                        var cam = go.AddComponent<Camera>();
+                        cam.orthographic = true;
+                        cam.orthographicSize = 4;
+                        if (Script(go, "CameraController") is Behaviour b) b.enabled = false;
+                    }, false);
+                    Root("TileContent", _ => { }, false);
+                    Root("TempContent", _ => { }, false);
+                    Root("MetaGameLaunch", go => Script(go, "MetaGameLaunch"), false);
                     break;
                 default:
                     Console.WriteLine("host: no scene " + scene);
