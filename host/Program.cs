@@ -37,10 +37,14 @@ namespace Host
         {
             var repo = AppContext.BaseDirectory;
             while (!Directory.Exists(Path.Combine(repo, "Assets", "Resources"))) repo = Path.GetDirectoryName(repo.TrimEnd('/', '\\'));
-            data ??= Path.Combine(repo, "persistent");
+            data = Directory.CreateDirectory(data ?? Path.Combine(repo, "persistent")).FullName;
             Headless.dataPath = Path.Combine(repo, "Assets");
             Headless.persistentDataPath = Path.Combine(data, "device");
             Headless.SceneBuilder = Scenes.Build;
+            // The device keeps its id from run to run.
+            var id = Path.Combine(data, "device_id");
+            if (!File.Exists(id)) File.WriteAllText(id, SystemInfo.deviceUniqueIdentifier);
+            SystemInfo.deviceUniqueIdentifier = File.ReadAllText(id);
             Servers.GameServers server = null;
             if (online)
             {
