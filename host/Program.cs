@@ -4,7 +4,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using SelbeRix;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -15,7 +14,6 @@ namespace Host
     {
         public const int FrameLimit = 20000;
         public static string Reached;
-
 
         // args: [--offline] [data folder]; the data folder (default <repo>/persistent, or $GAME_DATA) holds the
         // device's persistentDataPath (device/) and the servers' store (server/).
