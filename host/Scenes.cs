@@ -47,7 +47,7 @@ namespace Host
             return go;
         }
 
-        static void EventSystem() => Root("EventSystem", go => { go.AddComponent<EventSystem>(); });
+        static GameObject EventSystem() => Root("EventSystem", go => go.AddComponent<EventSystem>());
 
         // The startup scene: GameStartup on the canvas, the loading view UIResLoading and the permission tip.
         public static void Startup()
@@ -88,13 +88,12 @@ namespace Host
             switch (scene)
             {
                 case "LaunchGame":
-                    EventSystem();
+                    // The UI lives on across the later scenes (DontDestroy).
+                    EventSystem().AddComponent<DontDestroy>();
                     Canvases();
                     Root("LauncherGame", go => Script(go, "SelbeRix.LauncherGame"));
                     break;
                 case "MetaGame":
-                    EventSystem();
-                    Canvases();
                     // The town's camera: its controller starts disabled (MetaGameLaunch enables it once the map is in).
                     Root("Main Camera", go =>
                     {
@@ -115,12 +114,13 @@ namespace Host
             }
         }
 
-        // The UI canvases: UIManager opens its views under Canvas0..Canvas3 of the root Canvas, seen by GuiCamera.
+        // The UI canvases, kept across scenes: UIManager opens its views under Canvas0..Canvas3 of the root Canvas, seen by GuiCamera.
         static void Canvases()
         {
-            Root("GuiCamera", go => go.AddComponent<Camera>());
+            Root("GuiCamera", go => { go.AddComponent<Camera>(); go.AddComponent<DontDestroy>(); });
             Root("Canvas", go =>
             {
+                go.AddComponent<DontDestroy>();
                 go.AddComponent<Canvas>();
                 go.AddComponent<CanvasScaler>();
                 for (int i = 0; i < 4; i++) Add<Canvas>("Canvas" + i, go.transform);
