@@ -1,10 +1,13 @@
 // Namespaces that using lines name and that hold nothing the files use; declared so the lines resolve.
+namespace Animancer { }
 namespace App.ClassExtensions { }
 namespace App.GameMode { }
 namespace Assets.Scripts.SelbeRix.Config { }
 namespace BrivaTiaTool { }
+namespace Coffee.UIEffects { }
 namespace Config { }
 namespace ConfigurationCollection { }
+namespace Cysharp.Threading.Tasks { }
 namespace Framework.Log { }
 namespace Framework.Res { }
 namespace GameCenterSDK.RefGameCenter { }
@@ -53,6 +56,7 @@ namespace Telvovio.Collections.Constraint { }
 namespace Tencent.TDR.DataReport { }
 namespace TowerLevelLogic { }
 namespace UnityEngine.Rendering { }
+namespace UnityEngine.SocialPlatforms { }
 namespace UnityEngine.UI.Extensions { }
 namespace XLua { }
 namespace clientlua.Foundation.Event { }

@@ -1,6 +1,5 @@
 using SelbeRix.Config;
 using UnityEngine;
-using Encoder = AltSrc.GifEncoder.Encoder;
 using SelbeRix.Common;
 using DG.Tweening;
 using SelbeRix.Match3.Data;
