@@ -46,8 +46,6 @@ namespace SelbeRix.NetworkSystem { }
 namespace SelbeRix.Platform { }
 namespace SelbeRix.StateMgr { }
 namespace SelbeRix.Tools { }
-namespace SelbeRix.UI.Common.CustomDataType { }
-namespace SelbeRix.UI.Common.Visitors { }
 namespace SelbeRix.UI.Controller { }
 namespace SelbeRix.Utility { }
 namespace SelbeRix.View { }

@@ -4,7 +4,6 @@ using SelbeRix.Common;
 using UnityEngine;
 using SelbeRix.Config;
 using Spine;
-using SelbeRix.UI.Common.Visitors;
 
 namespace SelbeRix.Match3.Display
 {

@@ -5,7 +5,6 @@ using SelbeRix.Config;
 using SelbeRix.Common;
 using SelbeRix.Match3.Data;
 using Spine;
-using SelbeRix.UI.Common.CustomDataType;
 
 
 namespace SelbeRix.Match3.Display
