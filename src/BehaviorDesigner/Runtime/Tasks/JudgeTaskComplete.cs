@@ -12,7 +12,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         public SharedInt taskId;   
         public override TaskStatus OnUpdate()
         {
-            return TaskStatus.Running;
+            return SelbeRix.PlayerLogic.GetInstance().TaskLogic.JudgeTaskComplete(taskId.Value) ? TaskStatus.Success : TaskStatus.Failure;
         }
         void Start()
         {
