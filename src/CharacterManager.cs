@@ -1,5 +1,6 @@
 using UnityEngine;
 using SelbeRix.Data;
+using SelbeRix;
 using SelbeRix.Common;
 using System.Collections.Generic;
 using TaskLogic;
