@@ -69,7 +69,7 @@ namespace SelbeRix.Match3.Display {
             // "hurt_1", and the chip is removed immediately on completion.
             if (ChipOwner.Grade <= 0)
             {
-                var disa = PlaySpineAnimation(track.trackIndex + 1, "disappear", false);
+                var disa = PlaySpineAnimation(track.TrackIndex + 1, "disappear", false);
                 if (disa != null)
                 {
                     disa.Delay = GetAnimationByName("hurt_1").Duration / 2;
