@@ -2100,8 +2100,8 @@ namespace SelbeRix.Match3.Editor
             // An empty prefix and namespace keep the xmlns attributes out of the file.
             ns.Add("", "");
             serializer.Serialize(sw, levelsetting, ns);
-            fileStream.Close();
             sw.Close();
+            fileStream.Close();
             MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent(GameEventID.E_Editor_RefushData, true);
         }
 
