@@ -43,7 +43,7 @@ namespace SelbeRix.Common.Match3
 
             if (m_UserId != 0)
             {
-                PlayerPrefs.SetInt("token", m_UserId);
+                PlayerPrefs.SetInt("token0", m_UserId);
                 PlayerPrefs.SetInt("token1", m_Timestamp);
                 PlayerPrefs.SetString("token2", m_DeviceToken);
                 PlayerPrefs.Save();
@@ -57,9 +57,9 @@ namespace SelbeRix.Common.Match3
 
         private bool GetTokenNow()
         {
-            if (PlayerPrefs.HasKey("token"))
+            if (PlayerPrefs.HasKey("token0"))
             {
-                m_UserId = PlayerPrefs.GetInt("token");
+                m_UserId = PlayerPrefs.GetInt("token0");
                 m_Timestamp = PlayerPrefs.GetInt("token1");
                 m_DeviceToken = PlayerPrefs.GetString("token2");
             }

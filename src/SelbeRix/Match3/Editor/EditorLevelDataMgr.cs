@@ -2193,7 +2193,7 @@ namespace SelbeRix.Match3.Editor
 
         private void LoadLevelDefault()
         {
-            string path = string.Format("{0}/{1}.xml", AssetPathDefine.StreamingAssetsPath, GameViewUtils.DefaultName);
+            string path = string.Format("{0}/{1}.xml", Application.streamingAssetsPath, GameViewUtils.DefaultName);
             UtilLayer.g_level_path = string.Empty;
             UtilLayer.g_level_name = string.Empty;
             m_currentlevel.Load(path);

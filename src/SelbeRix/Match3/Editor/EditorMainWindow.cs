@@ -13,10 +13,24 @@ namespace SelbeRix.Match3.Editor
 
         public RectTransform Tip;
         public Text TipText;
+        static bool s_setUp;
 
+        // The editor's setups run before the panels start: the managers once a run, EventCount on each
+        // entry (test-play cleared it), then the last level edited.
         void Awake()
         {
             Inst = this;
+            if (!s_setUp)
+            {
+                s_setUp = true;
+                EditorChipResourceMgr.GetInstance().Init();
+                EditorLevelDataMgr.GetInstance().Init();
+                LevelTargetDataManager.GetInstance().Init();
+                EditorBrithPointMgr.GetInstance().Init();
+                EditorRandomChipManager.GetInstance().Init();
+            }
+            EventCount.GetInstance().Init();
+            EditorLevelDataMgr.GetInstance().LoadLastEditorLevel();
         }
 
         void OnDestroy()
@@ -25,6 +39,7 @@ namespace SelbeRix.Match3.Editor
             {
                 Inst = null;
             }
+            EventCount.GetInstance().Clear();
         }
 
         public void ShowTip(string tip, Vector2 screenPosition)

@@ -66,7 +66,6 @@ namespace SelbeRix.Match3.Editor
 
         /// <summary>
         /// This empties the tally, so every later count reads zero until Init runs again.
-        /// Spawn-point handlers stay attached.
         /// </summary>
         public void Clear()
         {
@@ -75,6 +74,8 @@ namespace SelbeRix.Match3.Editor
             {
                 MonoBehaviourSingleton<ClientEventManager>.instance.UnRegisterEvent((int)m_chips[i].chip_id, HandleChipsCount, true);
             }
+            SingletonBase<EditorLevelDataMgr>.GetInstance().OnBrithPointPlace -= BrithPointChange;
+            SingletonBase<EditorLevelDataMgr>.GetInstance().BrithPointRemove -= BrithPointRemove;
         }
 
         /// <summary>

@@ -37,7 +37,7 @@ namespace SelbeRix.Match3.Editor
         public PBLevelBoosters boosters;
 
         /// <summary>
-        /// A new level starts playable: a 30-step limit, a goal of 10 of chip 1, one seed of 0, and
+        /// A new level starts playable: a 30-step limit, a goal of 10 of chip 1, stars at 500/5000/50000, one seed of 0, and
         /// a birth pattern with chips 1 to 6 at equal weight.
         /// </summary>
         public LevelData()
@@ -53,6 +53,7 @@ namespace SelbeRix.Match3.Editor
             // 30-step limit, not an unlimited one.
             SetLevelGoalData(ELevelLimit.none, 0);
             SetCollectionData(null);
+            m_level_goal.star_scores.AddRange(new uint[] { 500, 5000, 50000 });
             level_cameraData = new List<PBCameraInfo>();
             level_seeds = new List<PBSeed>();
             PBSeed data = new PBSeed();
