@@ -2100,8 +2100,8 @@ namespace SelbeRix.Match3.Editor
             // An empty prefix and namespace keep the xmlns attributes out of the file.
             ns.Add("", "");
             serializer.Serialize(sw, levelsetting, ns);
-            fileStream.Close();
             sw.Close();
+            fileStream.Close();
             MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent(GameEventID.E_Editor_RefushData, true);
         }
 
@@ -2193,7 +2193,7 @@ namespace SelbeRix.Match3.Editor
 
         private void LoadLevelDefault()
         {
-            string path = string.Format("{0}/{1}.xml", AssetPathDefine.StreamingAssetsPath, GameViewUtils.DefaultName);
+            string path = string.Format("{0}/{1}.xml", Application.streamingAssetsPath, GameViewUtils.DefaultName);
             UtilLayer.g_level_path = string.Empty;
             UtilLayer.g_level_name = string.Empty;
             m_currentlevel.Load(path);
