@@ -11,11 +11,14 @@ namespace Host
     {
         public static Match3Game Build()
         {
+            if (UnityEngine.EventSystems.EventSystem.current == null) new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
             new GameObject("GeneralInput").AddComponent<SelbeRix.Match3.Display.GeneralInput>();
             var root = new GameObject("Match3Game");
             root.SetActive(false);
             var cam = new GameObject("Camera").AddComponent<Camera>();
             cam.orthographic = true;
+            cam.tag = "MainCamera";
+            cam.transform.position = new Vector3(0, 0, -10);
             cam.transform.SetParent(root.transform, false);
             var game = root.AddComponent<Match3Game>();
             game.camera = cam;

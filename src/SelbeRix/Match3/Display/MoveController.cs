@@ -8,7 +8,7 @@ namespace SelbeRix.Match3.Display {
     /// </summary>
     public class MoveController
     {
-        private bool            _paused = false;
+        private bool            _paused = true;
         public int              BeginFrame;
         public int              DueFrame;
         public Vector3          BeginPos;

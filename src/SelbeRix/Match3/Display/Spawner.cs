@@ -206,7 +206,7 @@ namespace SelbeRix.Match3.Display
         }
 
         public DisplayChip BindDisplayChip(GameInstance gameInstance) {
-            var displayChip = new DisplayChip();
+            var displayChip = gameInstance.gameObject.AddComponent<DisplayChip>();
             displayChip.BindToTheGameInstance(gameInstance);
             gameInstance.MyDisplayChip = displayChip;
             return displayChip;
