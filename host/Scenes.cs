@@ -108,6 +108,7 @@ namespace Host
                     Root("MetaGameLaunch", go => Script(go, "MetaGameLaunch"), false);
                     break;
                 default:
+                    if (EditorScene.Build(scene)) break;
                     Console.WriteLine("host: no scene " + scene);
                     Stuck = true;
                     break;

@@ -1,0 +1,50 @@
+// The level editor's scenes: LaunchEditor (LauncherGame bound for Landscape_Editor) and Landscape_Editor's root
+// objects with the serialized fields the scene sets.
+using SelbeRix;
+using SelbeRix.Match3.Editor;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class EditorScene
+    {
+        static GameObject Node(string name, Transform parent)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            if (parent != null) go.transform.SetParent(parent, false);
+            return go;
+        }
+
+        public static bool Build(string scene)
+        {
+            if (scene == "LaunchEditor")
+            {
+                Node("EventSystem", null).AddComponent<EventSystem>();
+                var go = Node("LauncherGame", null);
+                go.SetActive(false);
+                go.AddComponent<LauncherGame>().m_Scene_name = "Landscape_Editor";
+                go.SetActive(true);
+                return true;
+            }
+            if (scene != "Landscape_Editor") return false;
+            // Canvas_Editor: the window (its setups run first), the grid and the chips drawn on it.
+            var canvas = Node("Canvas_Editor", null);
+            canvas.SetActive(false);
+            canvas.AddComponent<Canvas>();
+            canvas.AddComponent<EditorUIConfig>();
+            var window = canvas.AddComponent<EditorMainWindow>();
+            window.Tip = (RectTransform)Node("Tip", canvas.transform).transform;
+            window.TipText = window.Tip.gameObject.AddComponent<Text>();
+            window.Tip.gameObject.SetActive(false);
+            var grid = Node("EditorGridPanel", canvas.transform).AddComponent<EditorGridPanel>();
+            grid.ContentRTF = (RectTransform)Node("Content", grid.transform).transform;
+            var chips = Node("ChessBoard", grid.ContentRTF).AddComponent<EditorGridChipPanel>();
+            chips.Grid = grid;
+            grid.GridChipPanelRTF = (RectTransform)chips.transform;
+            canvas.SetActive(true);
+            return true;
+        }
+    }
+}
