@@ -17,6 +17,17 @@ namespace Host
             return go;
         }
 
+        static EditorGridRulerPanel Ruler(Transform parent, EditorGridPanel grid, EditorGridRulerPanel.eRulerDirection dir)
+        {
+            var ruler = Node("EditorGridRulerPanel" + dir, parent).AddComponent<EditorGridRulerPanel>();
+            ruler.Direction = dir;
+            ruler.Grid = grid;
+            ruler.MaskRectTransform = (RectTransform)Node("Mask", ruler.transform).transform;
+            ruler.Layout = Node("Ruler", ruler.MaskRectTransform).AddComponent<GridLayoutGroup>();
+            ruler.RulerRectTransform = (RectTransform)ruler.Layout.transform;
+            return ruler;
+        }
+
         public static bool Build(string scene)
         {
             if (scene == "LaunchEditor")
@@ -43,6 +54,7 @@ namespace Host
             var chips = Node("ChessBoard", grid.ContentRTF).AddComponent<EditorGridChipPanel>();
             chips.Grid = grid;
             grid.GridChipPanelRTF = (RectTransform)chips.transform;
+            grid.Rulers = new[] { Ruler(canvas.transform, grid, EditorGridRulerPanel.eRulerDirection.Top), Ruler(canvas.transform, grid, EditorGridRulerPanel.eRulerDirection.Left) };
             canvas.SetActive(true);
             return true;
         }
