@@ -55,6 +55,7 @@ namespace Host
             chips.Grid = grid;
             grid.GridChipPanelRTF = (RectTransform)chips.transform;
             grid.Rulers = new[] { Ruler(canvas.transform, grid, EditorGridRulerPanel.eRulerDirection.Top), Ruler(canvas.transform, grid, EditorGridRulerPanel.eRulerDirection.Left) };
+            Node("EditorOpLeftPanel", canvas.transform).AddComponent<EditorOpLeftPanel>();
             canvas.SetActive(true);
             return true;
         }

@@ -1,5 +1,8 @@
+using System;
 using System.IO;
+using System.Linq;
 using System.Xml.Serialization;
+using SelbeRix;
 using SelbeRix.Config;
 using SelbeRix.Match3.Editor;
 using UnityEngine;
@@ -29,6 +32,58 @@ namespace Game.Tests
                 Assert.Equal("forest", setting.level_name);
             }
             Directory.Delete(dir, true);
+        }
+
+        // The editor from its start: a new level from the template, cells and a birth point painted, checked, saved
+        // as <name>_<id>.xml and opened again.
+        [Fact]
+        public void NewLevelPaintedCheckedSavedAndOpenedAgain()
+        {
+            Headless.Reset();
+            var data = Path.Combine(Path.GetTempPath(), "edit-" + Guid.NewGuid().ToString("N"));
+            // A first run installs the game; on the next start the editor is chosen on the start screen.
+            Host.Program.Start(data, false);
+            try
+            {
+                Assert.True(Host.Program.Run(() => Host.Program.Reached == "LaunchGame", 3000));
+                Headless.Reset();
+                Host.Program.Start(data, false);
+                UnityEngine.Object.FindObjectOfType<GameStartup>().OnClickMatch3EditorMode();
+                Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
+                var mgr = EditorLevelDataMgr.GetInstance();
+                var res = EditorChipResourceMgr.GetInstance();
+                mgr.CreatNewLevel();
+                Assert.Equal(3, mgr.CurrentLevel.level_goal.star_scores.Count);
+                Assert.Equal(30u, mgr.GoalSetp);
+                Headless.Step(30);
+
+                for (int x = 0; x < 4; x++)
+                    for (int y = 0; y < 3; y++)
+                        mgr.Place(x, y, res.GetChipByType(EChipType.CT_Background));
+                Headless.Step(30);
+                string err;
+                bool runable;
+                Assert.False(mgr.CheckLevelDataRunable(out err, out runable));
+                Assert.Equal("have one birthpoint at least！！！！", err);
+                mgr.Place(1, 2, res.GetChipByType(EChipType.CT_BirthPoint));
+                Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
+
+                string dir = EditorLevelManager.GetInstance().GetFullPath("default") + "/";
+                mgr.SaveFileToLocal(dir, "meadow", "42");
+                mgr.CreatNewLevel();
+                Assert.Empty(mgr.ListCells);
+                mgr.LoadFileFromLocal(dir + "meadow_42.xml");
+                Assert.Equal("42", mgr.CurrentLevel.LevelId);
+                Assert.Equal(12, mgr.ListCells.Count);
+                Assert.Equal(EChipType.CT_BirthPoint, mgr.GetBoardCell(1, 2).birth_point.pattern_type);
+                Headless.Step(30);
+                Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
+            }
+            finally
+            {
+                Headless.Reset();
+                Directory.Delete(data, true);
+            }
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,7 +17,7 @@ namespace SelbeRix.Match3.Editor
         static bool s_setUp;
 
         // The editor's setups run before the panels start: the managers once a run, EventCount on each
-        // entry (test-play cleared it), then the last level edited.
+        // entry (test-play cleared it); then the last level edited is opened again.
         void Awake()
         {
             Inst = this;
@@ -30,6 +31,12 @@ namespace SelbeRix.Match3.Editor
                 EditorRandomChipManager.GetInstance().Init();
             }
             EventCount.GetInstance().Init();
+        }
+
+        // After the panels' Start, which listen for the level's load.
+        IEnumerator Start()
+        {
+            yield return null;
             EditorLevelDataMgr.GetInstance().LoadLastEditorLevel();
         }
 
