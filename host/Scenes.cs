@@ -115,7 +115,7 @@ namespace Host
         }
 
         // The UI canvases, kept across scenes: UIManager opens its views under Canvas0..Canvas3 of the root Canvas, seen by GuiCamera.
-        static void Canvases()
+        public static void Canvases()
         {
             Root("GuiCamera", go => { go.AddComponent<Camera>(); go.AddComponent<DontDestroy>(); });
             Root("Canvas", go =>
