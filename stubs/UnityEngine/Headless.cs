@@ -129,7 +129,8 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var s in SceneManager.loaded.ToArray()) foreach (var go in s.roots.ToArray()) DestroyNow(go);
+            // Again for objects that OnDestroy handlers create (a singleton asked for while going).
+            for (int i = 0; i < 3; i++) foreach (var s in SceneManager.loaded.ToArray()) foreach (var go in s.roots.ToArray()) DestroyNow(go);
             behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
             QuitRequested = false;
             Time.Reset(); SceneManager.Reset(); Input.Reset(); Resources.cache.Clear();

@@ -1,5 +1,10 @@
+using System;
+using System.IO;
 using System.Linq;
+using SelbeRix;
+using SelbeRix.Common;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -22,6 +27,48 @@ namespace Game.Tests
             Assert.Contains(grid[4 * 5 + 2], path);
             for (int i = 1; i < path.Count; i++)
                 Assert.Contains(path[i], grid.GetSurroundingDatas(path[i - 1]));
+        }
+
+        // From what LaunchGame leaves (bundles installed, manifest, UI canvases, a saved profile) to the HUD over the map.
+        [Fact]
+        public void MetaGameSceneReachesTheHudWithTheProfilesCoinsAndHearts()
+        {
+            Headless.Reset();
+            var dir = Path.Combine(Path.GetTempPath(), "town-" + Guid.NewGuid().ToString("N"));
+            var assets = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../Assets"));
+            Headless.dataPath = assets;
+            Headless.persistentDataPath = dir;
+            Headless.SceneBuilder = Host.Scenes.Build;
+            try
+            {
+                var res = Path.Combine(assets, "StreamingAssets/res_android");
+                foreach (var f in Directory.GetFiles(res, "*", SearchOption.AllDirectories))
+                {
+                    var to = Path.Combine(dir, "res_android", Path.GetRelativePath(res, f));
+                    Directory.CreateDirectory(Path.GetDirectoryName(to));
+                    File.Copy(f, to);
+                }
+                AppManifest.GetInstance().LoadInfo();
+                Host.Scenes.Canvases();
+                var profile = LogicSingleton<PlayerDataManager>.GetInstance().GetNewbiesConfig().newbie_profile;
+                profile.account.user_id = "townplayer";
+                profile.balance.gold_coin = 1234;
+                profile.balance.heart = 3;
+                PlayerDataManager.SavePlayerProfile(profile);
+
+                GameManager.instance.LoadMetaGameLogin();
+
+                Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
+                Assert.Equal(4, MapManager.gridContainer.col);
+                var texts = UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.gameObject.activeInHierarchy).ToDictionary(t => t.transform.parent.name + "/" + t.name, t => t.text);
+                Assert.Equal("1234", texts["image_gold/Text"]);
+                Assert.Equal("3", texts["image_power/Num"]);
+            }
+            finally
+            {
+                Headless.Reset();
+                Directory.Delete(dir, true);
+            }
         }
     }
 }
