@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Xml.Serialization;
 using SelbeRix;
 using SelbeRix.Config;
 using SelbeRix.Match3.Editor;
@@ -12,30 +10,8 @@ namespace Game.Tests
 {
     public class EditorTests
     {
-        [Fact]
-        public void SaveWritesNameIdXmlAndKeepsThePreviousFileAsBak()
-        {
-            Headless.Reset();
-            string dir = Path.Combine(Path.GetTempPath(), "editor_" + Path.GetRandomFileName()) + "/";
-            var mgr = EditorLevelDataMgr.GetInstance();
-            mgr.CurrentLevel = new LevelData();
-            mgr.SaveFileToLocal(dir, "forest", "7");
-            mgr.SaveFileToLocal(dir, "forest", "7");
-
-            string path = dir + "forest_7.xml";
-            Assert.True(File.Exists(path + ".bak"));
-            Assert.Equal(path, PlayerPrefs.GetString("LastLevelFile"));
-            using (var file = File.OpenRead(path))
-            {
-                var setting = (PBLevelSetting)new XmlSerializer(typeof(PBLevelSetting)).Deserialize(file);
-                Assert.Equal("7", setting.level_id);
-                Assert.Equal("forest", setting.level_name);
-            }
-            Directory.Delete(dir, true);
-        }
-
         // The editor from its start: a new level from the template, cells and a birth point painted, checked, saved
-        // as <name>_<id>.xml and opened again.
+        // as <name>_<id>.xml (the old file kept as .bak) and opened again.
         [Fact]
         public void NewLevelPaintedCheckedSavedAndOpenedAgain()
         {
@@ -70,6 +46,9 @@ namespace Game.Tests
 
                 string dir = EditorLevelManager.GetInstance().GetFullPath("default") + "/";
                 mgr.SaveFileToLocal(dir, "meadow", "42");
+                mgr.SaveFileToLocal(dir, "meadow", "42");
+                Assert.True(File.Exists(dir + "meadow_42.xml.bak"));
+                Assert.Equal(dir + "meadow_42.xml", PlayerPrefs.GetString("LastLevelFile"));
                 mgr.CreatNewLevel();
                 Assert.Empty(mgr.ListCells);
                 mgr.LoadFileFromLocal(dir + "meadow_42.xml");
