@@ -59,8 +59,7 @@ namespace SelbeRix
         public static LoginYield YieldLogin { get; set; }
 
         /// <summary>
-        /// LoadFirstScene returns one of these, but nothing shown clears _keepWaiting, so a caller
-        /// that yields on it waits indefinitely.
+        /// LoadFirstScene returns one of these; LoadMetaGameLogin clears _keepWaiting.
         /// </summary>
         public class LoadFirstSceneYield : CustomYieldInstruction
         {
@@ -190,7 +189,7 @@ namespace SelbeRix
             }
 
             PerformanceHelper.Begin("login");
-            var yieldFirstScene = new LoadFirstSceneYield();
+            var yieldFirstScene = _firstSceneYield = new LoadFirstSceneYield();
 
             // 先检查是否可以登录成功，不成功会在函数里面重连
             PerformanceHelper.Begin("proLoginCheckcount");
@@ -248,8 +247,11 @@ namespace SelbeRix
             return yieldFirstScene;
         }
 
+        LoadFirstSceneYield _firstSceneYield;
         public void LoadMetaGameLogin()
         {
+            // Online or offline, the first scene is on its way: LauncherGame stops waiting.
+            if (_firstSceneYield != null) _firstSceneYield._keepWaiting = false;
             PerformanceHelper.End("login");
             // Switching state here starts Update ticking LogicMain, which is initialised on the
             // next line.

@@ -42,7 +42,7 @@ public class UILogin : UIBase
     private void OnClickLoginBtn()
     {
         Util.PlayEffSound("button_click");
-        MonoBehaviourSingleton<GameManager>.instance.Login();
+        MonoBehaviourSingleton<GameManager>.instance.StartCoroutine(MonoBehaviourSingleton<GameManager>.instance.Login());
     }
     public override IEnumerator PlayCloseAnim()
     {
