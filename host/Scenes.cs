@@ -108,6 +108,7 @@ namespace Host
                     Root("MetaGameLaunch", go => Script(go, "MetaGameLaunch"), false);
                     break;
                 default:
+                    if (EditorScene.Build(scene)) break;
                     Console.WriteLine("host: no scene " + scene);
                     Stuck = true;
                     break;
@@ -115,7 +116,7 @@ namespace Host
         }
 
         // The UI canvases, kept across scenes: UIManager opens its views under Canvas0..Canvas3 of the root Canvas, seen by GuiCamera.
-        static void Canvases()
+        public static void Canvases()
         {
             Root("GuiCamera", go => { go.AddComponent<Camera>(); go.AddComponent<DontDestroy>(); });
             Root("Canvas", go =>
