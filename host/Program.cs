@@ -26,6 +26,7 @@ namespace Host
             while (!quit && !Headless.QuitRequested && (line = Console.ReadLine()) != null) quit = !Command(line.Trim());
             if (!quit) Run(() => Scenes.AtTown() || Scenes.Stuck, FrameLimit);
             Console.WriteLine("host: " + (Scenes.AtTown() ? "reached the town" : "stopped in scene " + (Reached ?? "Startup")));
+            Application.Quit();
             server?.Stop();
             return 0;
         }
