@@ -31,13 +31,26 @@ namespace Host
             return 0;
         }
 
-        /// Sets the folders, starts the servers' stand-in (when online) and builds the startup scene.
-        public static Servers.GameServers Start(string data, bool online)
+        /// Sets the folders, starts the servers' stand-in (when online, on app_root's port or the one given) and
+        /// builds the startup scene.
+        public static Servers.GameServers Start(string data, bool online, int port = 0)
         {
             var repo = AppContext.BaseDirectory;
             while (!Directory.Exists(Path.Combine(repo, "Assets", "Resources"))) repo = Path.GetDirectoryName(repo.TrimEnd('/', '\\'));
             data = Directory.CreateDirectory(data ?? Path.Combine(repo, "persistent")).FullName;
-            Headless.dataPath = Path.Combine(repo, "Assets");
+            var assets = Path.Combine(repo, "Assets");
+            var appRoot = File.ReadAllText(Path.Combine(assets, "Resources", "app_root.json"));
+            var listed = new Uri(JsonUtility.FromJson<SelbeRix.Config.PBAppRoot>(appRoot).server_list.update_control).Port;
+            if (port != 0 && port != listed)
+            {
+                // The game reads Assets through links, with an app_root naming the port given.
+                var over = Path.Combine(data, "Assets");
+                Link(assets, over);
+                Link(Path.Combine(assets, "Resources"), Path.Combine(over, "Resources"));
+                File.WriteAllText(Path.Combine(over, "Resources", "app_root.json"), appRoot.Replace(":" + listed + "/", ":" + port + "/"));
+                assets = over;
+            }
+            Headless.dataPath = assets;
             Headless.persistentDataPath = Path.Combine(data, "device");
             Headless.SceneBuilder = Scenes.Build;
             // The device keeps its id from run to run.
@@ -47,12 +60,22 @@ namespace Host
             Servers.GameServers server = null;
             if (online)
             {
-                var root = JsonUtility.FromJson<SelbeRix.Config.PBAppRoot>(File.ReadAllText(Path.Combine(Headless.dataPath, "Resources", "app_root.json")));
-                server = new Servers.GameServers(Path.Combine(data, "server"), new Uri(root.server_list.update_control).Port);
+                server = new Servers.GameServers(Path.Combine(data, "server"), port != 0 ? port : listed);
                 server.Start();
             }
             Scenes.Startup();
             return server;
+        }
+
+        static void Link(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (var e in Directory.GetFileSystemEntries(from))
+            {
+                var link = Path.Combine(to, Path.GetFileName(e));
+                if (Path.Exists(link) || e.EndsWith("Resources") || e.EndsWith("app_root.json")) continue;
+                if (Directory.Exists(e)) Directory.CreateSymbolicLink(link, e); else File.CreateSymbolicLink(link, e);
+            }
         }
 
         public static bool Run(Func<bool> done, int frames)

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using SelbeRix;
 using SelbeRix.Common;
 using UnityEngine;
@@ -13,8 +15,13 @@ namespace Game.Tests
         public void StartupSceneInstallsChecksForUpdatesAndLoadsLaunchGame()
         {
             Headless.Reset();
-            var dir = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
-            var server = Host.Program.Start(dir, true);
+            var dir = Path.Combine(AppContext.BaseDirectory, "start");
+            if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            var server = Host.Program.Start(dir, true, port);
             try
             {
                 Assert.True(Host.Program.Run(() => Host.Program.Reached == "LaunchGame", 3000));
@@ -24,8 +31,8 @@ namespace Game.Tests
             finally
             {
                 server.Stop();
+                // dir stays: the game's path statics keep pointing into it for the later tests of this process.
                 Headless.Reset();
-                Directory.Delete(dir, true);
             }
         }
     }
