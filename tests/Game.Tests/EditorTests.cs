@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using SelbeRix;
 using SelbeRix.Config;
+using SelbeRix.Match3;
 using SelbeRix.Match3.Editor;
 using UnityEngine;
 using Xunit;
@@ -11,9 +12,9 @@ namespace Game.Tests
     public class EditorTests
     {
         // The editor from its start: a new level from the template, cells and a birth point painted, checked, saved
-        // as <name>_<id>.xml (the old file kept as .bak) and opened again.
+        // as <name>_<id>.xml (the old file kept as .bak), opened again and test-played.
         [Fact]
-        public void NewLevelPaintedCheckedSavedAndOpenedAgain()
+        public void NewLevelPaintedCheckedSavedOpenedAndTestPlayed()
         {
             Headless.Reset();
             var data = Path.Combine(Path.GetTempPath(), "edit-" + Guid.NewGuid().ToString("N"));
@@ -56,6 +57,17 @@ namespace Game.Tests
                 Assert.Equal(12, mgr.ListCells.Count);
                 Assert.Equal(EChipType.CT_BirthPoint, mgr.GetBoardCell(1, 2).birth_point.pattern_type);
                 Headless.Step(30);
+                Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
+
+                // Test-play: the game scene gets this level; back in the editor the same level is open and counted.
+                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().RunLevel("meadow");
+                Assert.True(Host.Program.Run(() => Host.Program.Reached == DisplayResolution.GameViewUtils.GameSceneName, 100));
+                Assert.Equal(12, Match3PlayData.GetInstance().Data.chess_board.cells.Count);
+                UnityEngine.SceneManagement.SceneManager.LoadScene("Landscape_Editor");
+                Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 100));
+                Headless.Step(30);
+                Assert.Equal("42", mgr.CurrentLevel.LevelId);
+                Assert.Equal(12, mgr.ListCells.Count);
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
             }
             finally
