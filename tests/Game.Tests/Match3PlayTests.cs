@@ -20,6 +20,7 @@ namespace Game.Tests
             Headless.dataPath = Path.Combine(repo, "Assets");
             var dir = Path.Combine(Path.GetTempPath(), "m3-" + Guid.NewGuid().ToString("N"));
             Headless.persistentDataPath = Directory.CreateDirectory(dir).FullName;
+            var cached = AssetPathDefine.CachedBundlePath;
             AssetPathDefine.CachedBundlePath = Path.Combine(dir, AssetPathDefine.BundleFolder);
             var bundles = Path.Combine(Headless.dataPath, "StreamingAssets", "res_android");
             foreach (var f in Directory.GetFiles(bundles, "*", SearchOption.AllDirectories))
@@ -64,6 +65,7 @@ namespace Game.Tests
                 Match3Game.LoadEnd = null;
                 Headless.Reset();
                 LogicSingleton<PlayerLogic>.ReleaseInstance();
+                AssetPathDefine.CachedBundlePath = cached;
                 Directory.Delete(dir, true);
             }
         }
