@@ -34,15 +34,19 @@ namespace Game.Tests
                 Assert.Equal(30u, mgr.GoalSetp);
                 Headless.Step(30);
 
+                // The palette selects a brush; each press on the grid hands the brush its cell.
+                var grid = UnityEngine.Object.FindObjectOfType<EditorGridPanel>();
+                EditorBrush.Selected(EChipType.CT_Background, res.GetChipByType(EChipType.CT_Background), null);
                 for (int x = 0; x < 4; x++)
-                    for (int y = 0; y < 3; y++)
-                        mgr.Place(x, y, res.GetChipByType(EChipType.CT_Background));
+                    for (int y = -3; y < 0; y++)
+                        EditorBrush.Current.MouseDown(grid, eEditorSimulateMouseButton.Left, x, y, Vector2.zero);
                 Headless.Step(30);
                 string err;
                 bool runable;
                 Assert.False(mgr.CheckLevelDataRunable(out err, out runable));
                 Assert.Equal("have one birthpoint at least！！！！", err);
-                mgr.Place(1, 2, res.GetChipByType(EChipType.CT_BirthPoint));
+                EditorBrush.Selected(EChipType.CT_BirthPoint, res.GetChipByType(EChipType.CT_BirthPoint), null);
+                EditorBrush.Current.MouseDown(grid, eEditorSimulateMouseButton.Left, 1, -1, Vector2.zero);
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
 
                 string dir = EditorLevelManager.GetInstance().GetFullPath("default") + "/";
@@ -55,7 +59,7 @@ namespace Game.Tests
                 mgr.LoadFileFromLocal(dir + "meadow_42.xml");
                 Assert.Equal("42", mgr.CurrentLevel.LevelId);
                 Assert.Equal(12, mgr.ListCells.Count);
-                Assert.Equal(EChipType.CT_BirthPoint, mgr.GetBoardCell(1, 2).birth_point.pattern_type);
+                Assert.Equal(EChipType.CT_BirthPoint, mgr.GetBoardCell(1, -1).birth_point.pattern_type);
                 Headless.Step(30);
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
 
