@@ -44,13 +44,14 @@ namespace Game.Tests
                 var res = Path.Combine(assets, "StreamingAssets/res_android");
                 foreach (var f in Directory.GetFiles(res, "*", SearchOption.AllDirectories))
                 {
-                    var to = Path.Combine(dir, "res_android", Path.GetRelativePath(res, f));
+                    // The game fixes its folders once per process (AssetPathDefine), as on a device.
+                    var to = Path.Combine(AssetPathDefine.CachedBundlePath, Path.GetRelativePath(res, f));
                     Directory.CreateDirectory(Path.GetDirectoryName(to));
-                    File.Copy(f, to);
+                    File.Copy(f, to, true);
                 }
                 AppManifest.GetInstance().LoadInfo();
                 Host.Scenes.Canvases();
-                var profile = LogicSingleton<PlayerDataManager>.GetInstance().GetNewbiesConfig().newbie_profile;
+                var profile = ProtoBuf.Serializer.DeepClone(LogicSingleton<PlayerDataManager>.GetInstance().GetNewbiesConfig().newbie_profile);
                 profile.account.user_id = "townplayer";
                 profile.balance.gold_coin = 1234;
                 profile.balance.heart = 3;
@@ -63,11 +64,14 @@ namespace Game.Tests
                 var texts = UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.gameObject.activeInHierarchy).ToDictionary(t => t.transform.parent.name + "/" + t.name, t => t.text);
                 Assert.Equal("1234", texts["image_gold/Text"]);
                 Assert.Equal("3", texts["image_power/Num"]);
+                // Entering the town stages the login character (990000001) at the map's nav point 1.
+                Assert.True(Host.Program.Run(() => CharacterManager.instance.GetCharacter(101)?.gameObject.activeSelf == true, 300));
+                Assert.Equal((Vector2)NavigationPointManager.GetInstance().GetNavPoint(1).position, (Vector2)CharacterManager.instance.GetCharacter(101).transform.position);
             }
             finally
             {
                 Headless.Reset();
-                Directory.Delete(dir, true);
+                foreach (var d in new[] { dir, AssetPathDefine.CachedBundlePath }) if (Directory.Exists(d)) Directory.Delete(d, true);
             }
         }
     }
