@@ -1,6 +1,8 @@
+using System;
 using System.IO;
-using System.Xml.Serialization;
+using SelbeRix;
 using SelbeRix.Config;
+using SelbeRix.Match3;
 using SelbeRix.Match3.Editor;
 using UnityEngine;
 using Xunit;
@@ -9,26 +11,70 @@ namespace Game.Tests
 {
     public class EditorTests
     {
+        // The editor from its start: a new level from the template, cells and a birth point painted, checked, saved
+        // as <name>_<id>.xml (the old file kept as .bak), opened again and test-played.
         [Fact]
-        public void SaveWritesNameIdXmlAndKeepsThePreviousFileAsBak()
+        public void NewLevelPaintedCheckedSavedOpenedAndTestPlayed()
         {
             Headless.Reset();
-            string dir = Path.Combine(Path.GetTempPath(), "editor_" + Path.GetRandomFileName()) + "/";
-            var mgr = EditorLevelDataMgr.GetInstance();
-            mgr.CurrentLevel = new LevelData();
-            mgr.SaveFileToLocal(dir, "forest", "7");
-            mgr.SaveFileToLocal(dir, "forest", "7");
-
-            string path = dir + "forest_7.xml";
-            Assert.True(File.Exists(path + ".bak"));
-            Assert.Equal(path, PlayerPrefs.GetString("LastLevelFile"));
-            using (var file = File.OpenRead(path))
+            var data = Path.Combine(Path.GetTempPath(), "edit-" + Guid.NewGuid().ToString("N"));
+            // A first run installs the game; on the next start the editor is chosen on the start screen.
+            Host.Program.Start(data, false);
+            try
             {
-                var setting = (PBLevelSetting)new XmlSerializer(typeof(PBLevelSetting)).Deserialize(file);
-                Assert.Equal("7", setting.level_id);
-                Assert.Equal("forest", setting.level_name);
+                Assert.True(Host.Program.Run(() => Host.Program.Reached == "LaunchGame", 3000));
+                Headless.Reset();
+                Host.Program.Start(data, false);
+                UnityEngine.Object.FindObjectOfType<GameStartup>().OnClickMatch3EditorMode();
+                Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
+                var mgr = EditorLevelDataMgr.GetInstance();
+                var res = EditorChipResourceMgr.GetInstance();
+                mgr.CreatNewLevel();
+                Assert.Equal(3, mgr.CurrentLevel.level_goal.star_scores.Count);
+                Assert.Equal(30u, mgr.GoalSetp);
+                Headless.Step(30);
+
+                for (int x = 0; x < 4; x++)
+                    for (int y = 0; y < 3; y++)
+                        mgr.Place(x, y, res.GetChipByType(EChipType.CT_Background));
+                Headless.Step(30);
+                string err;
+                bool runable;
+                Assert.False(mgr.CheckLevelDataRunable(out err, out runable));
+                Assert.Equal("have one birthpoint at least！！！！", err);
+                mgr.Place(1, 2, res.GetChipByType(EChipType.CT_BirthPoint));
+                Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
+
+                string dir = EditorLevelManager.GetInstance().GetFullPath("default") + "/";
+                mgr.SaveFileToLocal(dir, "meadow", "42");
+                mgr.SaveFileToLocal(dir, "meadow", "42");
+                Assert.True(File.Exists(dir + "meadow_42.xml.bak"));
+                Assert.Equal(dir + "meadow_42.xml", PlayerPrefs.GetString("LastLevelFile"));
+                mgr.CreatNewLevel();
+                Assert.Empty(mgr.ListCells);
+                mgr.LoadFileFromLocal(dir + "meadow_42.xml");
+                Assert.Equal("42", mgr.CurrentLevel.LevelId);
+                Assert.Equal(12, mgr.ListCells.Count);
+                Assert.Equal(EChipType.CT_BirthPoint, mgr.GetBoardCell(1, 2).birth_point.pattern_type);
+                Headless.Step(30);
+                Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
+
+                // Test-play: the game scene gets this level; back in the editor the same level is open and counted.
+                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().RunLevel("meadow");
+                Assert.True(Host.Program.Run(() => Host.Program.Reached == DisplayResolution.GameViewUtils.GameSceneName, 100));
+                Assert.Equal(12, Match3PlayData.GetInstance().Data.chess_board.cells.Count);
+                UnityEngine.SceneManagement.SceneManager.LoadScene("Landscape_Editor");
+                Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 100));
+                Headless.Step(30);
+                Assert.Equal("42", mgr.CurrentLevel.LevelId);
+                Assert.Equal(12, mgr.ListCells.Count);
+                Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
             }
-            Directory.Delete(dir, true);
+            finally
+            {
+                Headless.Reset();
+                Directory.Delete(data, true);
+            }
         }
     }
 }
