@@ -73,6 +73,17 @@ namespace Game.Tests
                 Assert.Equal("42", mgr.CurrentLevel.LevelId);
                 Assert.Equal(12, mgr.ListCells.Count);
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
+
+                // The check's rules: steps, goals, colours to drop.
+                mgr.GoalSetp = 0;
+                Assert.False(mgr.CheckLevelDataRunable(out err, out runable));
+                Assert.StartsWith("Minimum amount of moves", err);
+                mgr.ListCollections.Clear();
+                Assert.False(mgr.CheckLevelDataRunable(out err, out runable));
+                Assert.StartsWith("No goals", err);
+                mgr.DefaultBirthPattern.chips.RemoveRange(2, 4);
+                Assert.False(mgr.CheckLevelDataRunable(out err, out runable));
+                Assert.StartsWith("Can not use less than 3 colors", err);
             }
             finally
             {

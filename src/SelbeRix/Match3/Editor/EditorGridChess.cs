@@ -456,7 +456,13 @@ namespace SelbeRix.Match3.Editor
         public void ConveyorBelt(int index, ESide side = ESide.Side_None)
         {
             // An index past the end only logs an error and keeps the current sprite. A negative
-            // index selects the last sprite.
+            // index selects the last sprite. The belt's grade sprites are read on first use (it may
+            // come before Start).
+            if (sprites == null)
+            {
+                render = GetComponent<SpriteRenderer>();
+                sprites = EditorChipResourceMgr.GetInstance().GetSpritesRes(chip);
+            }
             if (index > sprites.Length - 1)
             {
                 DebugWrapper.GetInstance().LogError("The ConveyorBelt spriteImage index is out range");
