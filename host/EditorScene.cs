@@ -56,6 +56,9 @@ namespace Host
             grid.GridChipPanelRTF = (RectTransform)chips.transform;
             grid.Rulers = new[] { Ruler(canvas.transform, grid, EditorGridRulerPanel.eRulerDirection.Top), Ruler(canvas.transform, grid, EditorGridRulerPanel.eRulerDirection.Left) };
             Node("EditorOpLeftPanel", canvas.transform).AddComponent<EditorOpLeftPanel>();
+            // The palette: one entry per visible chip of editor_config, named by its tip.
+            var palette = Node("EditorChipMenuPanel", canvas.transform).AddComponent<EditorChipMenuPanel>();
+            palette.ContentGridLayoutGroup = Node("Content", palette.transform).AddComponent<GridLayoutGroup>();
             canvas.SetActive(true);
             return true;
         }

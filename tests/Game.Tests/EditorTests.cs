@@ -5,6 +5,7 @@ using SelbeRix.Config;
 using SelbeRix.Match3;
 using SelbeRix.Match3.Editor;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
@@ -34,9 +35,10 @@ namespace Game.Tests
                 Assert.Equal(30u, mgr.GoalSetp);
                 Headless.Step(30);
 
-                // The palette selects a brush; each press on the grid hands the brush its cell.
+                // A click on the palette selects a brush; each press on the grid hands the brush its cell.
                 var grid = UnityEngine.Object.FindObjectOfType<EditorGridPanel>();
-                EditorBrush.Selected(EChipType.CT_Background, res.GetChipByType(EChipType.CT_Background), null);
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/Cell"));
+                Assert.Equal(EChipType.CT_Background, EditorBrush.Current.BrushType);
                 for (int x = 0; x < 4; x++)
                     for (int y = -3; y < 0; y++)
                         EditorBrush.Current.MouseDown(grid, eEditorSimulateMouseButton.Left, x, y, Vector2.zero);
@@ -45,7 +47,7 @@ namespace Game.Tests
                 bool runable;
                 Assert.False(mgr.CheckLevelDataRunable(out err, out runable));
                 Assert.Equal("have one birthpoint at least！！！！", err);
-                EditorBrush.Selected(EChipType.CT_BirthPoint, res.GetChipByType(EChipType.CT_BirthPoint), null);
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/Birth point"));
                 EditorBrush.Current.MouseDown(grid, eEditorSimulateMouseButton.Left, 1, -1, Vector2.zero);
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
 
