@@ -60,7 +60,7 @@ namespace Game.Tests
                 GameManager.instance.LoadMetaGameLogin();
 
                 Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
-                Assert.Equal(4, MapManager.gridContainer.col);
+                Assert.Equal(16, UnityEngine.Object.FindObjectsOfType<MapElement>().Length); // MapTest's 4x4 tiles, streamed in
                 var texts = UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.gameObject.activeInHierarchy).ToDictionary(t => t.transform.parent.name + "/" + t.name, t => t.text);
                 Assert.Equal("1234", texts["image_gold/Text"]);
                 Assert.Equal("3", texts["image_power/Num"]);
