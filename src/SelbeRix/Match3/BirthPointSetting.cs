@@ -184,20 +184,20 @@ namespace SelbeRix.Match3
             return result;
         }
 
-        /// <summary>Weighted draw; entries of weight 0 count as 1, so an unweighted pattern draws evenly.</summary>
+        /// <summary>Weighted draw; weight 0 never comes, unless all are 0: then the pattern draws evenly.</summary>
         private Chip Draw(List<DropTableWeight> weights, Func<uint, uint> boardCount)
         {
             if (boardCount != null)
                 weights.RemoveAll(w => boardCount(w.ChipId) == NotWorthDropping);
-            uint total = 0;
+            uint total = 0, least = weights.TrueForAll(w => w.Weight == 0) ? 1u : 0u;
             foreach (DropTableWeight w in weights)
-                total += Math.Max(w.Weight, 1u);
+                total += Math.Max(w.Weight, least);
             if (total == 0)
                 return new Chip();
             uint roll = _rand(total);
             foreach (DropTableWeight w in weights)
             {
-                uint weight = Math.Max(w.Weight, 1u);
+                uint weight = Math.Max(w.Weight, least);
                 if (roll < weight)
                     return new Chip(w.ChipId, w.Grade);
                 roll -= weight;
