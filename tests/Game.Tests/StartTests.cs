@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using SelbeRix;
 using SelbeRix.Common;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -12,7 +13,7 @@ namespace Game.Tests
     public class StartTests
     {
         [Fact]
-        public void StartupSceneInstallsChecksForUpdatesAndLoadsLaunchGame()
+        public void StartRunsThroughInstallUpdateCheckAndLoginToTheHudWithTheProfilesBalance()
         {
             Headless.Reset();
             var dir = Path.Combine(AppContext.BaseDirectory, "start");
@@ -24,9 +25,14 @@ namespace Game.Tests
             var server = Host.Program.Start(dir, true, port);
             try
             {
-                Assert.True(Host.Program.Run(() => Host.Program.Reached == "LaunchGame", 3000));
+                Assert.True(Host.Program.Run(Host.Scenes.AtTown, 3000));
                 Assert.True(File.Exists(AssetPathDefine.CachedBundlePath + "/filelist.txt"));
                 Assert.Equal(100002001, AppManifest.GetInstance().DataVersion);
+                Assert.NotEmpty(Directory.GetFiles(Path.Combine(dir, "server", "accounts")));
+                var hud = GameObject.Find("Canvas/Canvas0/GameView/Anchor_TopLeft").transform;
+                var balance = LogicSingleton<PlayerLogic>.GetInstance().PlayerData.balance;
+                Assert.Equal(balance.gold_coin.ToString(), hud.Find("image_gold/Text").GetComponent<Text>().text);
+                Assert.Equal(balance.heart.ToString(), hud.Find("image_power/Num").GetComponent<Text>().text);
             }
             finally
             {
