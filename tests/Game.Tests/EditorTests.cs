@@ -30,7 +30,7 @@ namespace Game.Tests
                 Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
                 var mgr = EditorLevelDataMgr.GetInstance();
                 var res = EditorChipResourceMgr.GetInstance();
-                mgr.CreatNewLevel();
+                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnCreateNewLevel();
                 Assert.Equal(3, mgr.CurrentLevel.level_goal.star_scores.Count);
                 Assert.Equal(30u, mgr.GoalSetp);
                 Headless.Step(30);

@@ -148,7 +148,7 @@ namespace IxneLix.Login
 
         private static string m_AuthCodeAddr = "https://accounts.google.com/o/oauth2/v2/auth";
         private static string m_AuthTokenAddr = "https://www.googleapis.com/oauth2/v4/token";
-        private static string m_ManagerAddr = "http://10.0.74.126:13001/getGoogleDriveAPIBack";
+        private static string m_ManagerAddr => new Uri(new Uri(SelbeRix.LogicSingleton<SelbeRix.Common.AppManifest>.GetInstance().GetUpdateControlAddr()), "/getGoogleDriveAPIBack").ToString();
 
         [Serializable]
         class GoogleToken

@@ -10,7 +10,8 @@ namespace SelbeRix.Common.Match3
 {
     public class HttpMessageClient : MonoBehaviourSingleton<HttpMessageClient>
     {
-        private const string m_Url = "http://10.0.74.126:13001";
+        // The editor server sits beside the update server of app_root.
+        private static string m_Url => new System.Uri(new System.Uri(LogicSingleton<AppManifest>.GetInstance().GetUpdateControlAddr()), "/editor").ToString();
 
         private int m_UserId;
         private int m_Timestamp;
