@@ -1,5 +1,4 @@
-// The scenes' root objects with the serialized fields the scenes set. Classes not in the build yet are named, so a
-// scene whose scripts are missing says so and the run stops there.
+// The scenes' root objects with the serialized fields the scenes set; an unknown scene stops the run.
 using System;
 using System.Linq;
 using SelbeRix;
@@ -29,14 +28,6 @@ namespace Host
             label = Add<Text>("Text", b.transform);
             label.text = text;
             return b;
-        }
-
-        // A script by its class name (null, and the run stops, while it isn't in the build).
-        static Component Script(GameObject go, string type)
-        {
-            var t = typeof(GameStartup).Assembly.GetType(type);
-            if (t == null) { Console.WriteLine("host: " + type + " is not in the build yet"); Stuck = true; return null; }
-            return go.AddComponent(t);
         }
 
         static GameObject Root(string name, Action<GameObject> fill, bool rect = true)
@@ -91,7 +82,7 @@ namespace Host
                     // The UI lives on across the later scenes (DontDestroy).
                     EventSystem().AddComponent<DontDestroy>();
                     Canvases();
-                    Root("LauncherGame", go => Script(go, "SelbeRix.LauncherGame"));
+                    Root("LauncherGame", go => go.AddComponent<LauncherGame>());
                     break;
                 case "MetaGame":
                     // The town's camera: its controller starts disabled (MetaGameLaunch enables it once the map is in).
@@ -101,11 +92,11 @@ namespace Host
                         var cam = go.AddComponent<Camera>();
                         cam.orthographic = true;
                         cam.orthographicSize = 4;
-                        if (Script(go, "CameraController") is Behaviour b) b.enabled = false;
+                        go.AddComponent<CameraController>().enabled = false;
                     }, false);
                     Root("TileContent", _ => { }, false);
                     Root("TempContent", _ => { }, false);
-                    Root("MetaGameLaunch", go => Script(go, "MetaGameLaunch"), false);
+                    Root("MetaGameLaunch", go => go.AddComponent<MetaGameLaunch>(), false);
                     break;
                 default:
                     if (EditorScene.Build(scene)) break;
