@@ -36,6 +36,7 @@ namespace Host
         {
             var go = new GameObject(name, typeof(RectTransform));
             go.transform.SetParent(parent, false);
+            ((RectTransform)go.transform).sizeDelta = Vector2.zero; // blank: covers no part of the board
             return go;
         }
 

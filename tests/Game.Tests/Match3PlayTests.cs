@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using SelbeRix;
 using SelbeRix.Common;
+using SelbeRix.Common.ClientEvents;
 using SelbeRix.Match3;
 using SelbeRix.Match3.Display;
 using UnityEngine;
@@ -11,8 +12,10 @@ namespace Game.Tests
 {
     public class Match3PlayTests
     {
-        [Fact]
-        public void LevelLoadsAndPlaysThroughMatch3Game()
+        static GameStateMachine.eStateType State => FSMManager.Inst.GameStateMachine.GetCurrentStateType();
+
+        // The game scene with level <idx> of levels_setup loaded through Match3Game, for a fresh player.
+        static void Run(int idx, System.Action play)
         {
             Headless.Reset();
             var repo = AppContext.BaseDirectory;
@@ -33,32 +36,13 @@ namespace Game.Tests
             {
                 AppManifest.GetInstance().LoadInfo();
                 LogicSingleton<PlayerLogic>.GetInstance().InitLogic();
-                var setup = LevelManager.GetInstance().GetLevelSetup(1);
+                var setup = LevelManager.GetInstance().GetLevelSetup(idx);
                 Match3PlayData.GetInstance().SetLevelData(LevelManager.GetInstance().GetLevelFile(setup.level_file));
                 Host.Match3Scene.Build();
                 bool loaded = false;
                 Match3Game.LoadEnd = () => loaded = true;
                 Assert.True(Headless.RunUntil(() => loaded, 600));
-                var fsm = FSMManager.Inst;
-                var board = LevelController.Inst.Level.ChessBoard;
-                bool Waiting() => fsm.GameStateMachine.GetCurrentStateType() == GameStateMachine.eStateType.Wait
-                    && fsm.InputStateMachine.GetCurrentStateType() == InputStateMachine.eStateType.WaitUserInput;
-                bool Ended() => fsm.GameStateMachine.GetCurrentStateType() == GameStateMachine.eStateType.GameSuccess
-                    || fsm.GameStateMachine.GetCurrentStateType() == GameStateMachine.eStateType.GameFail;
-                int swaps = 0;
-                while (Headless.RunUntil(() => Waiting() || Ended(), 2000) && !Ended() && swaps < 30)
-                {
-                    var (from, to) = FindSwap(board);
-                    Drag(from, to);
-                    swaps++;
-                    Headless.Step(2);
-                }
-                Assert.Equal(GameStateMachine.eStateType.GameSuccess, fsm.GameStateMachine.GetCurrentStateType());
-                var goal = LevelController.Inst.Level.LevelGoal;
-                Assert.True(goal.IsAllCollected());
-                // The steps left were turned into bonuses at the end.
-                Assert.True(swaps < 20);
-                Assert.Equal(0, goal.LeftSteps);
+                play();
             }
             finally
             {
@@ -68,6 +52,60 @@ namespace Game.Tests
                 AssetPathDefine.CachedBundlePath = cached;
                 Directory.Delete(dir, true);
             }
+        }
+
+        // Swaps while the board waits for input, until <steps> steps are used or the level ends; returns the steps used.
+        static int Play(int steps)
+        {
+            var board = LevelController.Inst.Level.ChessBoard;
+            var goal = LevelController.Inst.Level.LevelGoal;
+            bool Waiting() => State == GameStateMachine.eStateType.Wait
+                && FSMManager.Inst.InputStateMachine.GetCurrentStateType() == InputStateMachine.eStateType.WaitUserInput;
+            bool Ending() => (State >= GameStateMachine.eStateType.AddSteps && State <= GameStateMachine.eStateType.GameSuccess)
+                || (State >= GameStateMachine.eStateType.EndingCheckGoals && State <= GameStateMachine.eStateType.EndingTriggerBonus);
+            int left = goal.LeftSteps;
+            for (int tries = 0; left - goal.LeftSteps < steps && tries < 3 * steps && Headless.RunUntil(() => Waiting() || Ending(), 2000) && Waiting(); tries++)
+            {
+                var (from, to) = FindSwap(board);
+                Drag(from, to);
+                Headless.Step(2);
+            }
+            return left - goal.LeftSteps;
+        }
+
+        [Fact]
+        public void LevelIsWonWhenTheGoalIsCollected()
+        {
+            Run(1, () =>
+            {
+                int used = Play(20);
+                Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.GameSuccess, 3000));
+                var goal = LevelController.Inst.Level.LevelGoal;
+                Assert.True(goal.IsAllCollected());
+                // The steps left were turned into bonuses at the end.
+                Assert.True(used < 20);
+                Assert.Equal(0, goal.LeftSteps);
+            });
+        }
+
+        [Fact]
+        public void OutOfStepsOffersStepsForCoinsThenFails()
+        {
+            Run(2, () =>
+            {
+                Assert.Equal(1, Play(1));
+                Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.AddSteps, 3000));
+                // LevelContinue's buy button: 5 steps for 90 of the player's 500 coins.
+                ClientEventManager.instance.PushEvent(NetManagertoLua.GameEventID.E_Game_AddStep_Select, true, 0f, true);
+                Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.Wait, 300));
+                Assert.Equal(5, LevelController.Inst.Level.LevelGoal.LeftSteps);
+                Assert.Equal(410, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(SelbeRix.Config.ECurrencyXType.Currency_Coin));
+                Assert.Equal(5, Play(5));
+                Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.AddSteps, 3000));
+                // Its close button: the level is lost.
+                ClientEventManager.instance.PushEvent(NetManagertoLua.GameEventID.E_Game_AddStep_Select, true, 0f, false);
+                Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.GameFail, 300));
+            });
         }
 
         static uint Chip(ChessBoard board, int x, int y)
