@@ -1,6 +1,11 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using SelbeRix;
+using SelbeRix.Common;
 using SelbeRix.Config;
 using SelbeRix.Match3;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -81,6 +86,44 @@ namespace Game.Tests
                 Assert.Contains(a, new uint[] { 5, 6 });
                 Assert.Equal(11u, a + b);
                 Assert.Equal(a, s.RandAnGroupElement(1, false).id);
+            }
+        }
+
+        [Fact]
+        public void SwapTipsFindsASwapThatMakesAMatch()
+        {
+            Headless.Reset();
+            var repo = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(repo, "Assets", "Resources"))) repo = Path.GetDirectoryName(repo.TrimEnd('/'));
+            Headless.dataPath = Path.Combine(repo, "Assets");
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "m3r-" + Guid.NewGuid().ToString("N"))).FullName;
+            Headless.persistentDataPath = dir;
+            try
+            {
+                AppManifest.GetInstance().LoadInfo();
+                LogicSingleton<PlayerLogic>.GetInstance().InitLogic();
+                Match3PlayData.GetInstance().SetLevelData(LevelManager.GetInstance().GetLevelFile(LevelManager.GetInstance().GetLevelSetup(1).level_file));
+                bool loaded = false;
+                Match3Game.LoadEnd = () => loaded = true;
+                Host.Match3Scene.Build();
+                Assert.True(Headless.RunUntil(() => loaded, 600));
+
+                var tips = LevelController.Inst.SwapTips;
+                tips.Enable = true;
+                tips.ClearCandidateCells();
+                SwapResult r = tips.GetSwapTipsResult(2);
+                Assert.NotNull(r);
+                Assert.Equal(1, Math.Abs(r.OriginCell.Pos.X - r.SwapTargetCell.Pos.X) + Math.Abs(r.OriginCell.Pos.Y - r.SwapTargetCell.Pos.Y));
+                Assert.True(r.RotCells.Count >= 2);
+                Assert.All(r.RotCells, c => Assert.Equal(r.OriginCell.GetColor(), c.GetColor()));
+                Assert.DoesNotContain(r.OriginCell, r.RotCells);
+            }
+            finally
+            {
+                Match3Game.LoadEnd = null;
+                Headless.Reset();
+                LogicSingleton<PlayerLogic>.ReleaseInstance();
+                Directory.Delete(dir, true);
             }
         }
     }
