@@ -20,6 +20,7 @@ namespace Game.Tests
             Headless.Reset();
             var data = Path.Combine(Path.GetTempPath(), "edit-" + Guid.NewGuid().ToString("N"));
             // A first run installs the game; on the next start the editor is chosen on the start screen.
+            var state = Match3PlayData.GetInstance().GameState;
             Host.Program.Start(data, false);
             try
             {
@@ -89,8 +90,10 @@ namespace Game.Tests
             }
             finally
             {
+                Match3PlayData.GetInstance().GameState = state;
                 Headless.Reset();
-                Directory.Delete(data, true);
+                LogicSingleton<PlayerLogic>.ReleaseInstance();
+                // data stays: the game keeps writing its logs there (paths are read once a run).
             }
         }
     }
