@@ -24,6 +24,8 @@ namespace Game.Tests
             var dir = Path.Combine(Path.GetTempPath(), "m3-" + Guid.NewGuid().ToString("N"));
             Headless.persistentDataPath = Directory.CreateDirectory(dir).FullName;
             var cached = AssetPathDefine.CachedBundlePath;
+            var archives = AssetPathDefine.ArchivesPath;
+            AssetPathDefine.ArchivesPath = dir;
             AssetPathDefine.CachedBundlePath = Path.Combine(dir, AssetPathDefine.BundleFolder);
             var bundles = Path.Combine(Headless.dataPath, "StreamingAssets", "res_android");
             foreach (var f in Directory.GetFiles(bundles, "*", SearchOption.AllDirectories))
@@ -50,6 +52,7 @@ namespace Game.Tests
                 Headless.Reset();
                 LogicSingleton<PlayerLogic>.ReleaseInstance();
                 AssetPathDefine.CachedBundlePath = cached;
+                AssetPathDefine.ArchivesPath = archives;
                 Directory.Delete(dir, true);
             }
         }
@@ -85,6 +88,17 @@ namespace Game.Tests
                 // The steps left were turned into bonuses at the end.
                 Assert.True(used < 20);
                 Assert.Equal(0, goal.LeftSteps);
+                // Leaving the scene writes the replay: the seed and each swap.
+                UnityEngine.Object.Destroy(ReplayWriter.Inst.Binder.gameObject);
+                Headless.Step();
+                var replay = Directory.GetFiles(Path.Combine(AssetPathDefine.ArchivesPath, "replays"));
+                Assert.EndsWith("_level_1_level_1", Assert.Single(replay));
+                using (var file = File.OpenRead(replay[0]))
+                {
+                    var data = ProtoBuf.Serializer.Deserialize<SelbeRix.Config.PBMatch3Replay>(file);
+                    Assert.Equal(1u, data.seed);
+                    Assert.Contains(data.records, r => r.record_type == SelbeRix.Config.EMatch3RecordType.MR_Swap);
+                }
             });
         }
 

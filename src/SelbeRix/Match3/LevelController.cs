@@ -86,6 +86,8 @@ namespace SelbeRix.Match3
             PBLevelSetting levelData = Match3PlayData.GetInstance().Data;
             this.Random = new LevelRandom(levelData.seed_info);
             this.Random.Setup();
+            if (ReplayData == null)
+                ReplayWriter.Inst.Begin(System.IO.Path.GetFileName(Match3PlayData.GetInstance().LevelFullPath ?? levelData.level_id), levelData.level_id, levelData.level_name, this.Random.Seed);
 
             this._level = new Level(levelData);
             this._level.Setup();
