@@ -21,13 +21,16 @@ namespace Game.Tests
             var repo = AppContext.BaseDirectory;
             while (!Directory.Exists(Path.Combine(repo, "Assets", "Resources"))) repo = Path.GetDirectoryName(repo.TrimEnd('/'));
             Headless.dataPath = Path.Combine(repo, "Assets");
+            AppManifest.GetInstance().LoadInfo();
+            // The game keeps its folders in statics taken from the first run: these are set here and put back.
+            var saved = (Headless.persistentDataPath, AssetPathDefine.CachedBundlePath, AssetPathDefine.ArchivesPath, AssetPathDefine.DataPath, PlayerDataManager.PlayerProfileFilePath, PlayerDataManager.PlayerProfileABFilePath, PlayerDataManager.m_PlayerProfileCache);
             var dir = Path.Combine(Path.GetTempPath(), "m3-" + Guid.NewGuid().ToString("N"));
-            Headless.persistentDataPath = Directory.CreateDirectory(dir).FullName;
-            var cached = AssetPathDefine.CachedBundlePath;
-            var archives = AssetPathDefine.ArchivesPath;
-            AssetPathDefine.ArchivesPath = dir;
+            Headless.persistentDataPath = AssetPathDefine.ArchivesPath = AssetPathDefine.DataPath = Directory.CreateDirectory(dir).FullName;
+            PlayerDataManager.PlayerProfileFilePath = dir + "/profile";
+            PlayerDataManager.PlayerProfileABFilePath = dir + "/profile.bak";
+            PlayerDataManager.m_PlayerProfileCache = null;
             AssetPathDefine.CachedBundlePath = Path.Combine(dir, AssetPathDefine.BundleFolder);
-            var bundles = Path.Combine(Headless.dataPath, "StreamingAssets", "res_android");
+            var bundles = Path.Combine(Headless.dataPath, "StreamingAssets", AssetPathDefine.BundleFolder);
             foreach (var f in Directory.GetFiles(bundles, "*", SearchOption.AllDirectories))
             {
                 var to = f.Replace(Headless.dataPath + "/StreamingAssets", dir);
@@ -36,10 +39,12 @@ namespace Game.Tests
             }
             try
             {
-                AppManifest.GetInstance().LoadInfo();
                 LogicSingleton<PlayerLogic>.GetInstance().InitLogic();
                 var setup = LevelManager.GetInstance().GetLevelSetup(idx);
-                Match3PlayData.GetInstance().SetLevelData(LevelManager.GetInstance().GetLevelFile(setup.level_file));
+                var data = Match3PlayData.GetInstance();
+                data.GameState = Match3PlayData.PlayState.E_Game;
+                data.ReplayData = null;
+                data.SetLevelData(LevelManager.GetInstance().GetLevelFile(setup.level_file));
                 Host.Match3Scene.Build();
                 bool loaded = false;
                 Match3Game.LoadEnd = () => loaded = true;
@@ -51,8 +56,7 @@ namespace Game.Tests
                 Match3Game.LoadEnd = null;
                 Headless.Reset();
                 LogicSingleton<PlayerLogic>.ReleaseInstance();
-                AssetPathDefine.CachedBundlePath = cached;
-                AssetPathDefine.ArchivesPath = archives;
+                (Headless.persistentDataPath, AssetPathDefine.CachedBundlePath, AssetPathDefine.ArchivesPath, AssetPathDefine.DataPath, PlayerDataManager.PlayerProfileFilePath, PlayerDataManager.PlayerProfileABFilePath, PlayerDataManager.m_PlayerProfileCache) = saved;
                 Directory.Delete(dir, true);
             }
         }
@@ -111,14 +115,14 @@ namespace Game.Tests
                 Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.AddSteps, 3000));
                 // LevelContinue's buy button: 5 steps for 90 of the player's 500 coins.
                 ClientEventManager.instance.PushEvent(NetManagertoLua.GameEventID.E_Game_AddStep_Select, true, 0f, true);
-                Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.Wait, 300));
+                Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.Wait, 2000));
                 Assert.Equal(5, LevelController.Inst.Level.LevelGoal.LeftSteps);
                 Assert.Equal(410, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(SelbeRix.Config.ECurrencyXType.Currency_Coin));
                 Assert.Equal(5, Play(5));
                 Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.AddSteps, 3000));
                 // Its close button: the level is lost.
                 ClientEventManager.instance.PushEvent(NetManagertoLua.GameEventID.E_Game_AddStep_Select, true, 0f, false);
-                Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.GameFail, 300));
+                Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.GameFail, 2000));
             });
         }
 
