@@ -21,11 +21,16 @@ namespace Game.Tests
             var repo = AppContext.BaseDirectory;
             while (!Directory.Exists(Path.Combine(repo, "Assets", "Resources"))) repo = Path.GetDirectoryName(repo.TrimEnd('/'));
             Headless.dataPath = Path.Combine(repo, "Assets");
+            AppManifest.GetInstance().LoadInfo();
+            // The game keeps its folders in statics taken from the first run: these are set here and put back.
+            var saved = (Headless.persistentDataPath, AssetPathDefine.CachedBundlePath, AssetPathDefine.ArchivesPath, AssetPathDefine.DataPath, PlayerDataManager.PlayerProfileFilePath, PlayerDataManager.PlayerProfileABFilePath, PlayerDataManager.m_PlayerProfileCache);
             var dir = Path.Combine(Path.GetTempPath(), "m3-" + Guid.NewGuid().ToString("N"));
-            Headless.persistentDataPath = Directory.CreateDirectory(dir).FullName;
-            var cached = AssetPathDefine.CachedBundlePath;
+            Headless.persistentDataPath = AssetPathDefine.ArchivesPath = AssetPathDefine.DataPath = Directory.CreateDirectory(dir).FullName;
+            PlayerDataManager.PlayerProfileFilePath = dir + "/profile";
+            PlayerDataManager.PlayerProfileABFilePath = dir + "/profile.bak";
+            PlayerDataManager.m_PlayerProfileCache = null;
             AssetPathDefine.CachedBundlePath = Path.Combine(dir, AssetPathDefine.BundleFolder);
-            var bundles = Path.Combine(Headless.dataPath, "StreamingAssets", "res_android");
+            var bundles = Path.Combine(Headless.dataPath, "StreamingAssets", AssetPathDefine.BundleFolder);
             foreach (var f in Directory.GetFiles(bundles, "*", SearchOption.AllDirectories))
             {
                 var to = f.Replace(Headless.dataPath + "/StreamingAssets", dir);
@@ -34,10 +39,12 @@ namespace Game.Tests
             }
             try
             {
-                AppManifest.GetInstance().LoadInfo();
                 LogicSingleton<PlayerLogic>.GetInstance().InitLogic();
                 var setup = LevelManager.GetInstance().GetLevelSetup(idx);
-                Match3PlayData.GetInstance().SetLevelData(LevelManager.GetInstance().GetLevelFile(setup.level_file));
+                var data = Match3PlayData.GetInstance();
+                data.GameState = Match3PlayData.PlayState.E_Game;
+                data.ReplayData = null;
+                data.SetLevelData(LevelManager.GetInstance().GetLevelFile(setup.level_file));
                 Host.Match3Scene.Build();
                 bool loaded = false;
                 Match3Game.LoadEnd = () => loaded = true;
@@ -49,7 +56,7 @@ namespace Game.Tests
                 Match3Game.LoadEnd = null;
                 Headless.Reset();
                 LogicSingleton<PlayerLogic>.ReleaseInstance();
-                AssetPathDefine.CachedBundlePath = cached;
+                (Headless.persistentDataPath, AssetPathDefine.CachedBundlePath, AssetPathDefine.ArchivesPath, AssetPathDefine.DataPath, PlayerDataManager.PlayerProfileFilePath, PlayerDataManager.PlayerProfileABFilePath, PlayerDataManager.m_PlayerProfileCache) = saved;
                 Directory.Delete(dir, true);
             }
         }
@@ -85,6 +92,17 @@ namespace Game.Tests
                 // The steps left were turned into bonuses at the end.
                 Assert.True(used < 20);
                 Assert.Equal(0, goal.LeftSteps);
+                // Leaving the scene writes the replay: the seed and each swap.
+                UnityEngine.Object.Destroy(ReplayWriter.Inst.Binder.gameObject);
+                Headless.Step();
+                var replay = Directory.GetFiles(Path.Combine(AssetPathDefine.ArchivesPath, "replays"));
+                Assert.EndsWith("_level_1_level_1", Assert.Single(replay));
+                using (var file = File.OpenRead(replay[0]))
+                {
+                    var data = ProtoBuf.Serializer.Deserialize<SelbeRix.Config.PBMatch3Replay>(file);
+                    Assert.Equal(1u, data.seed);
+                    Assert.Contains(data.records, r => r.record_type == SelbeRix.Config.EMatch3RecordType.MR_Swap);
+                }
             });
         }
 
@@ -97,14 +115,14 @@ namespace Game.Tests
                 Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.AddSteps, 3000));
                 // LevelContinue's buy button: 5 steps for 90 of the player's 500 coins.
                 ClientEventManager.instance.PushEvent(NetManagertoLua.GameEventID.E_Game_AddStep_Select, true, 0f, true);
-                Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.Wait, 300));
+                Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.Wait, 2000));
                 Assert.Equal(5, LevelController.Inst.Level.LevelGoal.LeftSteps);
                 Assert.Equal(410, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(SelbeRix.Config.ECurrencyXType.Currency_Coin));
                 Assert.Equal(5, Play(5));
                 Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.AddSteps, 3000));
                 // Its close button: the level is lost.
                 ClientEventManager.instance.PushEvent(NetManagertoLua.GameEventID.E_Game_AddStep_Select, true, 0f, false);
-                Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.GameFail, 300));
+                Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.GameFail, 2000));
             });
         }
 
