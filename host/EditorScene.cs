@@ -28,6 +28,9 @@ namespace Host
             return ruler;
         }
 
+        static void Set(object o, string field, object value) =>
+            o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(o, value);
+
         public static bool Build(string scene)
         {
             if (scene == "LaunchEditor")
@@ -55,7 +58,12 @@ namespace Host
             chips.Grid = grid;
             grid.GridChipPanelRTF = (RectTransform)chips.transform;
             grid.Rulers = new[] { Ruler(canvas.transform, grid, EditorGridRulerPanel.eRulerDirection.Top), Ruler(canvas.transform, grid, EditorGridRulerPanel.eRulerDirection.Left) };
-            Node("EditorOpLeftPanel", canvas.transform).AddComponent<EditorOpLeftPanel>();
+            // The operations panel: New, Save, Run; a save captures the board (the grid hidden) for the thumbnail.
+            var op = Node("EditorOpLeftPanel", canvas.transform).AddComponent<EditorOpLeftPanel>();
+            Set(op, "m_GridToDisable", grid.gameObject);
+            Set(op, "m_HideForCapture", new GameObject[0]);
+            Set(op, "m_CaptureSize", new Vector2Int(256, 256));
+            Set(op, "m_QRCodeSize", 256);
             // The palette: one entry per visible chip of editor_config, named by its tip.
             var palette = Node("EditorChipMenuPanel", canvas.transform).AddComponent<EditorChipMenuPanel>();
             palette.ContentGridLayoutGroup = Node("Content", palette.transform).AddComponent<GridLayoutGroup>();

@@ -65,6 +65,11 @@ namespace Game.Tests
                 Assert.Equal(EChipType.CT_BirthPoint, mgr.GetBoardCell(1, -1).birth_point.pattern_type);
                 Headless.Step(30);
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
+                // The panel's Save on a named level: checked, a thumbnail taken, written in place.
+                File.Delete(dir + "meadow_42.xml.bak");
+                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnSaveCurrentLevel();
+                Assert.True(Host.Program.Run(() => File.Exists(dir + "meadow_42.xml.bak"), 30));
+                Assert.NotEmpty(mgr.thumbnail);
 
                 // Test-play: the game scene gets this level; back in the editor the same level is open and counted.
                 UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().RunLevel("meadow");
