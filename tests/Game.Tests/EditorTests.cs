@@ -72,7 +72,7 @@ namespace Game.Tests
                 Assert.NotEmpty(mgr.thumbnail);
 
                 // Test-play: the game scene gets this level; back in the editor the same level is open and counted.
-                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().RunLevel("meadow");
+                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnExitEditor();
                 Assert.True(Host.Program.Run(() => Host.Program.Reached == DisplayResolution.GameViewUtils.GameSceneName, 100));
                 Assert.Equal(12, Match3PlayData.GetInstance().Data.chess_board.cells.Count);
                 UnityEngine.SceneManagement.SceneManager.LoadScene("Landscape_Editor");
