@@ -59,7 +59,9 @@ namespace Game.Tests
                 Assert.Equal(dir + "meadow_42.xml", PlayerPrefs.GetString("LastLevelFile"));
                 mgr.CreatNewLevel();
                 Assert.Empty(mgr.ListCells);
-                mgr.LoadFileFromLocal(dir + "meadow_42.xml");
+                // Open: the list shows the library's folders; the last folder edited lists its files.
+                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnOpenLevelFromList();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UILoadLevel/Files/LevelFileItem(Clone)"));
                 Assert.Equal("42", mgr.CurrentLevel.LevelId);
                 Assert.Equal(12, mgr.ListCells.Count);
                 Assert.Equal(EChipType.CT_BirthPoint, mgr.GetBoardCell(1, -1).birth_point.pattern_type);

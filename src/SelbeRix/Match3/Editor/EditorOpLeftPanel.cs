@@ -156,6 +156,8 @@ namespace SelbeRix.Match3.Editor
             if (Directory.Exists(levelFileFolder))
             {
                 var folders = Directory.GetDirectories(levelFileFolder);
+                // In name order (as NTFS lists them), so "M3 Level Lib" comes before "Tutorials".
+                Array.Sort(folders, StringComparer.Ordinal);
                 if (folders.Length > 0)
                 {
                     // get level folder name
@@ -393,6 +395,8 @@ namespace SelbeRix.Match3.Editor
             if (Directory.Exists(levelFileFolder))
             {
                 var folders = Directory.GetDirectories(levelFileFolder);
+                // In name order (as NTFS lists them), so "M3 Level Lib" comes before "Tutorials".
+                Array.Sort(folders, StringComparer.Ordinal);
                 if (folders.Length > 0)
                 {
                     // get level folder name
