@@ -12,10 +12,13 @@ namespace Game.Tests
 {
     public class Match3PlayTests
     {
-        static GameStateMachine.eStateType State => FSMManager.Inst.GameStateMachine.GetCurrentStateType();
+        internal static GameStateMachine.eStateType State => FSMManager.Inst.GameStateMachine.GetCurrentStateType();
 
-        // The game scene with level <idx> of levels_setup loaded through Match3Game, for a fresh player.
-        static void Run(int idx, System.Action play)
+        static void Run(int idx, System.Action play) =>
+            Run(() => LevelManager.GetInstance().GetLevelFile(LevelManager.GetInstance().GetLevelSetup(idx).level_file), play);
+
+        // The game scene with the level loaded through Match3Game, for a fresh player.
+        internal static void Run(Func<SelbeRix.Config.PBLevelSetting> level, System.Action play)
         {
             Headless.Reset();
             var repo = AppContext.BaseDirectory;
@@ -40,11 +43,10 @@ namespace Game.Tests
             try
             {
                 LogicSingleton<PlayerLogic>.GetInstance().InitLogic();
-                var setup = LevelManager.GetInstance().GetLevelSetup(idx);
                 var data = Match3PlayData.GetInstance();
                 data.GameState = Match3PlayData.PlayState.E_Game;
                 data.ReplayData = null;
-                data.SetLevelData(LevelManager.GetInstance().GetLevelFile(setup.level_file));
+                data.SetLevelData(level());
                 Host.Match3Scene.Build();
                 bool loaded = false;
                 Match3Game.LoadEnd = () => loaded = true;
@@ -62,7 +64,7 @@ namespace Game.Tests
         }
 
         // Swaps while the board waits for input, until <steps> steps are used or the level ends; returns the steps used.
-        static int Play(int steps)
+        internal static int Play(int steps)
         {
             var board = LevelController.Inst.Level.ChessBoard;
             var goal = LevelController.Inst.Level.LevelGoal;
@@ -156,7 +158,7 @@ namespace Game.Tests
         }
 
         // Press on one cell, move onto its neighbour, release: the mouse as GeneralInput reads it.
-        static void Drag(Position from, Position to)
+        internal static void Drag(Position from, Position to)
         {
             Vector3 Screen(Position p)
             {

@@ -1,0 +1,64 @@
+using System.Linq;
+using System.Text;
+using SelbeRix;
+using SelbeRix.Config;
+using SelbeRix.Match3;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The rules a level rests on, on 6x6 boards laid out in the editor's level format and played through Match3Game.
+    public class Match3BoardTests
+    {
+        // Colours 1-4 with no line of three and no 2x2 square; rows are listed top (y = 5) first, 0 keeps the pattern.
+        static PBLevelSetting Board(params string[] rows)
+        {
+            var xml = new StringBuilder("<PBLevelSetting level_id=\"t\" level_num=\"1\" level_name=\"t\"><level_goal limit_steps=\"9\">"
+                + "<collections chip_id=\"6\" number=\"1\" /></level_goal><seed_info fixed_seed=\"3\" />"
+                + "<drop_table pattern_id=\"0\" pattern_type=\"CT_BirthPoint\"><chips chip_id=\"1\" weight=\"1\" /><chips chip_id=\"2\" weight=\"1\" />"
+                + "<chips chip_id=\"3\" weight=\"1\" /><chips chip_id=\"4\" weight=\"1\" /></drop_table><chess_board width=\"6\" height=\"6\">");
+            for (int y = 0; y < 6; y++)
+                for (int x = 0; x < 6; x++)
+                {
+                    int c = rows[5 - y][x] - '0';
+                    xml.Append($"<cells is_active=\"true\"><pos x=\"{x}\" y=\"{y}\" /><cell_layer chip_id=\"{(c > 0 ? c : (x + 2 * y) % 4 + 1)}\" />");
+                    if (y == 5) xml.Append("<birth_point pattern_id=\"0\" pattern_type=\"CT_BirthPoint\" />");
+                    xml.Append("<drop_point pattern_id=\"0\" pattern_type=\"CT_BirthPoint\" /></cells>");
+                }
+            return XmlConfigManager.GetXmlByStringText<PBLevelSetting>(xml.Append("</chess_board></PBLevelSetting>").ToString());
+        }
+
+        // Makes the one swap and waits for the board to settle; returns the bonus left where the chip was moved to.
+        static EBonusType Swap(PBLevelSetting level, Position from, Position to)
+        {
+            EBonusType bonus = EBonusType.Bonus_None;
+            Match3PlayTests.Run(() => level, () =>
+            {
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                var goal = LevelController.Inst.Level.LevelGoal;
+                Match3PlayTests.Drag(from, to);
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State != GameStateMachine.eStateType.Wait, 100));
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Assert.Equal(8, goal.LeftSteps);
+                bonus = LevelController.Inst.Level.ChessBoard.GetCell(to).GetChipBonusType();
+            });
+            return bonus;
+        }
+
+        [Fact]
+        public void MatchShapesMakeTheirBonus()
+        {
+            // Three in a row: cleared, no bonus.
+            Assert.Equal(EBonusType.Bonus_None, Swap(Board("000000", "000000", "000000", "000000", "005000", "550000"), new Position(2, 1), new Position(2, 0)));
+            // Four in a row: a rocket.
+            Assert.Equal(EBonusType.Bonus_HRocket, Swap(Board("000000", "000000", "000000", "000000", "005000", "550500"), new Position(2, 1), new Position(2, 0)));
+            // Five in a row: a rainbow.
+            Assert.Equal(EBonusType.Bonus_Rainbow, Swap(Board("000000", "000000", "000000", "000000", "005000", "550550"), new Position(2, 1), new Position(2, 0)));
+            // An L of five: a bomb.
+            Assert.Equal(EBonusType.Bonus_Bomb, Swap(Board("000000", "000000", "005000", "005000", "550500", "000000"), new Position(3, 1), new Position(2, 1)));
+            // A 2x2 square: a kite.
+            Assert.Equal(EBonusType.Bonus_Kite, Swap(Board("000000", "000000", "000000", "000000", "550000", "505000"), new Position(2, 0), new Position(1, 0)));
+        }
+    }
+}
