@@ -1,4 +1,29 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using SelbeRix;
+using UnityEngine;
 using Xunit;
 
 // The Unity stand-in keeps one scene and one frame loop per process, as Unity does: tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    internal static class TestFolders
+    {
+        internal static readonly string Device = Path.Combine(AppContext.BaseDirectory, "device");
+
+        // The game fixes its folders on first use (AssetPathDefine), as on a device: one set for the whole test run,
+        // under bin/, so no test's own temporary folder becomes the game's.
+        [ModuleInitializer]
+        internal static void Init()
+        {
+            var repo = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(repo, "Assets", "Resources"))) repo = Path.GetDirectoryName(repo.TrimEnd('/'));
+            Headless.dataPath = Path.Combine(repo, "Assets");
+            Headless.persistentDataPath = Directory.CreateDirectory(Device).FullName;
+            _ = AssetPathDefine.DataPath;
+        }
+    }
+}

@@ -34,10 +34,9 @@ namespace Game.Tests
         public void MetaGameSceneReachesTheHudWithTheProfilesCoinsAndHearts()
         {
             Headless.Reset();
-            var dir = Path.Combine(Path.GetTempPath(), "town-" + Guid.NewGuid().ToString("N"));
             var assets = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../Assets"));
             Headless.dataPath = assets;
-            Headless.persistentDataPath = dir;
+            Headless.persistentDataPath = TestFolders.Device;
             Headless.SceneBuilder = Host.Scenes.Build;
             try
             {
@@ -71,7 +70,6 @@ namespace Game.Tests
             finally
             {
                 Headless.Reset();
-                foreach (var d in new[] { dir, AssetPathDefine.CachedBundlePath }) if (Directory.Exists(d)) Directory.Delete(d, true);
             }
         }
     }
