@@ -1,12 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using SelbeRix;
 using UnityEngine;
 using Xunit;
+using Xunit.Abstractions;
 
 // The Unity stand-in keeps one scene and one frame loop per process, as Unity does: tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("Game.Tests.ByName", "Game.Tests")]
 
 namespace Game.Tests
 {
@@ -25,5 +29,11 @@ namespace Game.Tests
             Headless.persistentDataPath = Directory.CreateDirectory(Device).FullName;
             _ = AssetPathDefine.DataPath;
         }
+    }
+
+    // One order every run (xunit's default shuffles the classes): the game's statics carry over from test to test.
+    public class ByName : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections) => collections.OrderBy(c => c.DisplayName, StringComparer.Ordinal);
     }
 }

@@ -37,6 +37,7 @@ namespace Game.Tests
                 AppManifest.GetInstance().LoadInfo();
                 LogicSingleton<PlayerLogic>.GetInstance().InitLogic();
                 var setup = LevelManager.GetInstance().GetLevelSetup(idx);
+                Match3PlayData.GetInstance().GameState = Match3PlayData.PlayState.E_Game;
                 Match3PlayData.GetInstance().SetLevelData(LevelManager.GetInstance().GetLevelFile(setup.level_file));
                 Host.Match3Scene.Build();
                 bool loaded = false;

@@ -70,6 +70,10 @@ namespace Game.Tests
             finally
             {
                 Headless.Reset();
+                File.Delete(PlayerDataManager.PlayerProfileFilePath);
+                File.Delete(PlayerDataManager.PlayerProfileABFilePath);
+                PlayerDataManager.m_PlayerProfileCache = null;
+                LogicSingleton<PlayerLogic>.ReleaseInstance();
             }
         }
     }
