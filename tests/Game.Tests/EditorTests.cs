@@ -20,6 +20,7 @@ namespace Game.Tests
             Headless.Reset();
             var data = Path.Combine(Path.GetTempPath(), "edit-" + Guid.NewGuid().ToString("N"));
             // A first run installs the game; on the next start the editor is chosen on the start screen.
+            var state = Match3PlayData.GetInstance().GameState;
             Host.Program.Start(data, false);
             try
             {
@@ -64,9 +65,14 @@ namespace Game.Tests
                 Assert.Equal(EChipType.CT_BirthPoint, mgr.GetBoardCell(1, -1).birth_point.pattern_type);
                 Headless.Step(30);
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
+                // The panel's Save on a named level: checked, a thumbnail taken, written in place.
+                File.Delete(dir + "meadow_42.xml.bak");
+                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnSaveCurrentLevel();
+                Assert.True(Host.Program.Run(() => File.Exists(dir + "meadow_42.xml.bak"), 30));
+                Assert.NotEmpty(mgr.thumbnail);
 
                 // Test-play: the game scene gets this level; back in the editor the same level is open and counted.
-                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().RunLevel("meadow");
+                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnExitEditor();
                 Assert.True(Host.Program.Run(() => Host.Program.Reached == DisplayResolution.GameViewUtils.GameSceneName, 100));
                 Assert.Equal(12, Match3PlayData.GetInstance().Data.chess_board.cells.Count);
                 UnityEngine.SceneManagement.SceneManager.LoadScene("Landscape_Editor");
@@ -89,8 +95,10 @@ namespace Game.Tests
             }
             finally
             {
+                Match3PlayData.GetInstance().GameState = state;
                 Headless.Reset();
-                Directory.Delete(data, true);
+                LogicSingleton<PlayerLogic>.ReleaseInstance();
+                // data stays: the game keeps writing its logs there (paths are read once a run).
             }
         }
     }

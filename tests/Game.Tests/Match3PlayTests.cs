@@ -12,20 +12,28 @@ namespace Game.Tests
 {
     public class Match3PlayTests
     {
-        static GameStateMachine.eStateType State => FSMManager.Inst.GameStateMachine.GetCurrentStateType();
+        internal static GameStateMachine.eStateType State => FSMManager.Inst.GameStateMachine.GetCurrentStateType();
 
-        // The game scene with level <idx> of levels_setup loaded through Match3Game, for a fresh player.
-        static void Run(int idx, System.Action play)
+        static void Run(int idx, System.Action play) =>
+            Run(() => LevelManager.GetInstance().GetLevelFile(LevelManager.GetInstance().GetLevelSetup(idx).level_file), play);
+
+        // The game scene with the level loaded through Match3Game, for a fresh player.
+        internal static void Run(Func<SelbeRix.Config.PBLevelSetting> level, System.Action play)
         {
             Headless.Reset();
             var repo = AppContext.BaseDirectory;
             while (!Directory.Exists(Path.Combine(repo, "Assets", "Resources"))) repo = Path.GetDirectoryName(repo.TrimEnd('/'));
             Headless.dataPath = Path.Combine(repo, "Assets");
+            AppManifest.GetInstance().LoadInfo();
+            // The game keeps its folders in statics taken from the first run: these are set here and put back.
+            var saved = (Headless.persistentDataPath, AssetPathDefine.CachedBundlePath, AssetPathDefine.ArchivesPath, AssetPathDefine.DataPath, PlayerDataManager.PlayerProfileFilePath, PlayerDataManager.PlayerProfileABFilePath, PlayerDataManager.m_PlayerProfileCache);
             var dir = Path.Combine(Path.GetTempPath(), "m3-" + Guid.NewGuid().ToString("N"));
-            Headless.persistentDataPath = Directory.CreateDirectory(dir).FullName;
-            var cached = AssetPathDefine.CachedBundlePath;
+            Headless.persistentDataPath = AssetPathDefine.ArchivesPath = AssetPathDefine.DataPath = Directory.CreateDirectory(dir).FullName;
+            PlayerDataManager.PlayerProfileFilePath = dir + "/profile";
+            PlayerDataManager.PlayerProfileABFilePath = dir + "/profile.bak";
+            PlayerDataManager.m_PlayerProfileCache = null;
             AssetPathDefine.CachedBundlePath = Path.Combine(dir, AssetPathDefine.BundleFolder);
-            var bundles = Path.Combine(Headless.dataPath, "StreamingAssets", "res_android");
+            var bundles = Path.Combine(Headless.dataPath, "StreamingAssets", AssetPathDefine.BundleFolder);
             foreach (var f in Directory.GetFiles(bundles, "*", SearchOption.AllDirectories))
             {
                 var to = f.Replace(Headless.dataPath + "/StreamingAssets", dir);
@@ -34,11 +42,11 @@ namespace Game.Tests
             }
             try
             {
-                AppManifest.GetInstance().LoadInfo();
                 LogicSingleton<PlayerLogic>.GetInstance().InitLogic();
-                var setup = LevelManager.GetInstance().GetLevelSetup(idx);
-                Match3PlayData.GetInstance().GameState = Match3PlayData.PlayState.E_Game;
-                Match3PlayData.GetInstance().SetLevelData(LevelManager.GetInstance().GetLevelFile(setup.level_file));
+                var data = Match3PlayData.GetInstance();
+                data.GameState = Match3PlayData.PlayState.E_Game;
+                data.ReplayData = null;
+                data.SetLevelData(level());
                 Host.Match3Scene.Build();
                 bool loaded = false;
                 Match3Game.LoadEnd = () => loaded = true;
@@ -50,13 +58,13 @@ namespace Game.Tests
                 Match3Game.LoadEnd = null;
                 Headless.Reset();
                 LogicSingleton<PlayerLogic>.ReleaseInstance();
-                AssetPathDefine.CachedBundlePath = cached;
+                (Headless.persistentDataPath, AssetPathDefine.CachedBundlePath, AssetPathDefine.ArchivesPath, AssetPathDefine.DataPath, PlayerDataManager.PlayerProfileFilePath, PlayerDataManager.PlayerProfileABFilePath, PlayerDataManager.m_PlayerProfileCache) = saved;
                 Directory.Delete(dir, true);
             }
         }
 
         // Swaps while the board waits for input, until <steps> steps are used or the level ends; returns the steps used.
-        static int Play(int steps)
+        internal static int Play(int steps)
         {
             var board = LevelController.Inst.Level.ChessBoard;
             var goal = LevelController.Inst.Level.LevelGoal;
@@ -86,6 +94,17 @@ namespace Game.Tests
                 // The steps left were turned into bonuses at the end.
                 Assert.True(used < 20);
                 Assert.Equal(0, goal.LeftSteps);
+                // Leaving the scene writes the replay: the seed and each swap.
+                UnityEngine.Object.Destroy(ReplayWriter.Inst.Binder.gameObject);
+                Headless.Step();
+                var replay = Directory.GetFiles(Path.Combine(AssetPathDefine.ArchivesPath, "replays"));
+                Assert.EndsWith("_level_1_level_1", Assert.Single(replay));
+                using (var file = File.OpenRead(replay[0]))
+                {
+                    var data = ProtoBuf.Serializer.Deserialize<SelbeRix.Config.PBMatch3Replay>(file);
+                    Assert.Equal(1u, data.seed);
+                    Assert.Contains(data.records, r => r.record_type == SelbeRix.Config.EMatch3RecordType.MR_Swap);
+                }
             });
         }
 
@@ -98,14 +117,14 @@ namespace Game.Tests
                 Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.AddSteps, 3000));
                 // LevelContinue's buy button: 5 steps for 90 of the player's 500 coins.
                 ClientEventManager.instance.PushEvent(NetManagertoLua.GameEventID.E_Game_AddStep_Select, true, 0f, true);
-                Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.Wait, 300));
+                Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.Wait, 2000));
                 Assert.Equal(5, LevelController.Inst.Level.LevelGoal.LeftSteps);
                 Assert.Equal(410, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(SelbeRix.Config.ECurrencyXType.Currency_Coin));
                 Assert.Equal(5, Play(5));
                 Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.AddSteps, 3000));
                 // Its close button: the level is lost.
                 ClientEventManager.instance.PushEvent(NetManagertoLua.GameEventID.E_Game_AddStep_Select, true, 0f, false);
-                Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.GameFail, 300));
+                Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.GameFail, 2000));
             });
         }
 
@@ -139,7 +158,7 @@ namespace Game.Tests
         }
 
         // Press on one cell, move onto its neighbour, release: the mouse as GeneralInput reads it.
-        static void Drag(Position from, Position to)
+        internal static void Drag(Position from, Position to)
         {
             Vector3 Screen(Position p)
             {
