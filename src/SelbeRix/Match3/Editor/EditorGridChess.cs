@@ -266,10 +266,8 @@ namespace SelbeRix.Match3.Editor
             }
             else if (chip.brithpoint_indx > index)
             {
-                // Renumbering goes through SetLevel, which stores the index only for the path,
-                // gnome, conveyor and 2x2 case types. For other types it changes only the grade
-                // label.
-                chip.SetLevel(chip.brithpoint_indx - 1);
+                // Random and group chips carry their group index (SetIndex, as when placed).
+                chip.SetIndex(chip.brithpoint_indx - 1);
             }
         }
 
