@@ -11,7 +11,8 @@ namespace Game.Tests
     // The rules a level rests on, on 6x6 boards laid out in the editor's level format and played through Match3Game.
     public class Match3BoardTests
     {
-        // Colours 1-4 with no line of three and no 2x2 square; rows are listed top (y = 5) first, 0 keeps the pattern.
+        // Colours 1-4 with no line of three and no 2x2 square; rows are listed top (y = 5) first, 0 keeps the pattern, a
+        // character stands for the chip id it is above '0' (5 purple, ; horizontal rocket, < vertical rocket).
         static PBLevelSetting Board(params string[] rows)
         {
             var xml = new StringBuilder("<PBLevelSetting level_id=\"t\" level_num=\"1\" level_name=\"t\"><level_goal limit_steps=\"9\">"
@@ -30,13 +31,17 @@ namespace Game.Tests
         }
 
         // Makes the one swap and waits for the board to settle; returns the bonus left where the chip was moved to.
-        static EBonusType Swap(PBLevelSetting level, Position from, Position to)
+        static EBonusType Swap(PBLevelSetting level, Position from, Position to) => Swap(level, from, to, new System.Collections.Generic.HashSet<(int, int)>());
+
+        // The same, recording where chips were destroyed.
+        static EBonusType Swap(PBLevelSetting level, Position from, Position to, System.Collections.Generic.HashSet<(int, int)> destroyed)
         {
             EBonusType bonus = EBonusType.Bonus_None;
             Match3PlayTests.Run(() => level, () =>
             {
                 Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
                 var goal = LevelController.Inst.Level.LevelGoal;
+                CellLogicDelegate.Inst.OnCellChipDestroy += (cell, chip, param, fromCell) => destroyed.Add((cell.Pos.X, cell.Pos.Y));
                 Match3PlayTests.Drag(from, to);
                 Assert.True(Headless.RunUntil(() => Match3PlayTests.State != GameStateMachine.eStateType.Wait, 100));
                 Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
@@ -59,6 +64,22 @@ namespace Game.Tests
             Assert.Equal(EBonusType.Bonus_Bomb, Swap(Board("000000", "000000", "005000", "005000", "550500", "000000"), new Position(3, 1), new Position(2, 1)));
             // A 2x2 square: a kite.
             Assert.Equal(EBonusType.Bonus_Kite, Swap(Board("000000", "000000", "000000", "000000", "550000", "505000"), new Position(2, 0), new Position(1, 0)));
+        }
+
+        [Fact]
+        public void BonusesAndBonusPairsClearTheirLines()
+        {
+            // The lines but the swapped cells, which hold the bonuses themselves.
+            var row = Enumerable.Range(0, 6).Select(x => (x, 3)).Where(c => c != (3, 3)).ToHashSet();
+            var cross = Enumerable.Range(0, 6).SelectMany(i => new[] { (i, 2), (3, i) }).Where(c => c != (2, 2) && c != (3, 2)).ToHashSet();
+            // A horizontal rocket swapped up fires along its new row.
+            var destroyed = new System.Collections.Generic.HashSet<(int, int)>();
+            Swap(Board("000000", "000000", "000000", "000;00", "000000", "000000"), new Position(3, 2), new Position(3, 3), destroyed);
+            Assert.Superset(row, destroyed);
+            // Two rockets swapped together fire a cross: its row and its column.
+            destroyed.Clear();
+            Swap(Board("000000", "000000", "000000", "00;<00", "000000", "000000"), new Position(2, 2), new Position(3, 2), destroyed);
+            Assert.Superset(cross, destroyed);
         }
     }
 }

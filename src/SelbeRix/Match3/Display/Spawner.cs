@@ -206,7 +206,7 @@ namespace SelbeRix.Match3.Display
         }
 
         public DisplayChip BindDisplayChip(GameInstance gameInstance) {
-            var displayChip = gameInstance.gameObject.AddComponent<DisplayChip>();
+            var displayChip = gameInstance.GetComponent<DisplayChip>() ?? gameInstance.gameObject.AddComponent<DisplayChip>();
             displayChip.BindToTheGameInstance(gameInstance);
             gameInstance.MyDisplayChip = displayChip;
             return displayChip;
