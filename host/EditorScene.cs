@@ -64,6 +64,10 @@ namespace Host
             Set(op, "m_HideForCapture", new GameObject[0]);
             Set(op, "m_CaptureSize", new Vector2Int(256, 256));
             Set(op, "m_QRCodeSize", 256);
+            // The settings panel: the brush in hand, the counts, and the buttons that open the setting panels.
+            var settings = Node("EditorOperationPanel", canvas.transform).AddComponent<EditorOperationPanel>();
+            settings.BrushImage = Node("Brush", settings.transform).AddComponent<Image>();
+            Node("ShowCountInfor", settings.transform).AddComponent<Text>();
             // The palette: one entry per visible chip of editor_config, named by its tip.
             var palette = Node("EditorChipMenuPanel", canvas.transform).AddComponent<EditorChipMenuPanel>();
             palette.ContentGridLayoutGroup = Node("Content", palette.transform).AddComponent<GridLayoutGroup>();

@@ -34,6 +34,16 @@ namespace Game.Tests
                 UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnCreateNewLevel();
                 Assert.Equal(3, mgr.CurrentLevel.level_goal.star_scores.Count);
                 Assert.Equal(30u, mgr.GoalSetp);
+                // Star scores through their panel: the third star at 60000.
+                UnityEngine.Object.FindObjectOfType<EditorOperationPanel>().OnClickStarScoreSetting();
+                Headless.Step();
+                var third = GameObject.Find("Canvas_Editor/UIScorePanel/bg/input_3").GetComponent<UnityEngine.UI.InputField>();
+                Assert.Equal("50000", third.text);
+                third.ActivateInputField();
+                third.text = "60000";
+                third.DeactivateInputField();
+                Assert.Equal(60000u, mgr.CurrentLevel.level_goal.star_scores[2]);
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UIScorePanel/bg/close_btn"));
                 Headless.Step(30);
 
                 // A click on the palette selects a brush; each press on the grid hands the brush its cell.
@@ -65,6 +75,7 @@ namespace Game.Tests
                 Assert.Equal("42", mgr.CurrentLevel.LevelId);
                 Assert.Equal(12, mgr.ListCells.Count);
                 Assert.Equal(EChipType.CT_BirthPoint, mgr.GetBoardCell(1, -1).birth_point.pattern_type);
+                Assert.Equal(60000u, mgr.CurrentLevel.level_goal.star_scores[2]);
                 Headless.Step(30);
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
                 // The panel's Save on a named level: checked, a thumbnail taken, written in place.
