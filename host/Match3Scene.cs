@@ -25,7 +25,9 @@ namespace Host
             game.Root = Child("Root", root.transform).transform;
             game.HeroPowerRoot = Child("HeroPowerRoot", root.transform).transform;
             game.chessboardMask = Child("Mask", root.transform).AddComponent<SpriteMask>();
-            Set(game, "GamePanel", Fill(Child("GamePanel", root.transform).AddComponent<GamePanel>()));
+            var panel = (GamePanel)Fill(Child("GamePanel", root.transform).AddComponent<GamePanel>());
+            panel.imageBoostersMask.enabled = false; // shown only while a booster is picked
+            Set(game, "GamePanel", panel);
             Set(game, "LoadingObj", Child("Loading", root.transform));
             Set(game, "BackgroundPanel", Fill(Child("BackgroundPanel", root.transform).AddComponent<BackgroundPanel>()));
             root.SetActive(true);

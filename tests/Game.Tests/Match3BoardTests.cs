@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Text;
 using SelbeRix;
+using SelbeRix.Common;
 using SelbeRix.Config;
 using SelbeRix.Match3;
 using UnityEngine;
@@ -80,6 +81,24 @@ namespace Game.Tests
             destroyed.Clear();
             Swap(Board("000000", "000000", "000000", "00;<00", "000000", "000000"), new Position(2, 2), new Position(3, 2), destroyed);
             Assert.Superset(cross, destroyed);
+        }
+
+        [Fact]
+        public void HammerFromTheHudBreaksOneChipAndIsCharged()
+        {
+            Match3PlayTests.Run(() => Board("000000", "000000", "000000", "000000", "000000", "000000"), () =>
+            {
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                var items = LogicSingleton<PlayerLogic>.GetInstance().ItemLogic;
+                items.AddBooster((uint)eBoosterType.Hammer, 1);
+                var destroyed = new System.Collections.Generic.List<(int, int)>();
+                CellLogicDelegate.Inst.OnCellChipDestroy += (cell, chip, param, fromCell) => destroyed.Add((cell.Pos.X, cell.Pos.Y));
+                Object.FindObjectOfType<SelbeRix.Match3.UI.GamePanel>().btnLightHammer.onClick.Invoke();
+                Match3PlayTests.Drag(new Position(2, 2), new Position(2, 2));
+                Assert.True(Headless.RunUntil(() => destroyed.Count > 0, 300));
+                Assert.Equal((2, 2), destroyed[0]);
+                Assert.Equal(0u, items.GetBoosterQuantity((uint)eBoosterType.Hammer));
+            });
         }
     }
 }

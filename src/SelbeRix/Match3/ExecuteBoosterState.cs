@@ -94,7 +94,7 @@ namespace SelbeRix.Match3
                         // chip could be hammered.
                         if (SingletonBase<SelbeRix.Match3.Match3PlayData>.GetInstance().GameState == Match3PlayData.PlayState.E_Game)
                         {
-                            LogicSingleton<PlayerLogic>.GetInstance().ItemLogic.RemoveBooster(31, 1);
+                            LogicSingleton<PlayerLogic>.GetInstance().ItemLogic.RemoveBooster((uint)eBoosterType.Hammer, 1);
                         }
                     }
                     // Walls are hit on the target cell and every cell the chip spans, even when
@@ -191,7 +191,7 @@ namespace SelbeRix.Match3
                     // a cell exists in the E_Game state.
                     if (SingletonBase<SelbeRix.Match3.Match3PlayData>.GetInstance().GameState == Match3PlayData.PlayState.E_Game && allCells.Count>0)
                     {
-                        LogicSingleton<PlayerLogic>.GetInstance().ItemLogic.RemoveBooster(32, 1);
+                        LogicSingleton<PlayerLogic>.GetInstance().ItemLogic.RemoveBooster((uint)eBoosterType.HeavyHammer, 1);
                         //记录锤子统计
                         int getValue;
                         if (SingletonDestroyOnLoad<LevelController>.Inst.LevelBoosters.TryGetValue("32", out getValue))
