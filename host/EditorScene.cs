@@ -68,6 +68,13 @@ namespace Host
             var settings = Node("EditorOperationPanel", canvas.transform).AddComponent<EditorOperationPanel>();
             settings.BrushImage = Node("Brush", settings.transform).AddComponent<Image>();
             Node("ShowCountInfor", settings.transform).AddComponent<Text>();
+            // The goals: one button per goal (a clone of the add button) with its number.
+            var targets = Node("TargetSetPanel", canvas.transform);
+            var add = Node("add_btn", Node("root", Node("Viewport", Node("Scroll_View", targets.transform).transform).transform).transform);
+            add.AddComponent<Image>();
+            add.AddComponent<Button>();
+            Node("number", add.transform).AddComponent<Text>();
+            targets.AddComponent<TargetSetPanel>();
             // The palette: one entry per visible chip of editor_config, named by its tip.
             var palette = Node("EditorChipMenuPanel", canvas.transform).AddComponent<EditorChipMenuPanel>();
             palette.ContentGridLayoutGroup = Node("Content", palette.transform).AddComponent<GridLayoutGroup>();

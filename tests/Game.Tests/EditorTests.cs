@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using SelbeRix;
 using SelbeRix.Config;
 using SelbeRix.Match3;
@@ -34,6 +35,8 @@ namespace Game.Tests
                 UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnCreateNewLevel();
                 Assert.Equal(3, mgr.CurrentLevel.level_goal.star_scores.Count);
                 Assert.Equal(30u, mgr.GoalSetp);
+                var goals = GameObject.Find("Canvas_Editor/TargetSetPanel/Scroll_View/Viewport/root").transform.Cast<Transform>().Where(t => t.name.EndsWith("(Clone)"));
+                Assert.Equal("10", goals.Single().Find("number").GetComponent<UnityEngine.UI.Text>().text);
                 // Star scores through their panel: the third star at 60000.
                 UnityEngine.Object.FindObjectOfType<EditorOperationPanel>().OnClickStarScoreSetting();
                 Headless.Step();
