@@ -100,5 +100,27 @@ namespace Game.Tests
                 Assert.Equal(0u, items.GetBoosterQuantity((uint)eBoosterType.Hammer));
             });
         }
+
+        [Fact]
+        public void ChipsFallIntoClearedCellsAndTheTopRefills()
+        {
+            Match3PlayTests.Run(() => Board("000000", "000000", "000000", "000000", "005000", "550000"), () =>
+            {
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                var board = LevelController.Inst.Level.ChessBoard;
+                // What will stand on the three: for column 2, the chip the swap lifts from the bottom.
+                var above = Enumerable.Range(0, 3).Select(x => board.GetCell(x, x < 2 ? 1 : 0).GetToppestChip()).ToArray();
+                var spawned = 0;
+                CellLogicDelegate.Inst.OnCellChipSpawnFromBirthPoint += (cell, chip, move) => spawned++;
+                Match3PlayTests.Drag(new Position(2, 1), new Position(2, 0));
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State != GameStateMachine.eStateType.Wait, 100));
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                // The bottom row's three went; what stood on them came down one cell, the birth points filled the top.
+                for (int x = 0; x < 3; x++)
+                    Assert.Same(above[x], board.GetCell(x, 0).GetToppestChip());
+                Assert.True(spawned >= 3);
+                Assert.All(Enumerable.Range(0, 36), i => Assert.True(board.GetCell(i % 6, i / 6).HasMatchChip));
+            });
+        }
     }
 }
