@@ -37,6 +37,11 @@ namespace Game.Tests
                 Assert.Equal(30u, mgr.GoalSetp);
                 var goals = GameObject.Find("Canvas_Editor/TargetSetPanel/Scroll_View/Viewport/root").transform.Cast<Transform>().Where(t => t.name.EndsWith("(Clone)"));
                 Assert.Equal("10", goals.Single().Find("number").GetComponent<UnityEngine.UI.Text>().text);
+                // Save refuses a board without cells, with a tip.
+                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnSaveCurrentLevel();
+                Headless.Step(2);
+                Assert.Equal("Can't find Cell!!!", GameObject.Find("Canvas_Editor/UITipPanel/Background/Text").GetComponent<UnityEngine.UI.Text>().text);
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UITipPanel/Background/close"));
                 // Star scores through their panel: the third star at 60000.
                 UnityEngine.Object.FindObjectOfType<EditorOperationPanel>().OnClickStarScoreSetting();
                 Headless.Step();
