@@ -75,7 +75,10 @@ namespace Game.Tests
                 mgr.SaveFileToLocal(dir, "meadow", "42");
                 Assert.True(File.Exists(dir + "meadow_42.xml.bak"));
                 Assert.Equal(dir + "meadow_42.xml", PlayerPrefs.GetString("LastLevelFile"));
-                mgr.CreatNewLevel();
+                // New on a painted board asks first.
+                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnCreateNewLevel();
+                Headless.Step();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"));
                 Assert.Empty(mgr.ListCells);
                 // Open: the list shows the library's folders; the last folder edited lists its files.
                 UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnOpenLevelFromList();
