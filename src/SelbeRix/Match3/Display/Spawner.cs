@@ -206,7 +206,8 @@ namespace SelbeRix.Match3.Display
         }
 
         public DisplayChip BindDisplayChip(GameInstance gameInstance) {
-            var displayChip = gameInstance.GetComponent<DisplayChip>() ?? gameInstance.gameObject.AddComponent<DisplayChip>();
+            var go = gameInstance.FirstObject ?? gameInstance.gameObject;
+            var displayChip = go.GetComponent<DisplayChip>() ?? go.AddComponent<DisplayChip>();
             displayChip.BindToTheGameInstance(gameInstance);
             gameInstance.MyDisplayChip = displayChip;
             return displayChip;
