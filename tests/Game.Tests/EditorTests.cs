@@ -71,10 +71,17 @@ namespace Game.Tests
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
 
                 string dir = EditorLevelManager.GetInstance().GetFullPath("default") + "/";
-                mgr.SaveFileToLocal(dir, "meadow", "42");
-                mgr.SaveFileToLocal(dir, "meadow", "42");
-                Assert.True(File.Exists(dir + "meadow_42.xml.bak"));
-                Assert.Equal(dir + "meadow_42.xml", PlayerPrefs.GetString("LastLevelFile"));
+                File.Delete(dir + "meadow_42.xml");
+                // Save on a level without a name: the dialog takes name, id and folder.
+                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnSaveCurrentLevel();
+                Assert.True(Host.Program.Run(() => UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>() != null, 30));
+                var dialog = UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>();
+                dialog.InputField_Name.text = "meadow";
+                dialog.InputField_Id.text = "42";
+                dialog.OnClickOk();
+                Headless.Step(2);
+                Assert.True(File.Exists(dir + "meadow_42.xml"));
+                Assert.Equal(Path.GetFullPath(dir + "meadow_42.xml"), Path.GetFullPath(PlayerPrefs.GetString("LastLevelFile")));
                 // New on a painted board asks first.
                 UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnCreateNewLevel();
                 Headless.Step();
