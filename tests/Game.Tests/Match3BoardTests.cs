@@ -13,7 +13,7 @@ namespace Game.Tests
     public class Match3BoardTests
     {
         // Colours 1-4 with no line of three and no 2x2 square; rows are listed top (y = 5) first, 0 keeps the pattern, a
-        // character stands for the chip id it is above '0' (5 purple, ; horizontal rocket, < vertical rocket).
+        // character stands for the chip id it is above '0' (5 purple, ; and < rockets, = bomb, > rainbow).
         static PBLevelSetting Board(params string[] rows)
         {
             var xml = new StringBuilder("<PBLevelSetting level_id=\"t\" level_num=\"1\" level_name=\"t\"><level_goal limit_steps=\"9\">"
@@ -81,6 +81,14 @@ namespace Game.Tests
             destroyed.Clear();
             Swap(Board("000000", "000000", "000000", "00;<00", "000000", "000000"), new Position(2, 2), new Position(3, 2), destroyed);
             Assert.Superset(cross, destroyed);
+            // A bomb swapped up blows the cells around it.
+            destroyed.Clear();
+            Swap(Board("000000", "000000", "000000", "000=00", "000000", "000000"), new Position(3, 2), new Position(3, 3), destroyed);
+            Assert.Superset(Enumerable.Range(0, 9).Select(i => (2 + i % 3, 2 + i / 3)).Where(c => c != (3, 3)).ToHashSet(), destroyed);
+            // A rainbow swapped with a colour takes every chip of that colour (2 at (3, 3)).
+            destroyed.Clear();
+            Swap(Board("000000", "000000", "000000", "000>00", "000000", "000000"), new Position(3, 2), new Position(3, 3), destroyed);
+            Assert.Superset(Enumerable.Range(0, 36).Select(i => (i % 6, i / 6)).Where(c => (c.Item1 + 2 * c.Item2) % 4 + 1 == 2 && c != (3, 3)).ToHashSet(), destroyed);
         }
 
         [Fact]
