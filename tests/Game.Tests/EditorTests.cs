@@ -14,7 +14,7 @@ namespace Game.Tests
     public class EditorTests
     {
         // The editor from its start: a new level from the template, cells and a birth point painted, checked, saved
-        // as <name>_<id>.xml (the old file kept as .bak), opened again and test-played.
+        // as <name>_<id>.xml through the save dialog, opened from the list, saved again (.bak) and test-played.
         [Fact]
         public void NewLevelPaintedCheckedSavedOpenedAndTestPlayed()
         {
