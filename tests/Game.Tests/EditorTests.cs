@@ -31,7 +31,6 @@ namespace Game.Tests
                 UnityEngine.Object.FindObjectOfType<GameStartup>().OnClickMatch3EditorMode();
                 Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
                 var mgr = EditorLevelDataMgr.GetInstance();
-                var res = EditorChipResourceMgr.GetInstance();
                 UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnCreateNewLevel();
                 Assert.Equal(3, mgr.CurrentLevel.level_goal.star_scores.Count);
                 Assert.Equal(30u, mgr.GoalSetp);
@@ -129,7 +128,7 @@ namespace Game.Tests
                 Match3PlayData.GetInstance().GameState = state;
                 Headless.Reset();
                 LogicSingleton<PlayerLogic>.ReleaseInstance();
-                // data stays: the game keeps writing its logs there (paths are read once a run).
+                Directory.Delete(data, true);
             }
         }
     }
