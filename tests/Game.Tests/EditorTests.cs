@@ -101,10 +101,15 @@ namespace Game.Tests
                 Assert.True(Host.Program.Run(() => File.Exists(dir + "meadow_42.xml.bak"), 30));
                 Assert.NotEmpty(mgr.thumbnail);
 
-                // Test-play: the game scene gets this level; back in the editor the same level is open and counted.
+                // Test-play: the game scene loads this level; back in the editor the same level is open and counted.
                 UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnExitEditor();
                 Assert.True(Host.Program.Run(() => Host.Program.Reached == DisplayResolution.GameViewUtils.GameSceneName, 100));
                 Assert.Equal(12, Match3PlayData.GetInstance().Data.chess_board.cells.Count);
+                bool loaded = false;
+                Match3Game.LoadEnd = () => loaded = true;
+                Assert.True(Host.Program.Run(() => loaded, 600));
+                Assert.Equal(12, LevelController.Inst.Level.ChessBoard.TotalCells.Length);
+                // Back as the pause screen's quit does in editor mode.
                 UnityEngine.SceneManagement.SceneManager.LoadScene("Landscape_Editor");
                 Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 100));
                 Headless.Step(30);
@@ -125,6 +130,7 @@ namespace Game.Tests
             }
             finally
             {
+                Match3Game.LoadEnd = null;
                 Match3PlayData.GetInstance().GameState = state;
                 Headless.Reset();
                 LogicSingleton<PlayerLogic>.ReleaseInstance();
