@@ -130,5 +130,27 @@ namespace Game.Tests
                 Assert.All(Enumerable.Range(0, 36), i => Assert.True(board.GetCell(i % 6, i / 6).HasMatchChip));
             });
         }
+
+        [Fact]
+        public void FrontBoostersPutTheirBonusesOnTheBoardAndAddSteps()
+        {
+            Match3PlayTests.Run(() =>
+            {
+                // Brought from the level preview: rocket and bomb, rainbow, three more steps.
+                Match3PlayData.GetInstance().BoostersProducts = new uint[] { 3, 4, 5 }.Select(id => BoostersConfigManager.Instance.GetProduct(id)).ToList();
+                return Board("000000", "000000", "000000", "000000", "000000", "000000");
+            }, () =>
+            {
+                // They land a moment after the board shows.
+                Assert.True(Headless.RunUntil(() => LevelController.Inst.Level.LevelGoal.LeftSteps == 12, 2000));
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                var board = LevelController.Inst.Level.ChessBoard;
+                var bonuses = Enumerable.Range(0, 36).Select(i => board.GetCell(i % 6, i / 6).GetChipBonusType()).Where(b => b != EBonusType.Bonus_None).OrderBy(b => b).ToArray();
+                Assert.Equal(3, bonuses.Length);
+                Assert.Equal(EBonusType.Bonus_Bomb, bonuses[0]);
+                Assert.Contains(bonuses[1], new[] { EBonusType.Bonus_VRocket, EBonusType.Bonus_HRocket });
+                Assert.Equal(EBonusType.Bonus_Rainbow, bonuses[2]);
+            });
+        }
     }
 }

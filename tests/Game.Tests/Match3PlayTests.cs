@@ -46,6 +46,7 @@ namespace Game.Tests
                 var data = Match3PlayData.GetInstance();
                 data.GameState = Match3PlayData.PlayState.E_Game;
                 data.ReplayData = null;
+                data.BoostersProducts = new System.Collections.Generic.List<SelbeRix.Config.PBBoostersProduct>();
                 data.SetLevelData(level());
                 Host.Match3Scene.Build();
                 bool loaded = false;

@@ -39,7 +39,7 @@ namespace SelbeRix.Match3
 
             // 计算两端位置
             int vCenterX = pos.Y + (topCells.Count - 1);
-            int vCenterY = pos.Y + (bottomCells.Count - 1);
+            int vCenterY = pos.Y - (bottomCells.Count - 1);
 
             FrameSchedule.Inst.RegisterDelayAction(eFrameActionPriority.Other, () =>
             {

@@ -625,7 +625,7 @@ namespace SelbeRix.Match3
 
                 cells[0].SpawnChip(LevelManager.instance.GetChipData(EBonusType.Bonus_Rainbow));
             }, Match3Config.UseFrontBoosterFrame);
-            CellLogicDelegate.Inst.RaiseCellUseBooster(eBoosterType.Front_RocketBomb, cells[0]);
+            CellLogicDelegate.Inst.RaiseCellUseBooster(eBoosterType.Front_Rainbow, cells[0]);
             return true;
         }
 
