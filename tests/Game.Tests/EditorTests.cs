@@ -14,7 +14,7 @@ namespace Game.Tests
     public class EditorTests
     {
         // The editor from its start: a new level from the template, cells and a birth point painted, checked, saved
-        // as <name>_<id>.xml (the old file kept as .bak), opened again and test-played.
+        // as <name>_<id>.xml through the save dialog, opened from the list, saved again (.bak) and test-played.
         [Fact]
         public void NewLevelPaintedCheckedSavedOpenedAndTestPlayed()
         {
@@ -31,7 +31,6 @@ namespace Game.Tests
                 UnityEngine.Object.FindObjectOfType<GameStartup>().OnClickMatch3EditorMode();
                 Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
                 var mgr = EditorLevelDataMgr.GetInstance();
-                var res = EditorChipResourceMgr.GetInstance();
                 UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnCreateNewLevel();
                 Assert.Equal(3, mgr.CurrentLevel.level_goal.star_scores.Count);
                 Assert.Equal(30u, mgr.GoalSetp);
@@ -71,10 +70,17 @@ namespace Game.Tests
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
 
                 string dir = EditorLevelManager.GetInstance().GetFullPath("default") + "/";
-                mgr.SaveFileToLocal(dir, "meadow", "42");
-                mgr.SaveFileToLocal(dir, "meadow", "42");
-                Assert.True(File.Exists(dir + "meadow_42.xml.bak"));
-                Assert.Equal(dir + "meadow_42.xml", PlayerPrefs.GetString("LastLevelFile"));
+                File.Delete(dir + "meadow_42.xml");
+                // Save on a level without a name: the dialog takes name, id and folder.
+                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnSaveCurrentLevel();
+                Assert.True(Host.Program.Run(() => UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>() != null, 30));
+                var dialog = UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>();
+                dialog.InputField_Name.text = "meadow";
+                dialog.InputField_Id.text = "42";
+                dialog.OnClickOk();
+                Headless.Step(2);
+                Assert.True(File.Exists(dir + "meadow_42.xml"));
+                Assert.Equal(Path.GetFullPath(dir + "meadow_42.xml"), Path.GetFullPath(PlayerPrefs.GetString("LastLevelFile")));
                 // New on a painted board asks first.
                 UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnCreateNewLevel();
                 Headless.Step();
@@ -122,7 +128,7 @@ namespace Game.Tests
                 Match3PlayData.GetInstance().GameState = state;
                 Headless.Reset();
                 LogicSingleton<PlayerLogic>.ReleaseInstance();
-                // data stays: the game keeps writing its logs there (paths are read once a run).
+                Directory.Delete(data, true);
             }
         }
     }
