@@ -41,6 +41,7 @@ namespace SelbeRix.Match3.Display
         {            
             LevelLogicDelegate.Inst.OnLevelStart += OnLevelStart;
             LevelLogicDelegate.Inst.OnLevelGoalCollect += OnLevelGoalCollect;
+            LevelLogicDelegate.Inst.OnStepToBonus += OnStepToBonus;
             LevelLogicDelegate.Inst.OnReshuffle += OnReshuffle;
             CellLogicDelegate.Inst.OnCellChipSpawn += OnCellChipSpawn;
             CellLogicDelegate.Inst.OnCellChipSpawnFromBirthPoint += OnCellChipSpawnFromBirthPoint;
