@@ -13,7 +13,7 @@ namespace Game.Tests
 {
     public class EditorTests
     {
-        // The editor from its start: a new level from the template, cells and a birth point painted, checked, saved
+        // The editor from its start: a new level from the template, cells and birth points painted, checked, saved
         // as <name>_<id>.xml through the save dialog, opened from the list, saved again (.bak) and test-played.
         [Fact]
         public void NewLevelPaintedCheckedSavedOpenedAndTestPlayed()
@@ -66,7 +66,8 @@ namespace Game.Tests
                 Assert.False(mgr.CheckLevelDataRunable(out err, out runable));
                 Assert.Equal("have one birthpoint at least！！！！", err);
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/Birth point"));
-                EditorBrush.Current.MouseDown(grid, eEditorSimulateMouseButton.Left, 1, -1, Vector2.zero);
+                for (int x = 0; x < 4; x++)
+                    EditorBrush.Current.MouseDown(grid, eEditorSimulateMouseButton.Left, x, -1, Vector2.zero);
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
 
                 string dir = EditorLevelManager.GetInstance().GetFullPath("default") + "/";
@@ -109,6 +110,9 @@ namespace Game.Tests
                 Match3Game.LoadEnd = () => loaded = true;
                 Assert.True(Host.Program.Run(() => loaded, 600));
                 Assert.Equal(12, LevelController.Inst.Level.ChessBoard.TotalCells.Length);
+                // The board fills from the birth points and waits for the player's swap.
+                Assert.True(Host.Program.Run(() => FSMManager.Inst.GameStateMachine.GetCurrentStateType() == GameStateMachine.eStateType.Wait, 600));
+                Assert.All(LevelController.Inst.Level.ChessBoard.TotalCells, c => Assert.True(c.HasMatchChip));
                 // Back as the pause screen's quit does in editor mode.
                 UnityEngine.SceneManagement.SceneManager.LoadScene("Landscape_Editor");
                 Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 100));
