@@ -86,6 +86,8 @@ namespace Game.Tests
         [Fact]
         public void LevelIsWonWhenTheGoalIsCollected()
         {
+            SelbeRix.Config.PBMatch3Replay replay = null;
+            int score = 0;
             Run(1, () =>
             {
                 int used = Play(20);
@@ -95,17 +97,27 @@ namespace Game.Tests
                 // The steps left were turned into bonuses at the end.
                 Assert.True(used < 20);
                 Assert.Equal(0, goal.LeftSteps);
+                score = LevelController.Inst.Level.Score.totalScore;
                 // Leaving the scene writes the replay: the seed and each swap.
                 UnityEngine.Object.Destroy(ReplayWriter.Inst.Binder.gameObject);
                 Headless.Step();
-                var replay = Directory.GetFiles(Path.Combine(AssetPathDefine.ArchivesPath, "replays"));
-                Assert.EndsWith("_level_1_level_1", Assert.Single(replay));
-                using (var file = File.OpenRead(replay[0]))
-                {
-                    var data = ProtoBuf.Serializer.Deserialize<SelbeRix.Config.PBMatch3Replay>(file);
-                    Assert.Equal(1u, data.seed);
-                    Assert.Contains(data.records, r => r.record_type == SelbeRix.Config.EMatch3RecordType.MR_Swap);
-                }
+                var file = Assert.Single(Directory.GetFiles(Path.Combine(AssetPathDefine.ArchivesPath, "replays")));
+                Assert.EndsWith("_level_1_level_1", file);
+                using (var stream = File.OpenRead(file))
+                    replay = ProtoBuf.Serializer.Deserialize<SelbeRix.Config.PBMatch3Replay>(stream);
+                Assert.Equal(1u, replay.seed);
+                Assert.Contains(replay.records, r => r.record_type == SelbeRix.Config.EMatch3RecordType.MR_Swap);
+            });
+            Assert.True(score > 0);
+            // Played back with no input, the replay wins the level again with the same score.
+            Run(() =>
+            {
+                Match3PlayData.GetInstance().ReplayData = replay;
+                return LevelManager.GetInstance().GetLevelFile("level_1");
+            }, () =>
+            {
+                Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.GameSuccess, 6000));
+                Assert.Equal(score, LevelController.Inst.Level.Score.totalScore);
             });
         }
 
