@@ -28,6 +28,10 @@ namespace Host
             return ruler;
         }
 
+        // A button whose click the scene wires to a panel's method.
+        static void Button(Transform parent, string name, UnityEngine.Events.UnityAction click) =>
+            Node(name, parent).AddComponent<Button>().onClick.AddListener(click);
+
         static void Set(object o, string field, object value) =>
             o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(o, value);
 
@@ -70,10 +74,15 @@ namespace Host
             Set(op, "m_HideForCapture", new GameObject[0]);
             Set(op, "m_CaptureSize", new Vector2Int(256, 256));
             Set(op, "m_QRCodeSize", 256);
+            Button(op.transform, "New", op.OnCreateNewLevel);
+            Button(op.transform, "Open", op.OnOpenLevelFromList);
+            Button(op.transform, "Save", op.OnSaveCurrentLevel);
+            Button(op.transform, "Run", op.OnExitEditor);
             // The settings panel: the brush in hand, the counts, and the buttons that open the setting panels.
             var settings = Node("EditorOperationPanel", canvas.transform).AddComponent<EditorOperationPanel>();
             settings.BrushImage = Node("Brush", settings.transform).AddComponent<Image>();
             Node("ShowCountInfor", settings.transform).AddComponent<Text>();
+            Button(settings.transform, "StarScores", settings.OnClickStarScoreSetting);
             // The goals: one button per goal (a clone of the add button) with its number.
             var targets = Node("TargetSetPanel", canvas.transform);
             var add = Node("add_btn", Node("root", Node("Viewport", Node("Scroll_View", targets.transform).transform).transform).transform);

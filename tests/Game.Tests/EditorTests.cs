@@ -31,18 +31,18 @@ namespace Game.Tests
                 UnityEngine.Object.FindObjectOfType<GameStartup>().OnClickMatch3EditorMode();
                 Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
                 var mgr = EditorLevelDataMgr.GetInstance();
-                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnCreateNewLevel();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
                 Assert.Equal(3, mgr.CurrentLevel.level_goal.star_scores.Count);
                 Assert.Equal(30u, mgr.GoalSetp);
                 var goals = GameObject.Find("Canvas_Editor/TargetSetPanel/Scroll_View/Viewport/root").transform.Cast<Transform>().Where(t => t.name.EndsWith("(Clone)"));
                 Assert.Equal("10", goals.Single().Find("number").GetComponent<UnityEngine.UI.Text>().text);
                 // Save refuses a board without cells, with a tip.
-                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnSaveCurrentLevel();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Save"));
                 Headless.Step(2);
                 Assert.Equal("Can't find Cell!!!", GameObject.Find("Canvas_Editor/UITipPanel/Background/Text").GetComponent<UnityEngine.UI.Text>().text);
                 PointerInput.Click(GameObject.Find("Canvas_Editor/UITipPanel/Background/close"));
                 // Star scores through their panel: the third star at 60000.
-                UnityEngine.Object.FindObjectOfType<EditorOperationPanel>().OnClickStarScoreSetting();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOperationPanel/StarScores"));
                 Headless.Step();
                 var third = GameObject.Find("Canvas_Editor/UIScorePanel/bg/input_3").GetComponent<UnityEngine.UI.InputField>();
                 Assert.Equal("50000", third.text);
@@ -73,7 +73,7 @@ namespace Game.Tests
                 string dir = EditorLevelManager.GetInstance().GetFullPath("default") + "/";
                 File.Delete(dir + "meadow_42.xml");
                 // Save on a level without a name: the dialog takes name, id and folder.
-                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnSaveCurrentLevel();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Save"));
                 Assert.True(Host.Program.Run(() => UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>() != null, 30));
                 var dialog = UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>();
                 dialog.InputField_Name.text = "meadow";
@@ -83,12 +83,12 @@ namespace Game.Tests
                 Assert.True(File.Exists(dir + "meadow_42.xml"));
                 Assert.Equal(Path.GetFullPath(dir + "meadow_42.xml"), Path.GetFullPath(PlayerPrefs.GetString("LastLevelFile")));
                 // New on a painted board asks first.
-                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnCreateNewLevel();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
                 Headless.Step();
                 PointerInput.Click(GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"));
                 Assert.Empty(mgr.ListCells);
                 // Open: the list shows the library's folders; the last folder edited lists its files.
-                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnOpenLevelFromList();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Open"));
                 PointerInput.Click(GameObject.Find("Canvas_Editor/UILoadLevel/Files/LevelFileItem(Clone)"));
                 Assert.Equal("42", mgr.CurrentLevel.LevelId);
                 Assert.Equal(12, mgr.ListCells.Count);
@@ -98,12 +98,12 @@ namespace Game.Tests
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
                 // The panel's Save on a named level: checked, a thumbnail taken, written in place.
                 File.Delete(dir + "meadow_42.xml.bak");
-                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnSaveCurrentLevel();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Save"));
                 Assert.True(Host.Program.Run(() => File.Exists(dir + "meadow_42.xml.bak"), 30));
                 Assert.NotEmpty(mgr.thumbnail);
 
                 // Test-play: the game scene loads this level; back in the editor the same level is open and counted.
-                UnityEngine.Object.FindObjectOfType<EditorOpLeftPanel>().OnExitEditor();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Run"));
                 Assert.True(Host.Program.Run(() => Host.Program.Reached == DisplayResolution.GameViewUtils.GameSceneName, 100));
                 Assert.Equal(12, Match3PlayData.GetInstance().Data.chess_board.cells.Count);
                 bool loaded = false;
