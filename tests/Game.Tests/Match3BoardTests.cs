@@ -13,7 +13,7 @@ namespace Game.Tests
     public class Match3BoardTests
     {
         // Colours 1-4 with no line of three and no 2x2 square; rows are listed top (y = 5) first, 0 keeps the pattern, a
-        // character stands for the chip id it is above '0' (5 purple, ; and < rockets, = bomb, > rainbow).
+        // character stands for the chip id it is above '0' (5 purple, ; and < rockets, = bomb, > rainbow, D box).
         static PBLevelSetting Board(params string[] rows)
         {
             var xml = new StringBuilder("<PBLevelSetting level_id=\"t\" level_num=\"1\" level_name=\"t\"><level_goal limit_steps=\"9\">"
@@ -150,6 +150,25 @@ namespace Game.Tests
                 Assert.Equal(EBonusType.Bonus_Bomb, bonuses[0]);
                 Assert.Contains(bonuses[1], new[] { EBonusType.Bonus_VRocket, EBonusType.Bonus_HRocket });
                 Assert.Equal(EBonusType.Bonus_Rainbow, bonuses[2]);
+            });
+        }
+
+        [Fact]
+        public void AMatchBesideABoxBreaksItAndChipsFallThrough()
+        {
+            var destroyed = new System.Collections.Generic.HashSet<(int, int)>();
+            Match3PlayTests.Run(() => Board("000000", "000000", "000000", "000000", "0D5000", "550000"), () =>
+            {
+                var board = LevelController.Inst.Level.ChessBoard;
+                Assert.Equal(EChipType.CT_Block, board.GetCell(1, 1).GetToppestChip().ChipType);
+                Assert.False(board.GetCell(1, 1).CouldBeSwapSource);
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                CellLogicDelegate.Inst.OnCellChipDestroy += (cell, chip, param, fromCell) => { if (chip.ChipType == EChipType.CT_Block) destroyed.Add((cell.Pos.X, cell.Pos.Y)); };
+                Match3PlayTests.Drag(new Position(2, 1), new Position(2, 0));
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State != GameStateMachine.eStateType.Wait, 100));
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Assert.Equal(new[] { (1, 1) }, destroyed);
+                Assert.True(board.GetCell(1, 1).HasMatchChip);
             });
         }
     }

@@ -126,6 +126,7 @@ namespace SelbeRix.Match3
                     switch (param.DestroyType)
                     {
                         case eCellDestroyType.None:
+                        case eCellDestroyType.Matching:
                         case eCellDestroyType.MatchingCascade:
                         case eCellDestroyType.SpawnBonus:
                         case eCellDestroyType.DevoteToSpawnBonus:
