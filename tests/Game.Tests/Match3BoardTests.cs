@@ -13,7 +13,7 @@ namespace Game.Tests
     public class Match3BoardTests
     {
         // Colours 1-4 with no line of three and no 2x2 square; rows are listed top (y = 5) first, 0 keeps the pattern, a
-        // character stands for the chip id it is above '0' (5 purple, ; and < rockets, = bomb, > rainbow, D box).
+        // character stands for the chip id it is above '0' (5 purple, ; and < rockets, = bomb, > rainbow, ? kite, D box).
         static PBLevelSetting Board(params string[] rows)
         {
             var xml = new StringBuilder("<PBLevelSetting level_id=\"t\" level_num=\"1\" level_name=\"t\"><level_goal limit_steps=\"9\">"
@@ -81,10 +81,19 @@ namespace Game.Tests
             destroyed.Clear();
             Swap(Board("000000", "000000", "000000", "00;<00", "000000", "000000"), new Position(2, 2), new Position(3, 2), destroyed);
             Assert.Superset(cross, destroyed);
+            // Two rainbows swapped together clear the whole board.
+            destroyed.Clear();
+            Swap(Board("000000", "000000", "000000", "00>>00", "000000", "000000"), new Position(2, 2), new Position(3, 2), destroyed);
+            Assert.Superset(Enumerable.Range(0, 36).Select(i => (i % 6, i / 6)).Where(c => c != (2, 2) && c != (3, 2)).ToHashSet(), destroyed);
             // A bomb swapped up blows the cells around it.
             destroyed.Clear();
             Swap(Board("000000", "000000", "000000", "000=00", "000000", "000000"), new Position(3, 2), new Position(3, 3), destroyed);
             Assert.Superset(Enumerable.Range(0, 9).Select(i => (2 + i % 3, 2 + i / 3)).Where(c => c != (3, 3)).ToHashSet(), destroyed);
+            // A kite swapped up clears its cross and flies off to hit one more cell.
+            destroyed.Clear();
+            Swap(Board("000000", "000000", "000000", "000?00", "000000", "000000"), new Position(3, 2), new Position(3, 3), destroyed);
+            Assert.Superset(new[] { (2, 3), (4, 3), (3, 4), (3, 2) }.ToHashSet(), destroyed);
+            Assert.Contains(destroyed, c => System.Math.Abs(c.Item1 - 3) + System.Math.Abs(c.Item2 - 3) > 1);
             // A rainbow swapped with a colour takes every chip of that colour (2 at (3, 3)).
             destroyed.Clear();
             Swap(Board("000000", "000000", "000000", "000>00", "000000", "000000"), new Position(3, 2), new Position(3, 3), destroyed);
