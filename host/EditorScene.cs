@@ -39,7 +39,6 @@ namespace Host
         {
             if (scene == "LaunchEditor")
             {
-                Node("EventSystem", null).AddComponent<EventSystem>();
                 var go = Node("LauncherGame", null);
                 go.SetActive(false);
                 go.AddComponent<LauncherGame>().m_Scene_name = "Landscape_Editor";
@@ -53,6 +52,7 @@ namespace Host
                 return true;
             }
             if (scene != "Landscape_Editor") return false;
+            Node("EventSystem", null).AddComponent<EventSystem>();
             // Canvas_Editor: the window (its setups run first), the grid and the chips drawn on it.
             var canvas = Node("Canvas_Editor", null);
             canvas.SetActive(false);
@@ -68,7 +68,7 @@ namespace Host
             chips.Grid = grid;
             grid.GridChipPanelRTF = (RectTransform)chips.transform;
             grid.Rulers = new[] { Ruler(canvas.transform, grid, EditorGridRulerPanel.eRulerDirection.Top), Ruler(canvas.transform, grid, EditorGridRulerPanel.eRulerDirection.Left) };
-            // The operations panel: New, Save, Run; a save captures the board (the grid hidden) for the thumbnail.
+            // The operations panel: New, Open, Save, Run; a save captures the board (the grid hidden) for the thumbnail.
             var op = Node("EditorOpLeftPanel", canvas.transform).AddComponent<EditorOpLeftPanel>();
             Set(op, "m_GridToDisable", grid.gameObject);
             Set(op, "m_HideForCapture", new GameObject[0]);
