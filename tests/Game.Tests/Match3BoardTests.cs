@@ -180,5 +180,22 @@ namespace Game.Tests
                 Assert.True(board.GetCell(1, 1).HasMatchChip);
             });
         }
+
+        [Fact]
+        public void ABoardWithNoMoveIsReshuffledIntoOneWithAMove()
+        {
+            // The pattern alone has no swap that makes a match.
+            Match3PlayTests.Run(() => Board("000000", "000000", "000000", "000000", "000000", "000000"), () =>
+            {
+                var board = LevelController.Inst.Level.ChessBoard;
+                var before = Enumerable.Range(0, 36).Select(i => Match3PlayTests.Chip(board, i % 6, i / 6)).OrderBy(c => c).ToArray();
+                bool reshuffled = false;
+                Assert.True(Headless.RunUntil(() => (reshuffled |= Match3PlayTests.State == GameStateMachine.eStateType.Reshuffle)
+                    && Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                // The same chips, moved so that a swap matches.
+                Assert.Equal(before, Enumerable.Range(0, 36).Select(i => Match3PlayTests.Chip(board, i % 6, i / 6)).OrderBy(c => c));
+                Match3PlayTests.FindSwap(board);
+            });
+        }
     }
 }

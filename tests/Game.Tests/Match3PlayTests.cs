@@ -141,14 +141,14 @@ namespace Game.Tests
             });
         }
 
-        static uint Chip(ChessBoard board, int x, int y)
+        internal static uint Chip(ChessBoard board, int x, int y)
         {
             var c = board.GetCell(x, y);
             return c != null && c.HasMatchChip ? c.FirstMatchChipNode.Value.ChipId : 0;
         }
 
         // A swap of neighbours that lines up three of a colour, preferring the goal colour 1.
-        static (Position, Position) FindSwap(ChessBoard board)
+        internal static (Position, Position) FindSwap(ChessBoard board)
         {
             var found = new System.Collections.Generic.List<(Position, Position, uint)>();
             for (int x = 0; x < 6; x++)
