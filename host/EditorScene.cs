@@ -90,6 +90,9 @@ namespace Host
             add.AddComponent<Button>();
             Node("number", add.transform).AddComponent<Text>();
             targets.AddComponent<TargetSetPanel>();
+            // The birth-point and random-chip tools list their groups under Viewport/Content.
+            Node("Content", Node("Viewport", Node("EditorBirthPointToolPanel", canvas.transform).transform).transform).transform.parent.parent.gameObject.AddComponent<EditorBirthPointToolPanel>();
+            Node("Content", Node("Viewport", Node("EditorRandomChipToolPanel", canvas.transform).transform).transform).transform.parent.parent.gameObject.AddComponent<EditorRandomChipToolPanel>();
             // The palette: one entry per visible chip of editor_config, named by its tip.
             var palette = Node("EditorChipMenuPanel", canvas.transform).AddComponent<EditorChipMenuPanel>();
             palette.ContentGridLayoutGroup = Node("Content", palette.transform).AddComponent<GridLayoutGroup>();
