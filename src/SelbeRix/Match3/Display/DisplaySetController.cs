@@ -329,7 +329,7 @@ namespace SelbeRix.Match3.Display
         {
             _existChips[cell.Pos.X, cell.Pos.Y] = true;
             _dirty = true;
-            _sortLayer = sortLayer;
+            _sortLayer = sortLayer ?? (int)chip.Data.show_layer;
             Tick();
         }
 
