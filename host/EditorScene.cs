@@ -45,12 +45,6 @@ namespace Host
                 go.SetActive(true);
                 return true;
             }
-            // Test-play: the game scene with the editor's level.
-            if (scene == DisplayResolution.GameViewUtils.GameSceneName && SelbeRix.Match3.Match3PlayData.GetInstance().GameState == SelbeRix.Match3.Match3PlayData.PlayState.E_Editor)
-            {
-                Match3Scene.Build();
-                return true;
-            }
             if (scene != "Landscape_Editor") return false;
             Node("EventSystem", null).AddComponent<EventSystem>();
             // Canvas_Editor: the window (its setups run first), the grid and the chips drawn on it.

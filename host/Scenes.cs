@@ -99,6 +99,8 @@ namespace Host
                     Root("MetaGameLaunch", go => go.AddComponent<MetaGameLaunch>(), false);
                     break;
                 default:
+                    // The game scene, for a level from the town or the editor's test-play.
+                    if (scene == DisplayResolution.GameViewUtils.GameSceneName) { Match3Scene.Build(); break; }
                     if (EditorScene.Build(scene)) break;
                     Console.WriteLine("host: no scene " + scene);
                     Stuck = true;
