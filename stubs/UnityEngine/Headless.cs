@@ -57,9 +57,34 @@ namespace UnityEngine
             }
             RunCoroutines(Phase.Update);
             Run("LateUpdate");
+            GUIEvents();
             RunCoroutines(Phase.EndOfFrame);
             foreach (var d in destroyQueue.ToArray()) if (d.due <= Time.time) { destroyQueue.Remove(d); DestroyNow(d.obj); }
             Input.EndFrame();
+        }
+
+        static Vector2 lastMouse;
+        // OnGUI as Unity calls it: once per mouse event of the frame (GUI coordinates: y down), then Repaint.
+        static void GUIEvents()
+        {
+            Vector2 m = Input.mousePosition, d = m - lastMouse;
+            lastMouse = m;
+            var events = new List<Event>();
+            for (int b = 0; b < 3; b++)
+            {
+                if (Input.GetMouseButtonDown(b)) events.Add(new Event { type = EventType.MouseDown, button = b });
+                else if (Input.GetMouseButton(b) && d != Vector2.zero) events.Add(new Event { type = EventType.MouseDrag, button = b });
+                if (Input.GetMouseButtonUp(b)) events.Add(new Event { type = EventType.MouseUp, button = b });
+            }
+            events.Add(new Event { type = EventType.Repaint });
+            foreach (var e in events)
+            {
+                e.mousePosition = new Vector2(m.x, Screen.height - m.y);
+                e.delta = new Vector2(d.x, -d.y);
+                Event.current = e;
+                Run("OnGUI");
+            }
+            Event.current = null;
         }
 
         static void RunCoroutines(Phase phase)

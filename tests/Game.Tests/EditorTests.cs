@@ -53,21 +53,29 @@ namespace Game.Tests
                 PointerInput.Click(GameObject.Find("Canvas_Editor/UIScorePanel/bg/close_btn"));
                 Headless.Step(30);
 
-                // A click on the palette selects a brush; each press on the grid hands the brush its cell.
+                // A click on the palette selects a brush; a press dragged along a row of the grid paints its cells.
                 var grid = UnityEngine.Object.FindObjectOfType<EditorGridPanel>();
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/Cell"));
                 Assert.Equal(EChipType.CT_Background, EditorBrush.Current.BrushType);
-                for (int x = 0; x < 4; x++)
-                    for (int y = -3; y < 0; y++)
-                        EditorBrush.Current.MouseDown(grid, eEditorSimulateMouseButton.Left, x, y, Vector2.zero);
+                // The view opens far from the level's first cells: a Ctrl-drag on the grid pans them to its top-left.
+                var view = grid.ViewRect;
+                Vector2 step = new Vector2(10, 10), pan = new Vector2(view.xMin + 16, view.yMax - 16) - grid.GetGridRect(0, 0).position;
+                Input.Press(KeyCode.LeftControl);
+                Headless.Step();
+                Drag(grid, view.center, view.center + step, view.center + step + pan);
+                Input.Release(KeyCode.LeftControl);
+                Headless.Step();
+                Assert.Empty(mgr.ListCells);
+                for (int y = -3; y < 0; y++)
+                    Paint(grid, (0, y), (1, y), (2, y), (3, y));
+                Assert.Equal(12, mgr.ListCells.Count);
                 Headless.Step(30);
                 string err;
                 bool runable;
                 Assert.False(mgr.CheckLevelDataRunable(out err, out runable));
                 Assert.Equal("have one birthpoint at least！！！！", err);
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/Birth point"));
-                for (int x = 0; x < 4; x++)
-                    EditorBrush.Current.MouseDown(grid, eEditorSimulateMouseButton.Left, x, -1, Vector2.zero);
+                Paint(grid, (0, -1), (1, -1), (2, -1), (3, -1));
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
 
                 string dir = EditorLevelManager.GetInstance().GetFullPath("default") + "/";
@@ -141,5 +149,24 @@ namespace Game.Tests
                 Directory.Delete(data, true);
             }
         }
+
+        // A mouse press on the grid at the first point, moved over the others a frame each, released.
+        static void Drag(EditorGridPanel grid, params Vector2[] path)
+        {
+            Input.mousePosition = path[0];
+            Input.Press(KeyCode.Mouse0);
+            PointerInput.Down(grid.gameObject, path[0]);
+            Headless.Step();
+            foreach (var p in path.Skip(1))
+            {
+                Input.mousePosition = p;
+                PointerInput.Drag(p);
+                Headless.Step();
+            }
+            PointerInput.Up();
+            Input.Release(KeyCode.Mouse0);
+            Headless.Step();
+        }
+        static void Paint(EditorGridPanel grid, params (int x, int y)[] cells) => Drag(grid, cells.Select(c => grid.GetGridRect(c.x, c.y).center).ToArray());
     }
 }
