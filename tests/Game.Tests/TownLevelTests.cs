@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using SelbeRix;
+using SelbeRix.Common;
+using SelbeRix.Config;
+using SelbeRix.Match3;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class TownLevelTests
+    {
+        static Button Btn(string path) => GameObject.Find(path).GetComponent<Button>();
+
+        // The town's level button opens the preview; its start spends a heart and loads the game scene with the level.
+        [Fact]
+        public void LevelButtonOpensThePreviewWhoseStartLoadsTheLevelForAHeart()
+        {
+            Headless.Reset();
+            var assets = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../Assets"));
+            Headless.dataPath = assets;
+            Headless.persistentDataPath = TestFolders.Device;
+            Headless.SceneBuilder = Host.Scenes.Build;
+            try
+            {
+                var res = Path.Combine(assets, "StreamingAssets/res_android");
+                foreach (var f in Directory.GetFiles(res, "*", SearchOption.AllDirectories))
+                {
+                    var to = Path.Combine(AssetPathDefine.CachedBundlePath, Path.GetRelativePath(res, f));
+                    Directory.CreateDirectory(Path.GetDirectoryName(to));
+                    File.Copy(f, to, true);
+                }
+                AppManifest.GetInstance().LoadInfo();
+                Host.Scenes.Canvases();
+                var profile = ProtoBuf.Serializer.DeepClone(LogicSingleton<PlayerDataManager>.GetInstance().GetNewbiesConfig().newbie_profile);
+                profile.account.user_id = "levelplayer";
+                profile.balance.heart = 3;
+                PlayerDataManager.SavePlayerProfile(profile);
+                GameManager.instance.LoadMetaGameLogin();
+                Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas0/GameView/Anchor_BottomRight/btn_match3") != null, 300));
+
+                Btn("Canvas/Canvas0/GameView/Anchor_BottomRight/btn_match3").onClick.Invoke();
+                Assert.True(Host.Program.Run(() => UIManager.instance.IsShow("LevelPreview") && GameObject.Find("Canvas/Canvas2/LevelPreview/bg/BtnStart") != null, 300));
+                Btn("Canvas/Canvas2/LevelPreview/bg/BtnStart").onClick.Invoke();
+
+                // The level's start banner (LevelStart) comes and goes, then the board waits for the first swap.
+                Assert.True(Host.Program.Run(() => FSMManager.Inst?.GameStateMachine?.GetCurrentStateType() == GameStateMachine.eStateType.Wait, 2000));
+                Assert.Equal(2, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Heart));
+                Assert.Equal(LevelManager.GetInstance().GetLevelSetup(1).level_file, Match3PlayData.GetInstance().Data.level_name);
+            }
+            finally
+            {
+                Headless.Reset();
+                File.Delete(PlayerDataManager.PlayerProfileFilePath);
+                File.Delete(PlayerDataManager.PlayerProfileABFilePath);
+                PlayerDataManager.m_PlayerProfileCache = null;
+                LogicSingleton<PlayerLogic>.ReleaseInstance();
+            }
+        }
+    }
+}
