@@ -14,9 +14,9 @@ namespace Game.Tests
     {
         static Button Btn(string path) => GameObject.Find(path).GetComponent<Button>();
 
-        // The town's level button opens the preview; its start spends a heart and loads the game scene with the level.
+        // The town's level button opens the preview; its start spends a heart and loads the game scene with the level; a win returns to the town.
         [Fact]
-        public void LevelButtonOpensThePreviewWhoseStartLoadsTheLevelForAHeart()
+        public void LevelButtonPlaysTheLevelForAHeartAndAWinReturnsToTheTown()
         {
             Headless.Reset();
             var assets = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../Assets"));
@@ -50,6 +50,13 @@ namespace Game.Tests
                 Assert.True(Host.Program.Run(() => FSMManager.Inst?.GameStateMachine?.GetCurrentStateType() == GameStateMachine.eStateType.Wait, 2000));
                 Assert.Equal(2, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Heart));
                 Assert.Equal(LevelManager.GetInstance().GetLevelSetup(1).level_file, Match3PlayData.GetInstance().Data.level_name);
+
+                // Won, LevelFinished's exit goes back to the town with the next level on the button.
+                Match3PlayTests.Play(20);
+                Assert.True(Host.Program.Run(() => UIManager.instance.IsShow("LevelFinished") && GameObject.Find("Canvas/Canvas2/LevelFinished/exit_btn") != null, 3000));
+                Btn("Canvas/Canvas2/LevelFinished/exit_btn").onClick.Invoke();
+                Assert.True(Host.Program.Run(() => Host.Scenes.AtTown() && !UIManager.instance.IsShow("LevelLoading"), 1000));
+                Assert.Equal("2", GameObject.Find("Canvas/Canvas0/GameView/Anchor_BottomRight/btn_match3/Level").GetComponent<Text>().text);
             }
             finally
             {
