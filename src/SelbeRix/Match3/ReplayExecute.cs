@@ -64,6 +64,14 @@ namespace SelbeRix.Match3
                 case EMatch3RecordType.MR_Clear:
                     SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.ClearSelectedPos(false);
                     break;
+                case EMatch3RecordType.MR_Replace:
+                    // As CheatsPanel.OnClickChip: the chip of the same group gives way to the recorded one.
+                    var chipData = LevelManager.instance.GetChipData(record.chip_id);
+                    var cell = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(new Position((int)record.x0, (int)record.y0), true);
+                    if (chipData == null || cell == null) break;
+                    cell.GetChip(chipData.group_index)?.Destroy(new CellDestroyParam(eCellDestroyType.Matching), null, null);
+                    cell.SpawnChip(chipData, 0, eSpawnType.Default);
+                    break;
             }
         }
     }

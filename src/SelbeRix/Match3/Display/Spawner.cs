@@ -110,13 +110,13 @@ namespace SelbeRix.Match3.Display
                         displayChip = gameInstance.gameObject.AddComponent<DisplayDonuts>();
                         break;
                     case EChipType.CT_Wall:
-                        // Walls pick their component by chip id. Any other id leaves displayChip
-                        // null, and Init below would then fail.
+                        // Walls pick their component by chip id; other ids are pipes, as in ChipFactory.
                         switch(chip.ChipId) {
                             case 65:
                                 displayChip = gameInstance.gameObject.AddComponent<DisplayVine>();
                                 break;
                             case 28:
+                            default:
                                 displayChip = gameInstance.gameObject.AddComponent<DisplayPipes>();
                                 break;
                         }
