@@ -123,6 +123,9 @@ namespace Game.Tests
                 Match3Game.LoadEnd = null;
                 Headless.Reset();
                 LogicSingleton<PlayerLogic>.ReleaseInstance();
+                PlayerDataManager.m_PlayerProfileCache = null;
+                File.Delete(PlayerDataManager.PlayerProfileFilePath);
+                File.Delete(PlayerDataManager.PlayerProfileABFilePath);
                 Directory.Delete(dir, true);
             }
         }
