@@ -14,7 +14,7 @@ namespace Game.Tests
     {
         internal static GameStateMachine.eStateType State => FSMManager.Inst.GameStateMachine.GetCurrentStateType();
 
-        static void Run(int idx, System.Action play) =>
+        internal static void Run(int idx, System.Action play) =>
             Run(() => LevelManager.GetInstance().GetLevelFile(LevelManager.GetInstance().GetLevelSetup(idx).level_file), play);
 
         // The game scene with the level loaded through Match3Game, for a fresh player.

@@ -92,22 +92,8 @@ namespace Game.Tests
         [Fact]
         public void SwapTipsFindsASwapThatMakesAMatch()
         {
-            Headless.Reset();
-            var repo = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(repo, "Assets", "Resources"))) repo = Path.GetDirectoryName(repo.TrimEnd('/'));
-            Headless.dataPath = Path.Combine(repo, "Assets");
-            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "m3r-" + Guid.NewGuid().ToString("N"))).FullName;
-            Headless.persistentDataPath = dir;
-            try
+            Match3PlayTests.Run(1, () =>
             {
-                AppManifest.GetInstance().LoadInfo();
-                LogicSingleton<PlayerLogic>.GetInstance().InitLogic();
-                Match3PlayData.GetInstance().SetLevelData(LevelManager.GetInstance().GetLevelFile(LevelManager.GetInstance().GetLevelSetup(1).level_file));
-                bool loaded = false;
-                Match3Game.LoadEnd = () => loaded = true;
-                Host.Match3Scene.Build();
-                Assert.True(Headless.RunUntil(() => loaded, 600));
-
                 var tips = LevelController.Inst.SwapTips;
                 tips.Enable = true;
                 tips.ClearCandidateCells();
@@ -117,17 +103,7 @@ namespace Game.Tests
                 Assert.True(r.RotCells.Count >= 2);
                 Assert.All(r.RotCells, c => Assert.Equal(r.OriginCell.GetColor(), c.GetColor()));
                 Assert.DoesNotContain(r.OriginCell, r.RotCells);
-            }
-            finally
-            {
-                Match3Game.LoadEnd = null;
-                Headless.Reset();
-                LogicSingleton<PlayerLogic>.ReleaseInstance();
-                PlayerDataManager.m_PlayerProfileCache = null;
-                File.Delete(PlayerDataManager.PlayerProfileFilePath);
-                File.Delete(PlayerDataManager.PlayerProfileABFilePath);
-                Directory.Delete(dir, true);
-            }
+            });
         }
     }
 }
