@@ -18,27 +18,9 @@ namespace Game.Tests
         [Fact]
         public void LevelButtonPlaysTheLevelForAHeartAndAWinReturnsToTheTown()
         {
-            Headless.Reset();
-            var assets = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../Assets"));
-            Headless.dataPath = assets;
-            Headless.persistentDataPath = TestFolders.Device;
-            Headless.SceneBuilder = Host.Scenes.Build;
             try
             {
-                var res = Path.Combine(assets, "StreamingAssets/res_android");
-                foreach (var f in Directory.GetFiles(res, "*", SearchOption.AllDirectories))
-                {
-                    var to = Path.Combine(AssetPathDefine.CachedBundlePath, Path.GetRelativePath(res, f));
-                    Directory.CreateDirectory(Path.GetDirectoryName(to));
-                    File.Copy(f, to, true);
-                }
-                AppManifest.GetInstance().LoadInfo();
-                Host.Scenes.Canvases();
-                var profile = ProtoBuf.Serializer.DeepClone(LogicSingleton<PlayerDataManager>.GetInstance().GetNewbiesConfig().newbie_profile);
-                profile.account.user_id = "levelplayer";
-                profile.balance.heart = 3;
-                PlayerDataManager.SavePlayerProfile(profile);
-                GameManager.instance.LoadMetaGameLogin();
+                TownTests.EnterTown(p => { p.account.user_id = "levelplayer"; p.balance.heart = 3; });
                 Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
                 Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas0/GameView/Anchor_BottomRight/btn_match3") != null, 300));
 
@@ -60,11 +42,7 @@ namespace Game.Tests
             }
             finally
             {
-                Headless.Reset();
-                File.Delete(PlayerDataManager.PlayerProfileFilePath);
-                File.Delete(PlayerDataManager.PlayerProfileABFilePath);
-                PlayerDataManager.m_PlayerProfileCache = null;
-                LogicSingleton<PlayerLogic>.ReleaseInstance();
+                TownTests.LeaveTown();
             }
         }
     }

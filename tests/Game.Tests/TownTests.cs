@@ -29,35 +29,47 @@ namespace Game.Tests
                 Assert.Contains(path[i], grid.GetSurroundingDatas(path[i - 1]));
         }
 
-        // From what LaunchGame leaves (bundles installed, manifest, UI canvases, a saved profile) to the HUD over the map.
-        [Fact]
-        public void MetaGameSceneReachesTheHudWithTheProfilesCoinsAndHearts()
+        // From what LaunchGame leaves (bundles installed, manifest, UI canvases, a saved profile) into the town.
+        internal static void EnterTown(Action<SelbeRix.Config.PBPlayerProfile> player)
         {
             Headless.Reset();
             var assets = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../Assets"));
             Headless.dataPath = assets;
             Headless.persistentDataPath = TestFolders.Device;
             Headless.SceneBuilder = Host.Scenes.Build;
+            var res = Path.Combine(assets, "StreamingAssets/res_android");
+            foreach (var f in Directory.GetFiles(res, "*", SearchOption.AllDirectories))
+            {
+                // The game fixes its folders once per process (AssetPathDefine), as on a device.
+                var to = Path.Combine(AssetPathDefine.CachedBundlePath, Path.GetRelativePath(res, f));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(f, to, true);
+            }
+            AppManifest.GetInstance().LoadInfo();
+            Host.Scenes.Canvases();
+            var profile = ProtoBuf.Serializer.DeepClone(LogicSingleton<PlayerDataManager>.GetInstance().GetNewbiesConfig().newbie_profile);
+            player(profile);
+            PlayerDataManager.SavePlayerProfile(profile);
+            GameManager.instance.LoadMetaGameLogin();
+        }
+
+        // Leaves no profile behind for the next test.
+        internal static void LeaveTown()
+        {
+            Headless.Reset();
+            File.Delete(PlayerDataManager.PlayerProfileFilePath);
+            File.Delete(PlayerDataManager.PlayerProfileABFilePath);
+            PlayerDataManager.m_PlayerProfileCache = null;
+            LogicSingleton<PlayerLogic>.ReleaseInstance();
+        }
+
+        // The HUD over the map shows the profile's coins and hearts.
+        [Fact]
+        public void MetaGameSceneReachesTheHudWithTheProfilesCoinsAndHearts()
+        {
             try
             {
-                var res = Path.Combine(assets, "StreamingAssets/res_android");
-                foreach (var f in Directory.GetFiles(res, "*", SearchOption.AllDirectories))
-                {
-                    // The game fixes its folders once per process (AssetPathDefine), as on a device.
-                    var to = Path.Combine(AssetPathDefine.CachedBundlePath, Path.GetRelativePath(res, f));
-                    Directory.CreateDirectory(Path.GetDirectoryName(to));
-                    File.Copy(f, to, true);
-                }
-                AppManifest.GetInstance().LoadInfo();
-                Host.Scenes.Canvases();
-                var profile = ProtoBuf.Serializer.DeepClone(LogicSingleton<PlayerDataManager>.GetInstance().GetNewbiesConfig().newbie_profile);
-                profile.account.user_id = "townplayer";
-                profile.balance.gold_coin = 1234;
-                profile.balance.heart = 3;
-                PlayerDataManager.SavePlayerProfile(profile);
-
-                GameManager.instance.LoadMetaGameLogin();
-
+                EnterTown(p => { p.account.user_id = "townplayer"; p.balance.gold_coin = 1234; p.balance.heart = 3; });
                 Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
                 Assert.Equal(16, UnityEngine.Object.FindObjectsOfType<MapElement>().Length); // MapTest's 4x4 tiles, streamed in
                 var texts = UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.gameObject.activeInHierarchy).ToDictionary(t => t.transform.parent.name + "/" + t.name, t => t.text);
@@ -69,11 +81,7 @@ namespace Game.Tests
             }
             finally
             {
-                Headless.Reset();
-                File.Delete(PlayerDataManager.PlayerProfileFilePath);
-                File.Delete(PlayerDataManager.PlayerProfileABFilePath);
-                PlayerDataManager.m_PlayerProfileCache = null;
-                LogicSingleton<PlayerLogic>.ReleaseInstance();
+                LeaveTown();
             }
         }
     }
