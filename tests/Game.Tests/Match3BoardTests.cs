@@ -14,7 +14,7 @@ namespace Game.Tests
     {
         // Colours 1-4 with no line of three and no 2x2 square; rows are listed top (y = 5) first, 0 keeps the pattern, a
         // character stands for the chip id it is above '0' (5 purple, ; and < rockets, = bomb, > rainbow, ? kite, D box).
-        static PBLevelSetting Board(params string[] rows)
+        internal static PBLevelSetting Board(params string[] rows)
         {
             var xml = new StringBuilder("<PBLevelSetting level_id=\"t\" level_num=\"1\" level_name=\"t\"><level_goal limit_steps=\"9\">"
                 + "<collections chip_id=\"6\" number=\"1\" /></level_goal><seed_info fixed_seed=\"3\" />"
@@ -35,7 +35,7 @@ namespace Game.Tests
         static EBonusType Swap(PBLevelSetting level, Position from, Position to) => Swap(level, from, to, new System.Collections.Generic.HashSet<(int, int)>());
 
         // The same, recording where chips were destroyed.
-        static EBonusType Swap(PBLevelSetting level, Position from, Position to, System.Collections.Generic.HashSet<(int, int)> destroyed)
+        internal static EBonusType Swap(PBLevelSetting level, Position from, Position to, System.Collections.Generic.HashSet<(int, int)> destroyed)
         {
             EBonusType bonus = EBonusType.Bonus_None;
             Match3PlayTests.Run(() => level, () =>

@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+using System.Linq;
+using SelbeRix;
+using SelbeRix.Config;
+using SelbeRix.Match3;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // An obstacle of each kind the game's chips know (chips_definition), on Match3BoardTests' board whose one swap,
+    // (2, 1) down to (2, 0), clears the bottom row's (0, 0) to (2, 0).
+    public class Match3ObstacleTests
+    {
+        static PBLevelSetting Board() => Match3BoardTests.Board("000000", "000000", "000000", "000000", "005000", "550000");
+
+        // Puts a layer of the chip on the cells; keep: false first takes the cells' own chips away.
+        static PBLevelSetting Put(PBLevelSetting level, uint chip, int grade, bool keep, params (int x, int y)[] at)
+        {
+            foreach (var (x, y) in at)
+            {
+                var cell = level.chess_board.cells.First(c => c.pos.x == x && c.pos.y == y);
+                if (!keep) cell.cell_layer.Clear();
+                cell.cell_layer.Add(new PBCellLayer { chip_id = chip, block_grade = grade, group_info = new PBGroupInfo { group = 1, index = 0 } });
+            }
+            return level;
+        }
+
+        // Makes the swap, waits for the board to settle and checks it; returns the chips destroyed, by cell.
+        static List<(int, int, EChipType)> Swap(PBLevelSetting level, System.Action<ChessBoard> check)
+        {
+            var destroyed = new List<(int, int, EChipType)>();
+            Match3PlayTests.Run(() => level, () =>
+            {
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                CellLogicDelegate.Inst.OnCellChipDestroy += (cell, chip, param, fromCell) => destroyed.Add((cell.Pos.X, cell.Pos.Y, chip.ChipType));
+                Match3PlayTests.Drag(new Position(2, 1), new Position(2, 0));
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State != GameStateMachine.eStateType.Wait, 100));
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                check(LevelController.Inst.Level.ChessBoard);
+            });
+            return destroyed;
+        }
+
+        [Fact]
+        public void AMatchBreaksTheLayersUnderItsChipsAndFreesTheGnome()
+        {
+            // Jelly under (0, 0); leaves over a gnome under (1, 0).
+            var level = Put(Put(Put(Board(), 30, 0, true, (0, 0)), 32, 0, true, (1, 0)), 33, 0, true, (1, 0));
+            var destroyed = Swap(level, board => Assert.Equal(0u, board.GetChipCount(EChipType.CT_Jelly) + board.GetChipCount(EChipType.CT_Gnomes)));
+            Assert.Contains((0, 0, EChipType.CT_Jelly), destroyed);
+            Assert.Contains((1, 0, EChipType.CT_Leaves), destroyed);
+            Assert.Contains((1, 0, EChipType.CT_Gnomes), destroyed);
+        }
+
+        [Fact]
+        public void AMatchBesideTakesAGradeOffAMailboxAndA2x2Stove()
+        {
+            // A mailbox of grade 2 at (1, 1); a 2x2 stove of grade 1 from (3, 0) to (4, 1).
+            var level = Put(Put(Board(), 35, 2, false, (1, 1)), 44, 1, false, (3, 0), (3, 1), (4, 0), (4, 1));
+            level.chess_board.cells.ForEach(c => c.cell_layer.RemoveAll(l => l.chip_id == 44 && (c.pos.x != 3 || c.pos.y != 0)));
+            Swap(level, board =>
+            {
+                Assert.Equal(1, board.GetCell(1, 1).GetChip(EChipType.CT_Mailbox).Grade);
+                var stove = board.GetCell(3, 0).GetChip(EChipType.CT_Case2x2);
+                Assert.Equal(0, stove.Grade);
+                Assert.Same(stove, board.GetCell(4, 1).GetChip(EChipType.CT_Case2x2));
+            });
+        }
+        [Fact]
+        public void FoamBreaksBesideAMatchAndGrowsOnAStepThatMissesIt()
+        {
+            Assert.Contains((1, 1, EChipType.CT_Foam), Swap(Put(Board(), 31, 0, false, (1, 1)), board => { }));
+            // Foam far from the match takes one colour chip beside it.
+            Swap(Put(Board(), 31, 0, false, (5, 5)), board => Assert.Equal(2u, board.GetChipCount(EChipType.CT_Foam)));
+        }
+
+        [Fact]
+        public void AHenhouseFilledByAMatchBesideLaysItsChips()
+        {
+            // A henhouse at (1, 1) whose pattern lays one box.
+            var level = Put(Board(), 37, 0, false, (1, 1));
+            level.chess_board.cells.First(c => c.pos.x == 1 && c.pos.y == 1).cell_layer[0].birth_pattern_id = 7;
+            var group = new PBBirthPatternGroup { birth_type = EChipType.CT_Henhouse };
+            group.birth_pattern.Add(new PBBirthPattern { pattern_id = 7, pattern_type = EChipType.CT_Henhouse });
+            group.birth_pattern[0].chips.Add(new PBChipInfo { chip_id = 20 });
+            level.pattern_group.Add(group);
+            Swap(level, board =>
+            {
+                Assert.True(Headless.RunUntil(() => board.GetChipCount(EChipType.CT_Block) == 1, 300));
+                Assert.Equal(0, board.GetCell(1, 1).GetChip(EChipType.CT_Henhouse).Grade);
+            });
+        }
+
+        [Fact]
+        public void AWallOverACellBreaksWhenAMatchClearsTheCell()
+        {
+            // A pipe wall of grade 1 over (0, 0).
+            var level = Board();
+            var layer = new PBCellLayer { chip_id = 28 };
+            foreach (var g in new[] { 1, -1, -1, -1 }) layer.sides.Add(new PBLayerSide { grade = g });
+            level.chess_board.cells.First(c => c.pos.x == 0 && c.pos.y == 0).cell_layer.Add(layer);
+            Match3PlayTests.Run(() => level, () => Assert.True(LevelController.Inst.Level.ChessBoard.IsThereWallBetween(new Position(0, 0), new Position(0, 1))));
+            Swap(level, board => Assert.False(board.IsThereWallBetween(new Position(0, 0), new Position(0, 1))));
+        }
+
+        [Fact]
+        public void ACollectionChipIsCollectedWhereItLands()
+        {
+            // A donut over (0, 0), the board's collection point.
+            var level = Put(Board(), 45, 0, false, (0, 1));
+            level.chess_board.cells.First(c => c.pos.x == 0 && c.pos.y == 0).collection_point = true;
+            Assert.Contains((0, 0, EChipType.CT_Collection), Swap(level, board => { }));
+        }
+    }
+}
