@@ -68,7 +68,11 @@ namespace Host
                 install.CanvasRoot = (RectTransform)go.transform;
                 install._loadingScript = loading;
                 install.LoadingUI = loading.gameObject;
-                go.AddComponent<GameStartup>().GameModeSelection = Node("GameModeSelection", go.transform, false).transform;
+                // The mode choice, shown over the loading: the game (as the startup goes on to) or the level editor.
+                var startup = go.AddComponent<GameStartup>();
+                startup.GameModeSelection = Node("GameModeSelection", go.transform).transform;
+                Btn("Game", startup.GameModeSelection, "Game", out _).onClick.AddListener(startup.OnClickGameMode);
+                Btn("Editor", startup.GameModeSelection, "Match3 Editor", out _).onClick.AddListener(startup.OnClickMatch3EditorMode);
             });
         }
 

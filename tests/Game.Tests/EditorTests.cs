@@ -28,7 +28,7 @@ namespace Game.Tests
                 Assert.True(Host.Program.Run(() => Host.Program.Reached == "LaunchGame", 3000));
                 Headless.Reset();
                 Host.Program.Start(data, false);
-                UnityEngine.Object.FindObjectOfType<GameStartup>().OnClickMatch3EditorMode();
+                PointerInput.Click(GameObject.Find("Canvas/GameModeSelection/Editor"));
                 Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
                 var mgr = EditorLevelDataMgr.GetInstance();
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
@@ -77,6 +77,10 @@ namespace Game.Tests
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/Birth point"));
                 Paint(grid, (0, -1), (1, -1), (2, -1), (3, -1));
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
+                // A colour chip placed on a cell.
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/Red"));
+                Paint(grid, (0, -2));
+                Assert.Contains(mgr.GetBoardCell(0, -2).cell_layers, l => l.chip_id == 1);
 
                 string dir = EditorLevelManager.GetInstance().GetFullPath("default") + "/";
                 File.Delete(dir + "meadow_42.xml");
