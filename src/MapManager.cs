@@ -461,11 +461,12 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
         }
         if (status == null || stepIdx < 0 || stepIdx >= status.steps.Count)
         {
+            ChangeFlag.issued = true;
             yield break;
         }
 
         PBMapStatusStep step = status.steps[stepIdx];
-
+        List<Coroutine> setting = new List<Coroutine>();
         for (int i = 0; i < step.grids.Count; i++)
         {
             if (!step.grids[i].justAvailableFlag)
@@ -475,13 +476,15 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
                     _gridIdxToIdxInList.Remove(step.grids[i].grid_idx);
                 }
                 _gridIdxToIdxInList.Add(step.grids[i].grid_idx, i);
-                StartCoroutine(SetMapStatus(step.grids[i].grid_idx, statusId, stepIdx, step.grids[i].available, ChangeFlag));
+                setting.Add(StartCoroutine(SetMapStatus(step.grids[i].grid_idx, statusId, stepIdx, step.grids[i].available, ChangeFlag)));
             }
             else
             {
                 SelbeRix.LogicSingleton<SelbeRix.PlayerLogic>.GetInstance().MapLogic.SetMapStatusStepIdx(step.grids[i].grid_idx, string.Empty, 0, false, true,ChangeFlag);
             }
         }
+        foreach (Coroutine c in setting) yield return c;
+        ChangeFlag.issued = true;
     }
 
     public IEnumerator SetMapStatus(int gridIdx, string statusId, int stepIdx, bool available, ChangeStatusFlag ChangeFlag)
@@ -521,9 +524,9 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
             {
                 if (flags.Count == 0)
                 {
-                    return true;
+                    return !issued;
                 }
-                bool flag = true;
+                bool flag = issued;
                 foreach(KeyValuePair<string,bool> p in flags)
                 {
                     flag = flag && p.Value;
@@ -537,6 +540,7 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
         }
 
         private Dictionary<string, bool> flags = new Dictionary<string, bool>();
+        public bool issued; // every grid of the step has been handed its change
 
         public ChangeStatusFlag()
         {

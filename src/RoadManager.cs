@@ -36,18 +36,8 @@ using UnityEngine.Networking;
 
         IEnumerator Init()
         {
-#if UNITY_ANDROID
-            string filePath = "jar:file://" + Application.dataPath + "!/assets/" + "QuestData/BunnyDistrict";
-#else
-            string filePath = Application.dataPath+ "!/assets/" + "QuestData/BunnyDistrict";
-#endif
-            byte[] bytes = null;
-            UnityWebRequest www = UnityWebRequest.Get(filePath);
-            yield return www.SendWebRequest();
-            bytes = www.downloadHandler.data;
-
-            BinarySerialize serialize = new BinarySerialize();
-            roadManifest = serialize.DeserializeFromMemory<RoadManifest>(bytes);
+            roadManifest = MapUtility.DeserializeRoadData();
+            yield return null;
 
             foreach (MapRoad item in roadManifest.districtRoads)
             {

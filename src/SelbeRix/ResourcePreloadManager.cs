@@ -30,6 +30,7 @@ namespace SelbeRix
             MonoBehaviourSingleton<UIManager>.GetInstance().OpenUI("p_editModePanel");
             MonoBehaviourSingleton<UIManager>.GetInstance().OpenUI("p_permitPanel");
             MonoBehaviourSingleton<UIManager>.GetInstance().OpenUI("p_townHallPanel");
+            MonoBehaviourSingleton<UIManager>.GetInstance().OpenUI("p_timerPanel");
 
             // 预载入背景音乐
             MonoBehaviourSingleton<ResourceManagerEx>.instance.LoadAsync<AudioClip>("match_background_music", null);

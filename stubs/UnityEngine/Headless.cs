@@ -57,6 +57,7 @@ namespace UnityEngine
             }
             RunCoroutines(Phase.Update);
             Run("LateUpdate");
+            Renderer.SendVisibility();
             GUIEvents();
             RunCoroutines(Phase.EndOfFrame);
             foreach (var d in destroyQueue.ToArray()) if (d.due <= Time.time) { destroyQueue.Remove(d); DestroyNow(d.obj); }

@@ -110,7 +110,20 @@ namespace UnityEngine
     {
         Material[] mats = new Material[0];
         public bool enabled { get; set; } = true;
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
+        public bool isVisible { get; private set; }
+        // OnBecameVisible / OnBecameInvisible each frame: seen while enabled, active and inside the main camera's view.
+        internal static void SendVisibility()
+        {
+            var cam = Camera.main;
+            foreach (var r in Object.FindObjectsOfType<Renderer>())
+            {
+                var v = cam ? cam.WorldToViewportPoint(r.bounds.center) : default;
+                bool seen = cam && r.enabled && v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1;
+                if (seen == r.isVisible) continue;
+                r.isVisible = seen;
+                foreach (var mb in r.GetComponents<MonoBehaviour>()) Lifecycle.Call(mb, seen ? "OnBecameVisible" : "OnBecameInvisible");
+            }
+        }
         public int sortingOrder { get; set; }
         public int sortingLayerID { get; set; }
         public string sortingLayerName { get => SortingLayer.IDToName(sortingLayerID); set => sortingLayerID = SortingLayer.NameToID(value); }
