@@ -95,30 +95,53 @@ namespace Host
                 case "screen": Screen(); return true;
                 case "click":
                 case "drag":
-                    var from = Find(w.ElementAtOrDefault(1));
-                    var to = w[0] == "drag" ? Find(w.ElementAtOrDefault(2)) : from;
-                    if (from != null && to != null) Touch(from, to);
+                    GameObject to = null;
+                    Vector2 b = default;
+                    if (Target(w.ElementAtOrDefault(1), out var from, out var a) && (w[0] == "click" || Target(w.ElementAtOrDefault(2), out to, out b)))
+                        Touch(from, a, w[0] == "click" ? from : to, w[0] == "click" ? a : b);
                     return true;
-                default: Console.WriteLine("host: commands are click <path>, drag <from> <to>, wait <frames>, screen, quit"); return true;
+                case "find": Where(line.Substring(4).Trim()); return true;
+                default: Console.WriteLine("host: commands are click <target>, drag <from> <to> (a target is an object path or a screen point x,y), find <name>, wait <frames>, screen, quit"); return true;
             }
         }
 
-        static GameObject Find(string path)
+        // A target is an active object's path, or a screen point "x,y" with the object a collider there gives, if any.
+        static bool Target(string arg, out GameObject go, out Vector2 at)
         {
-            var go = path == null ? null : GameObject.Find(path);
-            if (go == null) Console.WriteLine("host: no active object " + path);
-            return go;
+            var xy = arg?.Split(',');
+            if (xy?.Length == 2 && float.TryParse(xy[0], out var x) && float.TryParse(xy[1], out var y))
+            {
+                at = new Vector2(x, y);
+                go = Under(at);
+                return true;
+            }
+            go = arg == null ? null : GameObject.Find(arg);
+            if (go == null) Console.WriteLine("host: no active object " + arg);
+            at = go != null ? ScreenPoint(go) : default;
+            return go != null;
+        }
+
+        // UI under a canvas sits at its screen position; other objects are seen through the main camera.
+        static Vector2 ScreenPoint(GameObject go) =>
+            go.GetComponentInParent<Canvas>() != null || Camera.main == null ? go.transform.position : Camera.main.WorldToScreenPoint(go.transform.position);
+
+        static GameObject Under(Vector2 at)
+        {
+            var cam = Camera.main;
+            if (cam == null) return null;
+            if (Physics.Raycast(cam.ScreenPointToRay(at), out var hit)) return hit.collider.gameObject;
+            Vector2 world = cam.ScreenToWorldPoint(at);
+            return UnityEngine.Object.FindObjectsOfType<Collider2D>().FirstOrDefault(c => c.OverlapPoint(world))?.gameObject;
         }
 
         // A finger down on from, moved to to over a few frames, then lifted: pointer events and Input as Unity gives them.
-        static void Touch(GameObject from, GameObject to)
+        static void Touch(GameObject from, Vector2 a, GameObject to, Vector2 b)
         {
-            Vector2 a = from.transform.position, b = to.transform.position;
             Input.mousePosition = a;
             Input.Press(KeyCode.Mouse0);
             PointerInput.Down(from, a);
             Headless.Step();
-            for (int i = 1; from != to && i <= 5; i++)
+            for (int i = 1; a != b && i <= 5; i++)
             {
                 var p = Vector2.Lerp(a, b, i / 5f);
                 Input.mousePosition = p;
@@ -129,6 +152,18 @@ namespace Host
             PointerInput.Up();
             Input.Release(KeyCode.Mouse0);
             Headless.Step();
+        }
+
+        // The active objects whose name holds text, with their paths and screen points.
+        static void Where(string text)
+        {
+            foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name.Contains(text) && t.gameObject.activeInHierarchy))
+            {
+                var p = ScreenPoint(t.gameObject);
+                var path = t.name;
+                for (var u = t.parent; u != null; u = u.parent) path = u.name + "/" + path;
+                Console.WriteLine($"{path} @ {p.x:0},{p.y:0}");
+            }
         }
 
         // The active objects under the canvases, with their texts.
