@@ -39,6 +39,9 @@ namespace Host
         {
             if (scene == "LaunchEditor")
             {
+                // The game's UI canvases, as LaunchGame holds them: test-play opens the level's panels (pause, finish) there.
+                Node("EventSystem", null).AddComponent<EventSystem>().gameObject.AddComponent<DontDestroy>();
+                Scenes.Canvases();
                 var go = Node("LauncherGame", null);
                 go.SetActive(false);
                 go.AddComponent<LauncherGame>().m_Scene_name = "Landscape_Editor";
@@ -46,7 +49,7 @@ namespace Host
                 return true;
             }
             if (scene != "Landscape_Editor") return false;
-            Node("EventSystem", null).AddComponent<EventSystem>();
+            if (EventSystem.current == null) Node("EventSystem", null).AddComponent<EventSystem>();
             // Canvas_Editor: the window (its setups run first), the grid and the chips drawn on it.
             var canvas = Node("Canvas_Editor", null);
             canvas.SetActive(false);

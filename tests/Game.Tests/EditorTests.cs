@@ -125,8 +125,10 @@ namespace Game.Tests
                 // The board fills from the birth points and waits for the player's swap.
                 Assert.True(Host.Program.Run(() => FSMManager.Inst.GameStateMachine.GetCurrentStateType() == GameStateMachine.eStateType.Wait, 600));
                 Assert.All(LevelController.Inst.Level.ChessBoard.TotalCells, c => Assert.True(c.HasMatchChip));
-                // Back as the pause screen's quit does in editor mode.
-                UnityEngine.SceneManagement.SceneManager.LoadScene("Landscape_Editor");
+                // Back through the level's pause screen: its exit returns to the editor in editor mode.
+                PointerInput.Click(GameObject.Find("Match3Game/GamePanel/btnSetting0"));
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas2/LevelPause/back/exit_btn") != null, 100));
+                PointerInput.Click(GameObject.Find("Canvas/Canvas2/LevelPause/back/exit_btn"));
                 Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 100));
                 Headless.Step(30);
                 Assert.Equal("42", mgr.CurrentLevel.LevelId);
