@@ -108,6 +108,7 @@ namespace UnityEngine
             if (Headless.QuitRequested) return;
             Headless.SendAll("OnApplicationQuit");
             quitting?.Invoke();
+            PlayerPrefs.Save(); // Unity writes the prefs on quit
             Headless.QuitRequested = true;
         }
     }
