@@ -220,8 +220,9 @@ namespace Servers
             switch (r.type)
             {
                 case EFriendOpType.FOT_Add:
-                    foreach (var id in r.user_id)
-                        if (id != a.id && accounts.ContainsKey(id) && !a.friends.Contains(id)) a.friends.Add(id);
+                    // The other player is asked by mail; accepting it (MOT_Receive) makes them friends.
+                    foreach (var id in r.user_id.Where(id => id != a.id && accounts.ContainsKey(id) && !Asked(a, id)))
+                        Post(accounts[id], EMailType.MT_FriendApply, a);
                     break;
                 case EFriendOpType.FOT_Recommend:
                     ids = accounts.Keys.Where(id => id != a.id && !a.friends.Contains(id) && accounts[id].profile != null).OrderBy(id => id);
@@ -229,11 +230,7 @@ namespace Servers
                 case EFriendOpType.FOT_Tell:
                     // Friends the player moved past hear of it by mail.
                     foreach (var id in r.user_id.Where(a.friends.Contains))
-                    {
-                        var f = accounts[id];
-                        f.mails.Add(new PBMailData { mail_ID = Guid.NewGuid().ToString("N"), type = EMailType.MT_RankSurpassed, user_id = a.id, user_name = a.profile?.player_name ?? "", send_time = (uint)Now });
-                        Save(f);
-                    }
+                        Post(accounts[id], EMailType.MT_RankSurpassed, a);
                     break;
                 case EFriendOpType.FOT_Ask:
                     break;
@@ -250,7 +247,7 @@ namespace Servers
                     user_name = p.player_name,
                     current_level = p.current_level_no,
                     triple_star_pro = played == 0 ? 0 : (int)Math.Round(100.0 * p.star3_level_count / played, MidpointRounding.ToEven),
-                    is_can_add = !a.friends.Contains(id),
+                    is_can_add = !Asked(a, id),
                 });
             }
             var all = new PlayerAllFriendsDatas();
@@ -278,6 +275,12 @@ namespace Servers
                     resp.receive_data = new PBReceiveData();
                     foreach (var m in named)
                     {
+                        if (m.type == EMailType.MT_FriendApply && accounts.TryGetValue(m.user_id, out var from) && !a.friends.Contains(from.id))
+                        {
+                            a.friends.Add(from.id);
+                            from.friends.Add(a.id);
+                            Post(from, EMailType.MT_FriendAgreed, a);
+                        }
                         if (m.type == EMailType.MT_EnergySend) resp.receive_data.add_heart++;
                         resp.receive_data.add_item.AddRange(m.item);
                         resp.receive_data.add_item.AddRange(m.activity_item);
@@ -305,6 +308,14 @@ namespace Servers
             else if (r.type != EUserPicOperatorType.UPO_Get) return null;
             var pic = a.pics.FirstOrDefault(p => p.permit_id == r.permit_id);
             return pic == null ? null : Bytes(new PBPlayerPicDataResponse { pic_data = pic });
+        }
+
+        bool Asked(ServerAccount a, string id) => a.friends.Contains(id) || accounts[id].mails.Any(m => m.type == EMailType.MT_FriendApply && m.user_id == a.id);
+
+        void Post(ServerAccount to, EMailType type, ServerAccount from)
+        {
+            to.mails.Add(new PBMailData { mail_ID = Guid.NewGuid().ToString("N"), type = type, user_id = from.id, user_name = string.IsNullOrEmpty(from.profile?.player_name) ? from.id : from.profile.player_name, send_time = (uint)Now });
+            Save(to);
         }
 
         ServerAccount Account(string id, bool create)

@@ -1,12 +1,110 @@
 using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using SelbeRix;
 using SelbeRix.Config;
 using SelbeRix.Network;
+using SelbeRix.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
     public class NetworkTests
     {
+        // The servers' stand-in on a free port with an empty store; NetworkModule pointed at it.
+        internal static Servers.GameServers Serve()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            var server = new Servers.GameServers(Path.Combine(Path.GetTempPath(), "srv-" + Guid.NewGuid().ToString("N")), port);
+            server.Start();
+            NetworkModule.Instance.Init(server.Url + "login", server.Url + "game");
+            return server;
+        }
+
+        internal static void Login(string account)
+        {
+            bool done = false;
+            NetworkModule.Instance.ReqCheckAccount(0, account, () => done = true);
+            Assert.True(Headless.RunUntil(() => done, 300));
+        }
+
+        internal static T Until<T>(Func<T> get, int frames = 600) where T : class
+        {
+            T v = null;
+            Assert.True(Headless.RunUntil(() => (v = get()) != null, frames));
+            return v;
+        }
+
+        static UIMailCell Cell(string id) => UnityEngine.Object.FindObjectsOfType<UIMailCell>().FirstOrDefault(c => c.gameObject.activeInHierarchy && (c.MailId == id || id == null && c.MailId.Length == 32));
+
+        [Fact]
+        public void MailboxListsClaimsAndDeletesMailsAndAcceptsAFriendRequest()
+        {
+            Headless.Reset();
+            var server = Serve();
+            try
+            {
+                Login("mailplayer");
+                Login("friendone");
+                bool asked = false;
+                NetworkModule.Instance.ReqFriendOp(EFriendOpType.FOT_Add, new() { "mailplayer" }, r => asked = true);
+                Assert.True(Headless.RunUntil(() => asked, 300));
+                Login("mailplayer");
+                uint now = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                server.SendMail("mailplayer", new PBMailData { mail_ID = "life", type = EMailType.MT_EnergySend, user_name = "Ann", end_time = now + 7200 });
+                server.SendMail("mailplayer", new PBMailData { mail_ID = "gift", type = EMailType.MT_System, short_des = "coins", item = { new PBMailItem { item_ID = 33, item_count = 50 } } });
+                server.SendMail("mailplayer", new PBMailData { mail_ID = "old", type = EMailType.MT_System, short_des = "late", end_time = now - 10 });
+
+                TownTests.EnterTown(p => { p.account.user_id = "mailplayer"; p.current_level_no = 3; p.balance.heart = 1; p.balance.gold_coin = 100; });
+                var count = Until(() => GameObject.Find("Canvas/Canvas0/GameView/Anchor_MiddleRight/Mail_Button/Count_RawImage"));
+                Assert.Equal("4", count.GetComponentInChildren<Text>().text);
+                var button = count.transform.parent.gameObject;
+                PointerInput.Click(button);
+                Assert.True(Headless.RunUntil(() => UIManager.instance.GetUI<UIMail>("UIMail")?.State == eUIState.Opened, 300));
+                Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<UIMailCell>().Length);
+
+                var balance = LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic;
+                PointerInput.Click(Cell("life").transform.Find("Common/Event").gameObject);
+                Assert.True(Headless.RunUntil(() => balance.GetMoney(ECurrencyXType.Currency_Heart) == 2 && Cell("life") == null, 300));
+                // A system mail shows its button once unfolded.
+                PointerInput.Click(Cell("gift").transform.Find("Common/Folding").gameObject);
+                PointerInput.Click(Cell("gift").transform.Find("Common/Event").gameObject);
+                Assert.True(Headless.RunUntil(() => balance.GetMoney(ECurrencyXType.Currency_Coin) == 150 && Cell("gift") == null, 300));
+                // A mail past its end time pays nothing: the box says so and has the server delete it.
+                PointerInput.Click(Cell("old").transform.Find("Common/Folding").gameObject);
+                PointerInput.Click(Cell("old").transform.Find("Common/Event").gameObject);
+                Until(() => GameObject.Find("Canvas/Canvas2/MessageBox"));
+                Assert.Null(Cell("old"));
+                Assert.Equal(150, balance.GetMoney(ECurrencyXType.Currency_Coin));
+                PointerInput.Click(Cell(null).transform.Find("Common/Event").gameObject);
+                Assert.True(Headless.RunUntil(() => Cell(null) == null, 300));
+
+                PBFriendOperatorResponse friends = null;
+                NetworkModule.Instance.ReqFriendOp(EFriendOpType.FOT_Ask, null, r => friends = r);
+                Assert.Equal("friendone", Until(() => friends).friend_datas.db_data.Single().friend.Single().user_id);
+                PBMailOperatorResponse box = null;
+                NetworkModule.Instance.ReqMailOperator(new PBMailOperatorRequest { type = EMailOperatorType.MOT_Ask }, r => box = r.DeserializeReceiveData<PBMailOperatorResponse>());
+                Assert.Empty(Until(() => box).mail_data);
+                Login("friendone");
+                NetworkModule.Instance.ReqMailOperator(new PBMailOperatorRequest { type = EMailOperatorType.MOT_Ask }, r => box = r.DeserializeReceiveData<PBMailOperatorResponse>());
+                Assert.True(Headless.RunUntil(() => box.mail_data.Count == 1, 300));
+                Assert.Equal(EMailType.MT_FriendAgreed, box.mail_data[0].type);
+            }
+            finally
+            {
+                server.Stop();
+                TownTests.LeaveTown();
+            }
+        }
+
         [Fact]
         public void RequestGoesOutWithAFixed32LengthPrefix()
         {

@@ -148,7 +148,7 @@ public class UIMail :  UIBase
                             {
                                 cell.HandleMailCell(mailData.type);
                                 RemoveMailCell(mailId);
-                                MonoBehaviourSingleton<GameMessageManager>.instance.SendMessage<PBMailOperatorRequest>(EMessageId.MSG_MailOperator_Response, new PBMailOperatorRequest { type = SelbeRix.Config.EMailOperatorType.MOT_Del, mail_ID = new List<string>(1) { mailId } }, EMessageCode.CODE_Success);
+                                MonoBehaviourSingleton<GameMessageManager>.instance.SendMessage<PBMailOperatorRequest>(EMessageId.MSG_MailOperator_Request, new PBMailOperatorRequest { type = SelbeRix.Config.EMailOperatorType.MOT_Del, mail_ID = new List<string>(1) { mailId } }, EMessageCode.CODE_Success);
                             }
                             else if (ReceiveItems(mailData.receive_data))
                             {

@@ -378,7 +378,7 @@ namespace SelbeRix.UI
                 // end_time is multiplied by 1000 before it is compared with the UTC timestamp, so
                 // both sides are in milliseconds. Example: end_time 1000 s is 1,000,000 ms; at
                 // timestamp 999,500 only 500 ms remain, which takes the expired branch.
-                long diffTime = _mailServerData.end_time * 1000 - curTimestamp;
+                long diffTime = (long)_mailServerData.end_time * 1000 - curTimestamp;
                 // Mail with one second or less left counts as expired. It is removed locally, a
                 // delete is sent, and Init returns false, so the caller gets a hidden row.
                 if (diffTime <= 1000)
