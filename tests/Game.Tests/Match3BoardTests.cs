@@ -182,6 +182,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HeroPowerChargedByItsChipsSpawnsItsBonusOrBreaksItsBlocks()
+        {
+            // The best hero charges on three purples, which the one swap clears; then it makes a bomb, or breaks a box.
+            foreach (var (made, board) in new[] { (13u, Board("000000", "000000", "000000", "000000", "005000", "550000")), (20u, Board("D00000", "000000", "000000", "000000", "005000", "550000")) })
+            {
+                board.hero = new PBLevelHero();
+                board.hero.heroes.Add(new PBHero { best = true, skill = new PBHeroSkill { init_item = new PBItemChip { chip_id = 5, number = 3 }, create_item = new PBItemChip { chip_id = made, number = 1 } } });
+                var destroyed = new System.Collections.Generic.HashSet<(int, int)>();
+                Match3PlayTests.Run(() => board, () =>
+                {
+                    Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                    CellLogicDelegate.Inst.OnCellChipDestroy += (cell, chip, param, fromCell) => destroyed.Add((cell.Pos.X, cell.Pos.Y));
+                    Match3PlayTests.Drag(new Position(2, 1), new Position(2, 0));
+                    Assert.True(Headless.RunUntil(() => Match3PlayTests.State != GameStateMachine.eStateType.Wait, 100));
+                    Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                    Assert.Equal(0, LevelController.Inst.Level.HeroPower.collectedCount);
+                    Assert.Equal(made == 13u ? 1u : 0u, LevelController.Inst.Level.ChessBoard.GetChipCount(made));
+                });
+                Assert.Equal(made == 20u, destroyed.Contains((0, 5)));
+            }
+        }
+
+        [Fact]
         public void ABoardWithNoMoveIsReshuffledIntoOneWithAMove()
         {
             // The pattern alone has no swap that makes a match.

@@ -44,7 +44,7 @@ namespace SelbeRix.Match3
         private StateRelation<T>[] _relations;
         private T _initialState;
         private IState<T> _currentState;
-        private System.Collections.Generic.Dictionary<T, IState<T>> _onceStates = new System.Collections.Generic.Dictionary<T, IState<T>>();
+        private System.Collections.Generic.Dictionary<T, IState<T>> _states = new System.Collections.Generic.Dictionary<T, IState<T>>();
 
         public bool Paused { get; set; }
 
@@ -102,12 +102,10 @@ namespace SelbeRix.Match3
         private IState<T> GetState(T type)
         {
             IState<T> state;
-            if (_onceStates.TryGetValue(type, out state))
+            if (_states.TryGetValue(type, out state))
                 return state;
-            state = NewState(type);
-            if (state is ICheckEnterOnceState)
-                _onceStates[type] = state;
-            return state;
+            // One instance per state for the machine's life: states keep counts and subscriptions between entries.
+            return _states[type] = NewState(type);
         }
 
         private void SwitchTo(IState<T> state)
