@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using SelbeRix;
 using SelbeRix.Common;
 using SelbeRix.Config;
@@ -35,6 +38,100 @@ namespace Game.Tests
             }
             finally
             {
+                TownTests.LeaveTown();
+            }
+        }
+
+        // A start against the servers' stand-in (in its own data folder, with the given device id and, when given,
+        // the server's stored copy of the account) up to the town; returns the stand-in and its account file.
+        static Servers.GameServers Start(string device, Servers.ServerAccount stored, out string accountFile)
+        {
+            Headless.Reset();
+            var dir = Path.Combine(AppContext.BaseDirectory, "player-" + device);
+            if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            Directory.CreateDirectory(Path.Combine(dir, "server", "accounts"));
+            // The game takes the device's id once per process.
+            var id = SelbeRix.BI.BIHelper.DeviceIdentifier is { Length: > 0 } taken ? taken : device;
+            File.WriteAllText(Path.Combine(dir, "device_id"), id);
+            accountFile = Path.Combine(dir, "server", "accounts", Convert.ToHexString(Encoding.UTF8.GetBytes(id)) + ".bin");
+            if (stored != null)
+            {
+                stored.id = id;
+                using (var f = File.Create(accountFile)) ProtoBuf.Serializer.Serialize(f, stored);
+            }
+            // The expansion file's download tries count per process: each start gets its own.
+            typeof(DownloadOBB).GetField("s_retryTimes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            var server = Host.Program.Start(dir, true, port);
+            Assert.True(Host.Program.Run(Host.Scenes.AtTown, 3000));
+            return server;
+        }
+
+        static Servers.ServerAccount Stored(string file)
+        {
+            using var f = File.OpenRead(file);
+            return ProtoBuf.Serializer.Deserialize<Servers.ServerAccount>(f);
+        }
+
+        static int StoredCoins(string file) => File.Exists(file) ? Stored(file).profile?.balance?.gold_coin ?? -1 : -1;
+
+        // The profile is kept in player_profile.xml and .bak and goes to the server when the game is paused and when it quits.
+        [Fact]
+        public void ProfileIsSavedAndUploadedOnPauseAndQuit()
+        {
+            Servers.GameServers server = null;
+            try
+            {
+                server = Start("profile-device", null, out var account);
+                Assert.True(Headless.RunUntil(() => StoredCoins(account) == Balance.GetMoney(ECurrencyXType.Currency_Coin), 300));
+                int coins = Balance.GetMoney(ECurrencyXType.Currency_Coin);
+
+                Balance.AddMoney(ECurrencyXType.Currency_Coin, 77, SelbeRix.BI.eBITokenActionSource.Auto);
+                Headless.Pause(true);
+                Assert.True(Headless.RunUntil(() => StoredCoins(account) == coins + 77, 300));
+                foreach (var file in new[] { PlayerDataManager.PlayerProfileFilePath, PlayerDataManager.PlayerProfileABFilePath })
+                    Assert.Equal(coins + 77, ProtoBufUtility.LoadPbFromXmlFile<PBPlayerProfile>(file).balance.gold_coin);
+
+                Balance.AddMoney(ECurrencyXType.Currency_Coin, 23, SelbeRix.BI.eBITokenActionSource.Auto);
+                Application.Quit();
+                Assert.True(Headless.RunUntil(() => StoredCoins(account) == coins + 100, 300));
+            }
+            finally
+            {
+                server?.Stop();
+                TownTests.LeaveTown();
+            }
+        }
+
+        // At login the server's copy replaces the local profile only when its version sorts above the one last saved here;
+        // otherwise the local profile stays and is uploaded over the server's.
+        [Theory]
+        [InlineData("1.0.1.00000004", 500)]
+        [InlineData("1.0.1.00000005", 777)]
+        public void LoginTakesTheServersCopyOnlyWhenItIsNewer(string localVersion, int coins)
+        {
+            Servers.GameServers server = null;
+            try
+            {
+                AppManifest.GetInstance().LoadInfo();
+                var local = ProtoBuf.Serializer.DeepClone(LogicSingleton<PlayerDataManager>.GetInstance().GetNewbiesConfig().newbie_profile);
+                local.account.user_id = "choice-device";
+                local.balance.gold_coin = 777;
+                PlayerDataManager.SavePlayerProfile(local);
+                PlayerPrefs.SetString("playerdata_version", localVersion);
+                var onServer = ProtoBuf.Serializer.DeepClone(local);
+                onServer.balance.gold_coin = 500;
+                server = Start("choice-device", new Servers.ServerAccount { profile = onServer, version = "1.0.1.00000005", save_seq = 5 }, out var account);
+                Assert.Equal(coins, Balance.GetMoney(ECurrencyXType.Currency_Coin));
+                Assert.Equal(coins, PlayerDataManager.GetPlayerProfile().balance.gold_coin);
+                Assert.True(Headless.RunUntil(() => StoredCoins(account) == coins, 300));
+            }
+            finally
+            {
+                server?.Stop();
                 TownTests.LeaveTown();
             }
         }
