@@ -92,7 +92,12 @@ namespace Host
                         var cam = go.AddComponent<Camera>();
                         cam.orthographic = true;
                         cam.orthographicSize = 4;
-                        go.AddComponent<CameraController>().enabled = false;
+                        var cc = go.AddComponent<CameraController>();
+                        cc.enabled = false;
+                        // The map's walkable diamond less 2 grids each side, topped by a 6-unit wide strip 3 units under the top corner.
+                        cc.limitRange_BottomLeft = cc.limitRange_BottomRight = cc.limitRange_TopLeft = cc.limitRange_TopRight = 2;
+                        cc.limitRect_WidthOffset = 6;
+                        cc.limitRect_HeightOffset = -3;
                     }, false);
                     Root("TileContent", _ => { }, false);
                     Root("TempContent", _ => { }, false);

@@ -44,9 +44,16 @@ namespace UnityEngine
         public static Vector3 acceleration { get; set; }
         public static string inputString { get; set; } = "";
 
-        public static Touch[] touches { get => touches_.ToArray(); set => touches_ = value ?? new Touch[0]; }
-        public static int touchCount => touches_.Length;
-        public static Touch GetTouch(int index) => touches_[index];
+        public static Touch[] touches { get => Current().ToArray(); set => touches_ = value ?? new Touch[0]; }
+        public static int touchCount => Current().Length;
+        public static Touch GetTouch(int index) => Current()[index];
+        static Vector3 lastMouse;
+        // A finger as the device gives it: with no touches set, the left button held (or just lifted) is touch 0 at the mouse.
+        static Touch[] Current() => touches_.Length > 0 || !(held.Contains(KeyCode.Mouse0) || up.Contains(KeyCode.Mouse0)) ? touches_ : new[] { new Touch
+        {
+            position = mousePosition, rawPosition = mousePosition, deltaPosition = mousePosition - lastMouse, tapCount = 1,
+            phase = down.Contains(KeyCode.Mouse0) ? TouchPhase.Began : up.Contains(KeyCode.Mouse0) ? TouchPhase.Ended : mousePosition != lastMouse ? TouchPhase.Moved : TouchPhase.Stationary
+        } };
 
         // Host/tests: press or release a key or mouse button; it counts from the next frame.
         public static void Press(KeyCode key) => pressNext.Add(key);
@@ -73,7 +80,7 @@ namespace UnityEngine
             foreach (var k in releaseNext) if (held.Remove(k)) up.Add(k);
             pressNext.Clear(); releaseNext.Clear();
         }
-        internal static void EndFrame() { down.Clear(); up.Clear(); }
+        internal static void EndFrame() { down.Clear(); up.Clear(); lastMouse = mousePosition; }
         internal static void Reset()
         {
             held.Clear(); down.Clear(); up.Clear(); pressNext.Clear(); releaseNext.Clear(); axes.Clear();

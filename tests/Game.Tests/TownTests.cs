@@ -61,6 +61,9 @@ namespace Game.Tests
             File.Delete(PlayerDataManager.PlayerProfileABFilePath);
             PlayerDataManager.m_PlayerProfileCache = null;
             LogicSingleton<PlayerLogic>.ReleaseInstance();
+            // The map the game keeps for the process and its cache file belong to this player too.
+            typeof(MapManager).GetField("_cachedMap", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            File.Delete(MapManager.GetCachedFilePath(MapManager.DefaultMapId));
         }
 
         // The HUD over the map shows the profile's coins and hearts.
@@ -71,7 +74,8 @@ namespace Game.Tests
             {
                 EnterTown(p => { p.account.user_id = "townplayer"; p.balance.gold_coin = 1234; p.balance.heart = 3; });
                 Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
-                Assert.Equal(16, UnityEngine.Object.FindObjectsOfType<MapElement>().Length); // MapTest's 4x4 tiles, streamed in
+                // MapTest's tiles (one a chunk) in the 13x13 chunks around the centre, streamed in, its 4 clouds and the house.
+                Assert.Equal(13 * 13 + 4 + 1, UnityEngine.Object.FindObjectsOfType<MapElement>().Length);
                 var texts = UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.gameObject.activeInHierarchy).ToDictionary(t => t.transform.parent.name + "/" + t.name, t => t.text);
                 Assert.Equal("1234", texts["image_gold/Text"]);
                 Assert.Equal("3", texts["image_power/Num"]);
