@@ -3,7 +3,11 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
 using SelbeRix;
+using SelbeRix.BI;
+using SelbeRix.Common;
 using SelbeRix.Config;
 using SelbeRix.Network;
 using SelbeRix.UI;
@@ -17,13 +21,16 @@ namespace Game.Tests
     public class NetworkTests
     {
         // The servers' stand-in on a free port with an empty store; NetworkModule pointed at it.
-        internal static Servers.GameServers Serve()
+        internal static Servers.GameServers Serve() => Serve(out _);
+
+        internal static Servers.GameServers Serve(out string dir)
         {
             var free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
-            var server = new Servers.GameServers(Path.Combine(Path.GetTempPath(), "srv-" + Guid.NewGuid().ToString("N")), port);
+            dir = Path.Combine(Path.GetTempPath(), "srv-" + Guid.NewGuid().ToString("N"));
+            var server = new Servers.GameServers(dir, port);
             server.Start();
             NetworkModule.Instance.Init(server.Url + "login", server.Url + "game");
             return server;
@@ -103,6 +110,66 @@ namespace Game.Tests
                 server.Stop();
                 TownTests.LeaveTown();
             }
+        }
+
+        static string Pending => BIHelper.LogPath + "/.log.i";
+
+        static BIManager FreshBi()
+        {
+            Headless.Reset();
+            AppManifest.GetInstance().LoadInfo();
+            BIHelper.Init();
+            foreach (var f in Directory.GetFiles(BIHelper.LogPath, "*", SearchOption.AllDirectories)) File.Delete(f);
+            return BIManager.GetInstance();
+        }
+
+        [Fact]
+        public void AnalyticsLinesAreRotatedUploadedToTheCollectorAndDeleted()
+        {
+            var bi = FreshBi();
+            var server = Serve(out var dir);
+            var url = typeof(BIHelper).GetField("_biUrl", BindingFlags.NonPublic | BindingFlags.Static);
+            var appRoot = url.GetValue(null);
+            url.SetValue(null, server.Url + "bi");
+            try
+            {
+                bi.LogLogin("gp");
+                bi.LogMilestone(7);
+                var lines = File.ReadAllLines(Pending);
+                Assert.Equal(2, lines.Length);
+                Assert.Contains("\"m_MstId\":7", lines[1]);
+                // The first frame rotates what is pending; the first upload try comes 30 s after the start.
+                Headless.Step();
+                Assert.False(File.Exists(Pending));
+                Assert.True(Headless.RunUntil(() => { Thread.Sleep(1); return Directory.GetFiles(BIHelper.LogPath, "*.log").Length == 0; }, 2000));
+                Assert.Equal(lines, File.ReadAllLines(Directory.GetFiles(Path.Combine(dir, "bi")).Single()));
+            }
+            finally
+            {
+                url.SetValue(null, appRoot);
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void PendingAnalyticsRotateWhenForcedOrOver4KbAndNeverOverwriteALog()
+        {
+            var bi = FreshBi();
+            // Earlier logs named after this second and the next two stay as they are.
+            for (int i = 0; i < 3; i++) File.WriteAllText(BIHelper.LogPath + DateTime.Now.AddSeconds(i).ToString("yyyy-MM-dd-HH-mm-ss") + ".log", "old");
+            bi.LogLogin("gp");
+            bi.UploadBI(false);
+            Assert.True(File.Exists(Pending));
+            while (new FileInfo(Pending).Length <= BIHelper.MaxFileSize) bi.LogLogin("gp");
+            bi.UploadBI(false);
+            Assert.False(File.Exists(Pending));
+            bi.LogLogin("gp");
+            bi.UploadBI(true);
+            Assert.False(File.Exists(Pending));
+            var logs = Directory.GetFiles(BIHelper.LogPath, "*.log");
+            Assert.Equal(5, logs.Length);
+            Assert.Equal(3, logs.Count(f => File.ReadAllText(f) == "old"));
+            foreach (var f in logs) File.Delete(f);
         }
 
         [Fact]

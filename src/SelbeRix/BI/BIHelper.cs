@@ -852,7 +852,7 @@ namespace SelbeRix.BI
 
                                 // The "_" goes before the whole path, not the file name, so the
                                 // new path changes its directory rather than the file name.
-                                newFileName = "_" + newFileName;
+                                newFileName = BIHelper.LogPath + "_" + Path.GetFileName(newFileName);
                             }
 
                             // After the move the next Write starts a new pending file.
