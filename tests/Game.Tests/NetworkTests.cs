@@ -1,12 +1,177 @@
 using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using SelbeRix;
+using SelbeRix.BI;
+using SelbeRix.Common;
 using SelbeRix.Config;
 using SelbeRix.Network;
+using SelbeRix.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
     public class NetworkTests
     {
+        // The servers' stand-in on a free port with an empty store; NetworkModule pointed at it.
+        internal static Servers.GameServers Serve() => Serve(out _);
+
+        internal static Servers.GameServers Serve(out string dir)
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            dir = Path.Combine(Path.GetTempPath(), "srv-" + Guid.NewGuid().ToString("N"));
+            var server = new Servers.GameServers(dir, port);
+            server.Start();
+            NetworkModule.Instance.Init(server.Url + "login", server.Url + "game");
+            return server;
+        }
+
+        internal static void Login(string account)
+        {
+            bool done = false;
+            NetworkModule.Instance.ReqCheckAccount(0, account, () => done = true);
+            Assert.True(Headless.RunUntil(() => done, 300));
+        }
+
+        internal static T Until<T>(Func<T> get, int frames = 600) where T : class
+        {
+            T v = null;
+            Assert.True(Headless.RunUntil(() => (v = get()) != null, frames));
+            return v;
+        }
+
+        static UIMailCell Cell(string id) => UnityEngine.Object.FindObjectsOfType<UIMailCell>().FirstOrDefault(c => c.gameObject.activeInHierarchy && (c.MailId == id || id == null && c.MailId.Length == 32));
+
+        [Fact]
+        public void MailboxListsClaimsAndDeletesMailsAndAcceptsAFriendRequest()
+        {
+            Headless.Reset();
+            var server = Serve();
+            try
+            {
+                Login("mailplayer");
+                Login("friendone");
+                bool asked = false;
+                NetworkModule.Instance.ReqFriendOp(EFriendOpType.FOT_Add, new() { "mailplayer" }, r => asked = true);
+                Assert.True(Headless.RunUntil(() => asked, 300));
+                Login("mailplayer");
+                uint now = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                server.SendMail("mailplayer", new PBMailData { mail_ID = "life", type = EMailType.MT_EnergySend, user_name = "Ann", end_time = now + 7200 });
+                server.SendMail("mailplayer", new PBMailData { mail_ID = "gift", type = EMailType.MT_System, short_des = "coins", item = { new PBMailItem { item_ID = 33, item_count = 50 } } });
+                server.SendMail("mailplayer", new PBMailData { mail_ID = "old", type = EMailType.MT_System, short_des = "late", end_time = now - 10 });
+
+                TownTests.EnterTown(p => { p.account.user_id = "mailplayer"; p.current_level_no = 3; p.balance.heart = 1; p.balance.gold_coin = 100; });
+                var count = Until(() => GameObject.Find("Canvas/Canvas0/GameView/Anchor_MiddleRight/Mail_Button/Count_RawImage"));
+                Assert.Equal("4", count.GetComponentInChildren<Text>().text);
+                var button = count.transform.parent.gameObject;
+                PointerInput.Click(button);
+                Assert.True(Headless.RunUntil(() => UIManager.instance.GetUI<UIMail>("UIMail")?.State == eUIState.Opened, 300));
+                Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<UIMailCell>().Length);
+
+                var balance = LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic;
+                PointerInput.Click(Cell("life").transform.Find("Common/Event").gameObject);
+                Assert.True(Headless.RunUntil(() => balance.GetMoney(ECurrencyXType.Currency_Heart) == 2 && Cell("life") == null, 300));
+                // A system mail shows its button once unfolded.
+                PointerInput.Click(Cell("gift").transform.Find("Common/Folding").gameObject);
+                PointerInput.Click(Cell("gift").transform.Find("Common/Event").gameObject);
+                Assert.True(Headless.RunUntil(() => balance.GetMoney(ECurrencyXType.Currency_Coin) == 150 && Cell("gift") == null, 300));
+                // A mail past its end time pays nothing: the box says so and has the server delete it.
+                PointerInput.Click(Cell("old").transform.Find("Common/Folding").gameObject);
+                PointerInput.Click(Cell("old").transform.Find("Common/Event").gameObject);
+                Until(() => GameObject.Find("Canvas/Canvas2/MessageBox"));
+                Assert.Null(Cell("old"));
+                Assert.Equal(150, balance.GetMoney(ECurrencyXType.Currency_Coin));
+                PointerInput.Click(Cell(null).transform.Find("Common/Event").gameObject);
+                Assert.True(Headless.RunUntil(() => Cell(null) == null, 300));
+
+                PBFriendOperatorResponse friends = null;
+                NetworkModule.Instance.ReqFriendOp(EFriendOpType.FOT_Ask, null, r => friends = r);
+                Assert.Equal("friendone", Until(() => friends).friend_datas.db_data.Single().friend.Single().user_id);
+                PBMailOperatorResponse box = null;
+                NetworkModule.Instance.ReqMailOperator(new PBMailOperatorRequest { type = EMailOperatorType.MOT_Ask }, r => box = r.DeserializeReceiveData<PBMailOperatorResponse>());
+                Assert.Empty(Until(() => box).mail_data);
+                Login("friendone");
+                NetworkModule.Instance.ReqMailOperator(new PBMailOperatorRequest { type = EMailOperatorType.MOT_Ask }, r => box = r.DeserializeReceiveData<PBMailOperatorResponse>());
+                Assert.True(Headless.RunUntil(() => box.mail_data.Count == 1, 300));
+                Assert.Equal(EMailType.MT_FriendAgreed, box.mail_data[0].type);
+            }
+            finally
+            {
+                server.Stop();
+                TownTests.LeaveTown();
+            }
+        }
+
+        static string Pending => BIHelper.LogPath + "/.log.i";
+
+        static BIManager FreshBi()
+        {
+            Headless.Reset();
+            AppManifest.GetInstance().LoadInfo();
+            BIHelper.Init();
+            foreach (var f in Directory.GetFiles(BIHelper.LogPath, "*", SearchOption.AllDirectories)) File.Delete(f);
+            return BIManager.GetInstance();
+        }
+
+        [Fact]
+        public void AnalyticsLinesAreRotatedUploadedToTheCollectorAndDeleted()
+        {
+            var bi = FreshBi();
+            var server = Serve(out var dir);
+            var url = typeof(BIHelper).GetField("_biUrl", BindingFlags.NonPublic | BindingFlags.Static);
+            var appRoot = url.GetValue(null);
+            url.SetValue(null, server.Url + "bi");
+            try
+            {
+                bi.LogLogin("gp");
+                bi.LogMilestone(7);
+                var lines = File.ReadAllLines(Pending);
+                Assert.Equal(2, lines.Length);
+                Assert.Contains("\"m_MstId\":7", lines[1]);
+                // The first frame rotates what is pending; the first upload try comes 30 s after the start.
+                Headless.Step();
+                Assert.False(File.Exists(Pending));
+                Assert.True(Headless.RunUntil(() => { Thread.Sleep(1); return Directory.GetFiles(BIHelper.LogPath, "*.log").Length == 0; }, 2000));
+                Assert.Equal(lines, File.ReadAllLines(Directory.GetFiles(Path.Combine(dir, "bi")).Single()));
+            }
+            finally
+            {
+                url.SetValue(null, appRoot);
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void PendingAnalyticsRotateWhenForcedOrOver4KbAndNeverOverwriteALog()
+        {
+            var bi = FreshBi();
+            // Earlier logs named after this second and the next two stay as they are.
+            for (int i = 0; i < 3; i++) File.WriteAllText(BIHelper.LogPath + DateTime.Now.AddSeconds(i).ToString("yyyy-MM-dd-HH-mm-ss") + ".log", "old");
+            bi.LogLogin("gp");
+            bi.UploadBI(false);
+            Assert.True(File.Exists(Pending));
+            while (new FileInfo(Pending).Length <= BIHelper.MaxFileSize) bi.LogLogin("gp");
+            bi.UploadBI(false);
+            Assert.False(File.Exists(Pending));
+            bi.LogLogin("gp");
+            bi.UploadBI(true);
+            Assert.False(File.Exists(Pending));
+            var logs = Directory.GetFiles(BIHelper.LogPath, "*.log");
+            Assert.Equal(5, logs.Length);
+            Assert.Equal(3, logs.Count(f => File.ReadAllText(f) == "old"));
+            foreach (var f in logs) File.Delete(f);
+        }
+
         [Fact]
         public void RequestGoesOutWithAFixed32LengthPrefix()
         {
