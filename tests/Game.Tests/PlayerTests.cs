@@ -23,8 +23,8 @@ namespace Game.Tests
         // Clicks the button at path once it is shown and waits for done.
         static void Click(string path, Func<bool> done)
         {
-            Assert.True(Host.Program.Run(() => GameObject.Find(path)?.GetComponent<Button>()?.IsInteractable() == true, 600), path);
-            GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
+            Assert.True(Host.Program.Run(() => GameObject.Find(path)?.GetComponent<Selectable>()?.IsInteractable() == true, 600), path);
+            UnityEngine.EventSystems.PointerInput.Click(GameObject.Find(path));
             Assert.True(Host.Program.Run(done, 600), path);
         }
 
@@ -76,6 +76,9 @@ namespace Game.Tests
             return ProtoBuf.Serializer.Deserialize<Servers.ServerAccount>(f);
         }
 
+        // Frames until done, for at most 5 s: the servers' stand-in answers on its own threads.
+        static bool Until(Func<bool> done) => System.Threading.SpinWait.SpinUntil(() => { Headless.Step(); return done(); }, 5000);
+
         static int StoredCoins(string file) => File.Exists(file) ? Stored(file).profile?.balance?.gold_coin ?? -1 : -1;
 
         // The profile is kept in player_profile.xml and .bak and goes to the server when the game is paused and when it quits.
@@ -86,18 +89,18 @@ namespace Game.Tests
             try
             {
                 server = Start("profile-device", null, out var account);
-                Assert.True(Headless.RunUntil(() => StoredCoins(account) == Balance.GetMoney(ECurrencyXType.Currency_Coin), 300));
+                Assert.True(Until(() => StoredCoins(account) == Balance.GetMoney(ECurrencyXType.Currency_Coin)));
                 int coins = Balance.GetMoney(ECurrencyXType.Currency_Coin);
 
                 Balance.AddMoney(ECurrencyXType.Currency_Coin, 77, SelbeRix.BI.eBITokenActionSource.Auto);
                 Headless.Pause(true);
-                Assert.True(Headless.RunUntil(() => StoredCoins(account) == coins + 77, 300));
+                Assert.True(Until(() => StoredCoins(account) == coins + 77));
                 foreach (var file in new[] { PlayerDataManager.PlayerProfileFilePath, PlayerDataManager.PlayerProfileABFilePath })
                     Assert.Equal(coins + 77, ProtoBufUtility.LoadPbFromXmlFile<PBPlayerProfile>(file).balance.gold_coin);
 
                 Balance.AddMoney(ECurrencyXType.Currency_Coin, 23, SelbeRix.BI.eBITokenActionSource.Auto);
                 Application.Quit();
-                Assert.True(Headless.RunUntil(() => StoredCoins(account) == coins + 100, 300));
+                Assert.True(Until(() => StoredCoins(account) == coins + 100));
             }
             finally
             {
@@ -127,13 +130,55 @@ namespace Game.Tests
                 server = Start("choice-device", new Servers.ServerAccount { profile = onServer, version = "1.0.1.00000005", save_seq = 5 }, out var account);
                 Assert.Equal(coins, Balance.GetMoney(ECurrencyXType.Currency_Coin));
                 Assert.Equal(coins, PlayerDataManager.GetPlayerProfile().balance.gold_coin);
-                Assert.True(Headless.RunUntil(() => StoredCoins(account) == coins, 300));
+                Assert.True(Until(() => StoredCoins(account) == coins));
             }
             finally
             {
                 server?.Stop();
                 TownTests.LeaveTown();
             }
+        }
+
+        // GameView's settings button opens Setting (the player's UID); its support and data-transfer buttons open DataTransfer's two notices.
+        [Fact]
+        public void SettingOpensDataTransfer()
+        {
+            InTown(p => p.account.user_id = "player-uid123", () =>
+            {
+                const string setting = "Canvas/Canvas2/Setting/bg/", transfer = "Canvas/Canvas2/DataTransfer/bg/";
+                Click("Canvas/Canvas0/GameView/Anchor_TopRight/btn_settings", () => UIManager.instance.IsShow("Setting"));
+                Assert.Equal("UID:uid123", Text(setting + "uid_bg/uid"));
+                Click(setting + "support_btn", () => UIManager.instance.IsShow("DataTransfer"));
+                Assert.Equal("v " + AppManifest.GetInstance().GetFormatedVersion(), Text(transfer + "version"));
+                Assert.NotNull(GameObject.Find(transfer + "panel2"));
+                Assert.Null(GameObject.Find(transfer + "panel1"));
+                Click(transfer + "close_btn", () => !UIManager.instance.IsShow("DataTransfer"));
+                Click(setting + "datatransfer_btn", () => UIManager.instance.IsShow("DataTransfer"));
+                Assert.NotNull(GameObject.Find(transfer + "panel1"));
+                Click(transfer + "ok_btn", () => !UIManager.instance.IsShow("DataTransfer"));
+                Click(setting + "close_btn", () => !UIManager.instance.IsShow("Setting"));
+            });
+        }
+
+        // The town plays its music and the panels their sounds through LuaFramework.Util; Setting's toggles pause them.
+        [Fact]
+        public void TownMusicAndSoundsPlayUntilSettingPausesThem()
+        {
+            InTown(_ => { }, () =>
+            {
+                AudioSource Playing(string clip) => UnityEngine.Object.FindObjectsOfType<AudioSource>().FirstOrDefault(a => a.isPlaying && a.clip.name.StartsWith("_t_" + clip));
+                Assert.True(Host.Program.Run(() => Playing("meta_background_music") != null, 300));
+                var music = Playing("meta_background_music");
+                Click("Canvas/Canvas0/GameView/Anchor_TopRight/btn_settings", () => UIManager.instance.IsShow("Setting") && Playing("panel_open") != null);
+                Click("Canvas/Canvas2/Setting/bg/music_toggle", () => !music.isPlaying);
+                Assert.True(LuaFramework.Util.IsBgMusicPaused());
+                Click("Canvas/Canvas2/Setting/bg/sound_toggle", () => LuaFramework.Util.IsEffAudioPaused());
+                Click("Canvas/Canvas2/Setting/bg/close_btn", () => !UIManager.instance.IsShow("Setting"));
+                Assert.Null(Playing("panel_close"));
+                LuaFramework.Util.UnPauseBgAudio();
+                LuaFramework.Util.UnPauseEffAudio();
+                Assert.True(music.isPlaying);
+            });
         }
 
         // Out of hearts, the HUD's add button opens BuyLives; buying spends the coins and fills the hearts.

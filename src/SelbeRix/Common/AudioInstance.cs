@@ -311,7 +311,8 @@ namespace SelbeRix.Common
 			{
 				return ;
 			}
-			if (!mAudioSource.isPlaying)
+			// A paused source isn't playing either, but it hasn't ended.
+			if (!mAudioSource.isPlaying && !mPaused)
 			{
 				PlayEnd();
 				mIsPlayed = false;
@@ -350,15 +351,18 @@ namespace SelbeRix.Common
 				mAudioSource.Stop();
 			}
 		}
+		bool mPaused;
 		public void Pause()
 		{
 			if (null!=mAudioSource && null!=mAudioSource.clip)
 			{
+				mPaused = true;
 				mAudioSource.Pause();
 			}
 		}
 		public void UnPause()
 		{
+			mPaused = false;
 			if (null!=mAudioSource && null!=mAudioSource.clip)
 			{
 				mAudioSource.UnPause();
