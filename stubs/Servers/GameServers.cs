@@ -107,7 +107,7 @@ namespace Servers
                 var path = req.Url.AbsolutePath;
                 var parts = req.ContentType != null && req.ContentType.StartsWith("multipart/form-data") ? Multipart(req.ContentType, body) : null;
                 if (req.HttpMethod == "GET")
-                    reply = Get(path, ref status);
+                    reply = Get(path, req.Headers["Range"], ref status);
                 else if (path.EndsWith("/getGoogleDriveAPIBack"))
                     reply = EditorLogin(body);
                 else if (parts != null && parts.ContainsKey("file"))
@@ -429,7 +429,7 @@ namespace Servers
         }
 
         // ---- update control and CDN: files under dataDir/cdn/<client>/<data>/<bundle folder>/
-        byte[] Get(string path, ref int status)
+        byte[] Get(string path, string range, ref int status)
         {
             if (path == "/update")
                 return Encoding.UTF8.GetBytes(UnityEngine.JsonUtility.ToJson(UpdateControl()));
@@ -438,7 +438,25 @@ namespace Servers
             var cdn = Path.GetFullPath(CdnDir) + Path.DirectorySeparatorChar;
             if (file.StartsWith(cdn, StringComparison.Ordinal))
             {
-                if (File.Exists(file)) return File.ReadAllBytes(file);
+                if (File.Exists(file))
+                {
+                    // A download resumed from byte n asks for "bytes=n-".
+                    var bytes = File.ReadAllBytes(file);
+                    var from = Regex.Match(range ?? "", @"^bytes=(\d+)-$");
+                    if (!from.Success) return bytes;
+                    status = 206;
+                    return bytes[(int)Math.Min(long.Parse(from.Groups[1].Value), bytes.Length)..];
+                }
+                // An expansion file's config (<file>.xml): its CRC and length.
+                if (Path.GetExtension(file) == ".xml" && File.Exists(file[..^4]))
+                {
+                    var obb = File.ReadAllBytes(file[..^4]);
+                    var crc = new ICSharpCode.SharpZipLib.Checksum.Crc32();
+                    crc.Update(obb);
+                    var xml = new StringWriter();
+                    new System.Xml.Serialization.XmlSerializer(typeof(SelbeRix.OBBInfo)).Serialize(xml, new SelbeRix.OBBInfo { CRC32 = crc.Value, Length = obb.Length });
+                    return Encoding.UTF8.GetBytes(xml.ToString());
+                }
                 if (Path.GetFileName(file) == "filelist.txt" && Directory.Exists(Path.GetDirectoryName(file)))
                     return Encoding.UTF8.GetBytes(UnityEngine.JsonUtility.ToJson(FileList(Path.GetDirectoryName(file), cdn)));
             }

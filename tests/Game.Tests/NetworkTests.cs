@@ -112,6 +112,62 @@ namespace Game.Tests
             }
         }
 
+        static int FreePort()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            return port;
+        }
+
+        [Fact]
+        public void ExpansionFileAndResourcePatchComeFromTheCdnAndTheNextStartRunsOnThem()
+        {
+            var dir = Path.Combine(AppContext.BaseDirectory, "cdnstart");
+            if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            var cdn = Path.Combine(dir, "server", "cdn");
+            var obb = Enumerable.Range(0, 300000).Select(i => (byte)(i * 7)).ToArray();
+            Directory.CreateDirectory(Path.Combine(cdn, "client/1000/1000000"));
+            File.WriteAllBytes(Path.Combine(cdn, "client/1000/1000000/main.1000000.com.headless.game.obb"), obb);
+            var patch = Directory.CreateDirectory(Path.Combine(cdn, "100002/100002002/res_android/arts")).Parent.FullName;
+            File.WriteAllText(Path.Combine(patch, "res_version.json"), "{\"data_version\":100002002}");
+            File.WriteAllText(Path.Combine(patch, "arts/news.txt"), "patched");
+            if (Directory.Exists(AssetPathDefine.CachedBundlePath)) Directory.Delete(AssetPathDefine.CachedBundlePath, true);
+            AppManifest.GetInstance().LoadInfo();
+            TownTests.LeaveTown();
+            int port = FreePort();
+            Servers.GameServers server = null;
+            try
+            {
+                // A fresh download asks for a restart.
+                server = Host.Program.Start(dir, true, port);
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Loading/MessageBox/MessageText")?.GetComponent<Text>().text.Contains("restart") == true, 3000));
+                Assert.Equal(obb, File.ReadAllBytes(AndroidObbDownloadHelper.GetMainOBBPath()));
+                server.Stop();
+                Headless.Reset();
+                // The next start finds it and goes on; the patch downloads meanwhile.
+                server = Host.Program.Start(dir, true, port);
+                Assert.True(Host.Program.Run(() => Host.Scenes.AtTown() && File.Exists(AssetPathDefine.CachedBundlePath + "/update/patch.ready"), 3000));
+                server.Stop();
+                TownTests.LeaveTown();
+                // The one after puts the patch in place before the game loads.
+                server = Host.Program.Start(dir, true, port);
+                Assert.True(Host.Program.Run(Host.Scenes.AtTown, 3000));
+                Assert.Equal("patched", File.ReadAllText(AssetPathDefine.CachedBundlePath + "/arts/news.txt"));
+                Assert.Contains("100002002", File.ReadAllText(AssetPathDefine.CachedBundlePath + "/res_version.json"));
+            }
+            finally
+            {
+                server?.Stop();
+                TownTests.LeaveTown();
+                // The download's tries and parsed config last a process; the cache goes back to a first start.
+                typeof(DownloadOBB).GetField("s_retryTimes", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+                typeof(DownloadOBB).GetField("_obbInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                Directory.Delete(AssetPathDefine.CachedBundlePath, true);
+            }
+        }
+
         static string Pending => BIHelper.LogPath + "/.log.i";
 
         static BIManager FreshBi()
