@@ -42,6 +42,7 @@ namespace Game.Tests
             }
             try
             {
+                LogicSingleton<TaskManager>.GetInstance().InitLogic(); // before PlayerLogic, as LogicMain does
                 LogicSingleton<PlayerLogic>.GetInstance().InitLogic();
                 var data = Match3PlayData.GetInstance();
                 data.GameState = Match3PlayData.PlayState.E_Game;
