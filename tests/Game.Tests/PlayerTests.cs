@@ -181,6 +181,44 @@ namespace Game.Tests
             });
         }
 
+        // The story's Name task opens the name panel: a name holding a banned word can't be confirmed; a clean one names the player.
+        [Fact]
+        public void NameEntryRefusesBannedWordsAndNamesThePlayer()
+        {
+            InTown(_ => { }, () =>
+            {
+                const string panel = "Canvas/Canvas2/p_namePanel/panel/";
+                var task = new BehaviorDesigner.Runtime.Tasks.Name { _type = UIName.ENameType.PlayerName };
+                task.OnStartAction();
+                Assert.True(Host.Program.Run(() => UIManager.instance.IsShow("p_namePanel"), 300));
+                var input = GameObject.Find(panel + "input").GetComponent<InputField>();
+                var confirm = GameObject.Find(panel + "confirm").GetComponent<Button>();
+                input.text = "Bullshitter";
+                Assert.False(confirm.interactable);
+                Assert.NotNull(GameObject.Find(panel + "illegal"));
+                input.text = "Alice";
+                Assert.True(confirm.interactable);
+                Assert.Null(GameObject.Find(panel + "illegal"));
+                Click(panel + "confirm", () => !UIManager.instance.IsShow("p_namePanel"));
+                Assert.Equal("Alice", LogicSingleton<PlayerLogic>.GetInstance().PlayerData.player_name);
+                Assert.True(Host.Program.Run(() => task.OnUpdateAction() == BehaviorDesigner.Runtime.Tasks.TaskStatus.Success, 30));
+            });
+        }
+
+        // The filter holds whole banned words, any case (a space is one of them); other words pass.
+        [Theory]
+        [InlineData("Fuck", true)]
+        [InlineData("sHIT", true)]
+        [InlineData("asshole", true)]
+        [InlineData(" ", true)]
+        [InlineData("Alice", false)]
+        [InlineData("Shits", false)]
+        public void IllegalCharFilterMatchesWholeBannedWordsInAnyCase(string word, bool banned)
+        {
+            LogicSingleton<IllegalCharFilter>.GetInstance().InitLogic();
+            Assert.Equal(banned, LogicSingleton<IllegalCharFilter>.GetInstance().IsIllegalWord(word));
+        }
+
         // Out of hearts, the HUD's add button opens BuyLives; buying spends the coins and fills the hearts.
         [Fact]
         public void BuyLivesTradesCoinsForHearts()
