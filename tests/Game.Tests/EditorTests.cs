@@ -18,18 +18,9 @@ namespace Game.Tests
         [Fact]
         public void NewLevelPaintedCheckedSavedOpenedAndTestPlayed()
         {
-            Headless.Reset();
-            var data = Path.Combine(Path.GetTempPath(), "edit-" + Guid.NewGuid().ToString("N"));
-            // A first run installs the game; on the next start the editor is chosen on the start screen.
-            var state = Match3PlayData.GetInstance().GameState;
-            Host.Program.Start(data, false);
+            var data = Enter(out var state);
             try
             {
-                Assert.True(Host.Program.Run(() => Host.Program.Reached == "LaunchGame", 3000));
-                Headless.Reset();
-                Host.Program.Start(data, false);
-                PointerInput.Click(GameObject.Find("Canvas/GameModeSelection/Editor"));
-                Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
                 var mgr = EditorLevelDataMgr.GetInstance();
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
                 Assert.Equal(3, mgr.CurrentLevel.level_goal.star_scores.Count);
@@ -72,8 +63,6 @@ namespace Game.Tests
                 Headless.Step(30);
                 string err;
                 bool runable;
-                Assert.False(mgr.CheckLevelDataRunable(out err, out runable));
-                Assert.Equal("have one birthpoint at least！！！！", err);
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/Birth point"));
                 Paint(grid, (0, -1), (1, -1), (2, -1), (3, -1));
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
@@ -134,26 +123,116 @@ namespace Game.Tests
                 Assert.Equal("42", mgr.CurrentLevel.LevelId);
                 Assert.Equal(12, mgr.ListCells.Count);
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
-
-                // The check's rules: steps, goals, colours to drop.
-                mgr.GoalSetp = 0;
-                Assert.False(mgr.CheckLevelDataRunable(out err, out runable));
-                Assert.StartsWith("Minimum amount of moves", err);
-                mgr.ListCollections.Clear();
-                Assert.False(mgr.CheckLevelDataRunable(out err, out runable));
-                Assert.StartsWith("No goals", err);
-                mgr.DefaultBirthPattern.chips.RemoveRange(2, 4);
-                Assert.False(mgr.CheckLevelDataRunable(out err, out runable));
-                Assert.StartsWith("Can not use less than 3 colors", err);
             }
             finally
             {
                 Match3Game.LoadEnd = null;
-                Match3PlayData.GetInstance().GameState = state;
-                Headless.Reset();
-                LogicSingleton<PlayerLogic>.ReleaseInstance();
-                Directory.Delete(data, true);
+                Leave(data, state);
             }
+        }
+
+        // The check before save and test-play, rule by rule: errors, warnings (runable false) and a pass with a note.
+        [Fact]
+        public void CheckRulesOfALevel()
+        {
+            var data = Enter(out var state);
+            try
+            {
+                var mgr = EditorLevelDataMgr.GetInstance();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
+                Headless.Step();
+                var ask = GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"); // on a board still painted
+                if (ask != null) PointerInput.Click(ask);
+                Assert.Empty(mgr.ListCells);
+                var res = EditorChipResourceMgr.GetInstance();
+                PBChip cell = res.GetChipByID(0), birth = res.GetChipByID(90), box = res.GetChipByID(20);
+                void Place(PBChip chip, params (int x, int y)[] at) { foreach (var p in at) mgr.Place(p.x, p.y, chip); Headless.Step(40); }
+                void Check(bool ok, string err, bool error)
+                {
+                    Assert.Equal(ok, mgr.CheckLevelDataRunable(out var e, out var r));
+                    Assert.StartsWith(err, e);
+                    Assert.Equal(err == "", e == "");
+                    Assert.Equal(error, r);
+                }
+                Check(false, "have one birthpoint at least", true);
+                Place(cell, (0, -1), (1, -1), (2, -1));
+                Place(birth, (0, -1));
+                Check(false, "cell is very less", true);
+                Place(cell, (3, -1), (0, -2), (1, -2), (2, -2), (3, -2), (0, -3), (1, -3), (2, -3), (3, -3));
+                // Cells no birth point feeds: a note, the level still runs.
+                UtilLayer.GetInstance().SetCellsFromBirthPoint(mgr.ListCells, mgr.DefaultBirthPattern, true);
+                Check(true, "There are cells that will not be filled", false);
+                Place(birth, (1, -1), (2, -1), (3, -1));
+                UtilLayer.GetInstance().SetCellsFromBirthPoint(mgr.ListCells, mgr.DefaultBirthPattern, true);
+                Check(true, "", false);
+
+                // Errors: fewer than 3 colours to drop, no goal, no steps, a goal the board lacks, a camera short of the cells.
+                foreach (var c in mgr.DefaultBirthPattern.chips.Skip(2)) c.weight = 0;
+                Check(false, "Can not use less than 3 colors", true);
+                foreach (var c in mgr.DefaultBirthPattern.chips) c.weight = 100;
+                var goals = mgr.ListCollections.ToList();
+                mgr.ListCollections.Clear();
+                Check(false, "No goals", true);
+                mgr.ListCollections.AddRange(goals);
+                mgr.GoalSetp = 0;
+                Check(false, "Minimum amount of moves", true);
+                mgr.GoalSetp = 30;
+                mgr.ListCollections.Add(new PBCollection { chip_id = 20, number = 1 });
+                Check(false, "Set goals are not available", true);
+                Place(box, (1, -3));
+                Check(true, "", false);
+                var camera = new PBCameraInfo { pos_min = new PBCellPos { x = 0, y = -3 }, pos_max = new PBCellPos { x = 2, y = -1 } };
+                mgr.CurrentLevel.level_cameraData.Add(camera);
+                Check(false, "Your camera can not cover all the cell", true);
+                camera.pos_max.x = 3;
+                Check(true, "", false);
+                mgr.CurrentLevel.level_cameraData.Clear();
+
+                // Warnings: every birth point under a block (the box, taken as one that stops moves), a board wider than the screen.
+                var props = res.GetChipPropertiesById(20);
+                props.block_move = true;
+                try
+                {
+                    Place(box, (0, -1), (1, -1), (2, -1), (3, -1));
+                    Check(false, "Missing free birth points", false);
+                }
+                finally { props.block_move = false; }
+                Place(cell, Enumerable.Range(4, DisplayResolution.GameViewUtils.DisplayColumn).Select(x => (x, -2)).ToArray());
+                mgr.AutoCaculatRange();
+                Check(false, "Your Cells width/height is Over", false);
+            }
+            finally
+            {
+                Leave(data, state);
+            }
+        }
+
+        // A first run installs the game; on the next start the editor is chosen on the start screen.
+        static string Enter(out Match3PlayData.PlayState state)
+        {
+            Headless.Reset();
+            var data = Path.Combine(Path.GetTempPath(), "edit-" + Guid.NewGuid().ToString("N"));
+            state = Match3PlayData.GetInstance().GameState;
+            Host.Program.Start(data, false);
+            Assert.True(Host.Program.Run(() => Host.Program.Reached == "LaunchGame", 3000));
+            Headless.Reset();
+            // A start anew after the reset destroyed what the editor's once-a-run setups loaded: they run again.
+            typeof(EditorMainWindow).GetField("s_setUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+            Host.Program.Start(data, false);
+            PointerInput.Click(GameObject.Find("Canvas/GameModeSelection/Editor"));
+            Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
+            Headless.Step(30); // the last level edited opens again
+            return data;
+        }
+
+        static void Leave(string data, Match3PlayData.PlayState state)
+        {
+            Match3PlayData.GetInstance().GameState = state;
+            Headless.Reset();
+            LogicSingleton<PlayerLogic>.ReleaseInstance();
+            // The expansion file's download tries count per process: the next start gets its own.
+            typeof(DownloadOBB).GetField("s_retryTimes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
+            Directory.Delete(data, true);
         }
 
         // A mouse press on the grid at the first point, moved over the others a frame each, released.

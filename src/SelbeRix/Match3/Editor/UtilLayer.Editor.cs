@@ -12,7 +12,7 @@ namespace SelbeRix.Match3.Editor
     {
         /// <summary>
         /// Fills each cell's drop_point / drop_pos with the birth points whose chips fall into it,
-        /// following each cell's gravity and teleporter, stopped by walls, blocks and inactive cells.
+        /// following each cell's gravity and teleporter, stopped by walls and blocks.
         /// Unless strict, a cell no birth point reaches gets the level's default pattern.
         /// </summary>
         public void SetCellsFromBirthPoint(List<Cell> cells, PBBirthPattern defaultPattern, bool strict)
@@ -55,7 +55,7 @@ namespace SelbeRix.Match3.Editor
                 next = new Position(cell.teleporter.x, cell.teleporter.y);
             else if (!GravityHelper.GetStraightFlowNext(pos, cell.gravity_side, out next) || IsWallBetween(cell, pos, next, map))
                 return null;
-            if (!map.TryGetValue(next, out nextCell) || !nextCell.is_active || nextCell.IsBlock())
+            if (!map.TryGetValue(next, out nextCell) || nextCell.IsBlock())
                 return null;
             return GravityHelper.IsStraightFlowEnabled(cell.gravity_side, nextCell.gravity_side) ? nextCell : null;
         }
