@@ -35,7 +35,7 @@ namespace Game.Tests
         static EBonusType Swap(PBLevelSetting level, Position from, Position to) => Swap(level, from, to, new System.Collections.Generic.HashSet<(int, int)>());
 
         // The same, recording where chips were destroyed.
-        internal static EBonusType Swap(PBLevelSetting level, Position from, Position to, System.Collections.Generic.HashSet<(int, int)> destroyed)
+        internal static EBonusType Swap(PBLevelSetting level, Position from, Position to, System.Collections.Generic.HashSet<(int, int)> destroyed, System.Action check = null)
         {
             EBonusType bonus = EBonusType.Bonus_None;
             Match3PlayTests.Run(() => level, () =>
@@ -48,6 +48,7 @@ namespace Game.Tests
                 Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
                 Assert.Equal(8, goal.LeftSteps);
                 bonus = LevelController.Inst.Level.ChessBoard.GetCell(to).GetChipBonusType();
+                check?.Invoke();
             });
             return bonus;
         }
@@ -138,6 +139,17 @@ namespace Game.Tests
                 Assert.True(spawned >= 3);
                 Assert.All(Enumerable.Range(0, 36), i => Assert.True(board.GetCell(i % 6, i / 6).HasMatchChip));
             });
+        }
+
+        [Fact]
+        public void ChipsFallingIntoALineMatchAgainAndThePlayerIsPraised()
+        {
+            var destroyed = new System.Collections.Generic.HashSet<(int, int)>();
+            // The purples at (1, 2) and (2, 2) come down beside the one at (3, 1).
+            Swap(Board("000000", "000000", "000000", "055000", "005500", "550000"), new Position(2, 1), new Position(2, 0), destroyed,
+                // A second match in the turn: PromptMessage's banner under the UI canvas.
+                () => Assert.Equal("Good!", GameObject.Find("Canvas0").GetComponentsInChildren<UnityEngine.UI.Text>().Single().text));
+            Assert.Superset(new[] { (1, 1), (2, 1), (3, 1) }.ToHashSet(), destroyed);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using SelbeRix;
+using SelbeRix.Common;
 using SelbeRix.Config;
 using SelbeRix.Match3;
 using UnityEngine;
@@ -111,6 +112,29 @@ namespace Game.Tests
             var level = Put(Board(), 45, 0, false, (0, 1));
             level.chess_board.cells.First(c => c.pos.x == 0 && c.pos.y == 0).collection_point = true;
             Assert.Contains((0, 0, EChipType.CT_Collection), Swap(level, board => { }));
+        }
+        [Fact]
+        public void TheHeavyHammerFromTheHudBreaksAWholeStack()
+        {
+            // A mailbox of grade 2 at (1, 1), jelly under the chip at (3, 3).
+            Match3PlayTests.Run(() => Put(Put(Board(), 35, 2, false, (1, 1)), 30, 0, true, (3, 3)), () =>
+            {
+                var items = LogicSingleton<PlayerLogic>.GetInstance().ItemLogic;
+                items.AddBooster((uint)eBoosterType.HeavyHammer, 2);
+                var destroyed = new List<(int, int, EChipType)>();
+                CellLogicDelegate.Inst.OnCellChipDestroy += (cell, chip, param, fromCell) => destroyed.Add((cell.Pos.X, cell.Pos.Y, chip.ChipType));
+                foreach (var at in new[] { new Position(1, 1), new Position(3, 3) })
+                {
+                    Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                    Object.FindObjectOfType<SelbeRix.Match3.UI.GamePanel>().btnHeavyHammer.onClick.Invoke();
+                    Headless.Step(30); // a player's tap after the board's mask has faded in (0.8 s), else the pick stays shown
+                    Match3PlayTests.Drag(at, at);
+                    Assert.True(Headless.RunUntil(() => Match3PlayTests.State != GameStateMachine.eStateType.Wait, 100));
+                }
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Assert.Equal(new[] { (1, 1, EChipType.CT_Mailbox), (3, 3, EChipType.CT_Color), (3, 3, EChipType.CT_Jelly) }, destroyed.Where(d => d.Item1 % 2 == 1 && d.Item2 % 2 == 1 && d.Item2 < 4));
+                Assert.Equal(0u, items.GetBoosterQuantity((uint)eBoosterType.HeavyHammer));
+            });
         }
     }
 }

@@ -49,6 +49,7 @@ namespace Game.Tests
                 data.ReplayData = null;
                 data.BoostersProducts = new System.Collections.Generic.List<SelbeRix.Config.PBBoostersProduct>();
                 data.SetLevelData(level());
+                new GameObject("Canvas0"); // the UI canvas the level's banners (PromptMessage) go under
                 Host.Match3Scene.Build();
                 bool loaded = false;
                 Match3Game.LoadEnd = () => loaded = true;

@@ -315,6 +315,7 @@ namespace SelbeRix.Match3.Display
 			yield return DisplayCarpetSet.Inst.Initialize(cells);
 
             DisplayHeroPower.Inst.Initialize(level.HeroPower);
+            promptMessage.Init();
             for(int i = 0; i < cells.Length; ++i)
             {
                 Cell cell = cells[i];
