@@ -48,7 +48,7 @@ namespace NetManagertoLua
         E_Task_Interrupt = 4012,
         E_Task_SetConversionBubble = 4013,
         E_Task_DialogAnim = 4014,
-        E_Task_BehaviorMoveStart = 4015,
+        E_Task_BehaviorMoveStart = E_Task_StartAction,
         E_Task_FinishOffer = 4020,
         E_Task_HideNewTaskTip = 4022,
 

@@ -15,6 +15,22 @@ namespace Game.Tests
         internal static void Click(string path) => GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
         internal static string Text(string path) => GameObject.Find(path)?.GetComponent<Text>().text;
 
+        internal const string Talk = "Canvas/Canvas3/p_conversationPanel(Clone)/";
+
+        static bool Shown(string path) => GameObject.Find(path) != null;
+
+        // Clicks through the conversation's lines until its options show or it ends.
+        internal static void TalkOn()
+        {
+            for (int i = 0; i < 20 && Shown(Talk + "next") && !Shown(Talk + "options"); i++)
+            {
+                Click(Talk + "next");
+                Host.Program.Run(() => !Shown(Talk + "next") || Shown(Talk + "options"), 40);
+            }
+        }
+
+        internal static PBTaskRecord Record(int id) => LogicSingleton<PlayerLogic>.GetInstance().TaskLogic.GetTaskRecord(id);
+
         // The town with a new player's quests: milestone 1000 begun, its first quest 2001 waiting for a star.
         internal static void Town(int stars = 1)
         {
@@ -22,10 +38,59 @@ namespace Game.Tests
             Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
         }
 
+        // Also forgets the panels UIPanelManager keeps (the town's objects are gone).
+        internal static void Leave()
+        {
+            TownTests.LeaveTown();
+            LogicSingleton<UIPanelManager>.ReleaseInstance();
+        }
+
         internal static void OpenTasks()
         {
             Click("Canvas/Canvas0/GameView/Anchor_BottomLeft/btn_task");
             Assert.True(Host.Program.Run(() => GameObject.Find(Row + "desc") != null, 300));
+        }
+
+        // Starts quest 2001's step: its star is paid and its story (TaskEvents/101) starts with the mayor's conversation.
+        internal static void StartFirstQuest()
+        {
+            Town();
+            OpenTasks();
+            Click(Row + "btn_start");
+            Assert.True(Host.Program.Run(() => Shown(Talk + "next"), 300));
+        }
+
+        // The rest of story 101: the option "I'll help!", the camera to nav point 1, the celebration, to the tree's end.
+        internal static void FinishFirstStory()
+        {
+            TalkOn();
+            Click(Talk + "options/option1");
+            Assert.True(Host.Program.Run(() => Text(Talk + "actors/actor1/box/words") == "Wonderful! Let's start right away.", 100));
+            TalkOn();
+            Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas3/p_celebratePanel/bg/continue")?.GetComponent<Button>().interactable == true, 600));
+            Assert.Equal((Vector2)NavigationPointManager.GetInstance().GetNavPoint(1).position, (Vector2)CameraController.camera.transform.position);
+            Click("Canvas/Canvas3/p_celebratePanel/bg/continue");
+            Assert.True(Host.Program.Run(() => Record(2001).current_step.step_state == ETaskStepState.Step_ConfirmReward, 300));
+        }
+
+        // Paying the quest's star starts its story tree, which runs its tasks to the end.
+        [Fact]
+        public void PayingAStepsStarsRunsItsStoryToTheEnd()
+        {
+            try
+            {
+                StartFirstQuest();
+                Assert.Equal(0, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Task));
+                Assert.Equal(ETaskStepState.Step_WaitSubTask, Record(2001).current_step.step_state);
+                Assert.True(Host.Program.Run(() => !Shown(Panel), 60));
+                Assert.Equal("Mayor", Text(Talk + "actors/actor1/box/name"));
+                FinishFirstStory();
+                Assert.False(Shown("Canvas/Canvas3/p_celebratePanel"));
+            }
+            finally
+            {
+                Leave();
+            }
         }
 
         // The task button opens the panel: the milestone's title and progress, the active quest with its star price.
@@ -45,7 +110,7 @@ namespace Game.Tests
             }
             finally
             {
-                TownTests.LeaveTown();
+                Leave();
             }
         }
     }
