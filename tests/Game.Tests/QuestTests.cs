@@ -93,6 +93,34 @@ namespace Game.Tests
             }
         }
 
+        // Back on the panel the finished step's button confirms it: quest 2001 completes, its progress completes the milestone's
+        // first step (100 coins, shown by UIMilestoneComplete), and quest 2002 begins and is listed.
+        [Fact]
+        public void QuestCompletesPaysAndActivatesTheNext()
+        {
+            try
+            {
+                StartFirstQuest();
+                FinishFirstStory();
+                OpenTasks();
+                Assert.True(Host.Program.Run(() => Shown(Row + "btn_finish"), 60));
+                Click(Row + "btn_finish");
+                Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas3/UIMilestoneComplete/reward"), 300));
+                Assert.Equal("100", Text("Canvas/Canvas3/UIMilestoneComplete/reward/count"));
+                Assert.Equal(ETaskXState.TS_Completed, Record(2001).task_state);
+                Assert.Equal(1, Record(1000).done_step);
+                Assert.Equal(600, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Coin));
+                Assert.Equal(ETaskXState.TS_Began, Record(2002).task_state);
+
+                SuperScrollView.ClickEventListener.Get(GameObject.Find("Canvas/Canvas3/UIMilestoneComplete/tap")).OnPointerClick(null);
+                Assert.True(Host.Program.Run(() => Text(Row + "desc") == "Name the main road", 300));
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
         // The task button opens the panel: the milestone's title and progress, the active quest with its star price.
         [Fact]
         public void TaskPanelListsTheActiveQuests()
