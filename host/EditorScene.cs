@@ -75,6 +75,10 @@ namespace Host
             Button(op.transform, "Open", op.OnOpenLevelFromList);
             Button(op.transform, "Save", op.OnSaveCurrentLevel);
             Button(op.transform, "Run", op.OnExitEditor);
+            // The level library on the editor server: sign-in, pull, push.
+            Button(op.transform, "Login", op.OnLoginGoogle);
+            Button(op.transform, "Pull", op.OnPullLevelFiles);
+            Button(op.transform, "Push", op.OnPushLevelFile);
             // The settings panel: the brush in hand, the counts, and the buttons that open the setting panels.
             var settings = Node("EditorOperationPanel", canvas.transform).AddComponent<EditorOperationPanel>();
             settings.BrushImage = Node("Brush", settings.transform).AddComponent<Image>();

@@ -1,5 +1,5 @@
 // Stand-in for the game's servers: login/logic server (NetworkModule), level-editor server (HttpMessageClient,
-// LoginManager), BI collector (BIUpload) and update/CDN server (ResourcesUpdater), on one HttpListener.
+// LoginManager) and its sign-in, BI collector (BIUpload) and update/CDN server (ResourcesUpdater), on one HttpListener.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,6 +49,7 @@ namespace Servers
         readonly HttpListener listener = new HttpListener();
         readonly Dictionary<string, ServerAccount> accounts = new Dictionary<string, ServerAccount>();
         EditorStore editor;
+        readonly HashSet<string> codes = new HashSet<string>(), accessTokens = new HashSet<string>();
 
         public string Url { get; }
 
@@ -106,8 +107,19 @@ namespace Servers
             {
                 var path = req.Url.AbsolutePath;
                 var parts = req.ContentType != null && req.ContentType.StartsWith("multipart/form-data") ? Multipart(req.ContentType, body) : null;
-                if (req.HttpMethod == "GET")
+                if (path == "/o/oauth2/v2/auth")
+                {
+                    // The sign-in page: the user is taken as signed in and sent back to the app with a code.
+                    var code = Guid.NewGuid().ToString("N");
+                    codes.Add(code);
+                    status = 302;
+                    reply = new byte[0];
+                    ctx.Response.RedirectLocation = req.QueryString["redirect_uri"] + "?code=" + code + "&state=" + Uri.EscapeDataString(req.QueryString["state"] ?? "");
+                }
+                else if (req.HttpMethod == "GET")
                     reply = Get(path, req.Headers["Range"], ref status);
+                else if (path == "/oauth2/v4/token")
+                    reply = SignInToken(System.Web.HttpUtility.ParseQueryString(Encoding.UTF8.GetString(body))["code"], ref status);
                 else if (path.EndsWith("/getGoogleDriveAPIBack"))
                     reply = EditorLogin(body);
                 else if (parts != null && parts.ContainsKey("file"))
@@ -326,12 +338,25 @@ namespace Servers
 
         void Save(ServerAccount a) => Store(Path.Combine(AccountDir, Convert.ToHexString(Encoding.UTF8.GetBytes(a.id)) + ".bin"), a);
 
+        // ---- sign-in: a code (from the page) is exchanged once for an access token
+        byte[] SignInToken(string code, ref int status)
+        {
+            if (code == null || !codes.Remove(code))
+            {
+                status = 400;
+                return Json(new { error = "invalid_grant" });
+            }
+            var access = Guid.NewGuid().ToString("N");
+            accessTokens.Add(access);
+            return Json(new { access_token = access, token_type = "Bearer", expires_in = 3600, refresh_token = Guid.NewGuid().ToString("N"), id_token = "" });
+        }
+
         // ---- level-editor server: WWWForm with a PBHttpMessage "head"; the reply head carries request id + 4096
         byte[] EditorLogin(byte[] body)
         {
             var token = MiniJSON.Json.Deserialize(Encoding.UTF8.GetString(body)) as IDictionary<string, object>;
             var device = token != null && token.TryGetValue("device_id", out var d) ? d as string : null;
-            if (string.IsNullOrEmpty(device) || !token.ContainsKey("access_token"))
+            if (string.IsNullOrEmpty(device) || !token.TryGetValue("access_token", out var access) || !accessTokens.Contains(access as string ?? ""))
                 return Json(new { code = 400 });
             var u = editor.users.FirstOrDefault(x => x.device_id == device);
             if (u == null) editor.users.Add(u = new EditorUser { device_id = device, id = editor.users.Count + 1 });

@@ -101,7 +101,14 @@ namespace UnityEngine
         public static string companyName { get; set; } = "";
         public static string unityVersion => "2019.4.0f1";
         public static readonly List<string> openedUrls = new List<string>();
-        public static void OpenURL(string url) { openedUrls.Add(url); Debug.Log("OpenURL " + url); }
+        // A page on this machine is loaded as a browser would (redirects followed); others are only noted.
+        public static void OpenURL(string url)
+        {
+            openedUrls.Add(url);
+            Debug.Log("OpenURL " + url);
+            if (Uri.TryCreate(url, UriKind.Absolute, out var page) && page.IsLoopback)
+                System.Threading.Tasks.Task.Run(() => new System.Net.Http.HttpClient().GetAsync(page));
+        }
         public static void Quit() { Quit(0); }
         public static void Quit(int exitCode)
         {

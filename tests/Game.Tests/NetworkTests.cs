@@ -11,6 +11,8 @@ using SelbeRix.Common;
 using SelbeRix.Config;
 using SelbeRix.Network;
 using SelbeRix.UI;
+using SelbeRix.Match3.Editor;
+using IxneLix.Login;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -121,9 +123,17 @@ namespace Game.Tests
             return port;
         }
 
+        // The expansion file's download tries and parsed config last a process: each start of a test gets its own.
+        static void ForgetObbTries()
+        {
+            typeof(DownloadOBB).GetField("s_retryTimes", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+            typeof(DownloadOBB).GetField("_obbInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
         [Fact]
         public void ExpansionFileAndResourcePatchComeFromTheCdnAndTheNextStartRunsOnThem()
         {
+            ForgetObbTries();
             var dir = Path.Combine(AppContext.BaseDirectory, "cdnstart");
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
             var cdn = Path.Combine(dir, "server", "cdn");
@@ -161,10 +171,63 @@ namespace Game.Tests
             {
                 server?.Stop();
                 TownTests.LeaveTown();
-                // The download's tries and parsed config last a process; the cache goes back to a first start.
-                typeof(DownloadOBB).GetField("s_retryTimes", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
-                typeof(DownloadOBB).GetField("_obbInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-                Directory.Delete(AssetPathDefine.CachedBundlePath, true);
+                ForgetObbTries();
+                // The cache goes back to a first start.
+                if (Directory.Exists(AssetPathDefine.CachedBundlePath)) Directory.Delete(AssetPathDefine.CachedBundlePath, true);
+            }
+        }
+
+        // The editor signs in (the stand-in page answers the loopback listener with a code), pushes a new level to
+        // the server's library, then pulls the library into an empty folder.
+        [Fact]
+        public void EditorSignsInPushesALevelAndPullsTheLibrary()
+        {
+            Headless.Reset();
+            var assets = Headless.dataPath;
+            var data = Path.Combine(Path.GetTempPath(), "lib-" + Guid.NewGuid().ToString("N"));
+            var lib = EditorLevelManager.GetInstance().LevelDataPath + "/M3 Level Lib";
+            int port = FreePort();
+            var server = Host.Program.Start(data, true, port);
+            try
+            {
+                Assert.True(Host.Program.Run(() => Host.Program.Reached == "LaunchGame", 3000));
+                server.Stop();
+                Headless.Reset();
+                server = Host.Program.Start(data, true, port);
+                PointerInput.Click(GameObject.Find("Canvas/GameModeSelection/Editor"));
+                Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Login"));
+                Assert.True(Host.Program.Run(() => LoginManager.GetInstance().M3LoginToken != null, 600));
+                Assert.Equal(1, PlayerPrefs.GetInt("token0"));
+                if (Directory.Exists(lib)) Directory.Delete(lib, true);
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Pull"));
+                Assert.True(Host.Program.Run(() => File.Exists(lib + "/root.id"), 300));
+
+                // A named level kept in the library's folder, without a server id: the server gives it one and stores it.
+                var mgr = EditorLevelDataMgr.GetInstance();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
+                Headless.Step();
+                // Over a level reopened from an earlier session, New asks first.
+                var enter = GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter");
+                if (enter != null) PointerInput.Click(enter);
+                mgr.CurrentLevel.level_name = "meadow";
+                mgr.CurrentLevel.Folder = lib + "/";
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Push"));
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas_Editor/UITipPanel/Background/Text")?.GetComponent<Text>().text == "level 1 saved done!", 300));
+                var pushed = File.ReadAllText(lib + "/meadow_1.xml");
+                Directory.Delete(lib, true);
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Pull"));
+                Assert.True(Host.Program.Run(() => File.Exists(lib + "/meadow_1.xml"), 300));
+                Assert.Equal(pushed, File.ReadAllText(lib + "/meadow_1.xml"));
+            }
+            finally
+            {
+                server.Stop();
+                TownTests.LeaveTown();
+                ForgetObbTries();
+                Headless.dataPath = assets;
+                Directory.Delete(data, true);
+                if (Directory.Exists(lib)) Directory.Delete(lib, true);
             }
         }
 

@@ -146,8 +146,8 @@ namespace IxneLix.Login
         string m_RedirectUrl = "http://localhost:25667/";
         int m_loopBackPort = 25667;
 
-        private static string m_AuthCodeAddr = "https://accounts.google.com/o/oauth2/v2/auth";
-        private static string m_AuthTokenAddr = "https://www.googleapis.com/oauth2/v4/token";
+        private static string m_AuthCodeAddr => new Uri(new Uri(SelbeRix.LogicSingleton<SelbeRix.Common.AppManifest>.GetInstance().GetUpdateControlAddr()), "/o/oauth2/v2/auth").ToString();
+        private static string m_AuthTokenAddr => new Uri(new Uri(SelbeRix.LogicSingleton<SelbeRix.Common.AppManifest>.GetInstance().GetUpdateControlAddr()), "/oauth2/v4/token").ToString();
         private static string m_ManagerAddr => new Uri(new Uri(SelbeRix.LogicSingleton<SelbeRix.Common.AppManifest>.GetInstance().GetUpdateControlAddr()), "/getGoogleDriveAPIBack").ToString();
 
         [Serializable]
