@@ -219,6 +219,41 @@ namespace Game.Tests
             Assert.Equal(banned, LogicSingleton<IllegalCharFilter>.GetInstance().IsIllegalWord(word));
         }
 
+        // The story's tasks open their panels: the offer letter (opened, stamped, closed, thanked), the ringing phone, a popup and the community panel.
+        [Fact]
+        public void StoryTasksOpenTheOfferRingingPopupAndFocusPanels()
+        {
+            InTown(_ => { }, () =>
+            {
+                const string o = "Canvas/Canvas2/p_offerPanel/", p = "Canvas/Canvas2/p_popupPanel/panel/";
+                var done = BehaviorDesigner.Runtime.Tasks.TaskStatus.Success;
+                var node = CharacterManager.instance.GetCharacterNode(101);
+                var offer = new BehaviorDesigner.Runtime.Tasks.SendOffer { _node = node, _type = UIOffer.EOfferType.ForJob };
+                offer.OnStartAction();
+                Click(o + "envelope/open", () => GameObject.Find(o + "content") != null);
+                Assert.Equal(node.m_CharName ?? "", Text(o + "content/name"));
+                Assert.Equal("Job", Text(o + "content/tips"));
+                Assert.Null(GameObject.Find(o + "content/resident_head"));
+                Click(o + "content/start_stamp", () => true);
+                Click(o + "content/close_envelope", () => true);
+                Click(o + "thanks/close", () => offer.OnUpdateAction() == done && !UIManager.instance.IsShow("p_offerPanel"));
+
+                new BehaviorDesigner.Runtime.Tasks.Ringing { _start = true, _type = UIRinging.ERingingType.Screen, _characterId = 101 }.OnStartAction();
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas2/p_ringingPanel/screen") != null, 300));
+                new BehaviorDesigner.Runtime.Tasks.Ringing { _start = false, _characterId = 101 }.OnStartAction();
+                Assert.True(Host.Program.Run(() => !UIManager.instance.IsShow("p_ringingPanel"), 300));
+
+                var popup = new BehaviorDesigner.Runtime.Tasks.PopupUI { type = BehaviorDesigner.Runtime.Tasks.PopupUI.Type.NewResident, texName = "arts/ui/popup/resident", title = "A new resident" };
+                popup.OnStartAction();
+                Assert.True(Host.Program.Run(() => GameObject.Find(p + "tips")?.GetComponent<Text>().text == "A new resident", 300));
+                Click(p + "close", () => popup.OnUpdateAction() == done && !UIManager.instance.IsShow("p_popupPanel"));
+
+                new BehaviorDesigner.Runtime.Tasks.GameEnd().OnStartAction();
+                Click("Canvas/Canvas2/p_focusPanel/bg/join", () => !UIManager.instance.IsShow("p_focusPanel"));
+                Assert.Contains(Application.openedUrls, u => u.Contains("facebook"));
+            });
+        }
+
         // Out of hearts, the HUD's add button opens BuyLives; buying spends the coins and fills the hearts.
         [Fact]
         public void BuyLivesTradesCoinsForHearts()
