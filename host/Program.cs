@@ -101,13 +101,21 @@ namespace Host
                         Touch(from, a, w[0] == "click" ? from : to, w[0] == "click" ? a : b);
                     return true;
                 case "find": Where(line.Substring(4).Trim()); return true;
-                default: Console.WriteLine("host: commands are click <target>, drag <from> <to> (a target is an object path or a screen point x,y), find <name>, wait <frames>, screen, quit"); return true;
+                case "type":
+                    // Text typed into an input field: focus, the text, focus left (its end-edit handlers run).
+                    var field = Target(w.ElementAtOrDefault(1), out var box, out _) ? box.GetComponent<InputField>() : null;
+                    if (field != null) { field.ActivateInputField(); field.text = string.Join(" ", w.Skip(2)); field.DeactivateInputField(); }
+                    return true;
+                default: Console.WriteLine("host: commands are click <target>, drag <from> <to> (a target is an object path, a screen point x,y, or path@x,y), type <path> <text>, find <name>, wait <frames>, screen, quit"); return true;
             }
         }
 
         // A target is an active object's path, or a screen point "x,y" with the object a collider there gives, if any.
         static bool Target(string arg, out GameObject go, out Vector2 at)
         {
+            // "path@x,y": that object touched at a screen point, for panels that draw their content (the editor's grid).
+            int k = arg?.IndexOf('@') ?? -1;
+            if (k > 0 && Target(arg[(k + 1)..], out _, out at)) return Target(arg[..k], out go, out _);
             var xy = arg?.Split(',');
             if (xy?.Length == 2 && float.TryParse(xy[0], out var x) && float.TryParse(xy[1], out var y))
             {

@@ -37,12 +37,18 @@ namespace Game.Tests
                 Headless.Step();
                 var third = GameObject.Find("Canvas_Editor/UIScorePanel/bg/input_3").GetComponent<UnityEngine.UI.InputField>();
                 Assert.Equal("50000", third.text);
-                third.ActivateInputField();
-                third.text = "60000";
-                third.DeactivateInputField();
+                Type(third, "60000");
                 Assert.Equal(60000u, mgr.CurrentLevel.level_goal.star_scores[2]);
                 PointerInput.Click(GameObject.Find("Canvas_Editor/UIScorePanel/bg/close_btn"));
                 Headless.Step(30);
+                // The goal through its panel: 12 reds.
+                PointerInput.Click(goals.Single().gameObject);
+                Headless.Step();
+                Type(GameObject.Find("Canvas_Editor/CollectionSettingPanel/bg/InputField").GetComponent<UnityEngine.UI.InputField>(), "12");
+                PointerInput.Click(GameObject.Find("Canvas_Editor/CollectionSettingPanel/bg/enter_btn"));
+                PointerInput.Click(GameObject.Find("Canvas_Editor/CollectionSettingPanel/bg/cancel_btn"));
+                Assert.Equal(12u, mgr.ListCollections.Single(c => c.chip_id == 1).number);
+                Assert.Equal("12", goals.Single().Find("number").GetComponent<UnityEngine.UI.Text>().text);
 
                 // A click on the palette selects a brush; a press dragged along a row of the grid paints its cells.
                 var grid = UnityEngine.Object.FindObjectOfType<EditorGridPanel>();
@@ -63,7 +69,7 @@ namespace Game.Tests
                 Headless.Step(30);
                 string err;
                 bool runable;
-                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/Birth point"));
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/BirthPoint"));
                 Paint(grid, (0, -1), (1, -1), (2, -1), (3, -1));
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
                 // A colour chip placed on a cell.
@@ -77,9 +83,9 @@ namespace Game.Tests
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Save"));
                 Assert.True(Host.Program.Run(() => UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>() != null, 30));
                 var dialog = UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>();
-                dialog.InputField_Name.text = "meadow";
-                dialog.InputField_Id.text = "42";
-                dialog.OnClickOk();
+                Type(dialog.InputField_Name, "meadow");
+                Type(dialog.InputField_Id, "42");
+                PointerInput.Click(dialog.transform.Find("Ok").gameObject);
                 Headless.Step(2);
                 Assert.True(File.Exists(dir + "meadow_42.xml"));
                 Assert.Equal(Path.GetFullPath(dir + "meadow_42.xml"), Path.GetFullPath(PlayerPrefs.GetString("LastLevelFile")));
@@ -251,6 +257,12 @@ namespace Game.Tests
             PointerInput.Up();
             Input.Release(KeyCode.Mouse0);
             Headless.Step();
+        }
+        static void Type(UnityEngine.UI.InputField field, string text)
+        {
+            field.ActivateInputField();
+            field.text = text;
+            field.DeactivateInputField();
         }
         static void Paint(EditorGridPanel grid, params (int x, int y)[] cells) => Drag(grid, cells.Select(c => grid.GetGridRect(c.x, c.y).center).ToArray());
     }
