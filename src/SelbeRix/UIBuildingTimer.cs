@@ -151,7 +151,7 @@ namespace SelbeRix
 
         public void SetTimerPos(int index, Vector2 pos)
         {
-            _timerItems[index]._timerPanel.transform.localPosition = pos;
+            _timerItems[_buildingDic[index]]._timerPanel.transform.localPosition = pos; // index: the building id NormalBuilding passes
         }
 
         public override void OnShow(params object[] param)

@@ -24,6 +24,8 @@ namespace Game.Tests
             try
             {
                 TownTests.EnterTown(p => { p.account.user_id = "townplayer"; player?.Invoke(p); });
+                // The town's panels LaunchGame preloads (GameManager.Initialize).
+                ResourcePreloadManager.instance.PreloadOnGameInitialize();
                 Host.Program.Run(() => Host.Scenes.AtTown() && MapManager.instance.State == MapManager.eInitState.LoadFinished, 900);
                 Assert.Equal((true, MapManager.eInitState.LoadFinished), (Host.Scenes.AtTown(), MapManager.instance.State));
                 Headless.Step(60);

@@ -1,0 +1,105 @@
+using System.Linq;
+using SelbeRix;
+using SelbeRix.Common.ClientEvents;
+using SelbeRix.Config;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using static Game.Tests.TownMapTests;
+
+namespace Game.Tests
+{
+    // The house 1001 at (15,16): looks 0 (free) and 1 (30 dye); tapping it sends 101 to nav point 2 to wave.
+    public class TownBuildingTests
+    {
+        static GameObject House => BuildingManager.instance.GetNormalBuilding(1001)[0].element.gameObject;
+        static Vector2 OnScreen(GameObject go) => Camera.main.WorldToScreenPoint(go.transform.position);
+        static PlayerBuildingLogic Buildings => LogicSingleton<PlayerLogic>.GetInstance().BuildingLogic;
+
+        static void OwnTheHouse(PBPlayerProfile p, int dye)
+        {
+            p.balance.dye = dye;
+            p.building_datas.Add(new PBBuildingData { building_id = 1001, building_state = EBuildingState.BS_Done, unlock_appearance_ids = { 0 } });
+        }
+
+        [Fact]
+        public void TappingTheHouseSendsTheCharacterOverTheNavPointsToWave()
+        {
+            Town(() =>
+            {
+                var who = CharacterManager.instance.GetCharacter(101);
+                var nav2 = (Vector2)NavigationPointManager.GetInstance().GetNavPoint(2).position;
+                Finger(OnScreen(House), OnScreen(House), 1, House);
+                Assert.IsType<NavNAnim>(CharacterManager.instance.CurrentAction);
+                Headless.Step();
+                Assert.True(who.IsNavgation && who.IsBubble);
+                // It walks grid to grid, then turns, waves and the action ends.
+                var last = Grid.GetGridDataByPos(who.transform.position);
+                Assert.True(Host.Program.Run(() =>
+                {
+                    var now = Grid.GetGridDataByPos(who.transform.position);
+                    Assert.True(now == last || Grid.GetSurroundingDatas(last).Contains(now));
+                    last = now;
+                    return !who.IsNavgation;
+                }, 600));
+                Assert.Equal(nav2, (Vector2)who.transform.position);
+                Assert.False(who.IsBubble);
+                Assert.True(who.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Hello"));
+                Assert.True(Host.Program.Run(() => CharacterManager.instance.CurrentAction == null, 60));
+            });
+        }
+
+        [Fact]
+        public void HoldingTheHouseOpensEditModeAndDyePaysForTheNewLook()
+        {
+            Town(() =>
+            {
+                var edit = UIManager.GetInstance().GetUI<UISelectAppearance>("p_editModePanel");
+                Input.mousePosition = OnScreen(House);
+                Input.Press(KeyCode.Mouse0);
+                PointerInput.Down(House, Input.mousePosition);
+                Headless.Step(15);
+                Assert.True(edit.progress.gameObject.activeSelf);
+                Headless.Step(30);
+                PointerInput.Up();
+                Input.Release(KeyCode.Mouse0);
+                Headless.Step();
+                // About a second's hold: the looks to choose from, the current one owned.
+                Assert.True(BuildingManager.instance.GetNormalBuilding(1001)[0].enterEdit);
+                Assert.Equal(new[] { true, true, false }, edit.items.Select(b => b.gameObject.activeSelf));
+                Assert.True(edit.info_Have.gameObject.activeSelf);
+                PointerInput.Click(edit.items[1].gameObject);
+                Assert.Equal(("Blue roof", "30"), (edit.info_Name.text, edit.info_Money.text));
+                Assert.True(edit.info_Money.gameObject.activeSelf);
+                PointerInput.Click(edit.btn_Confirm.gameObject);
+                Headless.Step();
+                Assert.Equal(20, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Public));
+                Assert.Equal(1, Buildings.GetBuildingAppearenceId(1001));
+                Assert.False(Buildings.IsLockBuildingAppearanceId(1001, 1));
+                Assert.Equal(new[] { "1(Clone)" }, House.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name));
+            }, p => OwnTheHouse(p, 50));
+        }
+
+        [Fact]
+        public void QuestBuildsTheHouseOnATimerUntilItsCompleteButton()
+        {
+            Town(() =>
+            {
+                int finished = -1;
+                ClientEventManager.instance.RegisterEvent(4008, e => finished = e.GetParameter<int>(0));
+                var timer = UIManager.GetInstance().GetUI<UIBuildingTimer>("p_timerPanel");
+                var panel = timer._timerPanels[0].transform;
+                // NewBuilding's event: task 77 builds the house, started 58 of its 60 seconds ago.
+                int now = (int)TimeHelper.ConvertTimeToTimestampAsLocal(System.DateTime.Now);
+                ClientEventManager.instance.PushEvent(NetManagertoLua.GameEventID.E_Task_Building, true, 0, new object[] { 77, 1001, now - 58 });
+                Headless.Step(2);
+                Assert.True(panel.gameObject.activeSelf && panel.Find("Timer").gameObject.activeSelf);
+                Assert.Equal(60, panel.Find("Timer/Slider_Timer").GetComponent<Slider>().maxValue);
+                Assert.True(Host.Program.Run(() => panel.Find("Complete").gameObject.activeSelf, 120));
+                PointerInput.Click(panel.Find("Complete").gameObject);
+                Assert.Equal(77, finished);
+            }, p => OwnTheHouse(p, 0));
+        }
+    }
+}
