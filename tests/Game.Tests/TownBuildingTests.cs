@@ -99,7 +99,12 @@ namespace Game.Tests
                 Assert.True(Host.Program.Run(() => panel.Find("Complete").gameObject.activeSelf, 120));
                 PointerInput.Click(panel.Find("Complete").gameObject);
                 Assert.Equal(77, finished);
-            }, p => OwnTheHouse(p, 0));
+                // What NewBuilding does on that event: the timer closes and the house is done.
+                timer.CloseTimerPanel(1001);
+                BuildingManager.instance.CompleteBuildingConstruct(1001);
+                Assert.False(panel.gameObject.activeSelf);
+                Assert.Equal(EBuildingState.BS_Done, Buildings.GetBuildingState(1001));
+            }, p => p.building_datas.Add(new PBBuildingData { building_id = 1001, building_state = EBuildingState.BS_Building }));
         }
     }
 }
