@@ -104,12 +104,13 @@ namespace Game.Tests
                 FinishFirstStory();
                 OpenTasks();
                 Assert.True(Host.Program.Run(() => Shown(Row + "btn_finish"), 60));
+                int coins = LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Coin);
                 Click(Row + "btn_finish");
                 Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas3/UIMilestoneComplete/reward"), 300));
                 Assert.Equal("100", Text("Canvas/Canvas3/UIMilestoneComplete/reward/count"));
                 Assert.Equal(ETaskXState.TS_Completed, Record(2001).task_state);
                 Assert.Equal(1, Record(1000).done_step);
-                Assert.Equal(600, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Coin));
+                Assert.Equal(coins + 100, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Coin));
                 Assert.Equal(ETaskXState.TS_Began, Record(2002).task_state);
 
                 SuperScrollView.ClickEventListener.Get(GameObject.Find("Canvas/Canvas3/UIMilestoneComplete/tap")).OnPointerClick(null);
