@@ -254,6 +254,24 @@ namespace Game.Tests
             });
         }
 
+        // The town hall's tip (p_townHallPanel, opened with the town panels at start) opens the resident list on the new resident's page; seeing it clears "new".
+        [Fact]
+        public void TownHallTipOpensTheResidentListAtTheNewResident()
+        {
+            InTown(p => p.evt_datas.Add(new PBPlayerEventData { evt_type = EPlayerEventType.PE_NewCharacter, int_param1 = 101 }), () =>
+            {
+                const string r = "Canvas/Canvas1/p_townHallPanel/";
+                MonoBehaviourSingleton<ResourcePreloadManager>.instance.PreloadOnGameInitialize();
+                Assert.True(Host.Program.Run(() => UIManager.instance.IsShow("p_townHallPanel"), 300));
+                Assert.True(LuaFramework.PlayerDataProxy.HasNewCharacter());
+                UIManager.instance.GetUI<UIResident>("p_townHallPanel").OpenTips();
+                Click(r + "tips", () => Text(r + "resident/page") == "1/1" && !LuaFramework.PlayerDataProxy.HasNewCharacter());
+                Assert.Equal(CharacterManager.instance.GetCharacterNode(101).m_Title ?? "", Text(r + "resident/details/title"));
+                Assert.NotNull(GameObject.Find(r + "resident/list/content/item(Clone)/Btn"));
+                Click(r + "resident/close", () => GameObject.Find(r + "resident") == null);
+            });
+        }
+
         // Out of hearts, the HUD's add button opens BuyLives; buying spends the coins and fills the hearts.
         [Fact]
         public void BuyLivesTradesCoinsForHearts()
