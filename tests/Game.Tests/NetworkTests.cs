@@ -291,6 +291,75 @@ namespace Game.Tests
             foreach (var f in logs) File.Delete(f);
         }
 
+        static void Upload(string account, PBPlayerProfile profile)
+        {
+            Login(account);
+            bool saved = false;
+            NetworkModule.Instance.ReqUploadPlayerData(profile, false, r => saved = true);
+            Assert.True(Headless.RunUntil(() => saved, 300));
+        }
+
+        static PBMailOperatorResponse Mails(EMailOperatorType type, params string[] ids)
+        {
+            PBMailOperatorResponse box = null;
+            NetworkModule.Instance.ReqMailOperator(new PBMailOperatorRequest { type = type, mail_ID = ids.ToList() }, r => box = r.DeserializeReceiveData<PBMailOperatorResponse>());
+            return Until(() => box);
+        }
+
+        static void Click(string path) => PointerInput.Click(Until(() => GameObject.Find(path)));
+
+        // The profile panel ranks the player among friends; its suggested row finds players to ask; once asked and
+        // accepted, the friend is ranked; overtaking the friend shows the rank change, whose Tell sends the friend a mail.
+        [Fact]
+        public void ProfileRanksFriendsAddsASuggestedOneAndTellsItOfBeingOvertaken()
+        {
+            Headless.Reset();
+            var server = Serve();
+            try
+            {
+                Upload("rival", new PBPlayerProfile { player_name = "Rival", current_level_no = 5 });
+                Upload("buddy", new PBPlayerProfile { player_name = "Buddy", current_level_no = 2 });
+                Login("rankplayer");
+                TownTests.EnterTown(p => { p.account.user_id = "rankplayer"; p.player_name = "Me"; p.current_level_no = 4; });
+                Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
+                const string panel = "Canvas/Canvas2/UIPlayerProfilePanel/";
+                Click("Canvas/Canvas0/GameView/Anchor_TopLeft/playerhead");
+                Assert.Equal("Rank:1", Until(() => GameObject.Find(panel + "Tips") == null ? GameObject.Find(panel + "Info/Rank") : null).GetComponent<Text>().text);
+                Assert.Equal("4", GameObject.Find(panel + "Info/Level").GetComponent<Text>().text);
+                Click(panel + "Ranking/SuggestedFriend");
+                Click("Canvas/Canvas3/AddFriend/Suggested/List/Rival/Add");
+                Assert.True(Headless.RunUntil(() => !GameObject.Find("Canvas/Canvas3/AddFriend/Suggested/List/Rival/Add").GetComponent<Button>().interactable, 300));
+                Assert.NotNull(GameObject.Find("Canvas/Canvas3/AddFriend/Suggested/List/Buddy"));
+                Click("Canvas/Canvas3/AddFriend/Suggested/Close");
+                Click(panel + "Close");
+
+                // The friend accepts the request in its mailbox.
+                Login("rival");
+                Mails(EMailOperatorType.MOT_Receive, Mails(EMailOperatorType.MOT_Ask).mail_data.Single(m => m.type == EMailType.MT_FriendApply).mail_ID);
+                Login("rankplayer");
+                Assert.True(Headless.RunUntil(() => GameObject.Find(panel + "Close") == null, 300));
+                Click("Canvas/Canvas0/GameView/Anchor_TopLeft/playerhead");
+                Assert.Equal("Rank:2", Until(() => GameObject.Find(panel + "Tips") == null ? GameObject.Find(panel + "Info/Rank") : null).GetComponent<Text>().text);
+                Assert.Equal("5", GameObject.Find(panel + "Ranking/Rival/Level").GetComponent<Text>().text);
+                Click(panel + "Close");
+
+                // A level won past the friend's (the preview notes the rank before, the return to the town compares).
+                UIRankChangePanel.UpdateMyRankData();
+                LogicSingleton<PlayerLogic>.GetInstance().PlayerData.current_level_no = 6;
+                UIRankChangePanel.GetNewRankData();
+                Click("Canvas/Canvas2/UIRankChangePanel/Close");
+                Assert.Equal((2, 1), (UIRankChangePanel._OldRank, UIRankChangePanel._NewRank));
+                Click("Canvas/Canvas2/UIRankChangePanel/Tell");
+                Login("rival");
+                Assert.Contains(Mails(EMailOperatorType.MOT_Ask).mail_data, m => m.type == EMailType.MT_RankSurpassed && m.user_id == "rankplayer");
+            }
+            finally
+            {
+                server.Stop();
+                TownTests.LeaveTown();
+            }
+        }
+
         [Fact]
         public void RequestGoesOutWithAFixed32LengthPrefix()
         {
