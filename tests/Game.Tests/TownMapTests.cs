@@ -72,6 +72,7 @@ namespace Game.Tests
                 Assert.True(Tile(0, 0) && Tile(24, 24));
                 Assert.False(Tile(26, 0));
                 Glide(Grid[I(24, 13)].pivot);
+                Assert.InRange(OnGrid.x, 0, Grid.Max_X - 2 - Cam.springRange + 0.01f); // held inside the map, short of the corner asked for
                 Assert.True(Tile(26, 12) && Tile(26, 0));
                 Assert.False(Tile(0, 12));
                 Glide(Grid[I(2, 13)].pivot);
