@@ -360,6 +360,55 @@ namespace Game.Tests
             }
         }
 
+        // A signature drawn on the permit's pad is saved as PNG, sent with the permit's id, and fetched back when the
+        // device has no copy.
+        [Fact]
+        public void PermitSignatureIsDrawnSavedAsPngSentAndFetchedBack()
+        {
+            Headless.Reset();
+            var server = Serve();
+            bool sent = false;
+            Application.LogCallback onLog = (text, trace, type) => sent |= text == "Success";
+            Application.logMessageReceived += onLog;
+            try
+            {
+                Login("signplayer");
+                TownTests.EnterTown(p => p.account.user_id = "signplayer");
+                Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
+                var pad = new GameObject("Signature", typeof(RectTransform));
+                pad.SetActive(false);
+                pad.transform.SetParent(GameObject.Find("Canvas/Canvas2").transform, false);
+                ((RectTransform)pad.transform).sizeDelta = new Vector2(200, 100);
+                pad.AddComponent<RawImage>();
+                var sign = pad.AddComponent<SignatureTool>();
+                typeof(SignatureTool).GetField("brushTex", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sign, new Texture2D(8, 8));
+                pad.SetActive(true);
+                Headless.Step();
+                Vector2 at = GameObject.Find("GuiCamera").GetComponent<Camera>().WorldToScreenPoint(pad.transform.position);
+                PointerInput.DragAcross(pad, at - new Vector2(40, 10), at + new Vector2(40, 10));
+                Assert.NotEmpty(sign.UVPath);
+
+                var png = AssetPathDefine.ArchivesPath + "/signature/7.png";
+                if (File.Exists(png)) File.Delete(png);
+                sign.SaveTexture(7);
+                var saved = File.ReadAllBytes(png);
+                Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, saved[..4]);
+                Assert.True(Headless.RunUntil(() => sent, 300));
+                File.Delete(png);
+                Texture got = null;
+                sign.LoadTexture(7, t => got = t);
+                Assert.Equal((200, 100), (Until(() => got).width, got.height));
+                Assert.Equal(saved, File.ReadAllBytes(png));
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+                File.Delete(AssetPathDefine.ArchivesPath + "/signature/7.png");
+                server.Stop();
+                TownTests.LeaveTown();
+            }
+        }
+
         [Fact]
         public void RequestGoesOutWithAFixed32LengthPrefix()
         {
