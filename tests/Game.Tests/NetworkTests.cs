@@ -11,6 +11,8 @@ using SelbeRix.Common;
 using SelbeRix.Config;
 using SelbeRix.Network;
 using SelbeRix.UI;
+using SelbeRix.Match3.Editor;
+using IxneLix.Login;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -121,9 +123,17 @@ namespace Game.Tests
             return port;
         }
 
+        // The expansion file's download tries and parsed config last a process: each start of a test gets its own.
+        static void ForgetObbTries()
+        {
+            typeof(DownloadOBB).GetField("s_retryTimes", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+            typeof(DownloadOBB).GetField("_obbInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
         [Fact]
         public void ExpansionFileAndResourcePatchComeFromTheCdnAndTheNextStartRunsOnThem()
         {
+            ForgetObbTries();
             var dir = Path.Combine(AppContext.BaseDirectory, "cdnstart");
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
             var cdn = Path.Combine(dir, "server", "cdn");
@@ -161,10 +171,63 @@ namespace Game.Tests
             {
                 server?.Stop();
                 TownTests.LeaveTown();
-                // The download's tries and parsed config last a process; the cache goes back to a first start.
-                typeof(DownloadOBB).GetField("s_retryTimes", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
-                typeof(DownloadOBB).GetField("_obbInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-                Directory.Delete(AssetPathDefine.CachedBundlePath, true);
+                ForgetObbTries();
+                // The cache goes back to a first start.
+                if (Directory.Exists(AssetPathDefine.CachedBundlePath)) Directory.Delete(AssetPathDefine.CachedBundlePath, true);
+            }
+        }
+
+        // The editor signs in (the stand-in page answers the loopback listener with a code), pushes a new level to
+        // the server's library, then pulls the library into an empty folder.
+        [Fact]
+        public void EditorSignsInPushesALevelAndPullsTheLibrary()
+        {
+            Headless.Reset();
+            var assets = Headless.dataPath;
+            var data = Path.Combine(Path.GetTempPath(), "lib-" + Guid.NewGuid().ToString("N"));
+            var lib = EditorLevelManager.GetInstance().LevelDataPath + "/M3 Level Lib";
+            int port = FreePort();
+            var server = Host.Program.Start(data, true, port);
+            try
+            {
+                Assert.True(Host.Program.Run(() => Host.Program.Reached == "LaunchGame", 3000));
+                server.Stop();
+                Headless.Reset();
+                server = Host.Program.Start(data, true, port);
+                PointerInput.Click(GameObject.Find("Canvas/GameModeSelection/Editor"));
+                Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Login"));
+                Assert.True(Host.Program.Run(() => LoginManager.GetInstance().M3LoginToken != null, 600));
+                Assert.Equal(1, PlayerPrefs.GetInt("token0"));
+                if (Directory.Exists(lib)) Directory.Delete(lib, true);
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Pull"));
+                Assert.True(Host.Program.Run(() => File.Exists(lib + "/root.id"), 300));
+
+                // A named level kept in the library's folder, without a server id: the server gives it one and stores it.
+                var mgr = EditorLevelDataMgr.GetInstance();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
+                Headless.Step();
+                // Over a level reopened from an earlier session, New asks first.
+                var enter = GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter");
+                if (enter != null) PointerInput.Click(enter);
+                mgr.CurrentLevel.level_name = "meadow";
+                mgr.CurrentLevel.Folder = lib + "/";
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Push"));
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas_Editor/UITipPanel/Background/Text")?.GetComponent<Text>().text == "level 1 saved done!", 300));
+                var pushed = File.ReadAllText(lib + "/meadow_1.xml");
+                Directory.Delete(lib, true);
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Pull"));
+                Assert.True(Host.Program.Run(() => File.Exists(lib + "/meadow_1.xml"), 300));
+                Assert.Equal(pushed, File.ReadAllText(lib + "/meadow_1.xml"));
+            }
+            finally
+            {
+                server.Stop();
+                TownTests.LeaveTown();
+                ForgetObbTries();
+                Headless.dataPath = assets;
+                Directory.Delete(data, true);
+                if (Directory.Exists(lib)) Directory.Delete(lib, true);
             }
         }
 
@@ -226,6 +289,124 @@ namespace Game.Tests
             Assert.Equal(5, logs.Length);
             Assert.Equal(3, logs.Count(f => File.ReadAllText(f) == "old"));
             foreach (var f in logs) File.Delete(f);
+        }
+
+        static void Upload(string account, PBPlayerProfile profile)
+        {
+            Login(account);
+            bool saved = false;
+            NetworkModule.Instance.ReqUploadPlayerData(profile, false, r => saved = true);
+            Assert.True(Headless.RunUntil(() => saved, 300));
+        }
+
+        static PBMailOperatorResponse Mails(EMailOperatorType type, params string[] ids)
+        {
+            PBMailOperatorResponse box = null;
+            NetworkModule.Instance.ReqMailOperator(new PBMailOperatorRequest { type = type, mail_ID = ids.ToList() }, r => box = r.DeserializeReceiveData<PBMailOperatorResponse>());
+            return Until(() => box);
+        }
+
+        static void Click(string path) => PointerInput.Click(Until(() => GameObject.Find(path)));
+
+        // The profile panel ranks the player among friends; its suggested row finds players to ask; once asked and
+        // accepted, the friend is ranked; overtaking the friend shows the rank change, whose Tell sends the friend a mail.
+        [Fact]
+        public void ProfileRanksFriendsAddsASuggestedOneAndTellsItOfBeingOvertaken()
+        {
+            Headless.Reset();
+            var server = Serve();
+            try
+            {
+                Upload("rival", new PBPlayerProfile { player_name = "Rival", current_level_no = 5 });
+                Upload("buddy", new PBPlayerProfile { player_name = "Buddy", current_level_no = 2 });
+                Login("rankplayer");
+                TownTests.EnterTown(p => { p.account.user_id = "rankplayer"; p.player_name = "Me"; p.current_level_no = 4; });
+                Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
+                const string panel = "Canvas/Canvas2/UIPlayerProfilePanel/";
+                Click("Canvas/Canvas0/GameView/Anchor_TopLeft/playerhead");
+                Assert.Equal("Rank:1", Until(() => GameObject.Find(panel + "Tips") == null ? GameObject.Find(panel + "Info/Rank") : null).GetComponent<Text>().text);
+                Assert.Equal("4", GameObject.Find(panel + "Info/Level").GetComponent<Text>().text);
+                Click(panel + "Ranking/SuggestedFriend");
+                Click("Canvas/Canvas3/AddFriend/Suggested/List/Rival/Add");
+                Assert.True(Headless.RunUntil(() => !GameObject.Find("Canvas/Canvas3/AddFriend/Suggested/List/Rival/Add").GetComponent<Button>().interactable, 300));
+                Assert.NotNull(GameObject.Find("Canvas/Canvas3/AddFriend/Suggested/List/Buddy"));
+                Click("Canvas/Canvas3/AddFriend/Suggested/Close");
+                Click(panel + "Close");
+
+                // The friend accepts the request in its mailbox.
+                Login("rival");
+                Mails(EMailOperatorType.MOT_Receive, Mails(EMailOperatorType.MOT_Ask).mail_data.Single(m => m.type == EMailType.MT_FriendApply).mail_ID);
+                Login("rankplayer");
+                Assert.True(Headless.RunUntil(() => GameObject.Find(panel + "Close") == null, 300));
+                Click("Canvas/Canvas0/GameView/Anchor_TopLeft/playerhead");
+                Assert.Equal("Rank:2", Until(() => GameObject.Find(panel + "Tips") == null ? GameObject.Find(panel + "Info/Rank") : null).GetComponent<Text>().text);
+                Assert.Equal("5", GameObject.Find(panel + "Ranking/Rival/Level").GetComponent<Text>().text);
+                Click(panel + "Close");
+
+                // A level won past the friend's (the preview notes the rank before, the return to the town compares).
+                UIRankChangePanel.UpdateMyRankData();
+                LogicSingleton<PlayerLogic>.GetInstance().PlayerData.current_level_no = 6;
+                UIRankChangePanel.GetNewRankData();
+                Click("Canvas/Canvas2/UIRankChangePanel/Close");
+                Assert.Equal((2, 1), (UIRankChangePanel._OldRank, UIRankChangePanel._NewRank));
+                Click("Canvas/Canvas2/UIRankChangePanel/Tell");
+                Login("rival");
+                Assert.Contains(Mails(EMailOperatorType.MOT_Ask).mail_data, m => m.type == EMailType.MT_RankSurpassed && m.user_id == "rankplayer");
+            }
+            finally
+            {
+                server.Stop();
+                TownTests.LeaveTown();
+            }
+        }
+
+        // A signature drawn on the permit's pad is saved as PNG, sent with the permit's id, and fetched back when the
+        // device has no copy.
+        [Fact]
+        public void PermitSignatureIsDrawnSavedAsPngSentAndFetchedBack()
+        {
+            Headless.Reset();
+            var server = Serve();
+            bool sent = false;
+            Application.LogCallback onLog = (text, trace, type) => sent |= text == "Success";
+            Application.logMessageReceived += onLog;
+            try
+            {
+                Login("signplayer");
+                TownTests.EnterTown(p => p.account.user_id = "signplayer");
+                Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
+                var pad = new GameObject("Signature", typeof(RectTransform));
+                pad.SetActive(false);
+                pad.transform.SetParent(GameObject.Find("Canvas/Canvas2").transform, false);
+                ((RectTransform)pad.transform).sizeDelta = new Vector2(200, 100);
+                pad.AddComponent<RawImage>();
+                var sign = pad.AddComponent<SignatureTool>();
+                typeof(SignatureTool).GetField("brushTex", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sign, new Texture2D(8, 8));
+                pad.SetActive(true);
+                Headless.Step();
+                Vector2 at = GameObject.Find("GuiCamera").GetComponent<Camera>().WorldToScreenPoint(pad.transform.position);
+                PointerInput.DragAcross(pad, at - new Vector2(40, 10), at + new Vector2(40, 10));
+                Assert.NotEmpty(sign.UVPath);
+
+                var png = AssetPathDefine.ArchivesPath + "/signature/7.png";
+                if (File.Exists(png)) File.Delete(png);
+                sign.SaveTexture(7);
+                var saved = File.ReadAllBytes(png);
+                Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, saved[..4]);
+                Assert.True(Headless.RunUntil(() => sent, 300));
+                File.Delete(png);
+                Texture got = null;
+                sign.LoadTexture(7, t => got = t);
+                Assert.Equal((200, 100), (Until(() => got).width, got.height));
+                Assert.Equal(saved, File.ReadAllBytes(png));
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+                File.Delete(AssetPathDefine.ArchivesPath + "/signature/7.png");
+                server.Stop();
+                TownTests.LeaveTown();
+            }
         }
 
         [Fact]
