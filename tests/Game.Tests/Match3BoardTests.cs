@@ -102,6 +102,38 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheOtherBonusPairsClearTheirAreas()
+        {
+            System.Collections.Generic.HashSet<(int, int)> Pair(string pair)
+            {
+                var destroyed = new System.Collections.Generic.HashSet<(int, int)>();
+                Swap(Board("000000", "000000", "000000", "00" + pair + "00", "000000", "000000"), new Position(2, 2), new Position(3, 2), destroyed);
+                return destroyed;
+            }
+            var all = Enumerable.Range(0, 36).Select(i => (x: i % 6, y: i / 6)).Where(c => c.y != 2 || (c.x != 2 && c.x != 3)).ToList();
+            // Rocket and bomb: three rows and three columns through (3, 2). Two bombs: the 7x7 around it.
+            Assert.Superset(all.Where(c => c.y >= 1 && c.y <= 3 || c.x >= 2 && c.x <= 4).ToHashSet(), Pair(";="));
+            Assert.Superset(all.ToHashSet(), Pair("=="));
+            // A rainbow and a rocket, bomb or kite: every chip of one colour turns into that bonus and goes off.
+            foreach (var pair in new[] { ">;", ">=", ">?" })
+            {
+                var destroyed = Pair(pair);
+                Assert.Contains(Enumerable.Range(1, 4), colour => all.Where(c => (c.x + 2 * c.y) % 4 + 1 == colour).All(destroyed.Contains));
+            }
+            // Two kites: the cells around them, then kites fly off to farther cells.
+            var kites = Pair("??");
+            Assert.Superset(new[] { (3, 3), (4, 2), (3, 1), (2, 3), (2, 1) }.ToHashSet(), kites);
+            Assert.Contains(kites, c => System.Math.Abs(c.Item1 - 3) + System.Math.Abs(c.Item2 - 2) > 2);
+            // A kite with a rocket carries it off: a whole row or column elsewhere goes.
+            var kiteRocket = Pair("?;");
+            Assert.True(Enumerable.Range(0, 6).Any(k => k != 2 && Enumerable.Range(0, 6).All(x => kiteRocket.Contains((x, k))))
+                || Enumerable.Range(0, 6).Any(k => k != 2 && k != 3 && Enumerable.Range(0, 6).All(y => kiteRocket.Contains((k, y)))));
+            // A kite with a bomb carries it off: a bomb's blast, the cells two steps around where it lands.
+            var kiteBomb = Pair("?=");
+            Assert.Contains(all, t => all.Where(c => System.Math.Abs(c.x - t.x) + System.Math.Abs(c.y - t.y) <= 2).All(kiteBomb.Contains));
+        }
+
+        [Fact]
         public void HammerFromTheHudBreaksOneChipAndIsCharged()
         {
             Match3PlayTests.Run(() => Board("000000", "000000", "000000", "000000", "000000", "000000"), () =>
@@ -150,6 +182,23 @@ namespace Game.Tests
                 // A second match in the turn: PromptMessage's banner under the UI canvas.
                 () => Assert.Equal("Good!", GameObject.Find("Canvas0").GetComponentsInChildren<UnityEngine.UI.Text>().Single().text));
             Assert.Superset(new[] { (1, 1), (2, 1), (3, 1) }.ToHashSet(), destroyed);
+        }
+
+        [Fact]
+        public void ASwapThatMakesNoMatchGoesBackAndCostsNoStep()
+        {
+            Match3PlayTests.Run(() => Board("000000", "000000", "000000", "000000", "005000", "550000"), () =>
+            {
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                var board = LevelController.Inst.Level.ChessBoard;
+                var chips = (board.GetCell(4, 4).GetToppestChip(), board.GetCell(5, 4).GetToppestChip());
+                bool failed = false;
+                CellLogicDelegate.Inst.OnCellChipSwap += (c1, c2, success, begin, frames, blocked) => failed |= !success;
+                Match3PlayTests.Drag(new Position(4, 4), new Position(5, 4));
+                Assert.True(Headless.RunUntil(() => failed && FSMManager.Inst.InputStateMachine.GetCurrentStateType() == InputStateMachine.eStateType.WaitUserInput, 300));
+                Assert.Equal(chips, (board.GetCell(4, 4).GetToppestChip(), board.GetCell(5, 4).GetToppestChip()));
+                Assert.Equal(9, LevelController.Inst.Level.LevelGoal.LeftSteps);
+            });
         }
 
         [Fact]
