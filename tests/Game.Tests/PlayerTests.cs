@@ -272,6 +272,36 @@ namespace Game.Tests
             });
         }
 
+        // The story's permit task opens the permit: signed on its pad and confirmed, it is stamped with today's date; its close ends
+        // the task, with the permit kept in the profile and the signature saved.
+        [Fact]
+        public void PermitIsSignedStampedAndKept()
+        {
+            var png = AssetPathDefine.ArchivesPath + "/signature/1.png";
+            InTown(_ => { }, () =>
+            {
+                const string sign = "Canvas/Canvas2/p_permitPanel/sign/", permit = "Canvas/Canvas2/p_permitPanel/permit/";
+                var task = new BehaviorDesigner.Runtime.Tasks.ConstructionPermit { PermitId = 1 };
+                task.OnStartAction();
+                Assert.True(Host.Program.Run(() => UIManager.instance.IsShow("p_permitPanel"), 300));
+                // The reel comes in by its opening animation, which the stand-in doesn't play out: its button is pressed as the player would.
+                UIManager.instance.GetUI<UIPermit>("p_permitPanel").openSign.onClick.Invoke();
+                Assert.True(Host.Program.Run(() => GameObject.Find(sign + "scroll/content/pad") != null, 30));
+                Assert.Equal("Square", Text(sign + "title"));
+                Assert.False(GameObject.Find(sign + "confirm").GetComponent<Button>().interactable);
+                var pad = GameObject.Find(sign + "scroll/content/pad");
+                Headless.Step();
+                Vector2 at = GameObject.Find("GuiCamera").GetComponent<Camera>().WorldToScreenPoint(pad.transform.position);
+                UnityEngine.EventSystems.PointerInput.DragAcross(pad, at - new Vector2(10, 5), at + new Vector2(10, 5));
+                Click(sign + "confirm", () => GameObject.Find(permit + "close") != null);
+                Assert.Equal(DateTime.Now.ToString("yyyy/MM/dd"), Text(permit + "date"));
+                Click(permit + "close", () => task.OnUpdateAction() == BehaviorDesigner.Runtime.Tasks.TaskStatus.Success);
+                Assert.NotNull(LogicSingleton<PlayerLogic>.GetInstance().MapLogic.GetPermitData(1));
+                Assert.True(File.Exists(png));
+            });
+            File.Delete(png);
+        }
+
         // Out of hearts, the HUD's add button opens BuyLives; buying spends the coins and fills the hearts.
         [Fact]
         public void BuyLivesTradesCoinsForHearts()
