@@ -81,6 +81,38 @@ namespace Game.Tests
             }, p => OwnTheHouse(p, 50));
         }
 
+        // The park (public area 1): its bubble 2001 at (11,11) puts the bench 1002 (looks: 10 and 20 dye) at (12,10).
+        [Fact]
+        public void ParkBubbleInPublicEditPutsTheChosenBenchOnTheMap()
+        {
+            Town(() =>
+            {
+                PointerInput.Click(GameObject.Find("Canvas/Canvas0/GameView/Anchor_BottomLeft/btn_public"));
+                var bubble = BuildingManager.instance.GetPublicTrigger(2001);
+                Assert.True(Host.Program.Run(() => MapManager.InPublicEdit && bubble.gameObject.activeInHierarchy && bubble.transform.localScale == Vector3.one, 300));
+                var area = Object.FindObjectsOfType<PublicAreaElement>().Single();
+                Assert.Equal(("Park", "0%"), (area.area_Text.text, area.progress_Text.text));
+                Headless.Step(60);
+                Finger(OnScreen(bubble.element.gameObject), OnScreen(bubble.element.gameObject), 1, bubble.element.gameObject);
+                var edit = UIManager.GetInstance().GetUI<UISelectAppearance>("p_editModePanel");
+                Assert.True(Host.Program.Run(() => BuildingManager.instance.GetNormalBuilding(1002).Count == 1 && edit.items[1].gameObject.activeSelf, 120));
+                Assert.Same(BuildingManager.instance.GetNormalBuilding(1002)[0].gameObject, Grid[I(12, 10)].GetProxy(EMapGridLayer.ML_Building).gameObject);
+                PointerInput.Click(edit.items[1].gameObject);
+                PointerInput.Click(edit.btn_Confirm.gameObject);
+                Headless.Step(30);
+                Assert.Equal(10, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Public));
+                Assert.Equal(1, Buildings.GetBuildingAppearenceId(1002));
+                Assert.Equal(50, LogicSingleton<PlayerLogic>.GetInstance().MapLogic.GetPublicAreaMilestone(1));
+                Assert.Null(BuildingManager.instance.GetPublicTrigger(2001));
+                var cached = ProtoBuf.Serializer.Deserialize<PBMap>(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(MapManager.GetCachedFilePath(MapManager.DefaultMapId))));
+                Assert.Contains(cached.chunks.SelectMany(c => c.grids).Single(g => g.grid_idx == I(12, 10)).layers, l => l.id == 1002);
+            }, p =>
+            {
+                p.balance.dye = 30;
+                p.public_datas.Add(new PBPublicAreaData { id = 1, unlockedTriggers = { 2001 } });
+            });
+        }
+
         [Fact]
         public void QuestBuildsTheHouseOnATimerUntilItsCompleteButton()
         {
