@@ -87,7 +87,7 @@ namespace Servers
             });
         }
 
-        public void Stop() { listener.Stop(); listener.Close(); }
+        public void Stop() { if (listener.IsListening) listener.Close(); }
 
         /// A mail for the account's box, as a GM tool posts it.
         public void SendMail(string accountId, PBMailData mail)

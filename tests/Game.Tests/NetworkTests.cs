@@ -409,6 +409,38 @@ namespace Game.Tests
             }
         }
 
+        // A message the server refuses (stale token) or that never arrives (server gone) reports the error and never calls back.
+        [Fact]
+        public void RefusedOrUndeliveredMessagesReportTheErrorAndNeverCallBack()
+        {
+            Headless.Reset();
+            var server = Serve();
+            var errors = new System.Collections.Generic.List<string>();
+            Application.LogCallback onLog = (text, trace, type) => { if (text.StartsWith("OnErrorResponse")) errors.Add(text); };
+            Application.logMessageReceived += onLog;
+            try
+            {
+                Login("erruser");
+                bool called = false;
+                PlayerPrefs.SetString("token", "stale");
+                NetworkModule.Instance.ReqFriendOp(EFriendOpType.FOT_Ask, null, r => called = true);
+                Assert.True(Headless.RunUntil(() => { Thread.Sleep(1); return errors.Count == 1; }, 300));
+                Assert.Contains($"errorCode:{(int)EErrorCode.ERROR_VERIFY} ", errors[0]);
+                Assert.Contains("msgId:1007 ", errors[0]);
+                Login("erruser");
+                server.Stop();
+                NetworkModule.Instance.ReqFriendOp(EFriendOpType.FOT_Ask, null, r => called = true);
+                Assert.True(Headless.RunUntil(() => { Thread.Sleep(1); return errors.Count == 2; }, 300));
+                Assert.Contains("errorCode:-1 ", errors[1]);
+                Assert.False(called);
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+                server.Stop();
+            }
+        }
+
         [Fact]
         public void RequestGoesOutWithAFixed32LengthPrefix()
         {

@@ -146,9 +146,11 @@ namespace IxneLix.Login
         string m_RedirectUrl = "http://localhost:25667/";
         int m_loopBackPort = 25667;
 
-        private static string m_AuthCodeAddr => new Uri(new Uri(SelbeRix.LogicSingleton<SelbeRix.Common.AppManifest>.GetInstance().GetUpdateControlAddr()), "/o/oauth2/v2/auth").ToString();
-        private static string m_AuthTokenAddr => new Uri(new Uri(SelbeRix.LogicSingleton<SelbeRix.Common.AppManifest>.GetInstance().GetUpdateControlAddr()), "/oauth2/v4/token").ToString();
-        private static string m_ManagerAddr => new Uri(new Uri(SelbeRix.LogicSingleton<SelbeRix.Common.AppManifest>.GetInstance().GetUpdateControlAddr()), "/getGoogleDriveAPIBack").ToString();
+        // At app_root's update host, read here since the editor may start before the game loads its manifest.
+        internal static string ServerAddr(string path) => new Uri(new Uri(JsonUtility.FromJson<PBAppRoot>(Resources.Load("app_root").ToString()).server_list.update_control), path).ToString();
+        private static string m_AuthCodeAddr => ServerAddr("/o/oauth2/v2/auth");
+        private static string m_AuthTokenAddr => ServerAddr("/oauth2/v4/token");
+        private static string m_ManagerAddr => ServerAddr("/getGoogleDriveAPIBack");
 
         [Serializable]
         class GoogleToken

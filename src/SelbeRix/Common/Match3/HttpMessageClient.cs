@@ -11,7 +11,7 @@ namespace SelbeRix.Common.Match3
     public class HttpMessageClient : MonoBehaviourSingleton<HttpMessageClient>
     {
         // The editor server sits beside the update server of app_root.
-        private static string m_Url => new System.Uri(new System.Uri(LogicSingleton<AppManifest>.GetInstance().GetUpdateControlAddr()), "/editor").ToString();
+        private static string m_Url => LoginManager.ServerAddr("/editor");
 
         private int m_UserId;
         private int m_Timestamp;
