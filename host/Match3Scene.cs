@@ -27,6 +27,8 @@ namespace Host
             game.chessboardMask = Child("Mask", root.transform).AddComponent<SpriteMask>();
             var panel = (GamePanel)Fill(Child("GamePanel", root.transform).AddComponent<GamePanel>());
             panel.imageBoostersMask.enabled = false; // shown only while a booster is picked
+            // The HUD is a canvas over the board: a touch on its buttons doesn't reach the board (GeneralInput).
+            panel.gameObject.AddComponent<Canvas>().sortingLayerName = "CameraCanvas";
             Set(game, "GamePanel", panel);
             Set(game, "LoadingObj", Child("Loading", root.transform));
             Set(game, "BackgroundPanel", Fill(Child("BackgroundPanel", root.transform).AddComponent<BackgroundPanel>()));
