@@ -81,24 +81,32 @@ namespace Game.Tests
 
         static int StoredCoins(string file) => File.Exists(file) ? Stored(file).profile?.balance?.gold_coin ?? -1 : -1;
 
-        // The profile is kept in player_profile.xml and .bak and goes to the server when the game is paused and when it quits.
+        // The server holds these coins and the device knows the version the server gave them.
+        static bool Uploaded(string file, int coins) => StoredCoins(file) == coins && PlayerPrefs.GetString("playerdata_version") == Stored(file).version;
+
+        // The profile is kept in player_profile.xml and .bak and goes to the server when the game is paused, changed and quit.
         [Fact]
-        public void ProfileIsSavedAndUploadedOnPauseAndQuit()
+        public void ProfileIsSavedAndUploadedOnPauseChangeAndQuit()
         {
             Servers.GameServers server = null;
             try
             {
                 server = Start("profile-device", null, out var account);
-                Assert.True(Until(() => StoredCoins(account) == Balance.GetMoney(ECurrencyXType.Currency_Coin)));
+                Assert.True(Until(() => Uploaded(account, Balance.GetMoney(ECurrencyXType.Currency_Coin))));
                 int coins = Balance.GetMoney(ECurrencyXType.Currency_Coin);
 
                 Balance.AddMoney(ECurrencyXType.Currency_Coin, 77, SelbeRix.BI.eBITokenActionSource.Auto);
                 Headless.Pause(true);
-                Assert.True(Until(() => StoredCoins(account) == coins + 77));
+                Assert.True(Until(() => Uploaded(account, coins + 77)));
                 foreach (var file in new[] { PlayerDataManager.PlayerProfileFilePath, PlayerDataManager.PlayerProfileABFilePath })
                     Assert.Equal(coins + 77, ProtoBufUtility.LoadPbFromXmlFile<PBPlayerProfile>(file).balance.gold_coin);
 
-                Balance.AddMoney(ECurrencyXType.Currency_Coin, 23, SelbeRix.BI.eBITokenActionSource.Auto);
+                // A level's end or a finished quest flags the change; the next frame saves and uploads it.
+                Balance.AddMoney(ECurrencyXType.Currency_Coin, 3, SelbeRix.BI.eBITokenActionSource.Auto);
+                GameManager.instance.NeedUploadPlayerData = true;
+                Assert.True(Until(() => Uploaded(account, coins + 80)));
+
+                Balance.AddMoney(ECurrencyXType.Currency_Coin, 20, SelbeRix.BI.eBITokenActionSource.Auto);
                 Application.Quit();
                 Assert.True(Until(() => StoredCoins(account) == coins + 100));
             }
