@@ -256,7 +256,7 @@ namespace Servers
                 group.friend.Add(new PBPlayerFriendData
                 {
                     user_id = id,
-                    user_name = p.player_name,
+                    user_name = string.IsNullOrEmpty(p.player_name) ? id : p.player_name,
                     current_level = p.current_level_no,
                     triple_star_pro = played == 0 ? 0 : (int)Math.Round(100.0 * p.star3_level_count / played, MidpointRounding.ToEven),
                     is_can_add = !Asked(a, id),
