@@ -43,6 +43,7 @@ namespace Game.Tests
         {
             TownTests.LeaveTown();
             LogicSingleton<UIPanelManager>.ReleaseInstance();
+            if (System.IO.Directory.Exists(AssetPathDefine.ArchivesPath + "/task")) System.IO.Directory.Delete(AssetPathDefine.ArchivesPath + "/task", true);
         }
 
         internal static void OpenTasks()
@@ -115,6 +116,42 @@ namespace Game.Tests
 
                 SuperScrollView.ClickEventListener.Get(GameObject.Find("Canvas/Canvas3/UIMilestoneComplete/tap")).OnPointerClick(null);
                 Assert.True(Host.Program.Run(() => Text(Row + "desc") == "Name the main road", 300));
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
+        // Quitting while the celebration shows saves the story's finished steps; on the next start the step's star (refunded on
+        // load) is paid again and the story resumes at the celebration, past the conversation and the camera move.
+        [Fact]
+        public void QuitMidStoryAndResumeAfterTheStepsDone()
+        {
+            try
+            {
+                StartFirstQuest();
+                TalkOn();
+                Click(Talk + "options/option1");
+                TalkOn();
+                Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas3/p_celebratePanel"), 600));
+                Application.Quit();
+                var saved = ProtoBuf.Serializer.DeepClone(PlayerDataManager.GetPlayerProfile());
+                Assert.True(System.IO.File.Exists(AssetPathDefine.ArchivesPath + "/task/101"));
+                TownTests.LeaveTown();
+                LogicSingleton<UIPanelManager>.ReleaseInstance();
+
+                TownTests.EnterTown(p => { p.account = saved.account; p.flag = saved.flag; p.task_data = saved.task_data; p.balance = saved.balance; });
+                Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
+                Assert.Equal(ETaskStepState.Step_Began, Record(2001).current_step.step_state);
+                Assert.Equal(1, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Task));
+                OpenTasks();
+                Click(Row + "btn_start");
+                Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas3/p_celebratePanel"), 300));
+                Assert.Null(GameObject.Find("Canvas/Canvas3/p_conversationPanel(Clone)"));
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas3/p_celebratePanel/bg/continue")?.GetComponent<Button>().interactable == true, 600));
+                Click("Canvas/Canvas3/p_celebratePanel/bg/continue");
+                Assert.True(Host.Program.Run(() => Record(2001).current_step.step_state == ETaskStepState.Step_ConfirmReward, 300));
             }
             finally
             {
