@@ -20,7 +20,7 @@ namespace Game.Tests
         static PlayerBalanceLogic Balance => LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic;
         static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
 
-        // Clicks the button at path once it is shown and waits for done.
+        // Clicks the control at path once it is shown and usable, then waits for done.
         static void Click(string path, Func<bool> done)
         {
             Assert.True(Host.Program.Run(() => GameObject.Find(path)?.GetComponent<Selectable>()?.IsInteractable() == true, 600), path);
@@ -117,34 +117,61 @@ namespace Game.Tests
             }
         }
 
-        // At login the server's copy replaces the local profile only when its version sorts above the one last saved here;
-        // otherwise the local profile stays and is uploaded over the server's.
-        [Theory]
-        [InlineData("1.0.1.00000004", 500)]
-        [InlineData("1.0.1.00000005", 777)]
-        public void LoginTakesTheServersCopyOnlyWhenItIsNewer(string localVersion, int coins)
+        // Out of hearts, the HUD's add button opens BuyLives; buying spends the coins and fills the hearts.
+        [Fact]
+        public void BuyLivesTradesCoinsForHearts()
         {
-            Servers.GameServers server = null;
-            try
+            InTown(p => { p.balance.heart = 0; p.balance.gold_coin = 1000; }, () =>
             {
-                AppManifest.GetInstance().LoadInfo();
-                var local = ProtoBuf.Serializer.DeepClone(LogicSingleton<PlayerDataManager>.GetInstance().GetNewbiesConfig().newbie_profile);
-                local.account.user_id = "choice-device";
-                local.balance.gold_coin = 777;
-                PlayerDataManager.SavePlayerProfile(local);
-                PlayerPrefs.SetString("playerdata_version", localVersion);
-                var onServer = ProtoBuf.Serializer.DeepClone(local);
-                onServer.balance.gold_coin = 500;
-                server = Start("choice-device", new Servers.ServerAccount { profile = onServer, version = "1.0.1.00000005", save_seq = 5 }, out var account);
-                Assert.Equal(coins, Balance.GetMoney(ECurrencyXType.Currency_Coin));
-                Assert.Equal(coins, PlayerDataManager.GetPlayerProfile().balance.gold_coin);
-                Assert.True(Until(() => StoredCoins(account) == coins));
-            }
-            finally
+                var config = GameConfigManager.instance.GetXmlByName<PBGameConfig>("game_config");
+                Click(Hud + "image_power/add", () => UIManager.instance.IsShow("BuyLives"));
+                Assert.Equal(config.buy_lives_cost.ToString(), Text("Canvas/Canvas2/BuyLives/bg/btn/text/gold"));
+                Click("Canvas/Canvas2/BuyLives/bg/btn", () => !UIManager.instance.IsShow("BuyLives"));
+                Assert.Equal(1000 - (int)config.buy_lives_cost, Balance.GetMoney(ECurrencyXType.Currency_Coin));
+                Assert.Equal((int)config.buy_lives_once, Balance.GetMoney(ECurrencyXType.Currency_Heart));
+                Assert.Equal(config.buy_lives_once.ToString(), Text(Hud + "image_power/Num"));
+            });
+        }
+
+        // The preview's booster button, with none owned, opens BuyBoosters; buying spends its price and grants the booster.
+        [Fact]
+        public void BuyBoostersTradesCoinsForABooster()
+        {
+            InTown(p => p.balance.gold_coin = 1000, () =>
             {
-                server?.Stop();
-                TownTests.LeaveTown();
-            }
+                var product = BoostersConfigManager.Instance.GetFrontProducts()[0];
+                Click("Canvas/Canvas0/GameView/Anchor_BottomRight/btn_match3", () => GameObject.Find("Canvas/Canvas2/LevelPreview/bg/BtnProps1") != null);
+                Click("Canvas/Canvas2/LevelPreview/bg/BtnProps1", () => UIManager.instance.IsShow("BuyBoosters") && Text("Canvas/Canvas2/BuyBoosters/bg/btn/text/gold") != "");
+                Assert.Equal(product.name, Text("Canvas/Canvas2/BuyBoosters/bg/title"));
+                Click("Canvas/Canvas2/BuyBoosters/bg/btn", () => !UIManager.instance.IsShow("BuyBoosters"));
+                Assert.Equal(1000 - product.price, Balance.GetMoney(ECurrencyXType.Currency_Coin));
+                Assert.Equal(product.bind_count, LogicSingleton<PlayerLogic>.GetInstance().ItemLogic.GetBoosterQuantity(product.id));
+                Assert.True(product.bind_count > 0);
+            });
+        }
+
+        // The story's Name task opens the name panel: a name holding a banned word can't be confirmed; a clean one names the player.
+        [Fact]
+        public void NameEntryRefusesBannedWordsAndNamesThePlayer()
+        {
+            InTown(_ => { }, () =>
+            {
+                const string panel = "Canvas/Canvas2/p_namePanel/panel/";
+                var task = new BehaviorDesigner.Runtime.Tasks.Name { _type = UIName.ENameType.PlayerName };
+                task.OnStartAction();
+                Assert.True(Host.Program.Run(() => UIManager.instance.IsShow("p_namePanel"), 300));
+                var input = GameObject.Find(panel + "input").GetComponent<InputField>();
+                var confirm = GameObject.Find(panel + "confirm").GetComponent<Button>();
+                input.text = "Bullshitter";
+                Assert.False(confirm.interactable);
+                Assert.NotNull(GameObject.Find(panel + "illegal"));
+                input.text = "Alice";
+                Assert.True(confirm.interactable);
+                Assert.Null(GameObject.Find(panel + "illegal"));
+                Click(panel + "confirm", () => !UIManager.instance.IsShow("p_namePanel"));
+                Assert.Equal("Alice", LogicSingleton<PlayerLogic>.GetInstance().PlayerData.player_name);
+                Assert.True(Host.Program.Run(() => task.OnUpdateAction() == BehaviorDesigner.Runtime.Tasks.TaskStatus.Success, 30));
+            });
         }
 
         // GameView's settings button opens Setting (the player's UID); its support and data-transfer buttons open DataTransfer's two notices.
@@ -187,44 +214,6 @@ namespace Game.Tests
                 LuaFramework.Util.UnPauseEffAudio();
                 Assert.True(music.isPlaying);
             });
-        }
-
-        // The story's Name task opens the name panel: a name holding a banned word can't be confirmed; a clean one names the player.
-        [Fact]
-        public void NameEntryRefusesBannedWordsAndNamesThePlayer()
-        {
-            InTown(_ => { }, () =>
-            {
-                const string panel = "Canvas/Canvas2/p_namePanel/panel/";
-                var task = new BehaviorDesigner.Runtime.Tasks.Name { _type = UIName.ENameType.PlayerName };
-                task.OnStartAction();
-                Assert.True(Host.Program.Run(() => UIManager.instance.IsShow("p_namePanel"), 300));
-                var input = GameObject.Find(panel + "input").GetComponent<InputField>();
-                var confirm = GameObject.Find(panel + "confirm").GetComponent<Button>();
-                input.text = "Bullshitter";
-                Assert.False(confirm.interactable);
-                Assert.NotNull(GameObject.Find(panel + "illegal"));
-                input.text = "Alice";
-                Assert.True(confirm.interactable);
-                Assert.Null(GameObject.Find(panel + "illegal"));
-                Click(panel + "confirm", () => !UIManager.instance.IsShow("p_namePanel"));
-                Assert.Equal("Alice", LogicSingleton<PlayerLogic>.GetInstance().PlayerData.player_name);
-                Assert.True(Host.Program.Run(() => task.OnUpdateAction() == BehaviorDesigner.Runtime.Tasks.TaskStatus.Success, 30));
-            });
-        }
-
-        // The filter holds whole banned words, any case (a space is one of them); other words pass.
-        [Theory]
-        [InlineData("Fuck", true)]
-        [InlineData("sHIT", true)]
-        [InlineData("asshole", true)]
-        [InlineData(" ", true)]
-        [InlineData("Alice", false)]
-        [InlineData("Shits", false)]
-        public void IllegalCharFilterMatchesWholeBannedWordsInAnyCase(string word, bool banned)
-        {
-            LogicSingleton<IllegalCharFilter>.GetInstance().InitLogic();
-            Assert.Equal(banned, LogicSingleton<IllegalCharFilter>.GetInstance().IsIllegalWord(word));
         }
 
         // The story's tasks open their panels: the offer letter (opened, stamped, closed, thanked), the ringing phone, a popup and the community panel.
@@ -310,38 +299,7 @@ namespace Game.Tests
             File.Delete(png);
         }
 
-        // Out of hearts, the HUD's add button opens BuyLives; buying spends the coins and fills the hearts.
-        [Fact]
-        public void BuyLivesTradesCoinsForHearts()
-        {
-            InTown(p => { p.balance.heart = 0; p.balance.gold_coin = 1000; }, () =>
-            {
-                var config = GameConfigManager.instance.GetXmlByName<PBGameConfig>("game_config");
-                Click(Hud + "image_power/add", () => UIManager.instance.IsShow("BuyLives"));
-                Assert.Equal(config.buy_lives_cost.ToString(), Text("Canvas/Canvas2/BuyLives/bg/btn/text/gold"));
-                Click("Canvas/Canvas2/BuyLives/bg/btn", () => !UIManager.instance.IsShow("BuyLives"));
-                Assert.Equal(1000 - (int)config.buy_lives_cost, Balance.GetMoney(ECurrencyXType.Currency_Coin));
-                Assert.Equal((int)config.buy_lives_once, Balance.GetMoney(ECurrencyXType.Currency_Heart));
-                Assert.Equal(config.buy_lives_once.ToString(), Text(Hud + "image_power/Num"));
-            });
-        }
-
-        // The preview's booster button, with none owned, opens BuyBoosters; buying spends its price and grants the booster.
-        [Fact]
-        public void BuyBoostersTradesCoinsForABooster()
-        {
-            InTown(p => p.balance.gold_coin = 1000, () =>
-            {
-                var product = BoostersConfigManager.Instance.GetFrontProducts()[0];
-                Click("Canvas/Canvas0/GameView/Anchor_BottomRight/btn_match3", () => GameObject.Find("Canvas/Canvas2/LevelPreview/bg/BtnProps1") != null);
-                Click("Canvas/Canvas2/LevelPreview/bg/BtnProps1", () => UIManager.instance.IsShow("BuyBoosters") && Text("Canvas/Canvas2/BuyBoosters/bg/btn/text/gold") != "");
-                Assert.Equal(product.name, Text("Canvas/Canvas2/BuyBoosters/bg/title"));
-                Click("Canvas/Canvas2/BuyBoosters/bg/btn", () => !UIManager.instance.IsShow("BuyBoosters"));
-                Assert.Equal(1000 - product.price, Balance.GetMoney(ECurrencyXType.Currency_Coin));
-                Assert.Equal(product.bind_count, LogicSingleton<PlayerLogic>.GetInstance().ItemLogic.GetBoosterQuantity(product.id));
-                Assert.True(product.bind_count > 0);
-            });
-        }
+        // ---- the rules they rest on
 
         // Lives refill one per lives_cd_seconds since lives_cd_timepoint, up to max_lives; a refill restarts the countdown.
         [Theory]
@@ -359,6 +317,50 @@ namespace Game.Tests
                 else
                     Assert.InRange(Balance.LeftSecondsToUpdateLives, secondsLeft - 5, secondsLeft);
             });
+        }
+
+        // At login the server's copy replaces the local profile only when its version sorts above the one last saved here;
+        // otherwise the local profile stays and is uploaded over the server's.
+        [Theory]
+        [InlineData("1.0.1.00000004", 500)]
+        [InlineData("1.0.1.00000005", 777)]
+        public void LoginTakesTheServersCopyOnlyWhenItIsNewer(string localVersion, int coins)
+        {
+            Servers.GameServers server = null;
+            try
+            {
+                AppManifest.GetInstance().LoadInfo();
+                var local = ProtoBuf.Serializer.DeepClone(LogicSingleton<PlayerDataManager>.GetInstance().GetNewbiesConfig().newbie_profile);
+                local.account.user_id = "choice-device";
+                local.balance.gold_coin = 777;
+                PlayerDataManager.SavePlayerProfile(local);
+                PlayerPrefs.SetString("playerdata_version", localVersion);
+                var onServer = ProtoBuf.Serializer.DeepClone(local);
+                onServer.balance.gold_coin = 500;
+                server = Start("choice-device", new Servers.ServerAccount { profile = onServer, version = "1.0.1.00000005", save_seq = 5 }, out var account);
+                Assert.Equal(coins, Balance.GetMoney(ECurrencyXType.Currency_Coin));
+                Assert.Equal(coins, PlayerDataManager.GetPlayerProfile().balance.gold_coin);
+                Assert.True(Until(() => StoredCoins(account) == coins));
+            }
+            finally
+            {
+                server?.Stop();
+                TownTests.LeaveTown();
+            }
+        }
+
+        // The filter holds whole banned words, any case (a space is one of them); other words pass.
+        [Theory]
+        [InlineData("Fuck", true)]
+        [InlineData("sHIT", true)]
+        [InlineData("asshole", true)]
+        [InlineData(" ", true)]
+        [InlineData("Alice", false)]
+        [InlineData("Shits", false)]
+        public void IllegalCharFilterMatchesWholeBannedWordsInAnyCase(string word, bool banned)
+        {
+            LogicSingleton<IllegalCharFilter>.GetInstance().InitLogic();
+            Assert.Equal(banned, LogicSingleton<IllegalCharFilter>.GetInstance().IsIllegalWord(word));
         }
     }
 }
