@@ -100,13 +100,16 @@ namespace Host
                     if (Target(w.ElementAtOrDefault(1), out var from, out var a) && (w[0] == "click" || Target(w.ElementAtOrDefault(2), out to, out b)))
                         Touch(from, a, w[0] == "click" ? from : to, w[0] == "click" ? a : b);
                     return true;
+                case "hold": // a finger kept down on a target for some frames (default 40), then lifted
+                    if (Target(w.ElementAtOrDefault(1), out var held, out var at)) Touch(held, at, held, at, w.Length > 2 ? int.Parse(w[2]) : 40);
+                    return true;
                 case "find": Where(line.Substring(4).Trim()); return true;
                 case "type":
                     // Text typed into an input field: focus, the text, focus left (its end-edit handlers run).
                     var field = Target(w.ElementAtOrDefault(1), out var box, out _) ? box.GetComponent<InputField>() : null;
                     if (field != null) { field.ActivateInputField(); field.text = string.Join(" ", w.Skip(2)); field.DeactivateInputField(); }
                     return true;
-                default: Console.WriteLine("host: commands are click <target>, drag <from> <to> (a target is an object path, a screen point x,y, or path@x,y), type <path> <text>, find <name>, wait <frames>, screen, quit"); return true;
+                default: Console.WriteLine("host: commands are click <target>, drag <from> <to> (a target is an object path, a screen point x,y, or path@x,y), hold <target> [frames], type <path> <text>, find <name>, wait <frames>, screen, quit"); return true;
             }
         }
 
@@ -143,12 +146,12 @@ namespace Host
         }
 
         // A finger down on from, moved to to over a few frames, then lifted: pointer events and Input as Unity gives them.
-        static void Touch(GameObject from, Vector2 a, GameObject to, Vector2 b)
+        static void Touch(GameObject from, Vector2 a, GameObject to, Vector2 b, int hold = 0)
         {
             Input.mousePosition = a;
             Input.Press(KeyCode.Mouse0);
             PointerInput.Down(from, a);
-            Headless.Step();
+            Headless.Step(1 + hold);
             for (int i = 1; a != b && i <= 5; i++)
             {
                 var p = Vector2.Lerp(a, b, i / 5f);

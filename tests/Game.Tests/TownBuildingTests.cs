@@ -10,18 +10,12 @@ using static Game.Tests.TownMapTests;
 
 namespace Game.Tests
 {
-    // The house 1001 at (15,16): looks 0 (free) and 1 (30 dye); tapping it sends 101 to nav point 2 to wave.
+    // The house 1001 at (15,16), the new player's with look 0: looks 0 (free) and 1 (30 dye); tapping it sends 101 to nav point 2 to wave.
     public class TownBuildingTests
     {
         static GameObject House => BuildingManager.instance.GetNormalBuilding(1001)[0].element.gameObject;
         static Vector2 OnScreen(GameObject go) => Camera.main.WorldToScreenPoint(go.transform.position);
         static PlayerBuildingLogic Buildings => LogicSingleton<PlayerLogic>.GetInstance().BuildingLogic;
-
-        static void OwnTheHouse(PBPlayerProfile p, int dye)
-        {
-            p.balance.dye = dye;
-            p.building_datas.Add(new PBBuildingData { building_id = 1001, building_state = EBuildingState.BS_Done, unlock_appearance_ids = { 0 } });
-        }
 
         [Fact]
         public void TappingTheHouseSendsTheCharacterOverTheNavPointsToWave()
@@ -78,10 +72,10 @@ namespace Game.Tests
                 Assert.Equal(1, Buildings.GetBuildingAppearenceId(1001));
                 Assert.False(Buildings.IsLockBuildingAppearanceId(1001, 1));
                 Assert.Equal(new[] { "1(Clone)" }, House.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name));
-            }, p => OwnTheHouse(p, 50));
+            }, p => p.balance.dye = 50);
         }
 
-        // The park (public area 1): its bubble 2001 at (11,11) puts the bench 1002 (looks: 10 and 20 dye) at (12,10).
+        // The park (public area 1, open to the new player): its bubble 2001 at (11,11) puts the bench 1002 (looks: 10 and 20 dye) at (12,10).
         [Fact]
         public void ParkBubbleInPublicEditPutsTheChosenBenchOnTheMap()
         {
@@ -106,11 +100,7 @@ namespace Game.Tests
                 Assert.Null(BuildingManager.instance.GetPublicTrigger(2001));
                 var cached = ProtoBuf.Serializer.Deserialize<PBMap>(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(MapManager.GetCachedFilePath(MapManager.DefaultMapId))));
                 Assert.Contains(cached.chunks.SelectMany(c => c.grids).Single(g => g.grid_idx == I(12, 10)).layers, l => l.id == 1002);
-            }, p =>
-            {
-                p.balance.dye = 30;
-                p.public_datas.Add(new PBPublicAreaData { id = 1, unlockedTriggers = { 2001 } });
-            });
+            }, p => p.balance.dye = 30);
         }
 
         [Fact]
@@ -136,7 +126,7 @@ namespace Game.Tests
                 BuildingManager.instance.CompleteBuildingConstruct(1001);
                 Assert.False(panel.gameObject.activeSelf);
                 Assert.Equal(EBuildingState.BS_Done, Buildings.GetBuildingState(1001));
-            }, p => p.building_datas.Add(new PBBuildingData { building_id = 1001, building_state = EBuildingState.BS_Building }));
+            }, p => p.building_datas.Single(b => b.building_id == 1001).building_state = EBuildingState.BS_Building);
         }
     }
 }
