@@ -114,6 +114,18 @@ namespace Game.Tests
             Assert.Contains((0, 0, EChipType.CT_Collection), Swap(level, board => { }));
         }
         [Fact]
+        public void AConveyorBeltMovesItsChipsOneCellAStep()
+        {
+            // A belt from (5, 3) up to (5, 5), its end joined to its start.
+            var level = Board();
+            for (int i = 0; i < 3; i++)
+                level.chess_board.cells.First(c => c.pos.x == 5 && c.pos.y == 3 + i).cell_layer.Add(new PBCellLayer { chip_id = 40, group_info = new PBGroupInfo { group = 1, index = i } });
+            uint[] before = null;
+            Match3PlayTests.Run(() => level, () => before = Enumerable.Range(3, 3).Select(y => LevelController.Inst.Level.ChessBoard.GetCell(5, y).GetToppestChip().ChipId).ToArray());
+            Swap(level, board => Assert.Equal(new[] { before[2], before[0], before[1] }, Enumerable.Range(3, 3).Select(y => board.GetCell(5, y).GetToppestChip().ChipId)));
+        }
+
+        [Fact]
         public void TheHeavyHammerFromTheHudBreaksAWholeStack()
         {
             // A mailbox of grade 2 at (1, 1), jelly under the chip at (3, 3).
