@@ -9,7 +9,8 @@ using Xunit;
 namespace Game.Tests
 {
     // MapTest: 27x27 grids in 2x2 chunks (the right and top edge chunks one grid wide), a tile on each chunk's first grid,
-    // nav points 1-4, the house 1001 at (15,16) and a cloud area (status 1) at (11..12,16..17).
+    // nav points 1-4, the house 1001 at (15,16), clouds (status 1) at (11..12,16..17), weeds over grass (status 3) at (14..15,10..11)
+    // and a lane paved by status 4 at (13,5..8).
     public class TownMapTests
     {
         internal static GridContainer Grid => MapManager.gridContainer;
@@ -128,19 +129,31 @@ namespace Game.Tests
             });
         }
 
+        // A quest's step as its story tree runs it: one task node, until it succeeds.
+        static void Step(string node)
+        {
+            var bt = new GameObject("step").AddComponent<BehaviorDesigner.Runtime.BehaviorTree>();
+            bt.tree = "{\"root\": " + node + "}";
+            Assert.True(Host.Program.Run(() => bt.ExecutionStatus == BehaviorDesigner.Runtime.Tasks.TaskStatus.Success, 600));
+        }
+
+        static T[] On<T>(params int[] grids) where T : Component => grids.Select(g => Grid[g]).SelectMany(e => Enumerable.Range(0, 7).Select(l => e[(EMapGridLayer)l])).Where(m => m != null).Select(m => m.GetComponent<T>()).Where(c => c != null).ToArray();
+
         [Fact]
-        public void QuestStepClearsCloudsAndTheMapCacheKeepsIt()
+        public void QuestStepsClearCloudsAndTheMapCacheKeepsIt()
         {
             var cloud = new[] { I(11, 16), I(12, 16), I(11, 17), I(12, 17) };
             Town(() =>
             {
                 Glide(Grid[cloud[0]].pivot);
-                Assert.All(cloud, g => Assert.NotNull(Grid[g][EMapGridLayer.ML_SecondTile]?.GetComponent<Cloud>()));
-                var flag = MapManager.instance.ChangeMapStatusStep("1", 1);
-                Assert.True(Host.Program.Run(() => !flag.keepWaiting, 120));
-                Assert.All(cloud, g => Assert.Null(Grid[g][EMapGridLayer.ML_SecondTile]));
+                var clouds = On<Cloud>(cloud);
+                Assert.Equal(4, clouds.Length);
+                Step("{\"type\": \"RemoveCloud\", \"_areaId\": \"1\", \"_stepId\": 1}");
+                // Each cloud shrank away, then the step took them off the map.
+                Assert.Empty(On<Cloud>(cloud));
+                Assert.All(clouds, c => Assert.Equal(Vector3.zero, c.transform.localScale));
                 // A step already shown ends its wait at once: nothing on the map changes.
-                flag = MapManager.instance.ChangeMapStatusStep("1", 1);
+                var flag = MapManager.instance.ChangeMapStatusStep("1", 1);
                 Assert.True(Host.Program.Run(() => !flag.keepWaiting, 10));
                 LogicSingleton<PlayerLogic>.GetInstance().MapLogic.ConfirmMapStatus();
                 // The next visit reads the map from the cache the change is saved in.
@@ -149,7 +162,55 @@ namespace Game.Tests
             });
         }
 
+        [Fact]
+        public void QuestStepsClearTheWeedsTrimTheGrassAndPaveTheLane()
+        {
+            var lot = new[] { I(14, 10), I(15, 10), I(14, 11), I(15, 11) };
+            var lane = Enumerable.Range(5, 4).Select(r => I(13, r)).ToArray();
+            Town(() =>
+            {
+                Glide(Grid[I(14, 8)].pivot);
+                var grass = On<Grass>(lot);
+                Assert.Equal((4, 4), (On<Weed>(lot).Length, grass.Length));
+                Step("{\"type\": \"RemoveWeed\", \"areaId\": \"3\", \"stepId\": 1}");
+                Assert.Empty(On<Weed>(lot));
+                Assert.All(lot, g => Assert.Equal("map/Lawn", Grid[g][EMapGridLayer.ML_ThirdTile].assetsPath));
+                Assert.Empty(On<Road>(lane));
+                Step("{\"type\": \"PavingTile\", \"areaId\": \"4\", \"stepId\": 1}");
+                // The lane's road tiles came in clear and were painted in.
+                var roads = On<Road>(lane);
+                Assert.Equal(4, roads.Length);
+                Headless.Step(40);
+                Assert.All(roads, r => Assert.Equal(Color.white, r.GetComponent<SpriteRenderer>().color));
+            });
+        }
+
         // Rules
+
+        [Fact]
+        public void RoadManagerReadsTheRoadsTheMapEditorWrites()
+        {
+            var saved = Headless.streamingAssetsPath;
+            Headless.streamingAssetsPath = Path.Combine(Path.GetTempPath(), "roads" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                var roads = new RoadManifest();
+                roads.districtRoads.Add(new MapRoad(1) { gridIndex = { 3, 4, 5 } });
+                roads.mapRoads.Add(new MapRoad(7) { gridIndex = { 30 } });
+                MapUtility.SerializeRoadData(roads, GameDefines.DIRECTORY_SAVEDATA_ROAD);
+                var reader = new GameObject().AddComponent<RoadManager>();
+                Headless.Step(2);
+                Assert.Equal(new[] { 3, 4, 5 }, reader.GetRoad(1, RoadManager.RoadType.DistrictRoad).gridIndex);
+                Assert.Equal(new[] { 30 }, reader.GetRoad(7, RoadManager.RoadType.MapRoad).gridIndex);
+                Assert.Null(reader.GetRoad(7, RoadManager.RoadType.DistrictRoad));
+            }
+            finally
+            {
+                Directory.Delete(Headless.streamingAssetsPath, true);
+                Headless.streamingAssetsPath = saved;
+                Headless.Reset();
+            }
+        }
 
         [Fact]
         public void GridCoordinatesRoundTripAndEveryGridFindsItsPackedChunkSlot()
