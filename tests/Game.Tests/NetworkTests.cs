@@ -62,10 +62,13 @@ namespace Game.Tests
             try
             {
                 Login("mailplayer");
-                Login("friendone");
-                bool asked = false;
-                NetworkModule.Instance.ReqFriendOp(EFriendOpType.FOT_Add, new() { "mailplayer" }, r => asked = true);
-                Assert.True(Headless.RunUntil(() => asked, 300));
+                foreach (var asker in new[] { "friendone", "friendtwo" })
+                {
+                    Login(asker);
+                    bool asked = false;
+                    NetworkModule.Instance.ReqFriendOp(EFriendOpType.FOT_Add, new() { "mailplayer" }, r => asked = true);
+                    Assert.True(Headless.RunUntil(() => asked, 300));
+                }
                 Login("mailplayer");
                 uint now = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                 server.SendMail("mailplayer", new PBMailData { mail_ID = "life", type = EMailType.MT_EnergySend, user_name = "Ann", end_time = now + 7200 });
@@ -74,11 +77,11 @@ namespace Game.Tests
 
                 TownTests.EnterTown(p => { p.account.user_id = "mailplayer"; p.current_level_no = 3; p.balance.heart = 1; p.balance.gold_coin = 100; });
                 var count = Until(() => GameObject.Find("Canvas/Canvas0/GameView/Anchor_MiddleRight/Mail_Button/Count_RawImage"));
-                Assert.Equal("4", count.GetComponentInChildren<Text>().text);
+                Assert.Equal("5", count.GetComponentInChildren<Text>().text);
                 var button = count.transform.parent.gameObject;
                 PointerInput.Click(button);
                 Assert.True(Headless.RunUntil(() => UIManager.instance.GetUI<UIMail>("UIMail")?.State == eUIState.Opened, 300));
-                Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<UIMailCell>().Length);
+                Assert.Equal(5, UnityEngine.Object.FindObjectsOfType<UIMailCell>().Length);
 
                 var balance = LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic;
                 PointerInput.Click(Cell("life").transform.Find("Common/Event").gameObject);
@@ -93,19 +96,20 @@ namespace Game.Tests
                 Until(() => GameObject.Find("Canvas/Canvas2/MessageBox"));
                 Assert.Null(Cell("old"));
                 Assert.Equal(150, balance.GetMoney(ECurrencyXType.Currency_Coin));
+                // One friend request accepted, the other ignored (deleted).
                 PointerInput.Click(Cell(null).transform.Find("Common/Event").gameObject);
+                Assert.True(Headless.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UIMailCell>().Length == 1, 300));
+                PointerInput.Click(Cell(null).transform.Find("Common/Event1").gameObject);
                 Assert.True(Headless.RunUntil(() => Cell(null) == null, 300));
 
                 PBFriendOperatorResponse friends = null;
                 NetworkModule.Instance.ReqFriendOp(EFriendOpType.FOT_Ask, null, r => friends = r);
-                Assert.Equal("friendone", Until(() => friends).friend_datas.db_data.Single().friend.Single().user_id);
-                PBMailOperatorResponse box = null;
-                NetworkModule.Instance.ReqMailOperator(new PBMailOperatorRequest { type = EMailOperatorType.MOT_Ask }, r => box = r.DeserializeReceiveData<PBMailOperatorResponse>());
-                Assert.Empty(Until(() => box).mail_data);
-                Login("friendone");
-                NetworkModule.Instance.ReqMailOperator(new PBMailOperatorRequest { type = EMailOperatorType.MOT_Ask }, r => box = r.DeserializeReceiveData<PBMailOperatorResponse>());
-                Assert.True(Headless.RunUntil(() => box.mail_data.Count == 1, 300));
-                Assert.Equal(EMailType.MT_FriendAgreed, box.mail_data[0].type);
+                var friend = Until(() => friends).friend_datas.db_data.Single().friend.Single().user_id;
+                Assert.Empty(Mails(EMailOperatorType.MOT_Ask).mail_data);
+                Login(friend);
+                Assert.Equal(EMailType.MT_FriendAgreed, Mails(EMailOperatorType.MOT_Ask).mail_data.Single().type);
+                Login(friend == "friendone" ? "friendtwo" : "friendone");
+                Assert.Empty(Mails(EMailOperatorType.MOT_Ask).mail_data);
             }
             finally
             {
