@@ -19,6 +19,7 @@ namespace SelbeRix.Tutorial
         public Transform CanvasTransform;
         public Camera MaskCamera;
         public Transform MaskRoot;
+        public UnityEngine.UI.Text DialogText;
 
         private List<GameObject> _masks = new List<GameObject>();
 
@@ -27,6 +28,8 @@ namespace SelbeRix.Tutorial
         public void OnLoadStep(PBTutorialSteps stepData)
         {
             StepData = stepData;
+            if (DialogText != null)
+                DialogText.text = stepData.dialog != null ? stepData.dialog.text : string.Empty;
         }
 
         /// <summary>Cuts a hole the shape of the renderer's sprite; parent null puts it under MaskRoot.</summary>
