@@ -126,6 +126,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APortalPassesItsChipToTheTopOfAnotherColumn()
+        {
+            // A portal under (3, 0) leads to (0, 5), which has no birth point of its own.
+            var level = Board();
+            level.chess_board.cells.First(c => c.pos.x == 3 && c.pos.y == 0).teleporter = new PBCellPos { x = 0, y = 5 };
+            level.chess_board.cells.First(c => c.pos.x == 0 && c.pos.y == 5).birth_point = null;
+            ICellChip through = null;
+            Match3PlayTests.Run(() => level, () =>
+            {
+                through = LevelController.Inst.Level.ChessBoard.GetCell(3, 0).GetToppestChip();
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Match3PlayTests.Drag(new Position(2, 1), new Position(2, 0));
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State != GameStateMachine.eStateType.Wait, 100));
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Assert.Same(through, LevelController.Inst.Level.ChessBoard.GetCell(0, 5).GetToppestChip());
+            });
+        }
+
+        [Fact]
         public void TheHeavyHammerFromTheHudBreaksAWholeStack()
         {
             // A mailbox of grade 2 at (1, 1), jelly under the chip at (3, 3).
