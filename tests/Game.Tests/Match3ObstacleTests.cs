@@ -106,12 +106,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ACollectionChipIsCollectedWhereItLands()
+        public void ACollectionChipIsCollectedWhereItLandsAndALadybugMatchesWithItsColour()
         {
             // A donut over (0, 0), the board's collection point.
             var level = Put(Board(), 45, 0, false, (0, 1));
             level.chess_board.cells.First(c => c.pos.x == 0 && c.pos.y == 0).collection_point = true;
             Assert.Contains((0, 0, EChipType.CT_Collection), Swap(level, board => { }));
+            // A purple ladybug matches with purples (the board's setup may move it along the row).
+            Assert.Contains(Swap(Put(Board(), 36, 0, false, (0, 0)), board => { }), d => d.Item2 == 0 && d.Item3 == EChipType.CT_Recycle);
         }
         [Fact]
         public void AConveyorBeltMovesItsChipsOneCellAStep()
