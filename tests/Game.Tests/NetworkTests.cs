@@ -22,17 +22,22 @@ namespace Game.Tests
 {
     public class NetworkTests
     {
-        // The servers' stand-in on a free port with an empty store; NetworkModule pointed at it.
-        internal static Servers.GameServers Serve() => Serve(out _);
-
-        internal static Servers.GameServers Serve(out string dir)
+        static int FreePort()
         {
             var free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
+            return port;
+        }
+
+        // The servers' stand-in on a free port with an empty store; NetworkModule pointed at it.
+        internal static Servers.GameServers Serve() => Serve(out _);
+
+        internal static Servers.GameServers Serve(out string dir)
+        {
             dir = Path.Combine(Path.GetTempPath(), "srv-" + Guid.NewGuid().ToString("N"));
-            var server = new Servers.GameServers(dir, port);
+            var server = new Servers.GameServers(dir, FreePort());
             server.Start();
             NetworkModule.Instance.Init(server.Url + "login", server.Url + "game");
             return server;
@@ -118,18 +123,12 @@ namespace Game.Tests
             }
         }
 
-        static int FreePort()
-        {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            return port;
-        }
-
         // The expansion file's download tries and parsed config last a process: each start of a test gets its own.
         static void ForgetObbTries()
         {
+            // PlayerPrefs stay loaded from the process's first device: this device has no expansion file yet.
+            PlayerPrefs.DeleteKey("OBBInstalled");
+            PlayerPrefs.DeleteKey("downloading_obb");
             typeof(DownloadOBB).GetField("s_retryTimes", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
             typeof(DownloadOBB).GetField("_obbInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
@@ -274,27 +273,6 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void PendingAnalyticsRotateWhenForcedOrOver4KbAndNeverOverwriteALog()
-        {
-            var bi = FreshBi();
-            // Earlier logs named after this second and the next two stay as they are.
-            for (int i = 0; i < 3; i++) File.WriteAllText(BIHelper.LogPath + DateTime.Now.AddSeconds(i).ToString("yyyy-MM-dd-HH-mm-ss") + ".log", "old");
-            bi.LogLogin("gp");
-            bi.UploadBI(false);
-            Assert.True(File.Exists(Pending));
-            while (new FileInfo(Pending).Length <= BIHelper.MaxFileSize) bi.LogLogin("gp");
-            bi.UploadBI(false);
-            Assert.False(File.Exists(Pending));
-            bi.LogLogin("gp");
-            bi.UploadBI(true);
-            Assert.False(File.Exists(Pending));
-            var logs = Directory.GetFiles(BIHelper.LogPath, "*.log");
-            Assert.Equal(5, logs.Length);
-            Assert.Equal(3, logs.Count(f => File.ReadAllText(f) == "old"));
-            foreach (var f in logs) File.Delete(f);
-        }
-
         static void Upload(string account, PBPlayerProfile profile)
         {
             Login(account);
@@ -411,6 +389,27 @@ namespace Game.Tests
                 server.Stop();
                 TownTests.LeaveTown();
             }
+        }
+
+        [Fact]
+        public void PendingAnalyticsRotateWhenForcedOrOver4KbAndNeverOverwriteALog()
+        {
+            var bi = FreshBi();
+            // Earlier logs named after this second and the next two stay as they are.
+            for (int i = 0; i < 3; i++) File.WriteAllText(BIHelper.LogPath + DateTime.Now.AddSeconds(i).ToString("yyyy-MM-dd-HH-mm-ss") + ".log", "old");
+            bi.LogLogin("gp");
+            bi.UploadBI(false);
+            Assert.True(File.Exists(Pending));
+            while (new FileInfo(Pending).Length <= BIHelper.MaxFileSize) bi.LogLogin("gp");
+            bi.UploadBI(false);
+            Assert.False(File.Exists(Pending));
+            bi.LogLogin("gp");
+            bi.UploadBI(true);
+            Assert.False(File.Exists(Pending));
+            var logs = Directory.GetFiles(BIHelper.LogPath, "*.log");
+            Assert.Equal(5, logs.Length);
+            Assert.Equal(3, logs.Count(f => File.ReadAllText(f) == "old"));
+            foreach (var f in logs) File.Delete(f);
         }
 
         // A message the server refuses (stale token) or that never arrives (server gone) reports the error and never calls back.
