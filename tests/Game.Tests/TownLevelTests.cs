@@ -37,8 +37,16 @@ namespace Game.Tests
                 Match3PlayTests.Play(20);
                 Assert.True(Host.Program.Run(() => UIManager.instance.IsShow("LevelFinished") && GameObject.Find("Canvas/Canvas2/LevelFinished/exit_btn") != null, 3000));
                 Btn("Canvas/Canvas2/LevelFinished/exit_btn").onClick.Invoke();
-                Assert.True(Host.Program.Run(() => Host.Scenes.AtTown() && !UIManager.instance.IsShow("LevelLoading"), 1000));
+                Vector2? staged = null;
+                Assert.True(Host.Program.Run(() =>
+                {
+                    var who = CharacterManager.instance.GetCharacter(101);
+                    if (staged == null && who != null && who.gameObject.activeSelf) staged = who.transform.position;
+                    return Host.Scenes.AtTown() && !UIManager.instance.IsShow("LevelLoading");
+                }, 1000));
                 Assert.Equal("2", GameObject.Find("Canvas/Canvas0/GameView/Anchor_BottomRight/btn_match3/Level").GetComponent<Text>().text);
+                // Back from a level, the town stages its characters by PBInitCharacterConfig's back config: 101 at nav point 2.
+                Assert.Equal((Vector2)NavigationPointManager.GetInstance().GetNavPoint(2).position, staged);
             }
             finally
             {
