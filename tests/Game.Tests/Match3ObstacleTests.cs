@@ -147,6 +147,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASnailWhoseChipIsMatchedMovesAlongItsCarpetToItsEnd()
+        {
+            // A carpet from (0, 0) up to its end at (0, count - 1), the snail on its start: one step, or one step onto the end.
+            PBLevelSetting Carpet(int count)
+            {
+                var level = Board();
+                for (int i = 0; i < count; i++)
+                    level.chess_board.cells.First(c => c.pos.x == 0 && c.pos.y == i).cell_layer.Add(new PBCellLayer { chip_id = 42, group_info = new PBGroupInfo { group = 1, index = i, count = count } });
+                return Put(Put(level, 43, 0, true, (0, count - 1)), 41, 0, true, (0, 0));
+            }
+            Swap(Carpet(3), board => Assert.NotNull(board.GetCell(0, 1).GetChip(EChipType.CT_RedCarpet)));
+            Assert.Contains((0, 1, EChipType.CT_RedCarpet), Swap(Carpet(2), board => Assert.Equal(0u, board.GetChipCount(EChipType.CT_RedCarpet))));
+        }
+
+        [Fact]
         public void TheHeavyHammerFromTheHudBreaksAWholeStack()
         {
             // A mailbox of grade 2 at (1, 1), jelly under the chip at (3, 3).
