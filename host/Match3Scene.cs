@@ -13,6 +13,7 @@ namespace Host
         {
             if (UnityEngine.EventSystems.EventSystem.current == null) new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
             new GameObject("GeneralInput").AddComponent<SelbeRix.Match3.Display.GeneralInput>();
+            new GameObject("Match3TutorialManager").AddComponent<SelbeRix.Match3.Tutorial.Match3TutorialManager>();
             var root = new GameObject("Match3Game");
             root.SetActive(false);
             var cam = new GameObject("Camera").AddComponent<Camera>();

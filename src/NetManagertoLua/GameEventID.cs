@@ -30,7 +30,7 @@ namespace NetManagertoLua
         E_Offer_SetTexture = 1114,
 
         E_Game_AddStep_Select = 3000,
-        E_Game_LevelUseStep = 3002,
+        E_Game_LevelUseStep = 1103,
         E_Game_LevelFinishCameraPreview = 3003,
         E_Match3_LevelStart = 3004,
 

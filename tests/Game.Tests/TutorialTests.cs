@@ -42,5 +42,35 @@ namespace Game.Tests
                 QuestTests.Leave();
             }
         }
+
+        // Level 1 starts with its tutorial (PBTutorial level_1): input only on the two chips it shows; swapping them uses
+        // the level's first step and ends the tutorial, and the board takes input on every cell again.
+        [Fact]
+        public void FirstLevelTutorialShowsTheFirstSwap()
+        {
+            try
+            {
+                QuestTests.Town();
+                QuestTests.Click("Canvas/Canvas0/GameView/Anchor_BottomRight/btn_match3");
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas2/LevelPreview/bg/BtnStart") != null, 300));
+                QuestTests.Click("Canvas/Canvas2/LevelPreview/bg/BtnStart");
+                Assert.True(Host.Program.Run(() => QuestTests.Text(Dialog) == "Swap two chips to make a row of three.", 2000));
+                var board = SelbeRix.Match3.LevelController.Inst.Level.ChessBoard;
+                Assert.True(Host.Program.Run(() => board.UseOnlyEnableInputCell && board.DisableInput
+                    && SelbeRix.Match3.FSMManager.Inst.GameStateMachine.GetCurrentStateType() == SelbeRix.Match3.GameStateMachine.eStateType.Wait, 2000));
+                // A swap elsewhere is refused.
+                Match3PlayTests.Drag(new SelbeRix.Match3.Position(0, 0), new SelbeRix.Match3.Position(1, 0));
+                Host.Program.Run(() => false, 30);
+                Assert.Equal(20, SelbeRix.Match3.LevelController.Inst.Level.LevelGoal.LeftSteps);
+                Match3PlayTests.Drag(new SelbeRix.Match3.Position(2, 0), new SelbeRix.Match3.Position(2, 1));
+                Assert.True(Host.Program.Run(() => MonoBehaviourSingleton<TutorialManager>.instance.Data == null, 300));
+                Assert.Equal(19, SelbeRix.Match3.LevelController.Inst.Level.LevelGoal.LeftSteps);
+                Assert.False(board.UseOnlyEnableInputCell || board.DisableInput);
+            }
+            finally
+            {
+                QuestTests.Leave();
+            }
+        }
     }
 }
