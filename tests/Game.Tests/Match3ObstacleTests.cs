@@ -106,13 +106,46 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ACollectionChipIsCollectedWhereItLands()
+        public void ACollectionChipIsCollectedWhereItLandsAndALadybugMatchesWithItsColour()
         {
             // A donut over (0, 0), the board's collection point.
             var level = Put(Board(), 45, 0, false, (0, 1));
             level.chess_board.cells.First(c => c.pos.x == 0 && c.pos.y == 0).collection_point = true;
             Assert.Contains((0, 0, EChipType.CT_Collection), Swap(level, board => { }));
+            // A purple ladybug matches with purples (the board's setup may move it along the row).
+            Assert.Contains(Swap(Put(Board(), 36, 0, false, (0, 0)), board => { }), d => d.Item2 == 0 && d.Item3 == EChipType.CT_Recycle);
         }
+        [Fact]
+        public void AConveyorBeltMovesItsChipsOneCellAStep()
+        {
+            // A belt from (5, 3) up to (5, 5), its end joined to its start.
+            var level = Board();
+            for (int i = 0; i < 3; i++)
+                level.chess_board.cells.First(c => c.pos.x == 5 && c.pos.y == 3 + i).cell_layer.Add(new PBCellLayer { chip_id = 40, group_info = new PBGroupInfo { group = 1, index = i } });
+            uint[] before = null;
+            Match3PlayTests.Run(() => level, () => before = Enumerable.Range(3, 3).Select(y => LevelController.Inst.Level.ChessBoard.GetCell(5, y).GetToppestChip().ChipId).ToArray());
+            Swap(level, board => Assert.Equal(new[] { before[2], before[0], before[1] }, Enumerable.Range(3, 3).Select(y => board.GetCell(5, y).GetToppestChip().ChipId)));
+        }
+
+        [Fact]
+        public void APortalPassesItsChipToTheTopOfAnotherColumn()
+        {
+            // A portal under (3, 0) leads to (0, 5), which has no birth point of its own.
+            var level = Board();
+            level.chess_board.cells.First(c => c.pos.x == 3 && c.pos.y == 0).teleporter = new PBCellPos { x = 0, y = 5 };
+            level.chess_board.cells.First(c => c.pos.x == 0 && c.pos.y == 5).birth_point = null;
+            ICellChip through = null;
+            Match3PlayTests.Run(() => level, () =>
+            {
+                through = LevelController.Inst.Level.ChessBoard.GetCell(3, 0).GetToppestChip();
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Match3PlayTests.Drag(new Position(2, 1), new Position(2, 0));
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State != GameStateMachine.eStateType.Wait, 100));
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Assert.Same(through, LevelController.Inst.Level.ChessBoard.GetCell(0, 5).GetToppestChip());
+            });
+        }
+
         [Fact]
         public void TheHeavyHammerFromTheHudBreaksAWholeStack()
         {

@@ -22,17 +22,22 @@ namespace Game.Tests
 {
     public class NetworkTests
     {
-        // The servers' stand-in on a free port with an empty store; NetworkModule pointed at it.
-        internal static Servers.GameServers Serve() => Serve(out _);
-
-        internal static Servers.GameServers Serve(out string dir)
+        static int FreePort()
         {
             var free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
+            return port;
+        }
+
+        // The servers' stand-in on a free port with an empty store; NetworkModule pointed at it.
+        internal static Servers.GameServers Serve() => Serve(out _);
+
+        internal static Servers.GameServers Serve(out string dir)
+        {
             dir = Path.Combine(Path.GetTempPath(), "srv-" + Guid.NewGuid().ToString("N"));
-            var server = new Servers.GameServers(dir, port);
+            var server = new Servers.GameServers(dir, FreePort());
             server.Start();
             NetworkModule.Instance.Init(server.Url + "login", server.Url + "game");
             return server;
@@ -62,10 +67,13 @@ namespace Game.Tests
             try
             {
                 Login("mailplayer");
-                Login("friendone");
-                bool asked = false;
-                NetworkModule.Instance.ReqFriendOp(EFriendOpType.FOT_Add, new() { "mailplayer" }, r => asked = true);
-                Assert.True(Headless.RunUntil(() => asked, 300));
+                foreach (var asker in new[] { "friendone", "friendtwo" })
+                {
+                    Login(asker);
+                    bool asked = false;
+                    NetworkModule.Instance.ReqFriendOp(EFriendOpType.FOT_Add, new() { "mailplayer" }, r => asked = true);
+                    Assert.True(Headless.RunUntil(() => asked, 300));
+                }
                 Login("mailplayer");
                 uint now = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                 server.SendMail("mailplayer", new PBMailData { mail_ID = "life", type = EMailType.MT_EnergySend, user_name = "Ann", end_time = now + 7200 });
@@ -74,11 +82,11 @@ namespace Game.Tests
 
                 TownTests.EnterTown(p => { p.account.user_id = "mailplayer"; p.current_level_no = 3; p.balance.heart = 1; p.balance.gold_coin = 100; });
                 var count = Until(() => GameObject.Find("Canvas/Canvas0/GameView/Anchor_MiddleRight/Mail_Button/Count_RawImage"));
-                Assert.Equal("4", count.GetComponentInChildren<Text>().text);
+                Assert.Equal("5", count.GetComponentInChildren<Text>().text);
                 var button = count.transform.parent.gameObject;
                 PointerInput.Click(button);
                 Assert.True(Headless.RunUntil(() => UIManager.instance.GetUI<UIMail>("UIMail")?.State == eUIState.Opened, 300));
-                Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<UIMailCell>().Length);
+                Assert.Equal(5, UnityEngine.Object.FindObjectsOfType<UIMailCell>().Length);
 
                 var balance = LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic;
                 PointerInput.Click(Cell("life").transform.Find("Common/Event").gameObject);
@@ -93,19 +101,20 @@ namespace Game.Tests
                 Until(() => GameObject.Find("Canvas/Canvas2/MessageBox"));
                 Assert.Null(Cell("old"));
                 Assert.Equal(150, balance.GetMoney(ECurrencyXType.Currency_Coin));
+                // One friend request accepted, the other ignored (deleted).
                 PointerInput.Click(Cell(null).transform.Find("Common/Event").gameObject);
+                Assert.True(Headless.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UIMailCell>().Length == 1, 300));
+                PointerInput.Click(Cell(null).transform.Find("Common/Event1").gameObject);
                 Assert.True(Headless.RunUntil(() => Cell(null) == null, 300));
 
                 PBFriendOperatorResponse friends = null;
                 NetworkModule.Instance.ReqFriendOp(EFriendOpType.FOT_Ask, null, r => friends = r);
-                Assert.Equal("friendone", Until(() => friends).friend_datas.db_data.Single().friend.Single().user_id);
-                PBMailOperatorResponse box = null;
-                NetworkModule.Instance.ReqMailOperator(new PBMailOperatorRequest { type = EMailOperatorType.MOT_Ask }, r => box = r.DeserializeReceiveData<PBMailOperatorResponse>());
-                Assert.Empty(Until(() => box).mail_data);
-                Login("friendone");
-                NetworkModule.Instance.ReqMailOperator(new PBMailOperatorRequest { type = EMailOperatorType.MOT_Ask }, r => box = r.DeserializeReceiveData<PBMailOperatorResponse>());
-                Assert.True(Headless.RunUntil(() => box.mail_data.Count == 1, 300));
-                Assert.Equal(EMailType.MT_FriendAgreed, box.mail_data[0].type);
+                var friend = Until(() => friends).friend_datas.db_data.Single().friend.Single().user_id;
+                Assert.Empty(Mails(EMailOperatorType.MOT_Ask).mail_data);
+                Login(friend);
+                Assert.Equal(EMailType.MT_FriendAgreed, Mails(EMailOperatorType.MOT_Ask).mail_data.Single().type);
+                Login(friend == "friendone" ? "friendtwo" : "friendone");
+                Assert.Empty(Mails(EMailOperatorType.MOT_Ask).mail_data);
             }
             finally
             {
@@ -114,18 +123,12 @@ namespace Game.Tests
             }
         }
 
-        static int FreePort()
-        {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            return port;
-        }
-
         // The expansion file's download tries and parsed config last a process: each start of a test gets its own.
         static void ForgetObbTries()
         {
+            // PlayerPrefs stay loaded from the process's first device: this device has no expansion file yet.
+            PlayerPrefs.DeleteKey("OBBInstalled");
+            PlayerPrefs.DeleteKey("downloading_obb");
             typeof(DownloadOBB).GetField("s_retryTimes", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
             typeof(DownloadOBB).GetField("_obbInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
@@ -270,27 +273,6 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void PendingAnalyticsRotateWhenForcedOrOver4KbAndNeverOverwriteALog()
-        {
-            var bi = FreshBi();
-            // Earlier logs named after this second and the next two stay as they are.
-            for (int i = 0; i < 3; i++) File.WriteAllText(BIHelper.LogPath + DateTime.Now.AddSeconds(i).ToString("yyyy-MM-dd-HH-mm-ss") + ".log", "old");
-            bi.LogLogin("gp");
-            bi.UploadBI(false);
-            Assert.True(File.Exists(Pending));
-            while (new FileInfo(Pending).Length <= BIHelper.MaxFileSize) bi.LogLogin("gp");
-            bi.UploadBI(false);
-            Assert.False(File.Exists(Pending));
-            bi.LogLogin("gp");
-            bi.UploadBI(true);
-            Assert.False(File.Exists(Pending));
-            var logs = Directory.GetFiles(BIHelper.LogPath, "*.log");
-            Assert.Equal(5, logs.Length);
-            Assert.Equal(3, logs.Count(f => File.ReadAllText(f) == "old"));
-            foreach (var f in logs) File.Delete(f);
-        }
-
         static void Upload(string account, PBPlayerProfile profile)
         {
             Login(account);
@@ -407,6 +389,27 @@ namespace Game.Tests
                 server.Stop();
                 TownTests.LeaveTown();
             }
+        }
+
+        [Fact]
+        public void PendingAnalyticsRotateWhenForcedOrOver4KbAndNeverOverwriteALog()
+        {
+            var bi = FreshBi();
+            // Earlier logs named after this second and the next two stay as they are.
+            for (int i = 0; i < 3; i++) File.WriteAllText(BIHelper.LogPath + DateTime.Now.AddSeconds(i).ToString("yyyy-MM-dd-HH-mm-ss") + ".log", "old");
+            bi.LogLogin("gp");
+            bi.UploadBI(false);
+            Assert.True(File.Exists(Pending));
+            while (new FileInfo(Pending).Length <= BIHelper.MaxFileSize) bi.LogLogin("gp");
+            bi.UploadBI(false);
+            Assert.False(File.Exists(Pending));
+            bi.LogLogin("gp");
+            bi.UploadBI(true);
+            Assert.False(File.Exists(Pending));
+            var logs = Directory.GetFiles(BIHelper.LogPath, "*.log");
+            Assert.Equal(5, logs.Length);
+            Assert.Equal(3, logs.Count(f => File.ReadAllText(f) == "old"));
+            foreach (var f in logs) File.Delete(f);
         }
 
         // A message the server refuses (stale token) or that never arrives (server gone) reports the error and never calls back.
