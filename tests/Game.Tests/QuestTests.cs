@@ -172,7 +172,7 @@ namespace Game.Tests
                 Assert.Equal("Meet the mayor", Text(Row + "desc"));
                 Assert.Equal("1", Text(Row + "btn_start/stars"));
                 Assert.NotNull(GameObject.Find(Row + "btn_start"));
-                Assert.Single(Object.FindObjectsOfType<TaskScrollElement>().Where(e => e.gameObject.activeInHierarchy));
+                Assert.Single(Object.FindObjectsOfType<TaskScrollElement>(), e => e.gameObject.activeInHierarchy);
             }
             finally
             {
