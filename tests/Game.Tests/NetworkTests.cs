@@ -105,7 +105,12 @@ namespace Game.Tests
                 PointerInput.Click(Cell(null).transform.Find("Common/Event").gameObject);
                 Assert.True(Headless.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UIMailCell>().Length == 1, 300));
                 PointerInput.Click(Cell(null).transform.Find("Common/Event1").gameObject);
-                Assert.True(Headless.RunUntil(() => Cell(null) == null, 300));
+                Assert.True(Headless.RunUntil(() => Cell(null) == null && GameObject.Find(button.name) == null, 300));
+                // A mail sent later turns up at the next poll, 60 s on.
+                server.SendMail("mailplayer", new PBMailData { mail_ID = "news", type = EMailType.MT_System });
+                Headless.Step(1500);
+                Assert.True(Headless.RunUntil(() => { Thread.Sleep(1); return GameObject.Find(button.name) != null; }, 600));
+                Mails(EMailOperatorType.MOT_Del, "news");
 
                 PBFriendOperatorResponse friends = null;
                 NetworkModule.Instance.ReqFriendOp(EFriendOpType.FOT_Ask, null, r => friends = r);
