@@ -25,6 +25,7 @@ namespace Game.Tests
             while (!Directory.Exists(Path.Combine(repo, "Assets", "Resources"))) repo = Path.GetDirectoryName(repo.TrimEnd('/'));
             Headless.dataPath = Path.Combine(repo, "Assets");
             AppManifest.GetInstance().LoadInfo();
+            _ = SelbeRix.BI.BIHelper.LogPath; // taken on first use: the run's device folder, not this temporary one
             // The game keeps its folders in statics taken from the first run: these are set here and put back.
             var saved = (Headless.persistentDataPath, AssetPathDefine.CachedBundlePath, AssetPathDefine.ArchivesPath, AssetPathDefine.DataPath, PlayerDataManager.PlayerProfileFilePath, PlayerDataManager.PlayerProfileABFilePath, PlayerDataManager.m_PlayerProfileCache);
             var dir = Path.Combine(Path.GetTempPath(), "m3-" + Guid.NewGuid().ToString("N"));
