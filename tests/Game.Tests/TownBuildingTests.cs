@@ -1,6 +1,5 @@
 using System.Linq;
 using SelbeRix;
-using SelbeRix.Common.ClientEvents;
 using SelbeRix.Config;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -103,30 +102,28 @@ namespace Game.Tests
             }, p => p.balance.dye = 30);
         }
 
+        // The shop 1003 (status 5 at (18,15)) takes 5 seconds to build.
         [Fact]
-        public void QuestBuildsTheHouseOnATimerUntilItsCompleteButton()
+        public void QuestBuildsTheShopOnATimerUntilItsCompleteButton()
         {
             Town(() =>
             {
-                int finished = -1;
-                ClientEventManager.instance.RegisterEvent(4008, e => finished = e.GetParameter<int>(0));
                 var timer = UIManager.GetInstance().GetUI<UIBuildingTimer>("p_timerPanel");
                 var panel = timer._timerPanels[0].transform;
-                // NewBuilding's event: task 77 builds the house, started 58 of its 60 seconds ago.
-                int now = (int)TimeHelper.ConvertTimeToTimestampAsLocal(System.DateTime.Now);
-                ClientEventManager.instance.PushEvent(NetManagertoLua.GameEventID.E_Task_Building, true, 0, new object[] { 77, 1001, now - 58 });
-                Headless.Step(2);
-                Assert.True(panel.gameObject.activeSelf && panel.Find("Timer").gameObject.activeSelf);
-                Assert.Equal(60, panel.Find("Timer/Slider_Timer").GetComponent<Slider>().maxValue);
-                Assert.True(Host.Program.Run(() => panel.Find("Complete").gameObject.activeSelf, 120));
+                var step = Quest("{\"type\": \"NewBuilding\", \"_buildId\": 1003}", 77);
+                // The step puts the shop on the map and the timer over it, counting the 5 seconds.
+                Assert.True(Host.Program.Run(() => panel.gameObject.activeSelf, 120));
+                Assert.Same(BuildingManager.instance.GetNormalBuilding(1003)[0].gameObject, Grid[I(18, 15)].GetProxy(EMapGridLayer.ML_Building).gameObject);
+                Assert.Equal(EBuildingState.BS_Building, Buildings.GetBuildingState(1003));
+                Assert.Equal(5, panel.Find("Timer/Slider_Timer").GetComponent<Slider>().maxValue);
+                Assert.True(panel.Find("Timer").gameObject.activeSelf);
+                Assert.True(Host.Program.Run(() => panel.Find("Complete").gameObject.activeSelf, 200));
                 PointerInput.Click(panel.Find("Complete").gameObject);
-                Assert.Equal(77, finished);
-                // What NewBuilding does on that event: the timer closes and the house is done.
-                timer.CloseTimerPanel(1001);
-                BuildingManager.instance.CompleteBuildingConstruct(1001);
+                // Its complete button finishes the step: the timer closes and the shop is done.
+                Assert.True(Host.Program.Run(() => step.ExecutionStatus == BehaviorDesigner.Runtime.Tasks.TaskStatus.Success, 30));
                 Assert.False(panel.gameObject.activeSelf);
-                Assert.Equal(EBuildingState.BS_Done, Buildings.GetBuildingState(1001));
-            }, p => p.building_datas.Single(b => b.building_id == 1001).building_state = EBuildingState.BS_Building);
+                Assert.Equal(EBuildingState.BS_Done, Buildings.GetBuildingState(1003));
+            });
         }
     }
 }

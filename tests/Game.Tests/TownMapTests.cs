@@ -129,11 +129,17 @@ namespace Game.Tests
             });
         }
 
-        // A quest's step as its story tree runs it: one task node, until it succeeds.
-        static void Step(string node)
+        // A quest's step as its story tree runs it: one task node of task taskId.
+        internal static BehaviorDesigner.Runtime.BehaviorTree Quest(string node, int taskId = 0)
         {
             var bt = new GameObject("step").AddComponent<BehaviorDesigner.Runtime.BehaviorTree>();
-            bt.tree = "{\"root\": " + node + "}";
+            bt.tree = "{\"variables\": [{\"name\": \"taskId\", \"type\": \"SharedInt\", \"value\": " + taskId + "}], \"root\": " + node + "}";
+            return bt;
+        }
+
+        static void Step(string node)
+        {
+            var bt = Quest(node);
             Assert.True(Host.Program.Run(() => bt.ExecutionStatus == BehaviorDesigner.Runtime.Tasks.TaskStatus.Success, 600));
         }
 
