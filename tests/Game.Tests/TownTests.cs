@@ -33,6 +33,7 @@ namespace Game.Tests
         internal static void EnterTown(Action<SelbeRix.Config.PBPlayerProfile> player)
         {
             Headless.Reset();
+            ForgetMap();
             var assets = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../Assets"));
             Headless.dataPath = assets;
             Headless.persistentDataPath = TestFolders.Device;
@@ -61,7 +62,12 @@ namespace Game.Tests
             File.Delete(PlayerDataManager.PlayerProfileABFilePath);
             PlayerDataManager.m_PlayerProfileCache = null;
             LogicSingleton<PlayerLogic>.ReleaseInstance();
-            // The map the game keeps for the process and its cache file belong to this player too.
+            ForgetMap();
+        }
+
+        // The map the game keeps for its process (MapManager lives on with it) and the map's cache file belong to one player.
+        static void ForgetMap()
+        {
             typeof(MapManager).GetField("_cachedMap", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             File.Delete(MapManager.GetCachedFilePath(MapManager.DefaultMapId));
         }
