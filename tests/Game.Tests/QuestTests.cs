@@ -115,7 +115,7 @@ namespace Game.Tests
                 Assert.Equal(ETaskXState.TS_Began, Record(2002).task_state);
 
                 SuperScrollView.ClickEventListener.Get(GameObject.Find("Canvas/Canvas3/UIMilestoneComplete/tap")).OnPointerClick(null);
-                Assert.True(Host.Program.Run(() => Text(Row + "desc") == "Name the main road", 300));
+                Assert.True(Host.Program.Run(() => Text(Row + "desc") == "Sign for the square", 300));
             }
             finally
             {
@@ -155,6 +155,51 @@ namespace Game.Tests
             }
             finally
             {
+                Leave();
+            }
+        }
+
+        // The second quest's story (TaskEvents/102): a conversation, the clouds over the square cleared, the player's name
+        // entered, the square's permit signed, a celebration.
+        [Fact]
+        public void SecondStoryClearsTheCloudsNamesThePlayerAndSignsThePermit()
+        {
+            try
+            {
+                Town(2);
+                var tasks = LogicSingleton<PlayerLogic>.GetInstance().TaskLogic;
+                tasks.OpenTaskSubMission(2001);
+                tasks.SubTaskCompleted(new SelbeRix.Common.ClientEvents.ClientEvent(0, new object[] { 2001, 101 }));
+                tasks.DispatchTriggerEvent(new PBEventTrigger { event_code = ETriggerEvent.Event_TaskConfirmReward, relate_id = 2001, amount = 1 });
+                Assert.NotEmpty(Object.FindObjectsOfType<Cloud>());
+                Assert.True(tasks.OpenTaskSubMission(2002));
+                Assert.True(Host.Program.Run(() => Shown(Talk + "next"), 300));
+                TalkOn();
+                const string name = "Canvas/Canvas2/p_namePanel/panel/";
+                Assert.True(Host.Program.Run(() => Shown(name + "confirm"), 600));
+                Assert.Empty(Object.FindObjectsOfType<Cloud>());
+                GameObject.Find(name + "input").GetComponent<InputField>().text = "Alice";
+                Click(name + "confirm");
+                const string sign = "Canvas/Canvas2/p_permitPanel/sign/", permit = "Canvas/Canvas2/p_permitPanel/permit/";
+                Assert.True(Host.Program.Run(() => UIManager.instance.IsShow("p_permitPanel"), 300));
+                UIManager.instance.GetUI<UIPermit>("p_permitPanel").openSign.onClick.Invoke();
+                Assert.True(Host.Program.Run(() => Shown(sign + "scroll/content/pad"), 30));
+                var pad = GameObject.Find(sign + "scroll/content/pad");
+                Headless.Step();
+                Vector2 at = GameObject.Find("GuiCamera").GetComponent<Camera>().WorldToScreenPoint(pad.transform.position);
+                UnityEngine.EventSystems.PointerInput.DragAcross(pad, at - new Vector2(10, 5), at + new Vector2(10, 5));
+                Click(sign + "confirm");
+                Assert.True(Host.Program.Run(() => Shown(permit + "close"), 60));
+                Click(permit + "close");
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas3/p_celebratePanel/bg/continue")?.GetComponent<Button>().interactable == true, 600));
+                Click("Canvas/Canvas3/p_celebratePanel/bg/continue");
+                Assert.True(Host.Program.Run(() => Record(2002).current_step.step_state == ETaskStepState.Step_ConfirmReward, 300));
+                Assert.Equal("Alice", LogicSingleton<PlayerLogic>.GetInstance().PlayerData.player_name);
+                Assert.NotNull(LogicSingleton<PlayerLogic>.GetInstance().MapLogic.GetPermitData(1));
+            }
+            finally
+            {
+                System.IO.File.Delete(AssetPathDefine.ArchivesPath + "/signature/1.png");
                 Leave();
             }
         }
