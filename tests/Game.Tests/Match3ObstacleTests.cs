@@ -48,7 +48,15 @@ namespace Game.Tests
         {
             // Jelly under (0, 0); leaves over a gnome under (1, 0).
             var level = Put(Put(Put(Board(), 30, 0, true, (0, 0)), 32, 0, true, (1, 0)), 33, 0, true, (1, 0));
-            var destroyed = Swap(level, board => Assert.Equal(0u, board.GetChipCount(EChipType.CT_Jelly) + board.GetChipCount(EChipType.CT_Gnomes)));
+            // Goals: two jellies (one is on the board) and the gnome.
+            level.level_goal.collections[0].chip_id = 30;
+            level.level_goal.collections[0].number = 2;
+            level.level_goal.collections.Add(new PBCollection { chip_id = 33, number = 1 });
+            var destroyed = Swap(level, board =>
+            {
+                Assert.Equal(0u, board.GetChipCount(EChipType.CT_Jelly) + board.GetChipCount(EChipType.CT_Gnomes));
+                Assert.Equal((1u, 0u), (LevelController.Inst.Level.LevelGoal.LeftCollectCount(30), LevelController.Inst.Level.LevelGoal.LeftCollectCount(33)));
+            });
             Assert.Contains((0, 0, EChipType.CT_Jelly), destroyed);
             Assert.Contains((1, 0, EChipType.CT_Leaves), destroyed);
             Assert.Contains((1, 0, EChipType.CT_Gnomes), destroyed);
