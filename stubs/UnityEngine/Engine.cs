@@ -161,12 +161,15 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static Dictionary<string, object> data;
+        static string loadedFrom;
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
+        // Read again when the device's folder changes (the host or a test starting another device).
         static Dictionary<string, object> D
         {
             get
             {
-                if (data != null) return data;
+                if (data != null && loadedFrom == FilePath) return data;
+                loadedFrom = FilePath;
                 data = new Dictionary<string, object>();
                 if (File.Exists(FilePath))
                     foreach (var line in File.ReadAllLines(FilePath))
@@ -193,7 +196,6 @@ namespace UnityEngine
             File.WriteAllLines(FilePath, D.Select(kv => Uri.EscapeDataString(kv.Key) + "\t" + (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" +
                 Uri.EscapeDataString(kv.Value is float f ? f.ToString("R", System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString())));
         }
-        internal static void Reload() => data = null;
     }
 
     public struct LayerMask

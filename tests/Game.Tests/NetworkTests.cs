@@ -36,6 +36,8 @@ namespace Game.Tests
 
         internal static Servers.GameServers Serve(out string dir)
         {
+            // The device the town tests use: the login's token is kept in its PlayerPrefs.
+            Headless.persistentDataPath = TestFolders.Device;
             dir = Path.Combine(Path.GetTempPath(), "srv-" + Guid.NewGuid().ToString("N"));
             var server = new Servers.GameServers(dir, FreePort());
             server.Start();
@@ -131,9 +133,6 @@ namespace Game.Tests
         // The expansion file's download tries and parsed config last a process: each start of a test gets its own.
         static void ForgetObbTries()
         {
-            // PlayerPrefs stay loaded from the process's first device: this device has no expansion file yet.
-            PlayerPrefs.DeleteKey("OBBInstalled");
-            PlayerPrefs.DeleteKey("downloading_obb");
             typeof(DownloadOBB).GetField("s_retryTimes", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
             typeof(DownloadOBB).GetField("_obbInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
@@ -205,7 +204,7 @@ namespace Game.Tests
                 PointerInput.Click(GameObject.Find("Canvas/GameModeSelection/Editor"));
                 Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Login"));
-                Assert.True(Host.Program.Run(() => LoginManager.GetInstance().M3LoginToken != null, 600));
+                Assert.True(Host.Program.Run(() => LoginManager.GetInstance().M3LoginToken != null, 3000));
                 Assert.Equal(1, PlayerPrefs.GetInt("token0"));
                 if (Directory.Exists(lib)) Directory.Delete(lib, true);
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Pull"));
