@@ -70,6 +70,7 @@ namespace Game.Tests
             TalkOn();
             Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas3/p_celebratePanel/bg/continue")?.GetComponent<Button>().interactable == true, 600));
             Assert.Equal((Vector2)NavigationPointManager.GetInstance().GetNavPoint(1).position, (Vector2)CameraController.camera.transform.position);
+            Assert.Equal("Thank you! The square shines again.", Text("Canvas/Canvas3/p_celebratePanel/bg/words"));
             Click("Canvas/Canvas3/p_celebratePanel/bg/continue");
             Assert.True(Host.Program.Run(() => Record(2001).current_step.step_state == ETaskStepState.Step_ConfirmReward, 300));
         }
