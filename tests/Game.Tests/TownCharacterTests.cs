@@ -8,7 +8,7 @@ using static Game.Tests.TownMapTests;
 namespace Game.Tests
 {
     // Character 101 (Character Graph): every 2 s on screen it walks to a nav point or plays an animation (50/50 of 101);
-    // its animations are Dance, and Jump once tapped twice within 3 s.
+    // its animations are Dance, and Jump once tapped twice within 3 s; a tap runs its tree TaskEvents/9101.
     public class TownCharacterTests
     {
         [Fact]
@@ -42,6 +42,29 @@ namespace Game.Tests
                 var at = who.transform.position;
                 Headless.Step(200);
                 Assert.Equal(at, who.transform.position);
+            });
+        }
+
+        [Fact]
+        public void TappingTheCharacterRunsItsTreeUntilItsEnd()
+        {
+            Town(() =>
+            {
+                var who = CharacterManager.instance.GetCharacter(101);
+                var animator = who.GetComponentInChildren<Animator>();
+                Vector2 at = Camera.main.WorldToScreenPoint(who.transform.position);
+                Finger(at, at, 1, who.gameObject);
+                // Its tap action is tree TaskEvents/9101 (jump, then wave); its end frees the character for idling again.
+                Assert.True(Host.Program.Run(() => who.UnderBT, 60));
+                Assert.Same(who, CharacterManager.instance.CurrentBTCharacter);
+                var seen = new HashSet<string>();
+                Assert.True(Host.Program.Run(() =>
+                {
+                    foreach (var a in new[] { "Jump", "Hello" }) if (animator.GetCurrentAnimatorStateInfo(0).IsName(a)) seen.Add(a);
+                    return !who.UnderBT;
+                }, 300));
+                Assert.Equal(new[] { "Hello", "Jump" }, seen.OrderBy(a => a));
+                Assert.Null(CharacterManager.instance.CurrentBTCharacter);
             });
         }
 

@@ -25,7 +25,8 @@ namespace Game.Tests
             try
             {
                 TownTests.EnterTown(p => { p.account.user_id = "townplayer"; player?.Invoke(p); });
-                // The town's panels LaunchGame preloads (GameManager.Initialize).
+                // The event system and the town's panels LaunchGame leaves (GameManager.Initialize preloads them).
+                new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
                 ResourcePreloadManager.instance.PreloadOnGameInitialize();
                 Host.Program.Run(() => Host.Scenes.AtTown() && MapManager.instance.State == MapManager.eInitState.LoadFinished, 900);
                 Assert.Equal((true, MapManager.eInitState.LoadFinished), (Host.Scenes.AtTown(), MapManager.instance.State));
