@@ -160,6 +160,48 @@ namespace Game.Tests
             }
         }
 
+        // Quest 2001 done (its story told, its reward confirmed) and 2002's star paid, by the task logic as the panel does it.
+        internal static void FirstQuestDoneSecondTold()
+        {
+            var tasks = LogicSingleton<PlayerLogic>.GetInstance().TaskLogic;
+            tasks.OpenTaskSubMission(2001);
+            Assert.True(Host.Program.Run(() => Shown(Talk + "next"), 300));
+            FinishFirstStory();
+            tasks.DispatchTriggerEvent(new PBEventTrigger { event_code = ETriggerEvent.Event_TaskConfirmReward, relate_id = 2001, amount = 1 });
+            Assert.True(tasks.OpenTaskSubMission(2002));
+        }
+
+        // Confirming the last quest completes the milestone: its last step's coins (UIMilestoneComplete), then the blueprint of
+        // the square (area 1) fills in its item, and the task panel has no quest left.
+        [Fact]
+        public void LastQuestCompletesTheMilestoneAndFillsItsBlueprint()
+        {
+            try
+            {
+                Town(2);
+                FirstQuestDoneSecondTold();
+                var tasks = LogicSingleton<PlayerLogic>.GetInstance().TaskLogic;
+                tasks.SubTaskCompleted(new SelbeRix.Common.ClientEvents.ClientEvent(0, new object[] { 2002, 102 }));
+                OpenTasks();
+                Assert.True(Host.Program.Run(() => Shown(Row + "btn_finish"), 60));
+                Click(Row + "btn_finish");
+                Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas3/UIMilestoneComplete/reward"), 300));
+                Assert.Equal("200", Text("Canvas/Canvas3/UIMilestoneComplete/reward/count"));
+                Assert.Equal(ETaskXState.TS_Completed, Record(1000).task_state);
+                Assert.Equal(new[] { "1" }, LogicSingleton<PlayerLogic>.GetInstance().MapLogic.GetBluePrintFillItems(1));
+
+                SuperScrollView.ClickEventListener.Get(GameObject.Find("Canvas/Canvas3/UIMilestoneComplete/tap")).OnPointerClick(null);
+                Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas2/p_bluePrintPanel/close"), 300));
+                Assert.Equal("Square", Text("Canvas/Canvas2/p_bluePrintPanel/scroll/content/area(Clone)/title"));
+                Click("Canvas/Canvas2/p_bluePrintPanel/close");
+                Assert.True(Host.Program.Run(() => Shown(Panel + "panel_Task/comingsoon"), 300));
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
         // The second quest's story (TaskEvents/102): a conversation, the clouds over the square cleared, the player's name
         // entered, the square's permit signed, a celebration.
         [Fact]
@@ -168,12 +210,8 @@ namespace Game.Tests
             try
             {
                 Town(2);
-                var tasks = LogicSingleton<PlayerLogic>.GetInstance().TaskLogic;
-                tasks.OpenTaskSubMission(2001);
-                tasks.SubTaskCompleted(new SelbeRix.Common.ClientEvents.ClientEvent(0, new object[] { 2001, 101 }));
-                tasks.DispatchTriggerEvent(new PBEventTrigger { event_code = ETriggerEvent.Event_TaskConfirmReward, relate_id = 2001, amount = 1 });
                 Assert.NotEmpty(Object.FindObjectsOfType<Cloud>());
-                Assert.True(tasks.OpenTaskSubMission(2002));
+                FirstQuestDoneSecondTold();
                 Assert.True(Host.Program.Run(() => Shown(Talk + "next"), 300));
                 TalkOn();
                 const string name = "Canvas/Canvas2/p_namePanel/panel/";
