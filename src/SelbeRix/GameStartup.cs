@@ -63,6 +63,8 @@ namespace SelbeRix
 
         public void OnClickMatch3EditorMode()
         {
+            // The editor reads app_root's addresses too, and may be chosen before the install's end loads them.
+            LogicSingleton<SelbeRix.Common.AppManifest>.GetInstance().LoadInfo();
             SceneManager.LoadScene("LaunchEditor");
         }
     }
