@@ -12,7 +12,7 @@ namespace UnityEngine.EventSystems
         public static void Enter(GameObject go, Vector2 position = default)
         {
             if (over == go) return;
-            var data = new PointerEventData(EventSystem.current) { position = position, pointerEnter = go };
+            var data = new PointerEventData(EventSystem.current) { position = position, pointerEnter = go, pointerPress = press?.pointerPress }; // a held press enters with it
             for (var t = over != null ? over.transform : null; t != null; t = t.parent)
                 Execute<IPointerExitHandler>(t.gameObject, h => h.OnPointerExit(data));
             over = go;
