@@ -160,6 +160,78 @@ namespace Game.Tests
             }
         }
 
+        // Quest 2001 done (its story told, its reward confirmed) and 2002's star paid, by the task logic as the panel does it.
+        internal static void FirstQuestDoneSecondTold()
+        {
+            var tasks = LogicSingleton<PlayerLogic>.GetInstance().TaskLogic;
+            tasks.OpenTaskSubMission(2001);
+            Assert.True(Host.Program.Run(() => Shown(Talk + "next"), 300));
+            FinishFirstStory();
+            tasks.DispatchTriggerEvent(new PBEventTrigger { event_code = ETriggerEvent.Event_TaskConfirmReward, relate_id = 2001, amount = 1 });
+            Assert.True(tasks.OpenTaskSubMission(2002));
+        }
+
+        // Confirming the last quest completes the milestone: its last step's coins (UIMilestoneComplete), then the blueprint of
+        // the square (area 1) fills in its item, and the task panel has no quest left.
+        [Fact]
+        public void LastQuestCompletesTheMilestoneAndFillsItsBlueprint()
+        {
+            try
+            {
+                Town(2);
+                FirstQuestDoneSecondTold();
+                var tasks = LogicSingleton<PlayerLogic>.GetInstance().TaskLogic;
+                tasks.SubTaskCompleted(new SelbeRix.Common.ClientEvents.ClientEvent(0, new object[] { 2002, 102 }));
+                OpenTasks();
+                Assert.True(Host.Program.Run(() => Shown(Row + "btn_finish"), 60));
+                Click(Row + "btn_finish");
+                Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas3/UIMilestoneComplete/reward"), 300));
+                Assert.Equal("200", Text("Canvas/Canvas3/UIMilestoneComplete/reward/count"));
+                Assert.Equal(ETaskXState.TS_Completed, Record(1000).task_state);
+                Assert.Equal(new[] { "1" }, LogicSingleton<PlayerLogic>.GetInstance().MapLogic.GetBluePrintFillItems(1));
+
+                SuperScrollView.ClickEventListener.Get(GameObject.Find("Canvas/Canvas3/UIMilestoneComplete/tap")).OnPointerClick(null);
+                Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas2/p_bluePrintPanel/close"), 300));
+                Assert.Equal("Square", Text("Canvas/Canvas2/p_bluePrintPanel/scroll/content/area(Clone)/title"));
+                Click("Canvas/Canvas2/p_bluePrintPanel/close");
+                Assert.True(Host.Program.Run(() => Shown(Panel + "panel_Task/comingsoon"), 300));
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
+        // A finished public area, rewarded as PublicAreaElement does it: UIMilestoneComplete's tap opens the ribbon cutting, the
+        // transition names the park, a swipe across the ribbon cuts it, the fireworks lead to the park's conversation, whose end
+        // closes the panel.
+        [Fact]
+        public void RibbonCuttingOpensTheFinishedPark()
+        {
+            try
+            {
+                Town();
+                UIManager.GetInstance().OpenUI("UIMilestoneComplete", new UIMilestoneComplete.UIMilestoneCompleteData(
+                    UIMilestoneComplete.EContinueType.RibbonCutting, EItemType.Item_Coin, 100, string.Empty, 1, 0));
+                Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas3/UIMilestoneComplete/reward"), 300));
+                SuperScrollView.ClickEventListener.Get(GameObject.Find("Canvas/Canvas3/UIMilestoneComplete/tap")).OnPointerClick(null);
+                Assert.True(Host.Program.Run(() => Text("Canvas/Canvas3/p_transitionPanel/tips") == "Park is finished !", 120));
+                const string ribbon = "Canvas/Canvas2/p_ribbonCuttingPanel/";
+                Assert.True(Host.Program.Run(() => Shown(ribbon + "touch/left"), 300));
+                UnityEngine.EventSystems.PointerInput.Down(GameObject.Find(ribbon + "touch/left"));
+                UnityEngine.EventSystems.PointerInput.Enter(GameObject.Find(ribbon + "touch/right"));
+                UnityEngine.EventSystems.PointerInput.Up();
+                Assert.True(Host.Program.Run(() => Text(Talk + "actors/actor0/box/words") == "The park is open! Everyone will love it.", 300));
+                Assert.NotNull(GameObject.Find(ribbon + "firework"));
+                TalkOn();
+                Assert.True(Host.Program.Run(() => !UIManager.instance.IsShow("p_ribbonCuttingPanel"), 120));
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
         // The second quest's story (TaskEvents/102): a conversation, the clouds over the square cleared, the player's name
         // entered, the square's permit signed, a celebration.
         [Fact]
@@ -168,12 +240,8 @@ namespace Game.Tests
             try
             {
                 Town(2);
-                var tasks = LogicSingleton<PlayerLogic>.GetInstance().TaskLogic;
-                tasks.OpenTaskSubMission(2001);
-                tasks.SubTaskCompleted(new SelbeRix.Common.ClientEvents.ClientEvent(0, new object[] { 2001, 101 }));
-                tasks.DispatchTriggerEvent(new PBEventTrigger { event_code = ETriggerEvent.Event_TaskConfirmReward, relate_id = 2001, amount = 1 });
                 Assert.NotEmpty(Object.FindObjectsOfType<Cloud>());
-                Assert.True(tasks.OpenTaskSubMission(2002));
+                FirstQuestDoneSecondTold();
                 Assert.True(Host.Program.Run(() => Shown(Talk + "next"), 300));
                 TalkOn();
                 const string name = "Canvas/Canvas2/p_namePanel/panel/";
