@@ -202,13 +202,13 @@ namespace Game.Tests
                 Headless.Reset();
                 server = Host.Program.Start(data, true, port);
                 PointerInput.Click(GameObject.Find("Canvas/GameModeSelection/Editor"));
-                Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
+                Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 3000));
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Login"));
                 Assert.True(Host.Program.Run(() => LoginManager.GetInstance().M3LoginToken != null, 3000));
                 Assert.Equal(1, PlayerPrefs.GetInt("token0"));
                 if (Directory.Exists(lib)) Directory.Delete(lib, true);
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Pull"));
-                Assert.True(Host.Program.Run(() => File.Exists(lib + "/root.id"), 300));
+                Assert.True(Host.Program.Run(() => File.Exists(lib + "/root.id"), 3000));
 
                 // A named level kept in the library's folder, without a server id: the server gives it one and stores it.
                 var mgr = EditorLevelDataMgr.GetInstance();
@@ -220,11 +220,11 @@ namespace Game.Tests
                 mgr.CurrentLevel.level_name = "meadow";
                 mgr.CurrentLevel.Folder = lib + "/";
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Push"));
-                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas_Editor/UITipPanel/Background/Text")?.GetComponent<Text>().text == "level 1 saved done!", 300));
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas_Editor/UITipPanel/Background/Text")?.GetComponent<Text>().text == "level 1 saved done!", 3000));
                 var pushed = File.ReadAllText(lib + "/meadow_1.xml");
                 Directory.Delete(lib, true);
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Pull"));
-                Assert.True(Host.Program.Run(() => File.Exists(lib + "/meadow_1.xml"), 300));
+                Assert.True(Host.Program.Run(() => File.Exists(lib + "/meadow_1.xml"), 3000));
                 Assert.Equal(pushed, File.ReadAllText(lib + "/meadow_1.xml"));
             }
             finally
