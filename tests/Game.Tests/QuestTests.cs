@@ -172,7 +172,7 @@ namespace Game.Tests
         }
 
         // Confirming the last quest completes the milestone: its last step's coins (UIMilestoneComplete), then the blueprint of
-        // the square (area 1) fills in its item, and the task panel has no quest left.
+        // the square (area 1) fills in its item, and the next milestone's quest is listed.
         [Fact]
         public void LastQuestCompletesTheMilestoneAndFillsItsBlueprint()
         {
@@ -194,7 +194,8 @@ namespace Game.Tests
                 Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas2/p_bluePrintPanel/close"), 300));
                 Assert.Equal("Square", Text("Canvas/Canvas2/p_bluePrintPanel/scroll/content/area(Clone)/title"));
                 Click("Canvas/Canvas2/p_bluePrintPanel/close");
-                Assert.True(Host.Program.Run(() => Shown(Panel + "panel_Task/comingsoon"), 300));
+                Assert.True(Host.Program.Run(() => Text(Row + "desc") == "Furnish the park", 300));
+                Assert.Equal("Open the park", Text(Panel + "panel_Task/milestone/title"));
             }
             finally
             {

@@ -43,6 +43,45 @@ namespace Game.Tests
             }
         }
 
+        // The third quest's story (TaskEvents/103) teaches the park (PrepareTutorial with PBTutorial PublicEdit): the park
+        // button, the bench's bubble, a look; the tutorial's end lets the story end (FinishTutorial).
+        [Fact]
+        public void StoryTutorialTeachesFurnishingThePark()
+        {
+            try
+            {
+                QuestTests.Town(3);
+                new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+                SelbeRix.ResourcePreloadManager.instance.PreloadOnGameInitialize();
+                QuestTests.FirstQuestDoneSecondTold();
+                var tasks = LogicSingleton<PlayerLogic>.GetInstance().TaskLogic;
+                tasks.SubTaskCompleted(new SelbeRix.Common.ClientEvents.ClientEvent(0, new object[] { 2002, 102 }));
+                tasks.DispatchTriggerEvent(new SelbeRix.Config.PBEventTrigger { event_code = SelbeRix.Config.ETriggerEvent.Event_TaskConfirmReward, relate_id = 2002, amount = 1 });
+                Assert.True(tasks.OpenTaskSubMission(2003));
+
+                Assert.True(Host.Program.Run(() => QuestTests.Text(Dialog) == "Tap the park to furnish it.", 300));
+                Assert.Equal(eTutorialState.PublicEdit, GameManager.TutorialState);
+                UnityEngine.EventSystems.PointerInput.Click(GameObject.Find("Canvas/Canvas0/GameView/Anchor_BottomLeft/btn_public"));
+                Assert.True(Host.Program.Run(() => QuestTests.Text(Dialog) == "Tap the bubble where the bench goes.", 300));
+                var bubble = BuildingManager.instance.GetPublicTrigger(2001);
+                Assert.True(Host.Program.Run(() => bubble.gameObject.activeInHierarchy && bubble.transform.localScale == Vector3.one, 300));
+                Headless.Step(60);
+                Vector2 at = Camera.main.WorldToScreenPoint(bubble.element.transform.position);
+                TownMapTests.Finger(at, at, 1, bubble.element.gameObject);
+                Assert.True(Host.Program.Run(() => QuestTests.Text(Dialog) == "Pick a bench you like.", 300));
+                var edit = UIManager.GetInstance().GetUI<UISelectAppearance>("p_editModePanel");
+                Assert.True(Host.Program.Run(() => edit.items[1].gameObject.activeSelf, 120));
+                UnityEngine.EventSystems.PointerInput.Click(edit.items[1].gameObject);
+                Assert.True(Host.Program.Run(() => QuestTests.Record(2003).current_step.step_state == SelbeRix.Config.ETaskStepState.Step_ConfirmReward, 300));
+                Assert.Equal(eTutorialState.None, GameManager.TutorialState);
+                Assert.Null(GameObject.Find(Dialog));
+            }
+            finally
+            {
+                QuestTests.Leave();
+            }
+        }
+
         // Level 1 starts with its tutorial (PBTutorial level_1): input only on the two chips it shows; swapping them uses
         // the level's first step and ends the tutorial, and the board takes input on every cell again.
         [Fact]
