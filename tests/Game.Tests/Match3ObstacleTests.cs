@@ -170,6 +170,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APipeBrokenByTheHammerWatersTheFlowerbedAtItsEnd()
+        {
+            // A 1x2 flowerbed on (1, 1) and (1, 2); a pipe of grade 1 over (0, 1), its end at the bed's corner.
+            var level = Put(Board(), 50, 0, false, (1, 1));
+            level.chess_board.cells.First(c => c.pos.x == 1 && c.pos.y == 2).cell_layer.Clear();
+            var pipe = new PBCellLayer { chip_id = 28 };
+            foreach (var g in new[] { 1, -1, -1, -1 }) pipe.sides.Add(new PBLayerSide { grade = g });
+            level.chess_board.cells.First(c => c.pos.x == 0 && c.pos.y == 1).cell_layer.Add(pipe);
+            Match3PlayTests.Run(() => level, () =>
+            {
+                LogicSingleton<PlayerLogic>.GetInstance().ItemLogic.AddBooster((uint)eBoosterType.Hammer, 1);
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                var board = LevelController.Inst.Level.ChessBoard;
+                Assert.Same(board.GetCell(1, 1).GetChip(EChipType.CT_Case1x2), board.GetCell(1, 2).GetChip(EChipType.CT_Case1x2));
+                Object.FindObjectOfType<SelbeRix.Match3.UI.GamePanel>().btnLightHammer.onClick.Invoke();
+                Headless.Step(30);
+                Match3PlayTests.Drag(new Position(0, 1), new Position(0, 1));
+                Assert.True(Headless.RunUntil(() => board.GetChipCount(EChipType.CT_Case1x2) == 0, 600));
+            });
+        }
+
+        [Fact]
         public void TheHeavyHammerFromTheHudBreaksAWholeStack()
         {
             // A mailbox of grade 2 at (1, 1), jelly under the chip at (3, 3).
