@@ -129,6 +129,9 @@ namespace Game.Tests
                 Assert.Equal("42", mgr.CurrentLevel.LevelId);
                 Assert.Equal(12, mgr.ListCells.Count);
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
+                // The next run opens it again once the chips' prefabs have loaded.
+                Reopen(data);
+                Assert.Equal(12, UnityEngine.Object.FindObjectOfType<EditorGridChipPanel>().ECells.Count);
             }
             finally
             {
@@ -221,6 +224,11 @@ namespace Game.Tests
             state = Match3PlayData.GetInstance().GameState;
             Host.Program.Start(data, false);
             Assert.True(Host.Program.Run(() => Host.Program.Reached == "LaunchGame", 3000));
+            Reopen(data);
+            return data;
+        }
+        static void Reopen(string data)
+        {
             Headless.Reset();
             // A start anew after the reset destroyed what the editor's once-a-run setups loaded: they run again.
             typeof(EditorMainWindow).GetField("s_setUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
@@ -228,7 +236,6 @@ namespace Game.Tests
             PointerInput.Click(GameObject.Find("Canvas/GameModeSelection/Editor"));
             Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
             Headless.Step(30); // the last level edited opens again
-            return data;
         }
 
         static void Leave(string data, Match3PlayData.PlayState state)

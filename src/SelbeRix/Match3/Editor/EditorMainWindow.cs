@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -33,10 +34,11 @@ namespace SelbeRix.Match3.Editor
             EventCount.GetInstance().Init();
         }
 
-        // After the panels' Start, which listen for the level's load.
+        // After the panels' Start, which listen for the level's load, and the chips' prefabs (loaded from bundles in the background).
         IEnumerator Start()
         {
-            yield return null;
+            do yield return null;
+            while (EditorChipResourceMgr.GetInstance().chip_data_Editor.Values.Any(l => l.Any(g => !g.IsLoaded && !g.IsLoadError)));
             EditorLevelDataMgr.GetInstance().LoadLastEditorLevel();
         }
 
