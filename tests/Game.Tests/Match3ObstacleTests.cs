@@ -192,6 +192,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AVineBrokenByTheHammerWatersItsSoil()
+        {
+            // Soil facing right at (3, 3); a vine of grade 1 on the top of (4, 3), on from the soil's corner.
+            var level = Put(Board(), 34, 1, false, (3, 3));
+            var vine = new PBCellLayer { chip_id = 65 };
+            foreach (var g in new[] { 1, -1, -1, -1 }) vine.sides.Add(new PBLayerSide { grade = g });
+            level.chess_board.cells.First(c => c.pos.x == 4 && c.pos.y == 3).cell_layer.Add(vine);
+            Match3PlayTests.Run(() => level, () =>
+            {
+                LogicSingleton<PlayerLogic>.GetInstance().ItemLogic.AddBooster((uint)eBoosterType.Hammer, 1);
+                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Object.FindObjectOfType<SelbeRix.Match3.UI.GamePanel>().btnLightHammer.onClick.Invoke();
+                Headless.Step(30);
+                Match3PlayTests.Drag(new Position(4, 3), new Position(4, 3));
+                var board = LevelController.Inst.Level.ChessBoard;
+                Assert.True(Headless.RunUntil(() => board.GetChipCount(EChipType.CT_Soil) == 0, 600));
+                Assert.False(board.IsThereWallBetween(new Position(4, 3), new Position(4, 4)));
+            });
+        }
+
+        [Fact]
         public void TheHeavyHammerFromTheHudBreaksAWholeStack()
         {
             // A mailbox of grade 2 at (1, 1), jelly under the chip at (3, 3).
