@@ -213,6 +213,13 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CarpetSpreadsToTheCellsMatchedWithIt()
+        {
+            // Carpet under (0, 0): the match of (0, 0) to (2, 0) lays it under all three.
+            Swap(Put(Board(), 52, 0, true, (0, 0)), board => Assert.All(Enumerable.Range(0, 3), x => Assert.True(board.GetCell(x, 0).HasChipType(EChipType.CT_Carpet))));
+        }
+
+        [Fact]
         public void TheHeavyHammerFromTheHudBreaksAWholeStack()
         {
             // A mailbox of grade 2 at (1, 1), jelly under the chip at (3, 3).
