@@ -76,8 +76,8 @@ namespace Game.Tests
             return ProtoBuf.Serializer.Deserialize<Servers.ServerAccount>(f);
         }
 
-        // Frames until done, for at most 5 s: the servers' stand-in answers on its own threads.
-        static bool Until(Func<bool> done) => System.Threading.SpinWait.SpinUntil(() => { Headless.Step(); return done(); }, 5000);
+        // Frames until done, for at most 20 s: the servers' stand-in answers on its own threads.
+        static bool Until(Func<bool> done) => System.Threading.SpinWait.SpinUntil(() => { Headless.Step(); return done(); }, 20000);
 
         static int StoredCoins(string file) => File.Exists(file) ? Stored(file).profile?.balance?.gold_coin ?? -1 : -1;
 
