@@ -234,13 +234,15 @@ namespace Game.Tests
         }
 
         // The second quest's story (TaskEvents/102): a conversation, the clouds over the square cleared, the player's name
-        // entered, the square's permit signed, a celebration.
+        // entered, the square's permit signed, the shop 1003 built on its timer, a celebration.
         [Fact]
         public void SecondStoryClearsTheCloudsNamesThePlayerAndSignsThePermit()
         {
             try
             {
                 Town(2);
+                new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+                ResourcePreloadManager.instance.PreloadOnGameInitialize();
                 Assert.NotEmpty(Object.FindObjectsOfType<Cloud>());
                 FirstQuestDoneSecondTold();
                 Assert.True(Host.Program.Run(() => Shown(Talk + "next"), 300));
@@ -251,7 +253,9 @@ namespace Game.Tests
                 GameObject.Find(name + "input").GetComponent<InputField>().text = "Alice";
                 Click(name + "confirm");
                 const string sign = "Canvas/Canvas2/p_permitPanel/sign/", permit = "Canvas/Canvas2/p_permitPanel/permit/";
-                Assert.True(Host.Program.Run(() => UIManager.instance.IsShow("p_permitPanel"), 300));
+                // The permit panel, opened when the town loaded, takes the story's permit once the name is in.
+                Assert.True(Host.Program.Run(() => !UIManager.instance.IsShow("p_namePanel"), 120));
+                Headless.Step(10);
                 UIManager.instance.GetUI<UIPermit>("p_permitPanel").openSign.onClick.Invoke();
                 Assert.True(Host.Program.Run(() => Shown(sign + "scroll/content/pad"), 30));
                 var pad = GameObject.Find(sign + "scroll/content/pad");
@@ -261,11 +265,16 @@ namespace Game.Tests
                 Click(sign + "confirm");
                 Assert.True(Host.Program.Run(() => Shown(permit + "close"), 60));
                 Click(permit + "close");
+                var timer = UIManager.GetInstance().GetUI<UIBuildingTimer>("p_timerPanel")._timerPanels[0].transform;
+                Assert.True(Host.Program.Run(() => timer.Find("Complete").gameObject.activeInHierarchy, 300));
+                Assert.Equal(EBuildingState.BS_Building, LogicSingleton<PlayerLogic>.GetInstance().BuildingLogic.GetBuildingState(1003));
+                UnityEngine.EventSystems.PointerInput.Click(timer.Find("Complete").gameObject);
                 Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas3/p_celebratePanel/bg/continue")?.GetComponent<Button>().interactable == true, 600));
                 Click("Canvas/Canvas3/p_celebratePanel/bg/continue");
                 Assert.True(Host.Program.Run(() => Record(2002).current_step.step_state == ETaskStepState.Step_ConfirmReward, 300));
                 Assert.Equal("Alice", LogicSingleton<PlayerLogic>.GetInstance().PlayerData.player_name);
                 Assert.NotNull(LogicSingleton<PlayerLogic>.GetInstance().MapLogic.GetPermitData(1));
+                Assert.Equal(EBuildingState.BS_Done, LogicSingleton<PlayerLogic>.GetInstance().BuildingLogic.GetBuildingState(1003));
             }
             finally
             {
