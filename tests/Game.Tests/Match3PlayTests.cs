@@ -127,7 +127,14 @@ namespace Game.Tests
         [Fact]
         public void OutOfStepsOffersStepsForCoinsThenFails()
         {
-            Run(2, () =>
+            // Level 1's board with one step and a goal out of reach.
+            Run(() =>
+            {
+                var level = ProtoBuf.Serializer.DeepClone(LevelManager.GetInstance().GetLevelFile("level_1"));
+                level.level_goal.limit_steps = 1;
+                level.level_goal.collections[0].number = 99;
+                return level;
+            }, () =>
             {
                 Assert.Equal(1, Play(1));
                 Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.AddSteps, 3000));
