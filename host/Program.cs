@@ -27,6 +27,8 @@ namespace Host
             if (!quit) Run(() => Scenes.AtTown() || Scenes.Stuck, FrameLimit);
             Console.WriteLine("host: " + (Scenes.AtTown() ? "reached the town" : "stopped in scene " + (Reached ?? "Startup")));
             Application.Quit();
+            // The servers would go on running: the quit's upload gets a moment to reach the stand-in before it stops.
+            if (server != null) Thread.Sleep(500);
             server?.Stop();
             return 0;
         }
