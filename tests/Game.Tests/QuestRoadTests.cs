@@ -9,8 +9,8 @@ namespace Game.Tests
 {
     public class QuestRoadTests
     {
-        // Quest 2004's story (TaskEvents/104): the camera to the lane, its road triggers (status 6) touched in order, the lane
-        // paved (status 4) and named in p_namePanel (road 1, PBRoadConfig 1); the name is kept in the profile.
+        // Quest 2004's story (TaskEvents/104): the camera to the lane, its road triggers (status 6, step 1) touched in order, the lane
+        // paved (step 2) and named in p_namePanel (road 1, PBRoadConfig 1); the name and the paved lane are kept in the profile.
         [Fact]
         public void RoadStoryPavesTheLaneAndKeepsItsName()
         {
@@ -33,12 +33,15 @@ namespace Game.Tests
                 Assert.True(Host.Program.Run(() => GameObject.Find(name + "confirm") != null, 600));
                 Assert.Empty(Object.FindObjectsOfType<RoadTrigger>());
                 Assert.Equal(4, Object.FindObjectsOfType<Road>().Length);
-                Assert.Equal("Maple Lane", GameObject.Find(name + "input").GetComponent<InputField>().text);
-                GameObject.Find(name + "input").GetComponent<InputField>().text = "Elm Road";
+                Assert.Equal("Maple", GameObject.Find(name + "input").GetComponent<InputField>().text);
+                GameObject.Find(name + "input").GetComponent<InputField>().text = "Elmway";
+                Assert.True(GameObject.Find(name + "confirm").GetComponent<Button>().interactable);
                 QuestTests.Click(name + "confirm");
                 Assert.True(Host.Program.Run(() => QuestTests.Record(2004).current_step.step_state == ETaskStepState.Step_ConfirmReward, 300));
                 Application.Quit();
-                Assert.Equal("Elm Road", PlayerDataManager.GetPlayerProfile().road_datas.Single(r => r.roadId == 1).roadName);
+                var saved = PlayerDataManager.GetPlayerProfile();
+                Assert.Equal("Elmway", saved.road_datas.Single(r => r.roadId == 1).roadName);
+                Assert.Equal(("6", 2), saved.map_status.Where(m => m.grid_idx == 228).Select(m => (m.status_id, m.step_idx)).Single());
             }
             finally
             {
