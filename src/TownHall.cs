@@ -25,7 +25,7 @@ public class TownHall : NormalBuilding
         }
         if (element != null)
         {
-            tipPos = transform.Find("TipPos");
+            tipPos = element.transform.Find("TipPos");
         }
         // Tips open on event 6002 only when a new character exists, and always on event 4017.
         ClientEventManager.instance.RegisterEvent(6002, HandleEvent);

@@ -132,6 +132,8 @@ namespace SelbeRix
             }
 
             _characterData.Add(character.m_TmpCharId, pb);
+            // The new resident stays "new" (town hall tip, resident list) until its page is seen.
+            LogicSingleton<PlayerLogic>.GetInstance().EventLogic.AddPlayerEvent(new PBPlayerEventData { evt_type = EPlayerEventType.PE_NewCharacter, int_param1 = character.m_TmpCharId });
         }
 
         public void AddCharacterData(int characterId)

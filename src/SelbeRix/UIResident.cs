@@ -113,6 +113,7 @@ namespace SelbeRix
             else
             {
                 PlayAnimation(animation, "Resident_CloseDetails");
+                FindObjectOfType<TownHall>()?.CloseTips();
             }
         }
 

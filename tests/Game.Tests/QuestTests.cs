@@ -72,6 +72,27 @@ namespace Game.Tests
             Assert.Equal((Vector2)NavigationPointManager.GetInstance().GetNavPoint(1).position, (Vector2)CameraController.camera.transform.position);
             Assert.Equal("Thank you! The square shines again.", Text("Canvas/Canvas3/p_celebratePanel/bg/words"));
             Click("Canvas/Canvas3/p_celebratePanel/bg/continue");
+            CallLetterPopupFocus();
+        }
+
+        // Story 101's end: the phone rings through the mayor's call, the baker's letter is opened, stamped and closed, a popup
+        // shows the new resident, the community panel closes the tree.
+        internal static void CallLetterPopupFocus()
+        {
+            const string o = "Canvas/Canvas2/p_offerPanel/";
+            Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas2/p_ringingPanel/screen")
+                && Text(Talk + "actors/actor0/box/words") == "Hello? A baker wrote to us: she wants to live here!", 300));
+            TalkOn();
+            Assert.True(Host.Program.Run(() => Shown(o + "envelope/open") && !Shown("Canvas/Canvas2/p_ringingPanel"), 300));
+            foreach (var b in new[] { "envelope/open", "content/start_stamp", "content/close_envelope", "thanks/close" })
+            {
+                Assert.True(Host.Program.Run(() => Shown(o + b), 120));
+                Click(o + b);
+            }
+            Assert.True(Host.Program.Run(() => Text("Canvas/Canvas2/p_popupPanel/panel/tips") == "A new resident", 300));
+            Click("Canvas/Canvas2/p_popupPanel/panel/close");
+            Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas2/p_focusPanel/bg/close"), 300));
+            Click("Canvas/Canvas2/p_focusPanel/bg/close");
             Assert.True(Host.Program.Run(() => Record(2001).current_step.step_state == ETaskStepState.Step_ConfirmReward, 300));
         }
 
@@ -82,12 +103,15 @@ namespace Game.Tests
             try
             {
                 StartFirstQuest();
+                SelbeRix.ResourcePreloadManager.instance.PreloadOnGameInitialize();
                 Assert.Equal(0, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Task));
                 Assert.Equal(ETaskStepState.Step_WaitSubTask, Record(2001).current_step.step_state);
                 Assert.True(Host.Program.Run(() => !Shown(Panel), 60));
                 Assert.Equal("Mayor", Text(Talk + "actors/actor1/box/name"));
                 FinishFirstStory();
                 Assert.False(Shown("Canvas/Canvas3/p_celebratePanel"));
+                // The letter's resident is new: the town hall's tip shows until the resident list has shown her.
+                Assert.True(LuaFramework.PlayerDataProxy.JudgeCharacterState(103) && Shown("Canvas/Canvas1/p_townHallPanel/tips"));
             }
             finally
             {
@@ -152,7 +176,7 @@ namespace Game.Tests
                 Assert.Null(GameObject.Find("Canvas/Canvas3/p_conversationPanel(Clone)"));
                 Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas3/p_celebratePanel/bg/continue")?.GetComponent<Button>().interactable == true, 600));
                 Click("Canvas/Canvas3/p_celebratePanel/bg/continue");
-                Assert.True(Host.Program.Run(() => Record(2001).current_step.step_state == ETaskStepState.Step_ConfirmReward, 300));
+                CallLetterPopupFocus();
             }
             finally
             {
