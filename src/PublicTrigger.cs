@@ -181,6 +181,7 @@ public class PublicTrigger : BuildingBase
         SelbeRix.Common.MonoBehaviourSingleton<MapManager>.instance.ChangeMapStatusStep(config.areaId, config.stepId - 1);
         SelbeRix.Common.MonoBehaviourSingleton<MapManager>.GetInstance().ChangeTriggerState(areaId, true);
         MapManager.IgnoreOperation = false;
+        SelbeRix.Common.ClientEvents.ClientEventManager.GetInstance().PushEvent(SelbeRix.UIBase.EventType.CancelPutElement);
     }
 
     public void OnSelectAppearance()
@@ -193,5 +194,6 @@ public class PublicTrigger : BuildingBase
         SelbeRix.Common.MonoBehaviourSingleton<BuildingManager>.instance.DevideBuildingGroupIndex(publicTrigger.buildingId, null);
         publicArea.PublicComplete(publicTrigger.id);
         MapManager.IgnoreOperation = false;
+        SelbeRix.Common.ClientEvents.ClientEventManager.GetInstance().PushEvent(SelbeRix.UIBase.EventType.EndPutElement);
     }
 }

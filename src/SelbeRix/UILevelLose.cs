@@ -118,7 +118,7 @@ namespace SelbeRix
             // otherwise the level is exited through the game manager.
             if (Match3PlayData.GetInstance().GameState == Match3PlayData.PlayState.E_Editor)
             {
-                UIManager.instance.CloseUI("LevelContinue");
+                UIManager.instance.CloseUI("LevelLose");
                 Match3PlayData.GetInstance().ClearData();
                 SceneManager.LoadScene("Landscape_Editor");
             }

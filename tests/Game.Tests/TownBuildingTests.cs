@@ -93,6 +93,8 @@ namespace Game.Tests
                 PointerInput.Click(edit.items[1].gameObject);
                 PointerInput.Click(edit.btn_Confirm.gameObject);
                 Headless.Step(30);
+                // The placement has ended: public edit follows the camera between areas again.
+                Assert.False(UIManager.GetInstance().GetUI<UIPublicEdit>("p_publicEditPanel").enterSelect);
                 Assert.Equal(10, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Public));
                 Assert.Equal(1, Buildings.GetBuildingAppearenceId(1002));
                 Assert.Equal(50, LogicSingleton<PlayerLogic>.GetInstance().MapLogic.GetPublicAreaMilestone(1));
