@@ -76,6 +76,19 @@ namespace Game.Tests
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/Red"));
                 Paint(grid, (0, -2));
                 Assert.Contains(mgr.GetBoardCell(0, -2).cell_layers, l => l.chip_id == 1);
+                // A wall on the side of a cell nearest the click; gravity turned by clicks on the same cell.
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/Wall"));
+                Drag(grid, grid.GetGridRect(1, -2).position + Vector2.Scale(grid.ZoomedOriginGridSize, new Vector2(0.97f, 0.5f)));
+                Assert.Equal(0, mgr.GetBoardCell(1, -2).cell_layers.Single(l => l.chip_id == 65).sides[(int)ECellwallDir.right].grade);
+                // The placed wall became a goal too; this level keeps only its reds.
+                Assert.Equal(1u, mgr.ListCollections.Single(c => c.chip_id == 65).number);
+                mgr.ListCollections.RemoveAll(c => c.chip_id == 65);
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/Gravity"));
+                Paint(grid, (2, -2));
+                Paint(grid, (2, -2));
+                Assert.Equal(ESide.Side_Right, mgr.GetBoardCell(2, -2).gravity_side);
+                for (int i = 0; i < 3; i++) Paint(grid, (2, -2));
+                Assert.Equal(ESide.Side_Bottom, mgr.GetBoardCell(2, -2).gravity_side);
 
                 string dir = EditorLevelManager.GetInstance().GetFullPath("default") + "/";
                 File.Delete(dir + "meadow_42.xml");
