@@ -105,13 +105,16 @@ namespace Host
                 case "hold": // a finger kept down on a target for some frames (default 40), then lifted
                     if (Target(w.ElementAtOrDefault(1), out var held, out var at)) Touch(held, at, held, at, w.Length > 2 ? int.Parse(w[2]) : 40);
                     return true;
+                case "pinch":
+                    if (w.Length == 4 && Target(w[1], out _, out var centre)) Pinch(centre, float.Parse(w[2]), float.Parse(w[3]));
+                    return true;
                 case "find": Where(line.Substring(4).Trim()); return true;
                 case "type":
                     // Text typed into an input field: focus, the text, focus left (its end-edit handlers run).
                     var field = Target(w.ElementAtOrDefault(1), out var box, out _) ? box.GetComponent<InputField>() : null;
                     if (field != null) { field.ActivateInputField(); field.text = string.Join(" ", w.Skip(2)); field.DeactivateInputField(); }
                     return true;
-                default: Console.WriteLine("host: commands are click <target>, drag <from> <to> (a target is an object path, a screen point x,y, or path@x,y), hold <target> [frames], type <path> <text>, find <name>, wait <frames>, screen, quit"); return true;
+                default: Console.WriteLine("host: commands are click <target>, drag <from> <to> (a target is an object path, a screen point x,y, or path@x,y), hold <target> [frames], pinch <target> <from> <to>, type <path> <text>, find <name>, wait <frames>, screen, quit"); return true;
             }
         }
 
@@ -164,6 +167,21 @@ namespace Host
             }
             PointerInput.Up();
             Input.Release(KeyCode.Mouse0);
+            Headless.Step();
+        }
+
+        // Two fingers about a point, spread from one distance to another (pixels) over ten frames, then lifted.
+        static void Pinch(Vector2 at, float from, float to)
+        {
+            Touch F(int id, float spread, TouchPhase phase) => new Touch { fingerId = id, position = at + new Vector2(id == 0 ? -spread / 2 : spread / 2, 0), phase = phase };
+            for (int i = 0; i <= 11; i++)
+            {
+                var phase = i == 0 ? TouchPhase.Began : i == 11 ? TouchPhase.Ended : TouchPhase.Moved;
+                float spread = Mathf.Lerp(from, to, Mathf.Clamp01((i - 1) / 10f));
+                Input.touches = new[] { F(0, spread, phase), F(1, spread, phase) };
+                Headless.Step();
+            }
+            Input.touches = null;
             Headless.Step();
         }
 
