@@ -74,6 +74,7 @@ namespace Host
             Button(op.transform, "New", op.OnCreateNewLevel);
             Button(op.transform, "Open", op.OnOpenLevelFromList);
             Button(op.transform, "Save", op.OnSaveCurrentLevel);
+            Button(op.transform, "SaveAs", op.OnSaveCurrentLevelAsNewOne);
             Button(op.transform, "Run", op.OnExitEditor);
             // The level library on the editor server: sign-in, pull, push.
             Button(op.transform, "Login", op.OnLoginGoogle);
@@ -84,6 +85,10 @@ namespace Host
             settings.BrushImage = Node("Brush", settings.transform).AddComponent<Image>();
             Node("ShowCountInfor", settings.transform).AddComponent<Text>();
             Button(settings.transform, "StarScores", settings.OnClickStarScoreSetting);
+            Button(settings.transform, "Chances", settings.OnClickChanceSetting);
+            Button(settings.transform, "Heroes", settings.OnHeroSetPanelOpen);
+            Button(settings.transform, "Backgrounds", settings.OnBackgrounds);
+            Button(settings.transform, "Setting", settings.OnClickSetting);
             // The goals: one button per goal (a clone of the add button) with its number.
             var targets = Node("TargetSetPanel", canvas.transform);
             var add = Node("add_btn", Node("root", Node("Viewport", Node("Scroll_View", targets.transform).transform).transform).transform);

@@ -79,6 +79,7 @@ namespace Game.Tests
 
                 string dir = EditorLevelManager.GetInstance().GetFullPath("default") + "/";
                 File.Delete(dir + "meadow_42.xml");
+                File.Delete(dir + "meadow_42.xml.bak");
                 // Save on a level without a name: the dialog takes name, id and folder.
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Save"));
                 Assert.True(Host.Program.Run(() => UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>() != null, 30));
@@ -89,6 +90,18 @@ namespace Game.Tests
                 Headless.Step(2);
                 Assert.True(File.Exists(dir + "meadow_42.xml"));
                 Assert.Equal(Path.GetFullPath(dir + "meadow_42.xml"), Path.GetFullPath(PlayerPrefs.GetString("LastLevelFile")));
+                // Saved again under the same name: the question first, the file replaced on its yes.
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/SaveAs"));
+                Assert.True(Host.Program.Run(() => UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>() != null, 30));
+                dialog = UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>();
+                Type(dialog.InputField_Name, "meadow");
+                Type(dialog.InputField_Id, "42");
+                PointerInput.Click(dialog.transform.Find("Ok").gameObject);
+                Headless.Step(2);
+                Assert.False(File.Exists(dir + "meadow_42.xml.bak"));
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UIMsgPanel/Background/ok"));
+                Headless.Step(2);
+                Assert.True(File.Exists(dir + "meadow_42.xml.bak"));
                 // New on a painted board asks first.
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
                 Headless.Step();
@@ -132,6 +145,29 @@ namespace Game.Tests
                 // The next run opens it again once the chips' prefabs have loaded.
                 Reopen(data);
                 Assert.Equal(12, UnityEngine.Object.FindObjectOfType<EditorGridChipPanel>().ECells.Count);
+
+                // Spawn weights: a colour's weight typed in its row goes to the drop table, its share shown.
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOperationPanel/Chances"));
+                Headless.Step();
+                var row = GameObject.Find("Canvas_Editor/UIChanceSetting/bg/Scroll_View/Viewport/Content/UIChanceSettingItem(Clone)").transform;
+                Type(row.Find("chance").GetComponent<UnityEngine.UI.InputField>(), "500");
+                Assert.Equal(500u, mgr.DefaultBirthPattern.chips[0].weight);
+                Assert.Equal("50.00%", row.Find("percent").GetComponent<UnityEngine.UI.Text>().text);
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UIChanceSetting/bg/close_btn"));
+                // Heroes: the first one added takes the config's defaults and is the preferred one; the last is removed.
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOperationPanel/Heroes"));
+                Headless.Step();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UIHeroSettingPanel/heros/content/btns/add_btn"));
+                var hero = mgr.CurrentLevel.level_heros.Single();
+                Assert.True(hero.best && hero.hero_id == 2 && hero.skill.create_item.chip_id == 12);
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UIHeroSettingPanel/heros/content/btns/del_btn"));
+                Assert.Empty(mgr.CurrentLevel.level_heros);
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UIHeroSettingPanel/setting_bg/close"));
+                // Backgrounds: one picked from the config's list joins the level's.
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOperationPanel/Backgrounds"));
+                Headless.Step();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UIBackgroundPanel/all/Viewport/Content/forest"));
+                Assert.Equal("forest", mgr.CurrentLevel.level_background.Single());
             }
             finally
             {
