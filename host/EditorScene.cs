@@ -89,6 +89,7 @@ namespace Host
             Button(settings.transform, "Heroes", settings.OnHeroSetPanelOpen);
             Button(settings.transform, "Backgrounds", settings.OnBackgrounds);
             Button(settings.transform, "Setting", settings.OnClickSetting);
+            Button(settings.transform, "Replay", settings.OnClickReplay);
             // The goals: one button per goal (a clone of the add button) with its number.
             var targets = Node("TargetSetPanel", canvas.transform);
             var add = Node("add_btn", Node("root", Node("Viewport", Node("Scroll_View", targets.transform).transform).transform).transform);

@@ -189,6 +189,60 @@ namespace Game.Tests
             }
         }
 
+        // A level test-played and won from the editor leaves a replay; the replay panel lists it and its button plays it back.
+        [Fact]
+        public void ReplayOfATestPlayListedAndPlayedBack()
+        {
+            var data = Enter(out var state);
+            string replays = AssetPathDefine.ArchivesPath + "/replays";
+            try
+            {
+                // Level 1 in the editor's library, its fixed seed in the editor's seed list (LoadFromPb keeps only the alternatives).
+                string level = EditorLevelManager.GetInstance().GetFullPath("default") + "/level_1_level_1.xml";
+                File.Copy(Path.Combine(Headless.dataPath, "Resources/xml/level_1.xml"), level, true);
+                if (Directory.Exists(replays)) Directory.Delete(replays, true);
+                EditorLevelDataMgr.GetInstance().LoadFileFromLocal(level);
+                EditorLevelDataMgr.GetInstance().CurrentLevel.level_seeds.Add(new PBSeed { seed = 1 });
+                Headless.Step(30);
+                int score = 0;
+                for (int run = 0; run < 2; run++)
+                {
+                    bool loaded = false;
+                    Match3Game.LoadEnd = () => loaded = true;
+                    if (run == 0) PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Run"));
+                    else
+                    {
+                        // Another level open: the replay opens its own.
+                        PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
+                        Headless.Step();
+                        PointerInput.Click(GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"));
+                        Assert.Empty(EditorLevelDataMgr.GetInstance().ListCells);
+                        PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOperationPanel/Replay"));
+                        Headless.Step();
+                        var record = GameObject.Find("Canvas_Editor/UIReplayPanel/bg/records/record1");
+                        Assert.EndsWith("_level_1_level_1", record.GetComponentInChildren<UnityEngine.UI.Text>().text);
+                        Assert.False(GameObject.Find("Canvas_Editor/UIReplayPanel/bg/records").transform.GetChild(1).gameObject.activeSelf);
+                        PointerInput.Click(record);
+                    }
+                    Assert.True(Host.Program.Run(() => loaded, 700));
+                    if (run == 0) Match3PlayTests.Play(20);
+                    Assert.True(Host.Program.Run(() => Match3PlayTests.State == GameStateMachine.eStateType.GameSuccess, 6000));
+                    Assert.True(run == 0 || score == LevelController.Inst.Level.Score.totalScore);
+                    score = LevelController.Inst.Level.Score.totalScore;
+                    Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas2/LevelFinished/exit_btn") != null, 1500));
+                    PointerInput.Click(GameObject.Find("Canvas/Canvas2/LevelFinished/exit_btn"));
+                    Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
+                    Headless.Step(30);
+                }
+            }
+            finally
+            {
+                Match3Game.LoadEnd = null;
+                Leave(data, state);
+                if (Directory.Exists(replays)) Directory.Delete(replays, true);
+            }
+        }
+
         // The check before save and test-play, rule by rule: errors, warnings (runable false) and a pass with a note.
         [Fact]
         public void CheckRulesOfALevel()

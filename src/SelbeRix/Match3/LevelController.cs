@@ -87,7 +87,7 @@ namespace SelbeRix.Match3
             this.Random = new LevelRandom(levelData.seed_info);
             this.Random.Setup();
             if (ReplayData == null)
-                ReplayWriter.Inst.Begin(System.IO.Path.GetFileName(Match3PlayData.GetInstance().LevelFullPath ?? levelData.level_id), levelData.level_id, levelData.level_name, this.Random.Seed);
+                ReplayWriter.Inst.Begin((Match3PlayData.GetInstance().LevelFullPath ?? levelData.level_id).Replace(AssetPathDefine.DataPath + "/LevelData/", ""), levelData.level_id, levelData.level_name, this.Random.Seed);
 
             this._level = new Level(levelData);
             this._level.Setup();
