@@ -195,10 +195,10 @@ namespace Game.Tests
         {
             var data = Enter(out var state);
             string replays = AssetPathDefine.ArchivesPath + "/replays";
+            // Level 1 in the editor's library, its fixed seed in the editor's seed list (LoadFromPb keeps only the alternatives).
+            string level = EditorLevelManager.GetInstance().GetFullPath("default") + "/level_1_level_1.xml";
             try
             {
-                // Level 1 in the editor's library, its fixed seed in the editor's seed list (LoadFromPb keeps only the alternatives).
-                string level = EditorLevelManager.GetInstance().GetFullPath("default") + "/level_1_level_1.xml";
                 File.Copy(Path.Combine(Headless.dataPath, "Resources/xml/level_1.xml"), level, true);
                 if (Directory.Exists(replays)) Directory.Delete(replays, true);
                 EditorLevelDataMgr.GetInstance().LoadFileFromLocal(level);
@@ -212,10 +212,6 @@ namespace Game.Tests
                     if (run == 0) PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Run"));
                     else
                     {
-                        // Another level open: the replay opens its own.
-                        PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
-                        Headless.Step();
-                        PointerInput.Click(GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"));
                         Assert.Empty(EditorLevelDataMgr.GetInstance().ListCells);
                         PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOperationPanel/Replay"));
                         Headless.Step();
@@ -233,6 +229,10 @@ namespace Game.Tests
                     PointerInput.Click(GameObject.Find("Canvas/Canvas2/LevelFinished/exit_btn"));
                     Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
                     Headless.Step(30);
+                    // A blank board: the replay opens its own level; the next test's New asks nothing.
+                    PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
+                    Headless.Step();
+                    PointerInput.Click(GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"));
                 }
             }
             finally
@@ -240,6 +240,8 @@ namespace Game.Tests
                 Match3Game.LoadEnd = null;
                 Leave(data, state);
                 if (Directory.Exists(replays)) Directory.Delete(replays, true);
+                File.Delete(level);
+                File.Delete(level + ".bak");
             }
         }
 
