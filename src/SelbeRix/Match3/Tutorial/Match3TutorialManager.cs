@@ -27,7 +27,7 @@ namespace SelbeRix.Match3.Tutorial
         {
             Match3PlayData data = SingletonBase<Match3PlayData>.GetInstance();
             PBTutorial tutorial = MonoBehaviourSingleton<GameConfigManager>.GetInstance().GetSSheetById<PBTutorial>(evt.GetParameter<string>(0));
-            if (tutorial == null || data.ReplayData != null
+            if (tutorial == null || data.ReplayData != null || data.GameState == Match3PlayData.PlayState.E_Editor
                 || (!tutorial.repeat && LogicSingleton<PlayerLogic>.GetInstance().PlayerData.current_level_no != data.CurLevelIndex))
                 return;
             MonoBehaviourSingleton<SelbeRix.Tutorial.TutorialManager>.GetInstance().StartTutorial(tutorial, null, new Match3TutorialProcessor());
