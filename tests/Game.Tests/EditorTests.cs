@@ -195,14 +195,13 @@ namespace Game.Tests
         {
             var data = Enter(out var state);
             string replays = AssetPathDefine.ArchivesPath + "/replays";
-            // Level 1 in the editor's library, its fixed seed in the editor's seed list (LoadFromPb keeps only the alternatives).
+            // Level 1 in the editor's library.
             string level = EditorLevelManager.GetInstance().GetFullPath("default") + "/level_1_level_1.xml";
             try
             {
                 File.Copy(Path.Combine(Headless.dataPath, "Resources/xml/level_1.xml"), level, true);
                 if (Directory.Exists(replays)) Directory.Delete(replays, true);
                 EditorLevelDataMgr.GetInstance().LoadFileFromLocal(level);
-                EditorLevelDataMgr.GetInstance().CurrentLevel.level_seeds.Add(new PBSeed { seed = 1 });
                 Headless.Step(30);
                 int score = 0;
                 for (int run = 0; run < 2; run++)
