@@ -17,6 +17,7 @@ namespace Game.Tests
     internal static class TestFolders
     {
         internal static readonly string Device = Path.Combine(AppContext.BaseDirectory, "device");
+        internal static string Assets;
 
         // The game fixes its folders on first use (AssetPathDefine), as on a device: one set for the whole test run,
         // under bin/, so no test's own temporary folder becomes the game's.
@@ -25,7 +26,7 @@ namespace Game.Tests
         {
             var repo = AppContext.BaseDirectory;
             while (!Directory.Exists(Path.Combine(repo, "Assets", "Resources"))) repo = Path.GetDirectoryName(repo.TrimEnd('/'));
-            Headless.dataPath = Path.Combine(repo, "Assets");
+            Headless.dataPath = Assets = Path.Combine(repo, "Assets");
             Headless.persistentDataPath = Directory.CreateDirectory(Device).FullName;
             _ = AssetPathDefine.DataPath;
         }

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using SelbeRix;
 using SelbeRix.Common;
 using SelbeRix.Config;
@@ -10,18 +8,11 @@ namespace Game.Tests
 {
     public class GameConfigTests
     {
-        static string AssetsPath()
-        {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "Assets", "Resources"))) dir = dir.Parent;
-            return Path.Combine(dir.FullName, "Assets");
-        }
-
         [Fact]
         public void ReadsATableAndSheetRowsById()
         {
             Headless.Reset();
-            Headless.dataPath = AssetsPath();
+            Headless.dataPath = TestFolders.Assets;
             var configs = MonoBehaviourSingleton<GameConfigManager>.GetInstance();
 
             PBLevelSetupList levels = configs.GetXmlByName<PBLevelSetupList>("levels_setup");

@@ -21,9 +21,7 @@ namespace Game.Tests
         internal static void Run(Func<SelbeRix.Config.PBLevelSetting> level, System.Action play)
         {
             Headless.Reset();
-            var repo = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(repo, "Assets", "Resources"))) repo = Path.GetDirectoryName(repo.TrimEnd('/'));
-            Headless.dataPath = Path.Combine(repo, "Assets");
+            Headless.dataPath = TestFolders.Assets;
             AppManifest.GetInstance().LoadInfo();
             _ = SelbeRix.BI.BIHelper.LogPath; // taken on first use: the run's device folder, not this temporary one
             // The game keeps its folders in statics taken from the first run: these are set here and put back.

@@ -22,7 +22,7 @@ namespace Game.Tests
 {
     public class NetworkTests
     {
-        static int FreePort()
+        internal static int FreePort()
         {
             var free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using SelbeRix;
 using SelbeRix.Common;
@@ -61,11 +59,7 @@ namespace Game.Tests
             }
             // The expansion file's download tries count per process: each start gets its own.
             typeof(DownloadOBB).GetField("s_retryTimes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            var server = Host.Program.Start(dir, true, port);
+            var server = Host.Program.Start(dir, true, NetworkTests.FreePort());
             Assert.True(Host.Program.Run(Host.Scenes.AtTown, 3000));
             return server;
         }
@@ -286,10 +280,7 @@ namespace Game.Tests
                 Assert.True(Host.Program.Run(() => GameObject.Find(sign + "scroll/content/pad") != null, 30));
                 Assert.Equal("Square", Text(sign + "title"));
                 Assert.False(GameObject.Find(sign + "confirm").GetComponent<Button>().interactable);
-                var pad = GameObject.Find(sign + "scroll/content/pad");
-                Headless.Step();
-                Vector2 at = GameObject.Find("GuiCamera").GetComponent<Camera>().WorldToScreenPoint(pad.transform.position);
-                UnityEngine.EventSystems.PointerInput.DragAcross(pad, at - new Vector2(10, 5), at + new Vector2(10, 5));
+                QuestTests.SignPermit();
                 Click(sign + "confirm", () => GameObject.Find(permit + "close") != null);
                 Assert.Equal(DateTime.Now.ToString("yyyy/MM/dd"), Text(permit + "date"));
                 Click(permit + "close", () => task.OnUpdateAction() == BehaviorDesigner.Runtime.Tasks.TaskStatus.Success);

@@ -29,6 +29,15 @@ namespace Game.Tests
             }
         }
 
+        // A stroke across the permit's signature pad.
+        internal static void SignPermit()
+        {
+            var pad = GameObject.Find("Canvas/Canvas2/p_permitPanel/sign/scroll/content/pad");
+            Headless.Step();
+            Vector2 at = GameObject.Find("GuiCamera").GetComponent<Camera>().WorldToScreenPoint(pad.transform.position);
+            UnityEngine.EventSystems.PointerInput.DragAcross(pad, at - new Vector2(10, 5), at + new Vector2(10, 5));
+        }
+
         internal static PBTaskRecord Record(int id) => LogicSingleton<PlayerLogic>.GetInstance().TaskLogic.GetTaskRecord(id);
 
         // The town with a new player's quests: milestone 1000 begun, its first quest 2001 waiting for a star.
@@ -282,10 +291,7 @@ namespace Game.Tests
                 Headless.Step(10);
                 UIManager.instance.GetUI<UIPermit>("p_permitPanel").openSign.onClick.Invoke();
                 Assert.True(Host.Program.Run(() => Shown(sign + "scroll/content/pad"), 30));
-                var pad = GameObject.Find(sign + "scroll/content/pad");
-                Headless.Step();
-                Vector2 at = GameObject.Find("GuiCamera").GetComponent<Camera>().WorldToScreenPoint(pad.transform.position);
-                UnityEngine.EventSystems.PointerInput.DragAcross(pad, at - new Vector2(10, 5), at + new Vector2(10, 5));
+                SignPermit();
                 Click(sign + "confirm");
                 Assert.True(Host.Program.Run(() => Shown(permit + "close"), 60));
                 Click(permit + "close");

@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using SelbeRix;
 using SelbeRix.Common;
@@ -26,11 +24,7 @@ namespace Game.Tests
             Headless.Reset();
             var dir = Path.Combine(AppContext.BaseDirectory, "start");
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            var server = Host.Program.Start(dir, online, port);
+            var server = Host.Program.Start(dir, online, NetworkTests.FreePort());
             try
             {
                 Assert.True(Host.Program.Run(Host.Scenes.AtTown, 3000));

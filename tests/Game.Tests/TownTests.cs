@@ -34,8 +34,7 @@ namespace Game.Tests
         {
             Headless.Reset();
             ForgetMap();
-            var assets = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../Assets"));
-            Headless.dataPath = assets;
+            var assets = Headless.dataPath = TestFolders.Assets;
             Headless.persistentDataPath = TestFolders.Device;
             Headless.SceneBuilder = Host.Scenes.Build;
             var res = Path.Combine(assets, "StreamingAssets/res_android");
