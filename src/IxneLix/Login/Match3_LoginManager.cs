@@ -146,8 +146,8 @@ namespace IxneLix.Login
         string m_RedirectUrl = "http://localhost:25667/";
         int m_loopBackPort = 25667;
 
-        // At app_root's update host, read here since the editor may start before the game loads its manifest.
-        internal static string ServerAddr(string path) => new Uri(new Uri(JsonUtility.FromJson<PBAppRoot>(Resources.Load("app_root").ToString()).server_list.update_control), path).ToString();
+        // At app_root's update host.
+        internal static string ServerAddr(string path) => new Uri(new Uri(SelbeRix.LogicSingleton<SelbeRix.Common.AppManifest>.GetInstance().GetUpdateControlAddr()), path).ToString();
         private static string m_AuthCodeAddr => ServerAddr("/o/oauth2/v2/auth");
         private static string m_AuthTokenAddr => ServerAddr("/oauth2/v4/token");
         private static string m_ManagerAddr => ServerAddr("/getGoogleDriveAPIBack");
