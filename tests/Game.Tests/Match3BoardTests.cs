@@ -40,12 +40,12 @@ namespace Game.Tests
             EBonusType bonus = EBonusType.Bonus_None;
             Match3PlayTests.Run(() => level, () =>
             {
-                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Match3PlayTests.Settle();
                 var goal = LevelController.Inst.Level.LevelGoal;
                 CellLogicDelegate.Inst.OnCellChipDestroy += (cell, chip, param, fromCell) => destroyed.Add((cell.Pos.X, cell.Pos.Y));
                 Match3PlayTests.Drag(from, to);
                 Assert.True(Headless.RunUntil(() => Match3PlayTests.State != GameStateMachine.eStateType.Wait, 100));
-                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Match3PlayTests.Settle();
                 Assert.Equal(8, goal.LeftSteps);
                 bonus = LevelController.Inst.Level.ChessBoard.GetCell(to).GetChipBonusType();
                 check?.Invoke();
@@ -138,7 +138,7 @@ namespace Game.Tests
         {
             Match3PlayTests.Run(() => Board("000000", "000000", "000000", "000000", "000000", "000000"), () =>
             {
-                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Match3PlayTests.Settle();
                 var items = LogicSingleton<PlayerLogic>.GetInstance().ItemLogic;
                 items.AddBooster((uint)eBoosterType.Hammer, 1);
                 var destroyed = new System.Collections.Generic.List<(int, int)>();
@@ -156,7 +156,7 @@ namespace Game.Tests
         {
             Match3PlayTests.Run(() => Board("000000", "000000", "000000", "000000", "005000", "550000"), () =>
             {
-                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Match3PlayTests.Settle();
                 var board = LevelController.Inst.Level.ChessBoard;
                 // What will stand on the three: for column 2, the chip the swap lifts from the bottom.
                 var above = Enumerable.Range(0, 3).Select(x => board.GetCell(x, x < 2 ? 1 : 0).GetToppestChip()).ToArray();
@@ -164,7 +164,7 @@ namespace Game.Tests
                 CellLogicDelegate.Inst.OnCellChipSpawnFromBirthPoint += (cell, chip, move) => spawned++;
                 Match3PlayTests.Drag(new Position(2, 1), new Position(2, 0));
                 Assert.True(Headless.RunUntil(() => Match3PlayTests.State != GameStateMachine.eStateType.Wait, 100));
-                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Match3PlayTests.Settle();
                 // The bottom row's three went; what stood on them came down one cell, the birth points filled the top.
                 for (int x = 0; x < 3; x++)
                     Assert.Same(above[x], board.GetCell(x, 0).GetToppestChip());
@@ -189,7 +189,7 @@ namespace Game.Tests
         {
             Match3PlayTests.Run(() => Board("000000", "000000", "000000", "000000", "005000", "550000"), () =>
             {
-                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Match3PlayTests.Settle();
                 var board = LevelController.Inst.Level.ChessBoard;
                 var chips = (board.GetCell(4, 4).GetToppestChip(), board.GetCell(5, 4).GetToppestChip());
                 bool failed = false;
@@ -213,7 +213,7 @@ namespace Game.Tests
             {
                 // They land a moment after the board shows.
                 Assert.True(Headless.RunUntil(() => LevelController.Inst.Level.LevelGoal.LeftSteps == 12, 2000));
-                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Match3PlayTests.Settle();
                 var board = LevelController.Inst.Level.ChessBoard;
                 var bonuses = Enumerable.Range(0, 36).Select(i => board.GetCell(i % 6, i / 6).GetChipBonusType()).Where(b => b != EBonusType.Bonus_None).OrderBy(b => b).ToArray();
                 Assert.Equal(3, bonuses.Length);
@@ -232,11 +232,11 @@ namespace Game.Tests
                 var board = LevelController.Inst.Level.ChessBoard;
                 Assert.Equal(EChipType.CT_Block, board.GetCell(1, 1).GetToppestChip().ChipType);
                 Assert.False(board.GetCell(1, 1).CouldBeSwapSource);
-                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Match3PlayTests.Settle();
                 CellLogicDelegate.Inst.OnCellChipDestroy += (cell, chip, param, fromCell) => { if (chip.ChipType == EChipType.CT_Block) destroyed.Add((cell.Pos.X, cell.Pos.Y)); };
                 Match3PlayTests.Drag(new Position(2, 1), new Position(2, 0));
                 Assert.True(Headless.RunUntil(() => Match3PlayTests.State != GameStateMachine.eStateType.Wait, 100));
-                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Match3PlayTests.Settle();
                 Assert.Equal(new[] { (1, 1) }, destroyed);
                 Assert.True(board.GetCell(1, 1).HasMatchChip);
             });
@@ -253,11 +253,11 @@ namespace Game.Tests
                 var destroyed = new System.Collections.Generic.HashSet<(int, int)>();
                 Match3PlayTests.Run(() => board, () =>
                 {
-                    Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                    Match3PlayTests.Settle();
                     CellLogicDelegate.Inst.OnCellChipDestroy += (cell, chip, param, fromCell) => destroyed.Add((cell.Pos.X, cell.Pos.Y));
                     Match3PlayTests.Drag(new Position(2, 1), new Position(2, 0));
                     Assert.True(Headless.RunUntil(() => Match3PlayTests.State != GameStateMachine.eStateType.Wait, 100));
-                    Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                    Match3PlayTests.Settle();
                     Assert.Equal(0, LevelController.Inst.Level.HeroPower.collectedCount);
                     Assert.Equal(made == 13u ? 1u : 0u, LevelController.Inst.Level.ChessBoard.GetChipCount(made));
                 });

@@ -33,11 +33,11 @@ namespace Game.Tests
             var destroyed = new List<(int, int, EChipType)>();
             Match3PlayTests.Run(() => level, () =>
             {
-                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Match3PlayTests.Settle();
                 CellLogicDelegate.Inst.OnCellChipDestroy += (cell, chip, param, fromCell) => destroyed.Add((cell.Pos.X, cell.Pos.Y, chip.ChipType));
                 Match3PlayTests.Drag(new Position(2, 1), new Position(2, 0));
                 Assert.True(Headless.RunUntil(() => Match3PlayTests.State != GameStateMachine.eStateType.Wait, 100));
-                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Match3PlayTests.Settle();
                 check(LevelController.Inst.Level.ChessBoard);
             });
             return destroyed;
@@ -146,10 +146,10 @@ namespace Game.Tests
             Match3PlayTests.Run(() => level, () =>
             {
                 through = LevelController.Inst.Level.ChessBoard.GetCell(3, 0).GetToppestChip();
-                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Match3PlayTests.Settle();
                 Match3PlayTests.Drag(new Position(2, 1), new Position(2, 0));
                 Assert.True(Headless.RunUntil(() => Match3PlayTests.State != GameStateMachine.eStateType.Wait, 100));
-                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Match3PlayTests.Settle();
                 Assert.Same(through, LevelController.Inst.Level.ChessBoard.GetCell(0, 5).GetToppestChip());
             });
         }
@@ -181,7 +181,7 @@ namespace Game.Tests
             Match3PlayTests.Run(() => level, () =>
             {
                 LogicSingleton<PlayerLogic>.GetInstance().ItemLogic.AddBooster((uint)eBoosterType.Hammer, 1);
-                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Match3PlayTests.Settle();
                 var board = LevelController.Inst.Level.ChessBoard;
                 Assert.Same(board.GetCell(1, 1).GetChip(EChipType.CT_Case1x2), board.GetCell(1, 2).GetChip(EChipType.CT_Case1x2));
                 Object.FindObjectOfType<SelbeRix.Match3.UI.GamePanel>().btnLightHammer.onClick.Invoke();
@@ -202,7 +202,7 @@ namespace Game.Tests
             Match3PlayTests.Run(() => level, () =>
             {
                 LogicSingleton<PlayerLogic>.GetInstance().ItemLogic.AddBooster((uint)eBoosterType.Hammer, 1);
-                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Match3PlayTests.Settle();
                 Object.FindObjectOfType<SelbeRix.Match3.UI.GamePanel>().btnLightHammer.onClick.Invoke();
                 Headless.Step(30);
                 Match3PlayTests.Drag(new Position(4, 3), new Position(4, 3));
@@ -231,13 +231,13 @@ namespace Game.Tests
                 CellLogicDelegate.Inst.OnCellChipDestroy += (cell, chip, param, fromCell) => destroyed.Add((cell.Pos.X, cell.Pos.Y, chip.ChipType));
                 foreach (var at in new[] { new Position(1, 1), new Position(3, 3) })
                 {
-                    Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                    Match3PlayTests.Settle();
                     Object.FindObjectOfType<SelbeRix.Match3.UI.GamePanel>().btnHeavyHammer.onClick.Invoke();
                     Headless.Step(30); // a player's tap after the board's mask has faded in (0.8 s), else the pick stays shown
                     Match3PlayTests.Drag(at, at);
                     Assert.True(Headless.RunUntil(() => Match3PlayTests.State != GameStateMachine.eStateType.Wait, 100));
                 }
-                Assert.True(Headless.RunUntil(() => Match3PlayTests.State == GameStateMachine.eStateType.Wait, 2000));
+                Match3PlayTests.Settle();
                 Assert.Equal(new[] { (1, 1, EChipType.CT_Mailbox), (3, 3, EChipType.CT_Color), (3, 3, EChipType.CT_Jelly) }, destroyed.Where(d => d.Item1 % 2 == 1 && d.Item2 % 2 == 1 && d.Item2 < 4));
                 Assert.Equal(0u, items.GetBoosterQuantity((uint)eBoosterType.HeavyHammer));
             });

@@ -14,6 +14,9 @@ namespace Game.Tests
     {
         internal static GameStateMachine.eStateType State => FSMManager.Inst.GameStateMachine.GetCurrentStateType();
 
+        // Until the board waits for input.
+        internal static void Settle() => Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.Wait, 2000));
+
         internal static void Run(int idx, System.Action play) =>
             Run(() => LevelManager.GetInstance().GetLevelFile(LevelManager.GetInstance().GetLevelSetup(idx).level_file), play);
 
@@ -138,7 +141,7 @@ namespace Game.Tests
                 Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.AddSteps, 3000));
                 // LevelContinue's buy button: 5 steps for 90 of the player's 500 coins.
                 ClientEventManager.instance.PushEvent(NetManagertoLua.GameEventID.E_Game_AddStep_Select, true, 0f, true);
-                Assert.True(Headless.RunUntil(() => State == GameStateMachine.eStateType.Wait, 2000));
+                Settle();
                 Assert.Equal(5, LevelController.Inst.Level.LevelGoal.LeftSteps);
                 Assert.Equal(410, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(SelbeRix.Config.ECurrencyXType.Currency_Coin));
                 Assert.Equal(5, Play(5));

@@ -25,7 +25,7 @@ namespace Game.Tests
                 // Out of order, a touch does nothing; in order, each closes the one before.
                 foreach (var t in lane.Skip(3).Concat(lane))
                 {
-                    Vector2 at = Camera.main.WorldToScreenPoint(t.transform.position);
+                    Vector2 at = TownMapTests.OnScreen(t.gameObject);
                     TownMapTests.Finger(at, at);
                     if (t == lane[2]) Assert.Equal(new[] { false, false, true, true }, lane.Select(l => l.gameObject.activeSelf));
                 }

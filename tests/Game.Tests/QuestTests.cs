@@ -274,8 +274,7 @@ namespace Game.Tests
             try
             {
                 Town(2);
-                new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-                ResourcePreloadManager.instance.PreloadOnGameInitialize();
+                TownMapTests.Panels();
                 Assert.NotEmpty(Object.FindObjectsOfType<Cloud>());
                 FirstQuestDoneSecondTold();
                 Assert.True(Host.Program.Run(() => Shown(Talk + "next"), 300));

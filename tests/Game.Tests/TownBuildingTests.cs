@@ -13,7 +13,6 @@ namespace Game.Tests
     public class TownBuildingTests
     {
         static GameObject House => BuildingManager.instance.GetNormalBuilding(1001)[0].element.gameObject;
-        static Vector2 OnScreen(GameObject go) => Camera.main.WorldToScreenPoint(go.transform.position);
         static PlayerBuildingLogic Buildings => LogicSingleton<PlayerLogic>.GetInstance().BuildingLogic;
 
         [Fact]

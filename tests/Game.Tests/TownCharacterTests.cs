@@ -52,7 +52,7 @@ namespace Game.Tests
             {
                 var who = CharacterManager.instance.GetCharacter(101);
                 var animator = who.GetComponentInChildren<Animator>();
-                Vector2 at = Camera.main.WorldToScreenPoint(who.transform.position);
+                Vector2 at = OnScreen(who.gameObject);
                 Finger(at, at, 1, who.gameObject);
                 // Its tap action is tree TaskEvents/9101 (jump, then wave); its end frees the character for idling again.
                 Assert.True(Host.Program.Run(() => who.UnderBT, 60));

@@ -25,9 +25,7 @@ namespace Game.Tests
             try
             {
                 TownTests.EnterTown(p => { p.account.user_id = "townplayer"; player?.Invoke(p); });
-                // The event system and the town's panels LaunchGame leaves (GameManager.Initialize preloads them).
-                new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-                ResourcePreloadManager.instance.PreloadOnGameInitialize();
+                Panels();
                 Host.Program.Run(() => Host.Scenes.AtTown() && MapManager.instance.State == MapManager.eInitState.LoadFinished, 900);
                 Assert.Equal((true, MapManager.eInitState.LoadFinished), (Host.Scenes.AtTown(), MapManager.instance.State));
                 Headless.Step(60);
@@ -38,6 +36,15 @@ namespace Game.Tests
                 TownTests.LeaveTown();
             }
         }
+
+        // The event system and the town's panels LaunchGame leaves (GameManager.Initialize preloads them).
+        internal static void Panels()
+        {
+            new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+            ResourcePreloadManager.instance.PreloadOnGameInitialize();
+        }
+
+        internal static Vector2 OnScreen(GameObject go) => Camera.main.WorldToScreenPoint(go.transform.position);
 
         // A finger pressed at screen point a, moved to b over some frames and lifted, as the host's drag gives it.
         internal static void Finger(Vector2 a, Vector2 b, int frames = 5, GameObject on = null)
@@ -99,7 +106,7 @@ namespace Game.Tests
                 // Glided near the bottom-right edge, then dragged past it: held at the edge, then sprung back inside.
                 Glide(Grid[I(13, 0)].pivot);
                 Assert.InRange(OnGrid.y, 2 + Cam.springRange - 0.01f, 2 + Cam.springRange + 0.2f);
-                var p = (Vector2)Camera.main.WorldToScreenPoint(Cam.transform.position);
+                var p = OnScreen(Cam.gameObject);
                 Finger(p, p + new Vector2(-400, 200), 10);
                 Assert.InRange(OnGrid.y, 2 - 0.01f, 2 + 0.5f);
                 Headless.Step(120);

@@ -51,8 +51,7 @@ namespace Game.Tests
             try
             {
                 QuestTests.Town(3);
-                new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-                SelbeRix.ResourcePreloadManager.instance.PreloadOnGameInitialize();
+                TownMapTests.Panels();
                 QuestTests.FirstQuestDoneSecondTold();
                 var tasks = LogicSingleton<PlayerLogic>.GetInstance().TaskLogic;
                 tasks.SubTaskCompleted(new SelbeRix.Common.ClientEvents.ClientEvent(0, new object[] { 2002, 102 }));
@@ -66,7 +65,7 @@ namespace Game.Tests
                 var bubble = BuildingManager.instance.GetPublicTrigger(2001);
                 Assert.True(Host.Program.Run(() => bubble.gameObject.activeInHierarchy && bubble.transform.localScale == Vector3.one, 300));
                 Headless.Step(60);
-                Vector2 at = Camera.main.WorldToScreenPoint(bubble.element.transform.position);
+                Vector2 at = TownMapTests.OnScreen(bubble.element.gameObject);
                 TownMapTests.Finger(at, at, 1, bubble.element.gameObject);
                 Assert.True(Host.Program.Run(() => QuestTests.Text(Dialog) == "Pick a bench you like.", 300));
                 var edit = UIManager.GetInstance().GetUI<UISelectAppearance>("p_editModePanel");
