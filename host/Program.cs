@@ -97,10 +97,10 @@ namespace Host
                 case "screen": Screen(); return true;
                 case "click":
                 case "drag":
-                    GameObject to = null;
-                    Vector2 b = default;
-                    if (Target(w.ElementAtOrDefault(1), out var from, out var a) && (w[0] == "click" || Target(w.ElementAtOrDefault(2), out to, out b)))
-                        Touch(from, a, w[0] == "click" ? from : to, w[0] == "click" ? a : b);
+                    if (!Target(w.ElementAtOrDefault(1), out var from, out var a)) return true;
+                    GameObject to = from;
+                    Vector2 b = a;
+                    if (w[0] == "click" || Target(w.ElementAtOrDefault(2), out to, out b)) Touch(from, a, to, b);
                     return true;
                 case "hold": // a finger kept down on a target for some frames (default 40), then lifted
                     if (Target(w.ElementAtOrDefault(1), out var held, out var at)) Touch(held, at, held, at, w.Length > 2 ? int.Parse(w[2]) : 40);
