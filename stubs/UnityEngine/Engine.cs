@@ -101,13 +101,19 @@ namespace UnityEngine
         public static string companyName { get; set; } = "";
         public static string unityVersion => "2019.4.0f1";
         public static readonly List<string> openedUrls = new List<string>();
-        // A page on this machine is loaded as a browser would (redirects followed); others are only noted.
+        // A page on this machine is loaded as a browser would (redirects followed; reloaded, as a user would,
+        // while a page it leads to is not up yet); others are only noted.
         public static void OpenURL(string url)
         {
             openedUrls.Add(url);
             Debug.Log("OpenURL " + url);
             if (Uri.TryCreate(url, UriKind.Absolute, out var page) && page.IsLoopback)
-                System.Threading.Tasks.Task.Run(() => new System.Net.Http.HttpClient().GetAsync(page));
+                System.Threading.Tasks.Task.Run(async () =>
+                {
+                    for (int i = 0; i < 50; i++)
+                        try { await new System.Net.Http.HttpClient().GetAsync(page); return; }
+                        catch (System.Net.Http.HttpRequestException) { await System.Threading.Tasks.Task.Delay(100); }
+                });
         }
         public static void Quit() { Quit(0); }
         public static void Quit(int exitCode)

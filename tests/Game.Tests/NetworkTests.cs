@@ -204,7 +204,7 @@ namespace Game.Tests
                 PointerInput.Click(GameObject.Find("Canvas/GameModeSelection/Editor"));
                 Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 3000));
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Login"));
-                Assert.True(Host.Program.Run(() => LoginManager.GetInstance().M3LoginToken != null, 3000));
+                Assert.True(Host.Program.Run(() => LoginManager.GetInstance().M3LoginToken != null, 10000));
                 Assert.Equal(1, PlayerPrefs.GetInt("token0"));
                 if (Directory.Exists(lib)) Directory.Delete(lib, true);
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Pull"));
