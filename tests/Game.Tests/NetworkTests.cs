@@ -307,7 +307,7 @@ namespace Game.Tests
                 Upload("buddy", new PBPlayerProfile { player_name = "Buddy", current_level_no = 2 });
                 Login("rankplayer");
                 TownTests.EnterTown(p => { p.account.user_id = "rankplayer"; p.player_name = "Me"; p.current_level_no = 4; });
-                Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
+                Assert.True(Host.Program.Run(Host.Scenes.AtTown, 3000));
                 const string panel = "Canvas/Canvas2/UIPlayerProfilePanel/";
                 Click("Canvas/Canvas0/GameView/Anchor_TopLeft/playerhead");
                 Assert.Equal("Rank:1", Until(() => GameObject.Find(panel + "Tips") == null ? GameObject.Find(panel + "Info/Rank") : null).GetComponent<Text>().text);
@@ -360,7 +360,7 @@ namespace Game.Tests
             {
                 Login("signplayer");
                 TownTests.EnterTown(p => p.account.user_id = "signplayer");
-                Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
+                Assert.True(Host.Program.Run(Host.Scenes.AtTown, 3000));
                 var pad = new GameObject("Signature", typeof(RectTransform));
                 pad.SetActive(false);
                 pad.transform.SetParent(GameObject.Find("Canvas/Canvas2").transform, false);

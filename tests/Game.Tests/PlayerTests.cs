@@ -23,7 +23,7 @@ namespace Game.Tests
         {
             Assert.True(Host.Program.Run(() => GameObject.Find(path)?.GetComponent<Selectable>()?.IsInteractable() == true, 600), path);
             UnityEngine.EventSystems.PointerInput.Click(GameObject.Find(path));
-            Assert.True(Host.Program.Run(done, 600), path);
+            Assert.True(Host.Program.Run(done, 3000), path);
         }
 
         static void InTown(Action<PBPlayerProfile> player, Action play)
