@@ -100,6 +100,9 @@ namespace Host
             // The birth-point and random-chip tools list their groups under Viewport/Content.
             Node("Content", Node("Viewport", Node("EditorBirthPointToolPanel", canvas.transform).transform).transform).transform.parent.parent.gameObject.AddComponent<EditorBirthPointToolPanel>();
             Node("Content", Node("Viewport", Node("EditorRandomChipToolPanel", canvas.transform).transform).transform).transform.parent.parent.gameObject.AddComponent<EditorRandomChipToolPanel>();
+            // The level's background picture and its picker from editor_config's backgrounds.
+            Node("background", canvas.transform).AddComponent<RawImage>();
+            Node("Dropdown", Node("BackGroundSelect", canvas.transform).transform).AddComponent<Dropdown>().transform.parent.gameObject.AddComponent<BackGroundSelect>();
             // The palette: one entry per visible chip of editor_config, named by its tip.
             var palette = Node("EditorChipMenuPanel", canvas.transform).AddComponent<EditorChipMenuPanel>();
             palette.ContentGridLayoutGroup = Node("Content", palette.transform).AddComponent<GridLayoutGroup>();

@@ -54,14 +54,7 @@ namespace Game.Tests
                 var grid = UnityEngine.Object.FindObjectOfType<EditorGridPanel>();
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/Cell"));
                 Assert.Equal(EChipType.CT_Background, EditorBrush.Current.BrushType);
-                // The view opens far from the level's first cells: a Ctrl-drag on the grid pans them to its top-left.
-                var view = grid.ViewRect;
-                Vector2 step = new Vector2(10, 10), pan = new Vector2(view.xMin + 16, view.yMax - 16) - grid.GetGridRect(0, 0).position;
-                Input.Press(KeyCode.LeftControl);
-                Headless.Step();
-                Drag(grid, view.center, view.center + step, view.center + step + pan);
-                Input.Release(KeyCode.LeftControl);
-                Headless.Step();
+                Pan(grid);
                 Assert.Empty(mgr.ListCells);
                 for (int y = -3; y < 0; y++)
                     Paint(grid, (0, y), (1, y), (2, y), (3, y));
@@ -80,9 +73,8 @@ namespace Game.Tests
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/Wall"));
                 Drag(grid, grid.GetGridRect(1, -2).position + Vector2.Scale(grid.ZoomedOriginGridSize, new Vector2(0.97f, 0.5f)));
                 Assert.Equal(0, mgr.GetBoardCell(1, -2).cell_layers.Single(l => l.chip_id == 65).sides[(int)ECellwallDir.right].grade);
-                // The placed wall became a goal too; this level keeps only its reds.
+                // The placed wall became a goal too, one the check counts from the board.
                 Assert.Equal(1u, mgr.ListCollections.Single(c => c.chip_id == 65).number);
-                mgr.ListCollections.RemoveAll(c => c.chip_id == 65);
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/Gravity"));
                 Paint(grid, (2, -2));
                 Paint(grid, (2, -2));
@@ -147,11 +139,7 @@ namespace Game.Tests
                 Assert.True(Host.Program.Run(() => FSMManager.Inst.GameStateMachine.GetCurrentStateType() == GameStateMachine.eStateType.Wait, 600));
                 Assert.All(LevelController.Inst.Level.ChessBoard.TotalCells, c => Assert.True(c.HasMatchChip));
                 // Back through the level's pause screen: its exit returns to the editor in editor mode.
-                PointerInput.Click(GameObject.Find("Match3Game/GamePanel/btnSetting0"));
-                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas2/LevelPause/back/exit_btn") != null, 100));
-                PointerInput.Click(GameObject.Find("Canvas/Canvas2/LevelPause/back/exit_btn"));
-                Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 100));
-                Headless.Step(30);
+                BackFromPause();
                 Assert.Equal("42", mgr.CurrentLevel.LevelId);
                 Assert.Equal(12, mgr.ListCells.Count);
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
@@ -186,6 +174,102 @@ namespace Game.Tests
             {
                 Match3Game.LoadEnd = null;
                 Leave(data, state);
+            }
+        }
+
+        // The palette's other brushes on the grid: a portal pair dragged from entry to exit, two conveyor belts
+        // dragged cell by cell and a link dragged from one to the other, a cell copied with C held and pasted
+        // with V held; saved, opened again from the list and test-played.
+        [Fact]
+        public void PaletteBrushesPaintPortalsBeltsLinksAndCopiedCells()
+        {
+            var data = Enter(out var state);
+            string dir = EditorLevelManager.GetInstance().GetFullPath("default") + "/";
+            try
+            {
+                var mgr = EditorLevelDataMgr.GetInstance();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
+                Headless.Step();
+                var ask = GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"); // on a board still painted
+                if (ask != null) PointerInput.Click(ask);
+                var grid = UnityEngine.Object.FindObjectOfType<EditorGridPanel>();
+                Pan(grid);
+                void Brush(string name) => PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/" + name));
+                Brush("Cell");
+                for (int y = -4; y < 0; y++)
+                    Paint(grid, (0, y), (1, y), (2, y), (3, y));
+                Headless.Step(30);
+                Brush("BirthPoint");
+                Paint(grid, (0, -1), (1, -1), (2, -1), (3, -1));
+                Brush("Portal");
+                Paint(grid, (0, -4), (1, -4), (2, -4));
+                Assert.Equal((2, -4), (mgr.GetBoardCell(0, -4).teleporter.x, mgr.GetBoardCell(0, -4).teleporter.y));
+                Brush("Belt");
+                Paint(grid, (1, -2), (1, -3));
+                Paint(grid, (2, -3), (2, -2));
+                Assert.Equal(new[] { 0, 0, 1, 1 }, new[] { (1, -2), (1, -3), (2, -3), (2, -2) }.Select(c => mgr.GetBoardCell(c.Item1, c.Item2).cell_layers.Single(l => l.chip_id == 40).group_info.group));
+                Brush("Link");
+                Paint(grid, (1, -3), (2, -3));
+                Assert.Equal((2, -3), (mgr.GetBoardCell(1, -3).BeltTranslatePos.x, mgr.GetBoardCell(1, -3).BeltTranslatePos.y));
+                Brush("Box");
+                Paint(grid, (0, -2));
+                // Copy: a click with C held takes the cell, one with V held puts it on another; a click with neither does nothing.
+                Brush("Copy");
+                Paint(grid, (3, -3));
+                Assert.Empty(mgr.GetBoardCell(3, -3).cell_layers);
+                foreach (var (key, cell) in new[] { (KeyCode.C, (0, -2)), (KeyCode.V, (3, -3)) })
+                {
+                    Input.Press(key);
+                    Headless.Step();
+                    Paint(grid, cell);
+                    Input.Release(key);
+                    Headless.Step();
+                }
+                Assert.Equal(20u, mgr.GetBoardCell(3, -3).cell_layers.Single().chip_id);
+                Headless.Step(30);
+
+                File.Delete(dir + "brushes_43.xml");
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/SaveAs"));
+                Assert.True(Host.Program.Run(() => UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>() != null, 30));
+                var dialog = UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>();
+                Type(dialog.InputField_Name, "brushes");
+                Type(dialog.InputField_Id, "43");
+                PointerInput.Click(dialog.transform.Find("Ok").gameObject);
+                Headless.Step(2);
+                Assert.True(File.Exists(dir + "brushes_43.xml"));
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
+                Headless.Step();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"));
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Open"));
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UILoadLevel/Files").transform.Cast<Transform>()
+                    .Single(t => t.GetComponentInChildren<UnityEngine.UI.Text>().text == "brushes_43").gameObject);
+                Headless.Step(30);
+                Assert.Equal((2, -4), (mgr.GetBoardCell(0, -4).teleporter.x, mgr.GetBoardCell(0, -4).teleporter.y));
+                Assert.Equal((2, -3), (mgr.GetBoardCell(1, -3).BeltTranslatePos.x, mgr.GetBoardCell(1, -3).BeltTranslatePos.y));
+                Assert.Equal(20u, mgr.GetBoardCell(3, -3).cell_layers.Single().chip_id);
+                Assert.True(mgr.CheckLevelDataRunable(out var err, out var runable), err);
+
+                // Test-played: the game's board has the portal and the belts' link.
+                bool loaded = false;
+                Match3Game.LoadEnd = () => loaded = true;
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Run"));
+                Assert.True(Host.Program.Run(() => loaded, 700));
+                Assert.True(Host.Program.Run(() => FSMManager.Inst.GameStateMachine.GetCurrentStateType() == GameStateMachine.eStateType.Wait, 600));
+                var board = LevelController.Inst.Level.ChessBoard;
+                Assert.Single(board.TotalCells, c => c.Portal != null);
+                Assert.Single(board.TotalCells, c => c.Data.BeltTranslatePos != null);
+                BackFromPause();
+                // A blank board: the next test's New asks nothing.
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
+                Headless.Step();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"));
+            }
+            finally
+            {
+                Match3Game.LoadEnd = null;
+                Leave(data, state);
+                File.Delete(dir + "brushes_43.xml");
+                File.Delete(dir + "brushes_43.xml.bak");
             }
         }
 
@@ -350,6 +434,27 @@ namespace Game.Tests
             // The expansion file's download tries count per process: the next start gets its own.
             typeof(DownloadOBB).GetField("s_retryTimes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
             Directory.Delete(data, true);
+        }
+
+        static void BackFromPause()
+        {
+            PointerInput.Click(GameObject.Find("Match3Game/GamePanel/btnSetting0"));
+            Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas2/LevelPause/back/exit_btn") != null, 100));
+            PointerInput.Click(GameObject.Find("Canvas/Canvas2/LevelPause/back/exit_btn"));
+            Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 100));
+            Headless.Step(30);
+        }
+
+        // The view opens far from the level's first cells: a Ctrl-drag on the grid pans them to its top-left.
+        static void Pan(EditorGridPanel grid)
+        {
+            var view = grid.ViewRect;
+            Vector2 step = new Vector2(10, 10), pan = new Vector2(view.xMin + 16, view.yMax - 16) - grid.GetGridRect(0, 0).position;
+            Input.Press(KeyCode.LeftControl);
+            Headless.Step();
+            Drag(grid, view.center, view.center + step, view.center + step + pan);
+            Input.Release(KeyCode.LeftControl);
+            Headless.Step();
         }
 
         // A mouse press on the grid at the first point, moved over the others a frame each, released.

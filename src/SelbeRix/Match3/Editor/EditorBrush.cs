@@ -53,8 +53,8 @@ namespace SelbeRix.Match3.Editor
         }
 
         /// <summary>
-        /// The copy tool is the palette entry without a chip type; every other chip is painted as a
-        /// block.
+        /// The copy tool is the palette entry without a chip type; chips with no brush of their own
+        /// are painted as a block.
         /// </summary>
         static EditorBrush Create(EChipType type)
         {
@@ -75,6 +75,11 @@ namespace SelbeRix.Match3.Editor
                 case EChipType.CT_PortalOut: return new Editor_BrushPortal();
                 case EChipType.CT_ConveyorBeltLink: return new Editor_BrushLink();
                 case EChipType.CT_RedCarpetPath: return new EditorBrushRedCarpetPath();
+                case EChipType.CT_ConveyorBelt:
+                case EChipType.CT_Gnomes: return new EditorBrushChain();
+                case EChipType.CT_Case1x2:
+                case EChipType.CT_Case2x1:
+                case EChipType.CT_Case2x2: return new EditorBrushCase();
                 default: return new EditorBrusBlock();
             }
         }
