@@ -108,13 +108,18 @@ namespace Host
                 case "pinch":
                     if (w.Length == 4 && Target(w[1], out _, out var centre)) Pinch(centre, float.Parse(w[2]), float.Parse(w[3]));
                     return true;
+                case "key": // a key pressed and let go, or held down (until its "up"): C held while a cell is clicked, Mouse1 held makes clicks right clicks
+                    if (!Enum.TryParse(w.ElementAtOrDefault(1), true, out KeyCode key)) { Console.WriteLine("host: no key " + w.ElementAtOrDefault(1)); return true; }
+                    if (w.ElementAtOrDefault(2) != "up") { Input.Press(key); Headless.Step(); }
+                    if (w.ElementAtOrDefault(2) != "down") { Input.Release(key); Headless.Step(); }
+                    return true;
                 case "find": Where(line.Substring(4).Trim()); return true;
                 case "type":
                     // Text typed into an input field: focus, the text, focus left (its end-edit handlers run).
                     var field = Target(w.ElementAtOrDefault(1), out var box, out _) ? box.GetComponent<InputField>() : null;
                     if (field != null) { field.ActivateInputField(); field.text = string.Join(" ", w.Skip(2)); field.DeactivateInputField(); }
                     return true;
-                default: Console.WriteLine("host: commands are click <target>, drag <from> <to> (a target is an object path, a screen point x,y, or path@x,y), hold <target> [frames], pinch <target> <from> <to>, type <path> <text>, find <name>, wait <frames>, screen, quit"); return true;
+                default: Console.WriteLine("host: commands are click <target>, drag <from> <to> (a target is an object path, a screen point x,y, or path@x,y), hold <target> [frames], pinch <target> <from> <to>, key <key> [down|up], type <path> <text>, find <name>, wait <frames>, screen, quit"); return true;
             }
         }
 

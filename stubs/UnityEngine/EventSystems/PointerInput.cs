@@ -30,6 +30,8 @@ namespace UnityEngine.EventSystems
                 position = position, pressPosition = position, pointerEnter = go, rawPointerPress = go,
                 pointerCurrentRaycast = hit, pointerPressRaycast = hit, eligibleForClick = true,
                 clickTime = Time.unscaledTime, clickCount = 1,
+                // The right mouse button held makes the press a right click.
+                button = Input.GetKey(KeyCode.Mouse1) ? PointerEventData.InputButton.Right : PointerEventData.InputButton.Left,
             };
             press = data;
             // A press elsewhere drops the selection; a Selectable selects itself in OnPointerDown.
