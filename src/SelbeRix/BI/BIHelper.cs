@@ -850,8 +850,7 @@ namespace SelbeRix.BI
                                 if (!File.Exists(newFileName))
                                     break;
 
-                                // The "_" goes before the whole path, not the file name, so the
-                                // new path changes its directory rather than the file name.
+                                // The "_" goes before the file name, so the log stays in LogPath.
                                 newFileName = BIHelper.LogPath + "_" + Path.GetFileName(newFileName);
                             }
 

@@ -48,8 +48,7 @@ namespace SelbeRix.Match3
 
     /// <summary>
     /// Each value is a single bit, so flags can be OR'ed per cell. The enum lacks [Flags], so
-    /// ToString does not name combined values. Bits 0x02, 0x4000, 0x800000 and 0x1000000 are
-    /// unassigned.
+    /// ToString does not name combined values.
     /// </summary>
     public enum eCellFlag
     {

@@ -99,7 +99,7 @@ namespace SelbeRix.Match3
                 {
                     this._finalAnim = true;
                     PBChipCollect collectTypeData = MonoBehaviourSingleton<LevelManager>.instance.GetCollectType(collectId);
-                    // Without a collect entry the default is the fly-then-anim timing, which waits
+                    // Without a collect entry the default is anim-then-fly, which with no anim_frame waits
                     // CollectFlyFrame frames.
                     ECollectDisplayType collectDisplayType = collectTypeData != null ? (ECollectDisplayType)collectTypeData.collect_type : ECollectDisplayType.Collect_AnimThenFly;
                     if (collectDisplayType == ECollectDisplayType.Collect_NoAnim)

@@ -35,8 +35,8 @@ namespace SelbeRix.Match3
     }
 
     /// <summary>
-    /// Runs one state at a time. A fresh state is built on each entry, except an enter-once state,
-    /// which is kept so that its Entered mark lasts and EnterNextState skips it afterwards.
+    /// Runs one state at a time. Each state is built once and kept, so an enter-once state's
+    /// Entered mark lasts and EnterNextState skips it afterwards.
     /// </summary>
     public abstract class StateMachine<T> where T : struct
     {

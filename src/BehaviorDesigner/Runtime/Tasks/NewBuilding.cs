@@ -41,7 +41,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			if(buildingData == null){
 				yield break;
 			}
-			// A New node starts the build fresh. A Running node, restored from a save, rebuilds
+			// An InActive node starts the build fresh. A Running node, restored from a save, rebuilds
 			// the map step and resumes the timer from the stored building_time.
 			if(SavedStatus == eNodeSavedStatus.InActive){
 				BuildingManager.instance.InitNewBuildingData(_buildId.Value);
