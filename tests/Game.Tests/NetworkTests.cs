@@ -89,6 +89,10 @@ namespace Game.Tests
                 PointerInput.Click(button);
                 Assert.True(Headless.RunUntil(() => UIManager.instance.GetUI<UIMail>("UIMail")?.State == eUIState.Opened, 300));
                 Assert.Equal(5, UnityEngine.Object.FindObjectsOfType<UIMailCell>().Length);
+                // Each request names its sender (the language table), with the mail type's icon (mail_config).
+                var requests = UnityEngine.Object.FindObjectsOfType<UIMailCell>().Where(c => c.MailId.Length == 32).Select(c => c.transform.Find("Preview/Text").GetComponent<Text>().text);
+                Assert.Equal(new[] { "friendone wants to be your friend.", "friendtwo wants to be your friend." }, requests.OrderBy(t => t));
+                Assert.True(Headless.RunUntil(() => Cell(null).transform.Find("Preview/Icon").GetComponent<Image>().sprite != null, 30));
 
                 var balance = LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic;
                 PointerInput.Click(Cell("life").transform.Find("Common/Event").gameObject);
