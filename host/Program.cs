@@ -27,8 +27,9 @@ namespace Host
             if (!quit) Run(() => Scenes.AtTown() || Scenes.Stuck, FrameLimit);
             Console.WriteLine("host: " + (Scenes.AtTown() ? "reached the town" : "stopped in scene " + (Reached ?? "Startup")));
             Application.Quit();
-            // The servers would go on running: the quit's upload gets a moment to reach the stand-in before it stops.
-            if (server != null) Thread.Sleep(500);
+            // The quit's upload is answered before the servers' stand-in stops: the device keeps the version its reply carries.
+            Headless.RunUntil(() => !Headless.Requesting, 300);
+            PlayerPrefs.Save();
             server?.Stop();
             return 0;
         }

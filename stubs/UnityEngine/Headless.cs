@@ -12,6 +12,7 @@ namespace UnityEngine
         public static string dataPath = "Assets", streamingAssetsPath, persistentDataPath = "persistent", temporaryCachePath;
         public static float FrameTime = 1f / 30f;
         public static bool QuitRequested { get; internal set; }
+        public static bool Requesting => Networking.UnityWebRequest.running.Count > 0;
 
         internal enum Phase { Fixed, Update, EndOfFrame }
         internal class Invocation { public MonoBehaviour target; public string method; public float due, rate; }

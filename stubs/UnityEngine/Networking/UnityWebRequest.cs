@@ -38,7 +38,7 @@ namespace UnityEngine.Networking
         public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT", kHttpVerbHEAD = "HEAD", kHttpVerbDELETE = "DELETE";
 
         static readonly System.Net.Http.HttpClient client = new System.Net.Http.HttpClient { Timeout = Timeout.InfiniteTimeSpan };
-        static readonly List<UnityWebRequest> running = new List<UnityWebRequest>();
+        internal static readonly List<UnityWebRequest> running = new List<UnityWebRequest>();
 
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         readonly ConcurrentQueue<byte[]> chunks = new ConcurrentQueue<byte[]>();
