@@ -192,23 +192,23 @@ namespace Host
             foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name.Contains(text) && t.gameObject.activeInHierarchy))
             {
                 var p = ScreenPoint(t.gameObject);
-                var path = t.name;
-                for (var u = t.parent; u != null; u = u.parent) path = u.name + "/" + path;
-                Console.WriteLine($"{path} @ {p.x:0},{p.y:0}");
+                Console.WriteLine($"{PathOf(t)} @ {p.x:0},{p.y:0}");
             }
         }
 
-        // The active objects under the canvases, with their texts.
+        static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+
+        // The active objects under the canvases (each canvas no other holds, e.g. the level's HUD Match3Game/GamePanel), with their texts.
         static void Screen()
         {
-            foreach (var c in UnityEngine.Object.FindObjectsOfType<Canvas>().Where(c => c.transform.parent == null && c.gameObject.activeInHierarchy))
+            foreach (var c in UnityEngine.Object.FindObjectsOfType<Canvas>().Where(c => c.gameObject.activeInHierarchy && c.transform.parent?.GetComponentInParent<Canvas>() == null))
                 Print(c.transform, 0);
         }
 
         static void Print(Transform t, int depth)
         {
             var text = t.GetComponent<Text>();
-            Console.WriteLine(new string(' ', depth * 2) + t.name + (text != null && !string.IsNullOrEmpty(text.text) ? ": " + text.text : ""));
+            Console.WriteLine(new string(' ', depth * 2) + (depth == 0 ? PathOf(t) : t.name) + (text != null && !string.IsNullOrEmpty(text.text) ? ": " + text.text : ""));
             foreach (Transform child in t) if (child.gameObject.activeSelf) Print(child, depth + 1);
         }
     }
