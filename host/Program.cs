@@ -115,7 +115,7 @@ namespace Host
                     var field = Target(w.ElementAtOrDefault(1), out var box, out _) ? box.GetComponent<InputField>() : null;
                     if (field != null) { field.ActivateInputField(); field.text = string.Join(" ", w.Skip(2)); field.DeactivateInputField(); }
                     return true;
-                default: Console.WriteLine("host: commands are click <target>, drag <from> <to> (a target is an object path, a screen point x,y, or path@x,y), hold <target> [frames], pinch <target> <from> <to>, type <path> <text>, find <name>, wait <frames>, screen, quit"); return true;
+                default: Console.WriteLine("host: commands are click <target>, drag <from> <to> (a target is an object path, path#k as find gives, a screen point x,y, or path@x,y), hold <target> [frames], pinch <target> <from> <to>, type <path> <text>, find <name>, wait <frames>, screen, quit"); return true;
             }
         }
 
@@ -132,7 +132,9 @@ namespace Host
                 go = Under(at);
                 return true;
             }
-            go = arg == null ? null : GameObject.Find(arg);
+            // "path#k": the k-th of the active objects on that path (same-named siblings), as find numbers them.
+            var on = arg?.Split('#');
+            go = on == null ? null : on.Length == 2 && int.TryParse(on[1], out var n) ? OnPath(on[0]).ElementAtOrDefault(n - 1)?.gameObject : GameObject.Find(arg);
             if (go == null) Console.WriteLine("host: no active object " + arg);
             at = go != null ? ScreenPoint(go) : default;
             return go != null;
@@ -186,17 +188,20 @@ namespace Host
             Headless.Step();
         }
 
-        // The active objects whose name holds text, with their paths and screen points.
+        // The active objects whose name holds text, with their paths (a target that picks each: "#k" where a path has several) and screen points.
         static void Where(string text)
         {
             foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name.Contains(text) && t.gameObject.activeInHierarchy))
             {
                 var p = ScreenPoint(t.gameObject);
-                Console.WriteLine($"{PathOf(t)} @ {p.x:0},{p.y:0}");
+                var path = PathOf(t);
+                if (GameObject.Find(path) != t.gameObject) path += "#" + (Array.IndexOf(OnPath(path), t) + 1);
+                Console.WriteLine($"{path} @ {p.x:0},{p.y:0}");
             }
         }
 
         static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        static Transform[] OnPath(string path) => UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => PathOf(t) == path).ToArray();
 
         // The active objects under the canvases (each canvas no other holds, e.g. the level's HUD Match3Game/GamePanel), with their texts.
         static void Screen()
