@@ -193,6 +193,42 @@ namespace Game.Tests
             }
         }
 
+        // Quitting at the letter, after the mayor's call: the resumed story goes on at the letter, the phone neither rings
+        // again nor stays up.
+        [Fact]
+        public void QuitAfterTheCallAndResumeAtTheLetter()
+        {
+            try
+            {
+                StartFirstQuest();
+                TalkOn();
+                Click(Talk + "options/option1");
+                TalkOn();
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas3/p_celebratePanel/bg/continue")?.GetComponent<Button>().interactable == true, 600));
+                Click("Canvas/Canvas3/p_celebratePanel/bg/continue");
+                Assert.True(Host.Program.Run(() => Text(Talk + "actors/actor0/box/words") == "Hello? A baker wrote to us: she wants to live here!", 300));
+                TalkOn();
+                Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas2/p_offerPanel/envelope/open"), 300));
+                Application.Quit();
+                var saved = ProtoBuf.Serializer.DeepClone(PlayerDataManager.GetPlayerProfile());
+                TownTests.LeaveTown();
+                LogicSingleton<UIPanelManager>.ReleaseInstance();
+
+                TownTests.EnterTown(p => { p.account = saved.account; p.flag = saved.flag; p.task_data = saved.task_data; p.balance = saved.balance; });
+                Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
+                OpenTasks();
+                Click(Row + "btn_start");
+                Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas2/p_offerPanel/envelope/open"), 300));
+                Headless.Step(30);
+                Assert.False(Shown("Canvas/Canvas2/p_ringingPanel"));
+                Assert.Null(GameObject.Find(Talk));
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
         // Quest 2001 done (its story told, its reward confirmed) and 2002's star paid, by the task logic as the panel does it.
         internal static void FirstQuestDoneSecondTold()
         {

@@ -12,6 +12,11 @@ namespace BehaviorDesigner.Runtime.Tasks
         public SharedInt _areaId;
         private bool _end;
 
+        public override bool IsSaveOnFinish
+        {
+            get { return true; }
+        }
+
         public override void OnStartAction()
         {
             // Area id 0 finishes on the first update without waiting for the close event, though

@@ -29,6 +29,14 @@ namespace BehaviorDesigner.Runtime.Tasks
 
 		private bool confirm;
 
+		public override bool IsSaveOnFinish
+		{
+			get
+			{
+				return true;
+			}
+		}
+
 		public override void OnStartAction()
 		{
 			// The handler is never unregistered, so later FORCE_NODE_END events still reach this

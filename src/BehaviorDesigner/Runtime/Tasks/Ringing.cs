@@ -14,6 +14,18 @@ namespace BehaviorDesigner.Runtime.Tasks
 		public SharedInt _characterId;
 
 		/// <summary>
+		/// Saved as End once done, so a resumed story neither rings again nor closes a panel it has not
+		/// opened.
+		/// </summary>
+		public override bool IsSaveOnFinish
+		{
+			get
+			{
+				return true;
+			}
+		}
+
+		/// <summary>
 		/// _start true opens the ringing panel; false closes the open one. The step succeeds on the
 		/// first update either way.
 		/// </summary>

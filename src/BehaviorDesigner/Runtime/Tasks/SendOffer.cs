@@ -18,6 +18,11 @@ namespace BehaviorDesigner.Runtime.Tasks
         public SelbeRix.UIOffer.EOfferType _type;
 
         private bool _end = false;
+
+        public override bool IsSaveOnFinish
+        {
+            get { return true; }
+        }
         
         /// <summary>
         /// Opens the offer panel with the node and offer type, then succeeds once event 4020
