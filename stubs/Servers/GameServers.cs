@@ -484,6 +484,8 @@ namespace Servers
                 }
                 if (Path.GetFileName(file) == "filelist.txt" && Directory.Exists(Path.GetDirectoryName(file)))
                     return Encoding.UTF8.GetBytes(UnityEngine.JsonUtility.ToJson(FileList(Path.GetDirectoryName(file), cdn)));
+                if (Path.GetFileName(file) == "res_version.json" && Directory.Exists(Path.GetDirectoryName(file)))
+                    return ResVersion(DataVersion(Path.GetDirectoryName(file), cdn));
             }
             status = 404;
             return new byte[0];
@@ -504,18 +506,29 @@ namespace Servers
             return control;
         }
 
-        static PBFileVersionList FileList(string dir, string cdn)
+        // The data version of a folder cdn/<client>/<data>/...
+        static int DataVersion(string dir, string cdn)
         {
             var parts = dir.Substring(cdn.Length).Split(Path.DirectorySeparatorChar);
-            var list = new PBFileVersionList { data_version = parts.Length > 1 && int.TryParse(parts[1], out var v) ? v : 0 };
-            foreach (var f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+            return parts.Length > 1 && int.TryParse(parts[1], out var v) ? v : 0;
+        }
+
+        // The device's res_version.json: the data version a patch brings it to.
+        static byte[] ResVersion(int data) => Encoding.UTF8.GetBytes(UnityEngine.JsonUtility.ToJson(new PBDataVersionInfo { data_version = data }));
+
+        // The patch's files; a res_version.json the folder lacks is made, so the device's version moves with the patch.
+        static PBFileVersionList FileList(string dir, string cdn)
+        {
+            var list = new PBFileVersionList { data_version = DataVersion(dir, cdn) };
+            var files = Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Select(f => (path: Path.GetRelativePath(dir, f).Replace('\\', '/'), bytes: File.ReadAllBytes(f))).ToList();
+            if (!files.Any(f => f.path == "res_version.json")) files.Add(("res_version.json", ResVersion(list.data_version)));
+            foreach (var (path, bytes) in files.OrderBy(f => f.path, StringComparer.Ordinal))
             {
-                var bytes = File.ReadAllBytes(f);
                 var crc = new ICSharpCode.SharpZipLib.Checksum.Crc32();
                 crc.Update(bytes);
                 list.file_version.Add(new PBFileVersion
                 {
-                    file_path = Path.GetRelativePath(dir, f).Replace('\\', '/'),
+                    file_path = path,
                     hash = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(bytes)).ToLowerInvariant(),
                     crc32 = (uint)crc.Value,
                     size = (uint)bytes.Length,

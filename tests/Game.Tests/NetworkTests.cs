@@ -148,7 +148,6 @@ namespace Game.Tests
             Directory.CreateDirectory(Path.Combine(cdn, "client/1000/1000000"));
             File.WriteAllBytes(Path.Combine(cdn, "client/1000/1000000/main.1000000.com.headless.game.obb"), obb);
             var patch = Directory.CreateDirectory(Path.Combine(cdn, "100002/100002002/res_android/arts")).Parent.FullName;
-            File.WriteAllText(Path.Combine(patch, "res_version.json"), "{\"data_version\":100002002}");
             File.WriteAllText(Path.Combine(patch, "arts/news.txt"), "patched");
             if (Directory.Exists(AssetPathDefine.CachedBundlePath)) Directory.Delete(AssetPathDefine.CachedBundlePath, true);
             AppManifest.GetInstance().LoadInfo();
