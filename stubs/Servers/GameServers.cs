@@ -71,6 +71,7 @@ namespace Servers
         string AccountDir => Path.Combine(dataDir, "accounts");
         string EditorFile => Path.Combine(dataDir, "editor.bin");
         string CdnDir => Path.Combine(dataDir, "cdn");
+        string MailDir => Path.Combine(dataDir, "mail");
         static ulong Now => (ulong)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
         public void Start()
@@ -93,6 +94,27 @@ namespace Servers
         public void SendMail(string accountId, PBMailData mail)
         {
             lock (this) { var a = Account(accountId, true); a.mails.Add(mail); Save(a); }
+        }
+
+        // A mail a user puts in dataDir/mail/ (a PBMailData as XML, e.g. <PBMailData type="MT_System" short_des="..." />),
+        // posted to every account at the next message, as a GM tool posts one; the file goes.
+        void PostDroppedMails()
+        {
+            if (!Directory.Exists(MailDir)) return;
+            foreach (var f in Directory.GetFiles(MailDir, "*.xml"))
+            {
+                var xml = File.ReadAllText(f);
+                File.Delete(f);
+                var mail = (PBMailData)new System.Xml.Serialization.XmlSerializer(typeof(PBMailData)).Deserialize(new StringReader(xml));
+                if (mail.send_time == 0) mail.send_time = (uint)Now;
+                foreach (var a in accounts.Values)
+                {
+                    var m = Serializer.DeepClone(mail);
+                    if (m.mail_ID == "") m.mail_ID = Guid.NewGuid().ToString("N");
+                    a.mails.Add(m);
+                    Save(a);
+                }
+            }
         }
 
         void Serve(HttpListenerContext ctx)
@@ -146,6 +168,7 @@ namespace Servers
             var resp = new PBMsgResponse();
             try
             {
+                PostDroppedMails();
                 var req = Serializer.DeserializeWithLengthPrefix<PBMsgRequest>(new MemoryStream(body), PrefixStyle.Fixed32);
                 if (req.msg_id == (int)EMessageType.MSGTYPE_CSLOGIN_CHECKACCOUNT)
                     resp.msg = CheckAccount(req);
