@@ -71,6 +71,7 @@ namespace Servers
         string AccountDir => Path.Combine(dataDir, "accounts");
         string EditorFile => Path.Combine(dataDir, "editor.bin");
         string CdnDir => Path.Combine(dataDir, "cdn");
+        string MailDir => Path.Combine(dataDir, "mail");
         static ulong Now => (ulong)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
         public void Start()
@@ -93,6 +94,27 @@ namespace Servers
         public void SendMail(string accountId, PBMailData mail)
         {
             lock (this) { var a = Account(accountId, true); a.mails.Add(mail); Save(a); }
+        }
+
+        // A mail a user puts in dataDir/mail/ (a PBMailData as XML, e.g. <PBMailData type="MT_System" short_des="..." />),
+        // posted to every account at the next message, as a GM tool posts one; the file goes.
+        void PostDroppedMails()
+        {
+            if (!Directory.Exists(MailDir)) return;
+            foreach (var f in Directory.GetFiles(MailDir, "*.xml"))
+            {
+                var xml = File.ReadAllText(f);
+                File.Delete(f);
+                var mail = (PBMailData)new System.Xml.Serialization.XmlSerializer(typeof(PBMailData)).Deserialize(new StringReader(xml));
+                if (mail.send_time == 0) mail.send_time = (uint)Now;
+                foreach (var a in accounts.Values)
+                {
+                    var m = Serializer.DeepClone(mail);
+                    if (m.mail_ID == "") m.mail_ID = Guid.NewGuid().ToString("N");
+                    a.mails.Add(m);
+                    Save(a);
+                }
+            }
         }
 
         void Serve(HttpListenerContext ctx)
@@ -146,6 +168,7 @@ namespace Servers
             var resp = new PBMsgResponse();
             try
             {
+                PostDroppedMails();
                 var req = Serializer.DeserializeWithLengthPrefix<PBMsgRequest>(new MemoryStream(body), PrefixStyle.Fixed32);
                 if (req.msg_id == (int)EMessageType.MSGTYPE_CSLOGIN_CHECKACCOUNT)
                     resp.msg = CheckAccount(req);
@@ -484,6 +507,8 @@ namespace Servers
                 }
                 if (Path.GetFileName(file) == "filelist.txt" && Directory.Exists(Path.GetDirectoryName(file)))
                     return Encoding.UTF8.GetBytes(UnityEngine.JsonUtility.ToJson(FileList(Path.GetDirectoryName(file), cdn)));
+                if (Path.GetFileName(file) == "res_version.json" && Directory.Exists(Path.GetDirectoryName(file)))
+                    return ResVersion(DataVersion(Path.GetDirectoryName(file), cdn));
             }
             status = 404;
             return new byte[0];
@@ -504,18 +529,29 @@ namespace Servers
             return control;
         }
 
-        static PBFileVersionList FileList(string dir, string cdn)
+        // The data version of a folder cdn/<client>/<data>/...
+        static int DataVersion(string dir, string cdn)
         {
             var parts = dir.Substring(cdn.Length).Split(Path.DirectorySeparatorChar);
-            var list = new PBFileVersionList { data_version = parts.Length > 1 && int.TryParse(parts[1], out var v) ? v : 0 };
-            foreach (var f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+            return parts.Length > 1 && int.TryParse(parts[1], out var v) ? v : 0;
+        }
+
+        // The device's res_version.json: the data version a patch brings it to.
+        static byte[] ResVersion(int data) => Encoding.UTF8.GetBytes(UnityEngine.JsonUtility.ToJson(new PBDataVersionInfo { data_version = data }));
+
+        // The patch's files; a res_version.json the folder lacks is made, so the device's version moves with the patch.
+        static PBFileVersionList FileList(string dir, string cdn)
+        {
+            var list = new PBFileVersionList { data_version = DataVersion(dir, cdn) };
+            var files = Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Select(f => (path: Path.GetRelativePath(dir, f).Replace('\\', '/'), bytes: File.ReadAllBytes(f))).ToList();
+            if (!files.Any(f => f.path == "res_version.json")) files.Add(("res_version.json", ResVersion(list.data_version)));
+            foreach (var (path, bytes) in files.OrderBy(f => f.path, StringComparer.Ordinal))
             {
-                var bytes = File.ReadAllBytes(f);
                 var crc = new ICSharpCode.SharpZipLib.Checksum.Crc32();
                 crc.Update(bytes);
                 list.file_version.Add(new PBFileVersion
                 {
-                    file_path = Path.GetRelativePath(dir, f).Replace('\\', '/'),
+                    file_path = path,
                     hash = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(bytes)).ToLowerInvariant(),
                     crc32 = (uint)crc.Value,
                     size = (uint)bytes.Length,
