@@ -103,6 +103,33 @@ namespace Game.Tests
             }, p => p.balance.dye = 30);
         }
 
+        // The bench 1002 once in the park: a tap sends 101 to nav point 3 speaking (NavNDialogue), where it turns and waves.
+        [Fact]
+        public void TappingTheBenchSendsTheCharacterOverSpeaking()
+        {
+            Town(() =>
+            {
+                var bench = BuildingManager.instance.GetNormalBuilding(1002)[0].element.gameObject;
+                var who = CharacterManager.instance.GetCharacter(101);
+                Finger(OnScreen(bench), OnScreen(bench), 1, bench);
+                Assert.IsType<NavNDialogue>(CharacterManager.instance.CurrentAction);
+                Headless.Step();
+                Assert.True(who.IsNavgation && who.IsBubble);
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas1/p_bubblePanel/Panel/Dialogue/Text")?.GetComponent<Text>().text == "A fine place to rest!", 30));
+                Assert.True(Host.Program.Run(() => !who.IsNavgation, 600));
+                Assert.Equal((Vector2)NavigationPointManager.GetInstance().GetNavPoint(3).position, (Vector2)who.transform.position);
+                Assert.True(who.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Hello"));
+                // It speaks on for two seconds, then the bubble closes and the action ends.
+                Assert.True(who.IsBubble);
+                Assert.True(Host.Program.Run(() => CharacterManager.instance.CurrentAction == null, 90));
+                Assert.False(who.IsBubble);
+            }, p =>
+            {
+                p.map_status.Add(new PBMapGridStatusData { grid_idx = I(12, 10), status_id = "2", step_idx = 1 });
+                p.building_datas.Add(new PBBuildingData { building_id = 1002, building_state = EBuildingState.BS_Done });
+            });
+        }
+
         // The shop 1003 (status 5 at (18,15)) takes 5 seconds to build.
         [Fact]
         public void QuestBuildsTheShopOnATimerUntilItsCompleteButton()
