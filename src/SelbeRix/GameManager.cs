@@ -303,6 +303,8 @@ namespace SelbeRix
         private IEnumerator LoginAsync()
         {
             yield return MonoBehaviourSingleton<UIManager>.GetInstance().OpenUI("GameView");
+            // The task tips that conversations and bubbles pop live over the town's UI from here on.
+            LogicSingleton<UIPanelManager>.GetInstance().PreLoadUIPanel("TaskTipUIPanel");
             MonoBehaviourSingleton<UIManager>.instance.CloseUI("Login");
 
             LuaFramework.Util.PlayEffSound("enter_game");

@@ -193,6 +193,30 @@ namespace Game.Tests
             }
         }
 
+        // The town's UI starts with the task tip panel; the mayor's last line tips the next quest, which slides in.
+        [Fact]
+        public void TheMayorsLastLineTipsTheNextQuest()
+        {
+            try
+            {
+                StartFirstQuest();
+                const string tip = "Canvas/Canvas3/TaskTipUIPanel(Clone)/tips/TaskTipElement(Clone)";
+                Assert.NotNull(GameObject.Find("Canvas/Canvas3/TaskTipUIPanel(Clone)/tips"));
+                Assert.Null(GameObject.Find(tip));
+                TalkOn();
+                Click(Talk + "options/option1");
+                TalkOn();
+                Assert.True(Host.Program.Run(() => GameObject.Find(tip) != null, 60));
+                Assert.Equal("Sign for the square", Text(tip + "/desc"));
+                Assert.True(Host.Program.Run(() => GameObject.Find(tip).GetComponent<TaskTipElement>().m_ShowOver, 90));
+                Assert.Equal(-173f, GameObject.Find(tip).transform.localPosition.x, 1);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
         // Quitting at the letter, after the mayor's call: the resumed story goes on at the letter, the phone neither rings
         // again nor stays up.
         [Fact]
