@@ -17,7 +17,20 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
         public bool isLooping => wrapMode == WrapMode.Loop;
         public bool legacy { get; set; }
+        // What the clip changes that the game reads: the active state of objects under the Animation's object.
+        [SerializeField] List<AnimationActiveCurve> active = new List<AnimationActiveCurve>();
+        // Applies the keys passed between two times of the clip (from < key.time <= to).
+        internal void Apply(Transform root, float from, float to)
+        {
+            foreach (var c in active)
+            {
+                var t = c.path == "" ? root : root.Find(c.path);
+                foreach (var k in c.keys) if (t != null && k.time > from && k.time <= to) t.gameObject.SetActive(k.value > 0.5f);
+            }
+        }
     }
+    // One curve of a clip: the object at path ("" = the Animation's own) shown (value 1) or hidden (0) from each key's time.
+    [Serializable] public class AnimationActiveCurve { public string path = ""; public List<Keyframe> keys = new List<Keyframe>(); }
 
     // One state of a controller: a clip of `length` seconds; a state that doesn't loop moves on to `next` when it ends.
     [Serializable] public class AnimatorControllerState { public string name; public float length = 1; public bool loop; public string next; }
@@ -134,7 +147,7 @@ namespace UnityEngine
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
     public sealed class AnimationState
     {
-        internal float start;
+        internal float start, applied = -1;
         internal bool playing;
         public AnimationClip clip { get; internal set; }
         public string name => clip.name;
@@ -152,6 +165,19 @@ namespace UnityEngine
     {
         [SerializeField] List<AnimationClip> m_Animations = new List<AnimationClip>();
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+        static readonly List<Animation> playingNow = new List<Animation>();
+        // Each frame after Update, as Unity samples animations: the playing clips' keys passed since the last frame take effect.
+        internal static void Advance()
+        {
+            playingNow.RemoveAll(a => !a || !a.states.Values.Any(s => s.playing));
+            foreach (var a in playingNow.ToArray())
+                foreach (var s in a.states.Values.Where(s => s.playing && a.isActiveAndEnabled))
+                {
+                    float t = s.Running ? s.time : s.length;
+                    if (t > s.applied) { s.clip.Apply(a.transform, s.applied, t); s.applied = t; }
+                    if (!s.Running) s.playing = false;
+                }
+        }
         public AnimationClip clip { get; set; }
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
@@ -172,7 +198,8 @@ namespace UnityEngine
             var s = State(animation);
             if (s == null) return false;
             foreach (var o in states.Values) o.playing = false;
-            s.playing = true; s.time = 0;
+            s.playing = true; s.time = 0; s.applied = -1;
+            if (!playingNow.Contains(this)) playingNow.Add(this);
             return true;
         }
         public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) => Play(animation, mode);

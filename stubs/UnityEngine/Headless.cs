@@ -49,6 +49,7 @@ namespace UnityEngine
                 Time.inFixed = false;
             }
             Run("Update");
+            Animation.Advance();
             foreach (var inv in invokes.ToArray())
             {
                 if (inv.due > Time.time) continue;

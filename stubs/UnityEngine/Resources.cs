@@ -18,7 +18,7 @@ namespace UnityEngine
     public static class Resources
     {
         internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-        static readonly string[] order = { ".prefab", ".asset", ".spriteatlas", ".controller", ".txt", ".json", ".xml", ".bytes", ".csv", ".html", ".htm", ".yaml", ".fnt" };
+        static readonly string[] order = { ".prefab", ".asset", ".spriteatlas", ".controller", ".anim", ".txt", ".json", ".xml", ".bytes", ".csv", ".html", ".htm", ".yaml", ".fnt" };
         static string Root => Path.Combine(Application.dataPath, "Resources");
 
         public static Object Load(string path) => Load(path, typeof(Object));
@@ -79,6 +79,7 @@ namespace UnityEngine
             if (ext == ".asset") return type == typeof(Object) || typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(ScriptableObject);
             if (ext == ".spriteatlas") return type.IsAssignableFrom(typeof(SpriteAtlas));
             if (ext == ".controller") return type.IsAssignableFrom(typeof(RuntimeAnimatorController));
+            if (ext == ".anim") return type.IsAssignableFrom(typeof(AnimationClip));
             if (text.Contains(ext)) return type.IsAssignableFrom(typeof(TextAsset));
             return false;
         }
@@ -96,6 +97,7 @@ namespace UnityEngine
                     return typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : go;
                 }
                 if (ext == ".controller") { var c = new RuntimeAnimatorController { name = name }; Serial.ReadInto(c, json, null); return c; }
+                if (ext == ".anim") { var c = new AnimationClip { name = name }; Serial.ReadInto(c, json, null, true); return c; }
                 if (ext == ".spriteatlas") return new SpriteAtlas { name = name, names = json["sprites"]?.AsArray().Select(n => n.GetValue<string>()).ToList() };
                 return ReadAsset(json, type, name);
             }

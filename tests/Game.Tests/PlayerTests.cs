@@ -275,8 +275,8 @@ namespace Game.Tests
                 var task = new BehaviorDesigner.Runtime.Tasks.ConstructionPermit { PermitId = 1 };
                 task.OnStartAction();
                 Assert.True(Host.Program.Run(() => UIManager.instance.IsShow("p_permitPanel"), 300));
-                // The reel comes in by its opening animation, which the stand-in doesn't play out: its button is pressed as the player would.
-                UIManager.instance.GetUI<UIPermit>("p_permitPanel").openSign.onClick.Invoke();
+                // The reel comes in by its opening clip; its button opens the pad.
+                Click("Canvas/Canvas2/p_permitPanel/reel/open", () => GameObject.Find("Canvas/Canvas2/p_permitPanel/reel") == null);
                 Assert.True(Host.Program.Run(() => GameObject.Find(sign + "scroll/content/pad") != null, 30));
                 Assert.Equal("Square", Text(sign + "title"));
                 Assert.False(GameObject.Find(sign + "confirm").GetComponent<Button>().interactable);

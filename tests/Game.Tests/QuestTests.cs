@@ -318,13 +318,13 @@ namespace Game.Tests
                 const string name = "Canvas/Canvas2/p_namePanel/panel/";
                 Assert.True(Host.Program.Run(() => Shown(name + "confirm"), 600));
                 Assert.Empty(Object.FindObjectsOfType<Cloud>());
+                Assert.False(GameObject.Find(name + "confirm").GetComponent<Button>().interactable);
                 GameObject.Find(name + "input").GetComponent<InputField>().text = "Alice";
-                Click(name + "confirm");
+                UnityEngine.EventSystems.PointerInput.Click(GameObject.Find(name + "confirm"));
                 const string sign = "Canvas/Canvas2/p_permitPanel/sign/", permit = "Canvas/Canvas2/p_permitPanel/permit/";
-                // The permit panel, opened when the town loaded, takes the story's permit once the name is in.
-                Assert.True(Host.Program.Run(() => !UIManager.instance.IsShow("p_namePanel"), 120));
-                Headless.Step(10);
-                UIManager.instance.GetUI<UIPermit>("p_permitPanel").openSign.onClick.Invoke();
+                // The permit panel, opened when the town loaded, takes the story's permit once the name is in: its reel comes in.
+                Assert.True(Host.Program.Run(() => !UIManager.instance.IsShow("p_namePanel") && Shown("Canvas/Canvas2/p_permitPanel/reel/open"), 120));
+                UnityEngine.EventSystems.PointerInput.Click(GameObject.Find("Canvas/Canvas2/p_permitPanel/reel/open"));
                 Assert.True(Host.Program.Run(() => Shown(sign + "scroll/content/pad"), 30));
                 SignPermit();
                 Click(sign + "confirm");
