@@ -279,14 +279,11 @@ namespace Game.Tests
         {
             var data = Enter(out var state);
             string replays = AssetPathDefine.ArchivesPath + "/replays";
-            // Level 1 in the editor's library.
-            string level = EditorLevelManager.GetInstance().GetFullPath("default") + "/level_1_level_1.xml";
+            string level = Level1;
             try
             {
-                File.Copy(Path.Combine(Headless.dataPath, "Resources/xml/level_1.xml"), level, true);
+                OpenLevel1();
                 if (Directory.Exists(replays)) Directory.Delete(replays, true);
-                EditorLevelDataMgr.GetInstance().LoadFileFromLocal(level);
-                Headless.Step(30);
                 int score = 0;
                 for (int run = 0; run < 2; run++)
                 {
@@ -325,6 +322,53 @@ namespace Game.Tests
                 if (Directory.Exists(replays)) Directory.Delete(replays, true);
                 File.Delete(level);
                 File.Delete(level + ".bak");
+            }
+        }
+
+        // The cheats of a test-play: E shows their panel; a chip's button puts that chip on the selected cell, and the
+        // panel's editor button ends the test-play.
+        [Fact]
+        public void CheatsPanelOfATestPlayPutsAChipOnTheSelectedCellAndGoesBack()
+        {
+            var data = Enter(out var state);
+            try
+            {
+                OpenLevel1();
+                bool loaded = false;
+                Match3Game.LoadEnd = () => loaded = true;
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Run"));
+                Assert.True(Host.Program.Run(() => loaded, 700));
+                Match3PlayTests.Settle();
+                Input.Press(KeyCode.E);
+                Headless.Step();
+                Input.Release(KeyCode.E);
+                Headless.Step();
+                var panel = GameObject.Find("UICheatsPanel(Clone)");
+                Assert.Equal("default/level_1-level_1", panel.transform.Find("level").GetComponent<UnityEngine.UI.Text>().text);
+                // A tap selects a cell; the bomb's button puts a bomb there.
+                var board = LevelController.Inst.Level.ChessBoard;
+                var pos = board.TotalCells.First(c => c.HasMatchChip).Pos;
+                Match3PlayTests.Drag(pos, pos);
+                Assert.Equal(pos, board.SelectedPos1);
+                PointerInput.Click(panel.transform.Find("chips/Bomb").gameObject);
+                Assert.Equal(13u, board.GetCell(pos).GetToppestChip().ChipId);
+                Assert.Null(board.SelectedPos1);
+                PointerInput.Click(panel.transform.Find("editor").gameObject);
+                Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 100));
+                Assert.False(panel.activeSelf);
+                Headless.Step(30);
+                Assert.Equal("level_1", EditorLevelDataMgr.GetInstance().CurrentLevel.LevelId);
+                // A blank board: the next test's New asks nothing.
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
+                Headless.Step();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"));
+            }
+            finally
+            {
+                Match3Game.LoadEnd = null;
+                Leave(data, state);
+                File.Delete(Level1);
+                File.Delete(Level1 + ".bak");
             }
         }
 
@@ -442,6 +486,15 @@ namespace Game.Tests
             Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas2/LevelPause/back/exit_btn") != null, 100));
             PointerInput.Click(GameObject.Find("Canvas/Canvas2/LevelPause/back/exit_btn"));
             Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 100));
+            Headless.Step(30);
+        }
+
+        // Level 1 of the game in the editor's library, opened.
+        static string Level1 => EditorLevelManager.GetInstance().GetFullPath("default") + "/level_1_level_1.xml";
+        static void OpenLevel1()
+        {
+            File.Copy(Path.Combine(Headless.dataPath, "Resources/xml/level_1.xml"), Level1, true);
+            EditorLevelDataMgr.GetInstance().LoadFileFromLocal(Level1);
             Headless.Step(30);
         }
 

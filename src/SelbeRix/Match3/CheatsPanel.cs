@@ -133,10 +133,10 @@ namespace SelbeRix.Match3
             SceneManager.LoadScene(SceneManager.GetActiveScene().name);
         }
 
-        public void OnClickChip(uint chipId)
+        public void OnClickChip(int chipId)
         {
             // chipData
-            var chipData = LevelManager.instance.GetChipData(chipId);
+            var chipData = LevelManager.instance.GetChipData((uint)chipId);
             if (chipData == null)
             {
                 return;

@@ -72,6 +72,11 @@ namespace SelbeRix.Match3
             // The state machine is set up last, on the loaded chessboard, and then LoadEnd tells
             // outside listeners that the load is done.
             FSMManager.Inst.Setup(LevelController.Inst.Level.ChessBoard);
+            // The editor's test-play has its cheats: E shows or hides their panel.
+            if (Match3PlayData.GetInstance().GameState == Match3PlayData.PlayState.E_Editor)
+            {
+                new Cheats();
+            }
             LoadEnd?.Invoke();
         }
     }
