@@ -193,6 +193,30 @@ namespace Game.Tests
             }
         }
 
+        // The town's UI starts with the task tip panel; the mayor's last line tips the next quest, which slides in.
+        [Fact]
+        public void TheMayorsLastLineTipsTheNextQuest()
+        {
+            try
+            {
+                StartFirstQuest();
+                const string tip = "Canvas/Canvas3/TaskTipUIPanel(Clone)/tips/TaskTipElement(Clone)";
+                Assert.NotNull(GameObject.Find("Canvas/Canvas3/TaskTipUIPanel(Clone)/tips"));
+                Assert.Null(GameObject.Find(tip));
+                TalkOn();
+                Click(Talk + "options/option1");
+                TalkOn();
+                Assert.True(Host.Program.Run(() => GameObject.Find(tip) != null, 60));
+                Assert.Equal("Sign for the square", Text(tip + "/desc"));
+                Assert.True(Host.Program.Run(() => GameObject.Find(tip).GetComponent<TaskTipElement>().m_ShowOver, 90));
+                Assert.Equal(-173f, GameObject.Find(tip).transform.localPosition.x, 1);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
         // Quitting at the letter, after the mayor's call: the resumed story goes on at the letter, the phone neither rings
         // again nor stays up.
         [Fact]
@@ -318,13 +342,13 @@ namespace Game.Tests
                 const string name = "Canvas/Canvas2/p_namePanel/panel/";
                 Assert.True(Host.Program.Run(() => Shown(name + "confirm"), 600));
                 Assert.Empty(Object.FindObjectsOfType<Cloud>());
+                Assert.False(GameObject.Find(name + "confirm").GetComponent<Button>().interactable);
                 GameObject.Find(name + "input").GetComponent<InputField>().text = "Alice";
-                Click(name + "confirm");
+                UnityEngine.EventSystems.PointerInput.Click(GameObject.Find(name + "confirm"));
                 const string sign = "Canvas/Canvas2/p_permitPanel/sign/", permit = "Canvas/Canvas2/p_permitPanel/permit/";
-                // The permit panel, opened when the town loaded, takes the story's permit once the name is in.
-                Assert.True(Host.Program.Run(() => !UIManager.instance.IsShow("p_namePanel"), 120));
-                Headless.Step(10);
-                UIManager.instance.GetUI<UIPermit>("p_permitPanel").openSign.onClick.Invoke();
+                // The permit panel, opened when the town loaded, takes the story's permit once the name is in: its reel comes in.
+                Assert.True(Host.Program.Run(() => !UIManager.instance.IsShow("p_namePanel") && Shown("Canvas/Canvas2/p_permitPanel/reel/open"), 120));
+                UnityEngine.EventSystems.PointerInput.Click(GameObject.Find("Canvas/Canvas2/p_permitPanel/reel/open"));
                 Assert.True(Host.Program.Run(() => Shown(sign + "scroll/content/pad"), 30));
                 SignPermit();
                 Click(sign + "confirm");
