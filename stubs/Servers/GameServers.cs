@@ -425,8 +425,10 @@ namespace Servers
                     var sum = r.level_info ?? new PBLevelSummary();
                     if (string.IsNullOrEmpty(sum.level_id)) sum.level_id = r.level_data?.level_id ?? "";
                     if (sum.level_id == "" || r.level_data == null) return null;
-                    var target = string.IsNullOrEmpty(r.parent_id) ? root : FindList(root, r.parent_id);
-                    if (target == null) root.sub_lists.Add(target = new PBLevelListDetail { list_id = r.parent_id, alias_name = r.parent_id, create_time = (uint)Now });
+                    // A level from a folder the library doesn't know (no parent) goes to its "default" list, which a pull brings to the default folder.
+                    var listId = string.IsNullOrEmpty(r.parent_id) ? "default" : r.parent_id;
+                    var target = FindList(root, listId);
+                    if (target == null) root.sub_lists.Add(target = new PBLevelListDetail { list_id = listId, alias_name = listId, create_time = (uint)Now });
                     var resp = new PBM3LevelSaveResponse { level_id = sum.level_id };
                     var parent = FindParent(root, sum.level_id);
                     if (parent != null)

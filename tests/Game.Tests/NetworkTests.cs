@@ -213,7 +213,7 @@ namespace Game.Tests
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Pull"));
                 Assert.True(Host.Program.Run(() => File.Exists(lib + "/root.id"), 3000));
 
-                // A named level kept in the library's folder, without a server id: the server gives it one and stores it.
+                // A named level kept in the default folder (no list id of the library), without a server id: the server gives it one and stores it.
                 var mgr = EditorLevelDataMgr.GetInstance();
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
                 Headless.Step();
@@ -221,14 +221,22 @@ namespace Game.Tests
                 var enter = GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter");
                 if (enter != null) PointerInput.Click(enter);
                 mgr.CurrentLevel.level_name = "meadow";
-                mgr.CurrentLevel.Folder = lib + "/";
+                mgr.CurrentLevel.Folder = Directory.CreateDirectory(lib + "/default").FullName + "/";
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Push"));
                 Assert.True(Host.Program.Run(() => GameObject.Find("Canvas_Editor/UITipPanel/Background/Text")?.GetComponent<Text>().text == "level 1 saved done!", 3000));
-                var pushed = File.ReadAllText(lib + "/meadow_1.xml");
+                var pushed = File.ReadAllText(lib + "/default/meadow_1.xml");
                 Directory.Delete(lib, true);
+                // Pulled back into the default folder, where Open lists it.
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Pull"));
-                Assert.True(Host.Program.Run(() => File.Exists(lib + "/meadow_1.xml"), 3000));
-                Assert.Equal(pushed, File.ReadAllText(lib + "/meadow_1.xml"));
+                Assert.True(Host.Program.Run(() => File.Exists(lib + "/default/meadow_1.xml"), 3000));
+                Assert.Equal(pushed, File.ReadAllText(lib + "/default/meadow_1.xml"));
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UITipPanel/Background/close"));
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
+                Headless.Step();
+                Assert.NotEqual("meadow", mgr.CurrentLevel.level_name);
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Open"));
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UILoadLevel/Files/LevelFileItem(Clone)"));
+                Assert.Equal(("meadow", "1"), (mgr.CurrentLevel.level_name, mgr.CurrentLevel.LevelId));
             }
             finally
             {
