@@ -325,6 +325,57 @@ namespace Game.Tests
             }
         }
 
+        // A level won in the town leaves a replay that names the game's level; the editor's replay panel plays it back
+        // on that level, brought into the library.
+        [Fact]
+        public void ReplayOfATownLevelPlayedBackInTheEditor()
+        {
+            string replays = AssetPathDefine.ArchivesPath + "/replays";
+            string data = null;
+            var state = Match3PlayData.GetInstance().GameState;
+            try
+            {
+                if (Directory.Exists(replays)) Directory.Delete(replays, true);
+                TownTests.EnterTown(p => { p.account.user_id = "replayer"; p.balance.heart = 3; });
+                TownLevelTests.StartLevel();
+                Match3PlayTests.Play(20);
+                Assert.True(Host.Program.Run(() => Match3PlayTests.State == GameStateMachine.eStateType.GameSuccess, 6000));
+                int score = LevelController.Inst.Level.Score.totalScore;
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas2/LevelFinished/exit_btn") != null, 3000));
+                PointerInput.Click(GameObject.Find("Canvas/Canvas2/LevelFinished/exit_btn"));
+                Assert.True(Host.Program.Run(Host.Scenes.AtTown, 1000));
+                TownTests.LeaveTown();
+
+                data = Enter(out state);
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOperationPanel/Replay"));
+                Headless.Step();
+                var record = GameObject.Find("Canvas_Editor/UIReplayPanel/bg/records/record1");
+                Assert.EndsWith("_level_1_level_1", record.GetComponentInChildren<UnityEngine.UI.Text>().text);
+                bool loaded = false;
+                Match3Game.LoadEnd = () => loaded = true;
+                PointerInput.Click(record);
+                Assert.True(Host.Program.Run(() => loaded, 700));
+                Assert.True(Host.Program.Run(() => Match3PlayTests.State == GameStateMachine.eStateType.GameSuccess, 6000));
+                Assert.Equal(score, LevelController.Inst.Level.Score.totalScore);
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas2/LevelFinished/exit_btn") != null, 1500));
+                PointerInput.Click(GameObject.Find("Canvas/Canvas2/LevelFinished/exit_btn"));
+                Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
+                Headless.Step(30);
+                // A blank board: the next test's New asks nothing.
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
+                Headless.Step();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"));
+            }
+            finally
+            {
+                Match3Game.LoadEnd = null;
+                if (data != null) Leave(data, state);
+                else TownTests.LeaveTown();
+                if (Directory.Exists(replays)) Directory.Delete(replays, true);
+                foreach (var f in Directory.GetFiles(EditorLevelManager.GetInstance().GetFullPath("default"), "level_1*")) File.Delete(f);
+            }
+        }
+
         // The cheats of a test-play: E shows their panel; a chip's button puts that chip on the selected cell, and the
         // panel's editor button ends the test-play.
         [Fact]

@@ -14,6 +14,18 @@ namespace Game.Tests
     {
         static Button Btn(string path) => GameObject.Find(path).GetComponent<Button>();
 
+        // From the town: the level button, the preview's start; the level's start banner (LevelStart) comes and goes, then
+        // the board waits for the first swap.
+        internal static void StartLevel()
+        {
+            Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
+            Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas0/GameView/Anchor_BottomRight/btn_match3") != null, 300));
+            Btn("Canvas/Canvas0/GameView/Anchor_BottomRight/btn_match3").onClick.Invoke();
+            Assert.True(Host.Program.Run(() => UIManager.instance.IsShow("LevelPreview") && GameObject.Find("Canvas/Canvas2/LevelPreview/bg/BtnStart") != null, 300));
+            Btn("Canvas/Canvas2/LevelPreview/bg/BtnStart").onClick.Invoke();
+            Assert.True(Host.Program.Run(() => FSMManager.Inst?.GameStateMachine?.GetCurrentStateType() == GameStateMachine.eStateType.Wait, 2000));
+        }
+
         // The town's level button opens the preview; its start spends a heart and loads the game scene with the level; a win returns to the town.
         [Fact]
         public void LevelButtonPlaysTheLevelForAHeartAndAWinReturnsToTheTown()
@@ -21,15 +33,7 @@ namespace Game.Tests
             try
             {
                 TownTests.EnterTown(p => { p.account.user_id = "levelplayer"; p.balance.heart = 3; });
-                Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
-                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas0/GameView/Anchor_BottomRight/btn_match3") != null, 300));
-
-                Btn("Canvas/Canvas0/GameView/Anchor_BottomRight/btn_match3").onClick.Invoke();
-                Assert.True(Host.Program.Run(() => UIManager.instance.IsShow("LevelPreview") && GameObject.Find("Canvas/Canvas2/LevelPreview/bg/BtnStart") != null, 300));
-                Btn("Canvas/Canvas2/LevelPreview/bg/BtnStart").onClick.Invoke();
-
-                // The level's start banner (LevelStart) comes and goes, then the board waits for the first swap.
-                Assert.True(Host.Program.Run(() => FSMManager.Inst?.GameStateMachine?.GetCurrentStateType() == GameStateMachine.eStateType.Wait, 2000));
+                StartLevel();
                 Assert.Equal(2, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Heart));
                 Assert.Equal(LevelManager.GetInstance().GetLevelSetup(1).level_file, Match3PlayData.GetInstance().Data.level_name);
 

@@ -86,8 +86,11 @@ namespace SelbeRix.Match3
             PBLevelSetting levelData = Match3PlayData.GetInstance().Data;
             this.Random = new LevelRandom(levelData.seed_info);
             this.Random.Setup();
+            // An editor level is named by its path under LevelData, a town level by its id (the game's level file); a path
+            // kept from an earlier test-play is not the town's.
+            bool editor = Match3PlayData.GetInstance().GameState == Match3PlayData.PlayState.E_Editor;
             if (ReplayData == null)
-                ReplayWriter.Inst.Begin((Match3PlayData.GetInstance().LevelFullPath ?? levelData.level_id).Replace(AssetPathDefine.DataPath + "/LevelData/", ""), levelData.level_id, levelData.level_name, this.Random.Seed);
+                ReplayWriter.Inst.Begin(((editor ? Match3PlayData.GetInstance().LevelFullPath : null) ?? levelData.level_id).Replace(AssetPathDefine.DataPath + "/LevelData/", ""), levelData.level_id, levelData.level_name, this.Random.Seed);
 
             this._level = new Level(levelData);
             this._level.Setup();

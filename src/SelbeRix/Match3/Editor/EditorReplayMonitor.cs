@@ -25,6 +25,21 @@ namespace SelbeRix.Match3.Editor
                 }
                 // data.level_folder is taken as relative to the editor's level data path.
                 string path = string.Format("{0}/{1}", EditorLevelManager.GetInstance().LevelDataPath, data.level_folder);
+                if (!File.Exists(path))
+                {
+                    // A town level's replay names the game's level file: that level comes into the library's default folder.
+                    PBLevelSetting level = MonoBehaviourSingleton<LevelManager>.instance.GetLevelFile(data.level_folder);
+                    if (level == null)
+                    {
+                        yield break;
+                    }
+                    path = string.Format("{0}/{1}_{2}.xml", EditorLevelManager.GetInstance().GetFullPath("default"), level.level_name, level.level_id);
+                    Directory.CreateDirectory(Path.GetDirectoryName(path));
+                    using (StreamWriter writer = new StreamWriter(path))
+                    {
+                        new System.Xml.Serialization.XmlSerializer(typeof(PBLevelSetting)).Serialize(writer, level);
+                    }
+                }
                 EditorLevelDataMgr.GetInstance().LoadFileFromLocal(path);
                 // Waits ten frames after loading before the run starts.
                 for (int i = 0; i < 10; i++)
