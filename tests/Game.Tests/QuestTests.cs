@@ -286,6 +286,11 @@ namespace Game.Tests
                 SuperScrollView.ClickEventListener.Get(GameObject.Find("Canvas/Canvas3/UIMilestoneComplete/tap")).OnPointerClick(null);
                 Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas2/p_bluePrintPanel/close"), 300));
                 Assert.Equal("Square", Text("Canvas/Canvas2/p_bluePrintPanel/scroll/content/area(Clone)/title"));
+                // A piece of the area (one per item of its config, shown once its quest is done) opens its details.
+                UnityEngine.EventSystems.PointerInput.Click(GameObject.Find("Canvas/Canvas2/p_bluePrintPanel/scroll/content/area(Clone)/mask/1(Clone)/item2"));
+                Assert.True(Host.Program.Run(() => Text("Canvas/Canvas2/p_bluePrintPanel/details/title") == "Shop", 30));
+                Click("Canvas/Canvas2/p_bluePrintPanel/details/close");
+                Assert.True(Host.Program.Run(() => !Shown("Canvas/Canvas2/p_bluePrintPanel/details"), 30));
                 Click("Canvas/Canvas2/p_bluePrintPanel/close");
                 Assert.True(Host.Program.Run(() => Text(Row + "desc") == "Furnish the park", 300));
                 Assert.Equal("Open the park", Text(Panel + "panel_Task/milestone/title"));
