@@ -86,23 +86,11 @@ namespace Game.Tests
                 File.Delete(dir + "meadow_42.xml");
                 File.Delete(dir + "meadow_42.xml.bak");
                 // Save on a level without a name: the dialog takes name, id and folder.
-                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Save"));
-                Assert.True(Host.Program.Run(() => UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>() != null, 30));
-                var dialog = UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>();
-                Type(dialog.InputField_Name, "meadow");
-                Type(dialog.InputField_Id, "42");
-                PointerInput.Click(dialog.transform.Find("Ok").gameObject);
-                Headless.Step(2);
+                SaveDialog("Save", "meadow", "42");
                 Assert.True(File.Exists(dir + "meadow_42.xml"));
                 Assert.Equal(Path.GetFullPath(dir + "meadow_42.xml"), Path.GetFullPath(PlayerPrefs.GetString("LastLevelFile")));
                 // Saved again under the same name: the question first, the file replaced on its yes.
-                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/SaveAs"));
-                Assert.True(Host.Program.Run(() => UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>() != null, 30));
-                dialog = UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>();
-                Type(dialog.InputField_Name, "meadow");
-                Type(dialog.InputField_Id, "42");
-                PointerInput.Click(dialog.transform.Find("Ok").gameObject);
-                Headless.Step(2);
+                SaveDialog("SaveAs", "meadow", "42");
                 Assert.False(File.Exists(dir + "meadow_42.xml.bak"));
                 PointerInput.Click(GameObject.Find("Canvas_Editor/UIMsgPanel/Background/ok"));
                 Headless.Step(2);
@@ -188,10 +176,7 @@ namespace Game.Tests
             try
             {
                 var mgr = EditorLevelDataMgr.GetInstance();
-                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
-                Headless.Step();
-                var ask = GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"); // on a board still painted
-                if (ask != null) PointerInput.Click(ask);
+                NewBoard();
                 var grid = UnityEngine.Object.FindObjectOfType<EditorGridPanel>();
                 Pan(grid);
                 void Brush(string name) => PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/" + name));
@@ -229,13 +214,7 @@ namespace Game.Tests
                 Headless.Step(30);
 
                 File.Delete(dir + "brushes_43.xml");
-                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/SaveAs"));
-                Assert.True(Host.Program.Run(() => UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>() != null, 30));
-                var dialog = UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>();
-                Type(dialog.InputField_Name, "brushes");
-                Type(dialog.InputField_Id, "43");
-                PointerInput.Click(dialog.transform.Find("Ok").gameObject);
-                Headless.Step(2);
+                SaveDialog("SaveAs", "brushes", "43");
                 Assert.True(File.Exists(dir + "brushes_43.xml"));
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
                 Headless.Step();
@@ -259,10 +238,7 @@ namespace Game.Tests
                 Assert.Single(board.TotalCells, c => c.Portal != null);
                 Assert.Single(board.TotalCells, c => c.Data.BeltTranslatePos != null);
                 BackFromPause();
-                // A blank board: the next test's New asks nothing.
-                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
-                Headless.Step();
-                PointerInput.Click(GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"));
+                NewBoard();
             }
             finally
             {
@@ -284,36 +260,18 @@ namespace Game.Tests
             {
                 OpenLevel1();
                 if (Directory.Exists(replays)) Directory.Delete(replays, true);
-                int score = 0;
-                for (int run = 0; run < 2; run++)
-                {
-                    bool loaded = false;
-                    Match3Game.LoadEnd = () => loaded = true;
-                    if (run == 0) PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Run"));
-                    else
-                    {
-                        Assert.Empty(EditorLevelDataMgr.GetInstance().ListCells);
-                        PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOperationPanel/Replay"));
-                        Headless.Step();
-                        var record = GameObject.Find("Canvas_Editor/UIReplayPanel/bg/records/record1");
-                        Assert.EndsWith("_level_1_level_1", record.GetComponentInChildren<UnityEngine.UI.Text>().text);
-                        Assert.False(GameObject.Find("Canvas_Editor/UIReplayPanel/bg/records").transform.GetChild(1).gameObject.activeSelf);
-                        PointerInput.Click(record);
-                    }
-                    Assert.True(Host.Program.Run(() => loaded, 700));
-                    if (run == 0) Match3PlayTests.Play(20);
-                    Assert.True(Host.Program.Run(() => Match3PlayTests.State == GameStateMachine.eStateType.GameSuccess, 6000));
-                    Assert.True(run == 0 || score == LevelController.Inst.Level.Score.totalScore);
-                    score = LevelController.Inst.Level.Score.totalScore;
-                    Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas2/LevelFinished/exit_btn") != null, 1500));
-                    PointerInput.Click(GameObject.Find("Canvas/Canvas2/LevelFinished/exit_btn"));
-                    Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
-                    Headless.Step(30);
-                    // A blank board: the replay opens its own level; the next test's New asks nothing.
-                    PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
-                    Headless.Step();
-                    PointerInput.Click(GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"));
-                }
+                bool loaded = false;
+                Match3Game.LoadEnd = () => loaded = true;
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Run"));
+                Assert.True(Host.Program.Run(() => loaded, 700));
+                Match3PlayTests.Play(20);
+                Assert.True(Host.Program.Run(() => Match3PlayTests.State == GameStateMachine.eStateType.GameSuccess, 6000));
+                int score = LevelController.Inst.Level.Score.totalScore;
+                BackFromFinished();
+                NewBoard();
+                // A blank board: the replay opens its own level.
+                Assert.Empty(EditorLevelDataMgr.GetInstance().ListCells);
+                PlayBack(score);
             }
             finally
             {
@@ -347,24 +305,7 @@ namespace Game.Tests
                 TownTests.LeaveTown();
 
                 data = Enter(out state);
-                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOperationPanel/Replay"));
-                Headless.Step();
-                var record = GameObject.Find("Canvas_Editor/UIReplayPanel/bg/records/record1");
-                Assert.EndsWith("_level_1_level_1", record.GetComponentInChildren<UnityEngine.UI.Text>().text);
-                bool loaded = false;
-                Match3Game.LoadEnd = () => loaded = true;
-                PointerInput.Click(record);
-                Assert.True(Host.Program.Run(() => loaded, 700));
-                Assert.True(Host.Program.Run(() => Match3PlayTests.State == GameStateMachine.eStateType.GameSuccess, 6000));
-                Assert.Equal(score, LevelController.Inst.Level.Score.totalScore);
-                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas2/LevelFinished/exit_btn") != null, 1500));
-                PointerInput.Click(GameObject.Find("Canvas/Canvas2/LevelFinished/exit_btn"));
-                Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
-                Headless.Step(30);
-                // A blank board: the next test's New asks nothing.
-                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
-                Headless.Step();
-                PointerInput.Click(GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"));
+                PlayBack(score);
             }
             finally
             {
@@ -409,10 +350,7 @@ namespace Game.Tests
                 Assert.False(panel.activeSelf);
                 Headless.Step(30);
                 Assert.Equal("level_1", EditorLevelDataMgr.GetInstance().CurrentLevel.LevelId);
-                // A blank board: the next test's New asks nothing.
-                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
-                Headless.Step();
-                PointerInput.Click(GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"));
+                NewBoard();
             }
             finally
             {
@@ -431,10 +369,7 @@ namespace Game.Tests
             try
             {
                 var mgr = EditorLevelDataMgr.GetInstance();
-                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
-                Headless.Step();
-                var ask = GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"); // on a board still painted
-                if (ask != null) PointerInput.Click(ask);
+                NewBoard();
                 Assert.Empty(mgr.ListCells);
                 var res = EditorChipResourceMgr.GetInstance();
                 PBChip cell = res.GetChipByID(0), birth = res.GetChipByID(90), box = res.GetChipByID(20);
@@ -531,6 +466,18 @@ namespace Game.Tests
             Directory.Delete(data, true);
         }
 
+        // Save (or SaveAs) through the save dialog: name and id typed, Ok.
+        static void SaveDialog(string button, string name, string id)
+        {
+            PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/" + button));
+            Assert.True(Host.Program.Run(() => UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>() != null, 30));
+            var dialog = UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>();
+            Type(dialog.InputField_Name, name);
+            Type(dialog.InputField_Id, id);
+            PointerInput.Click(dialog.transform.Find("Ok").gameObject);
+            Headless.Step(2);
+        }
+
         static void BackFromPause()
         {
             PointerInput.Click(GameObject.Find("Match3Game/GamePanel/btnSetting0"));
@@ -538,6 +485,41 @@ namespace Game.Tests
             PointerInput.Click(GameObject.Find("Canvas/Canvas2/LevelPause/back/exit_btn"));
             Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 100));
             Headless.Step(30);
+        }
+
+        // The replay panel lists the one replay; its button plays it back to the same score; LevelFinished's exit returns to the editor.
+        static void PlayBack(int score)
+        {
+            PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOperationPanel/Replay"));
+            Headless.Step();
+            var record = GameObject.Find("Canvas_Editor/UIReplayPanel/bg/records/record1");
+            Assert.EndsWith("_level_1_level_1", record.GetComponentInChildren<UnityEngine.UI.Text>().text);
+            Assert.False(GameObject.Find("Canvas_Editor/UIReplayPanel/bg/records").transform.GetChild(1).gameObject.activeSelf);
+            bool loaded = false;
+            Match3Game.LoadEnd = () => loaded = true;
+            PointerInput.Click(record);
+            Assert.True(Host.Program.Run(() => loaded, 700));
+            Assert.True(Host.Program.Run(() => Match3PlayTests.State == GameStateMachine.eStateType.GameSuccess, 6000));
+            Assert.Equal(score, LevelController.Inst.Level.Score.totalScore);
+            BackFromFinished();
+            NewBoard();
+        }
+
+        static void BackFromFinished()
+        {
+            Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas2/LevelFinished/exit_btn") != null, 1500));
+            PointerInput.Click(GameObject.Find("Canvas/Canvas2/LevelFinished/exit_btn"));
+            Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 300));
+            Headless.Step(30);
+        }
+
+        // New, with its question answered on a painted board: a blank board, where the next test's New asks nothing.
+        static void NewBoard()
+        {
+            PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
+            Headless.Step();
+            var ask = GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter");
+            if (ask != null) PointerInput.Click(ask);
         }
 
         // Level 1 of the game in the editor's library, opened.
