@@ -29,6 +29,8 @@ namespace Game.Tests
             Headless.dataPath = Assets = Path.Combine(repo, "Assets");
             Headless.persistentDataPath = Directory.CreateDirectory(Device).FullName;
             _ = AssetPathDefine.DataPath;
+            // Each run installs the shipped bundles afresh, as a new device does: an earlier build's cache would hide their changes.
+            if (Directory.Exists(AssetPathDefine.CachedBundlePath)) Directory.Delete(AssetPathDefine.CachedBundlePath, true);
         }
     }
 
