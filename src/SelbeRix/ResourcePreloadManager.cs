@@ -31,6 +31,8 @@ namespace SelbeRix
             MonoBehaviourSingleton<UIManager>.GetInstance().OpenUI("p_permitPanel");
             MonoBehaviourSingleton<UIManager>.GetInstance().OpenUI("p_townHallPanel");
             MonoBehaviourSingleton<UIManager>.GetInstance().OpenUI("p_timerPanel");
+            // Open before the map streams in: a preview element's PreviewPoint pins its tip to this panel when it loads.
+            MonoBehaviourSingleton<UIManager>.GetInstance().OpenUI("p_previewTipsPanel");
 
             // 预载入背景音乐
             MonoBehaviourSingleton<ResourceManagerEx>.instance.LoadAsync<AudioClip>("match_background_music", null);

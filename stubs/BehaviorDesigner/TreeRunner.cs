@@ -57,7 +57,10 @@ namespace BehaviorDesigner.Runtime
             t.OnEnd();
         }
 
-        /// <summary>When its children are done a parent's own OnUpdate may still hold it Running.</summary>
+        /// <summary>
+        /// When its children are done a parent's own OnUpdate may still hold it Running. A parent running its children one at
+        /// a time hears OnChildStarted() / OnChildExecuted(status); one running them in parallel the forms with the child's index.
+        /// </summary>
         static TaskStatus TickParent(ParentTask p)
         {
             if (p is Interrupt it && it.interruptStatus != TaskStatus.Inactive)
@@ -86,7 +89,6 @@ namespace BehaviorDesigner.Runtime
                     if (i < 0 || i >= p.Children.Count) return p.OverrideStatus(p.last);
                     p.active.Add(i);
                     p.OnChildStarted();
-                    p.OnChildStarted(i);
                 }
                 else if (ConditionalAbort(p)) continue;
                 int c = p.active[0];
@@ -95,7 +97,6 @@ namespace BehaviorDesigner.Runtime
                 p.active.Clear();
                 p.last = s;
                 p.OnChildExecuted(s);
-                p.OnChildExecuted(c, s);
             }
         }
 
@@ -106,7 +107,6 @@ namespace BehaviorDesigner.Runtime
                 int i = p.CurrentChildIndex();
                 if (i < 0 || i >= p.Children.Count || p.active.Contains(i)) break;
                 p.active.Add(i);
-                p.OnChildStarted();
                 p.OnChildStarted(i);
             }
             foreach (int i in p.active.ToArray())
@@ -115,7 +115,6 @@ namespace BehaviorDesigner.Runtime
                 if (s == TaskStatus.Running) continue;
                 p.active.Remove(i);
                 p.last = s;
-                p.OnChildExecuted(s);
                 p.OnChildExecuted(i, s);
             }
             if (p.active.Count == 0 && !p.CanExecute()) return p.OverrideStatus(p.last);

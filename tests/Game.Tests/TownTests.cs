@@ -61,6 +61,8 @@ namespace Game.Tests
             File.Delete(PlayerDataManager.PlayerProfileABFilePath);
             PlayerDataManager.m_PlayerProfileCache = null;
             LogicSingleton<PlayerLogic>.ReleaseInstance();
+            // The town's panels went with the reset: UIPanelManager makes them anew (the task tip panel with the next town's UI).
+            LogicSingleton<UIPanelManager>.ReleaseInstance();
             ForgetMap();
         }
 
@@ -79,8 +81,9 @@ namespace Game.Tests
             {
                 EnterTown(p => { p.account.user_id = "townplayer"; p.balance.gold_coin = 1234; p.balance.heart = 3; });
                 Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
-                // MapTest's tiles (one a chunk) in the 13x13 chunks around the centre, streamed in, its 4 clouds, 4 weeds on 4 grass, the house and the town hall.
-                Assert.Equal(13 * 13 + 4 + 8 + 2, UnityEngine.Object.FindObjectsOfType<MapElement>().Length);
+                // MapTest's tiles (one a chunk) in the 13x13 chunks around the centre, streamed in, its 4 clouds, 4 weeds on 4 grass, the house, the town hall,
+                // the old shed and the small car.
+                Assert.Equal(13 * 13 + 4 + 8 + 4, UnityEngine.Object.FindObjectsOfType<MapElement>().Length);
                 var texts = UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.gameObject.activeInHierarchy).ToDictionary(t => t.transform.parent.name + "/" + t.name, t => t.text);
                 Assert.Equal("1234", texts["image_gold/Text"]);
                 Assert.Equal("3", texts["image_power/Num"]);

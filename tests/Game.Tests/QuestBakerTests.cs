@@ -1,0 +1,154 @@
+using SelbeRix;
+using SelbeRix.Config;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Game.Tests.QuestTests;
+
+namespace Game.Tests
+{
+    // Milestone 1002 "Welcome the baker": quests 2005-2007 and their stories (TaskEvents/105-107, PersistentBehaviorTree), the
+    // baker Rosa (character 103) and her tap tree 9103. On MapTest: the old shed 1005 at (16,10) and a small car at (16,11), which
+    // status 7 turns into the bakery's preview; the weeds of status 3 beside them.
+    public class QuestBakerTests
+    {
+        static PlayerTaskLogic Tasks => LogicSingleton<PlayerLogic>.GetInstance().TaskLogic;
+        static CharacterBase Baker => CharacterManager.instance.GetCharacter(103);
+        static string Bubble => GameObject.Find("Canvas/Canvas1/p_bubblePanel/Panel/Dialogue/Text")?.GetComponent<Text>().text;
+
+        static void Town(System.Action<PBPlayerProfile> player)
+        {
+            TownTests.EnterTown(p => { p.account.user_id = "questplayer"; p.balance.star = 1; player?.Invoke(p); });
+            TownMapTests.Panels();
+            // The map in and the entry glide done: the stories' nav points are on it.
+            Assert.True(Host.Program.Run(() => Host.Scenes.AtTown() && MapManager.instance.State == MapManager.eInitState.LoadFinished, 900));
+            Headless.Step(60);
+        }
+
+        // The town with the milestone's quest begun and its star paid: its story starts.
+        static void Quest(int id, int from, System.Action<PBPlayerProfile> player = null)
+        {
+            Town(player);
+            Tasks.AvtiveTask(id, from);
+            Assert.True(Tasks.OpenTaskSubMission(id));
+        }
+
+        // Story 105: the chapter's intro pages, a transition, Rosa led in from nav point 4 to 3 while 101 watches her, a turn to
+        // the square, her greeting (which tips the next quest), a pause.
+        [Fact]
+        public void BakerStoryIntroducesRosa()
+        {
+            try
+            {
+                Quest(2005, 1002);
+                // Four pages: three taps turn them, the last one's closes the intro.
+                Assert.True(Host.Program.Run(() => UIManager.instance.GetUI<UIBase>("UILoadingIntro")?.State == eUIState.Opened, 300));
+                for (int page = 0; page < 4; page++)
+                {
+                    TownMapTests.Finger(new Vector2(540, 960), new Vector2(540, 960));
+                    Headless.Step(40);
+                }
+                Assert.True(Host.Program.Run(() => Text("Canvas/Canvas3/p_transitionPanel/tips") == "The next morning...", 120));
+                Assert.True(Host.Program.Run(() => Baker != null && Baker.IsNavgation, 120));
+                Assert.True(Host.Program.Run(() => Bubble == "Good morning! I'm Rosa, your baker.", 900));
+                Assert.Equal(TownMapTests.I(13, 9), TownMapTests.Grid.GetGridDataByPos(Baker.transform.position).elementID);
+                Assert.Equal(5, CameraController.instance.CameraSize, 1);
+                const string tip = "Canvas/Canvas3/TaskTipUIPanel(Clone)/tips/TaskTipElement(Clone)";
+                Assert.True(Host.Program.Run(() => GameObject.Find(tip) != null, 120));
+                Assert.Equal("Clear the bakery's plot", Text(tip + "/desc"));
+                Assert.True(Host.Program.Run(() => Record(2005).current_step.step_state == ETaskStepState.Step_ConfirmReward, 600));
+                Assert.True(LogicSingleton<PlayerLogic>.GetInstance().CharacterLogic.HasActionIdData(105));
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
+        // Story 106: Rosa's conversation, the camera to the lot, the small car driven off, the old shed 1005 taken down, the weeds
+        // cleared and the grass trimmed (status 3), then the bakery's preview (status 7) with its tip over it.
+        [Fact]
+        public void PlotStoryClearsTheLotForTheBakerysPreview()
+        {
+            try
+            {
+                Quest(2006, 2005);
+                Assert.True(Host.Program.Run(() => Text(Talk + "actors/actor0/box/words") == "That lot would be perfect for my bakery!", 300));
+                Assert.Single(Object.FindObjectsOfType<CarAnimation>());
+                Assert.Single(BuildingManager.instance.GetNormalBuilding(1005));
+                TalkOn();
+                Assert.True(Host.Program.Run(() => Text("Canvas/Canvas1/p_previewTipsPanel/tips(Clone)/Text") == "Rosa's bakery: coming soon", 600));
+                Assert.Empty(Object.FindObjectsOfType<CarAnimation>());
+                Assert.Empty(BuildingManager.instance.GetNormalBuilding(1005));
+                Assert.Empty(Object.FindObjectsOfType<Weed>());
+                Assert.Single(Object.FindObjectsOfType<Preview>());
+                Assert.True(Host.Program.Run(() => Record(2006).current_step.step_state == ETaskStepState.Step_ConfirmReward, 120));
+                Application.Quit();
+                Assert.Contains(PlayerDataManager.GetPlayerProfile().map_status, m => m.grid_idx == TownMapTests.I(16, 10) && m.status_id == "7" && m.step_idx == 1);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
+        // Story 107 (Rosa's arrival story told before): the blueprint shown until closed, Rosa jumping and speaking of it, Rosa off
+        // the map, then the shared ladybug tree: the ladybug flies over the town's view and leads to the next level's preview.
+        [Fact]
+        public void BlueprintStoryEndsWithTheLadybugLeadingToALevel()
+        {
+            try
+            {
+                Quest(2007, 2006, p => p.completed_actions.Add(105));
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas2/p_bluePrintPanel/close") != null, 300));
+                Click("Canvas/Canvas2/p_bluePrintPanel/close");
+                Assert.True(Host.Program.Run(() => Baker != null, 300));
+                var animator = Baker.GetComponentInChildren<Animator>();
+                Assert.True(Host.Program.Run(() => animator.GetCurrentAnimatorStateInfo(0).IsName("Jump"), 30));
+                Assert.True(Host.Program.Run(() => Bubble == "My bakery, on paper at last!", 120));
+                Assert.True(Host.Program.Run(() => Baker == null, 300));
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas0/Ladybug(Clone)") != null, 60));
+                Assert.True(GameObject.Find("Canvas/Canvas0/GameView/MaskLayer").activeSelf);
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas0/Ladybug(Clone)") == null, 120));
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas2/LevelPreview/bg/BtnStart") != null, 300));
+                Assert.True(Host.Program.Run(() => Record(2007).current_step.step_state == ETaskStepState.Step_ConfirmReward, 120));
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
+        // Rosa living in town: a tap runs her tree 9103 (PersistentInteraction). She waves, thanks you only once her plot is clear
+        // (quest 2006 done), then stays with you (NeverEnd) until the next tap ends the tree and runs it afresh.
+        [Fact]
+        public void TappingRosaRunsHerTreeUntilTheNextTap()
+        {
+            try
+            {
+                var rosa = new PBCharacterData { character_id = 103 };
+                rosa.contain_character.Add(new PBCharacterUnlockData { character_id = 103, unlock = true });
+                Town(p => p.character_datas.Add(rosa));
+                Assert.True(Host.Program.Run(() => Baker != null && Baker.gameObject.activeInHierarchy, 300));
+                var animator = Baker.GetComponentInChildren<Animator>();
+                void TapRosa() { Vector2 at = TownMapTests.OnScreen(Baker.gameObject); TownMapTests.Finger(at, at, 1, Baker.gameObject); }
+                TapRosa();
+                Assert.True(Host.Program.Run(() => animator.GetCurrentAnimatorStateInfo(0).IsName("Hello"), 60));
+                Headless.Step(120);
+                Assert.True(Baker.UnderBT);
+                Assert.False(Baker.IsBubble);
+                Tasks.AvtiveTask(2006, 2005);
+                Record(2006).task_state = ETaskXState.TS_Completed;
+                TapRosa();
+                Assert.True(Host.Program.Run(() => Bubble == "Thank you for clearing my plot!", 300));
+                Headless.Step(120);
+                Assert.True(Baker.UnderBT);
+                Assert.Same(Baker, CharacterManager.instance.CurrentBTCharacter);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+    }
+}
