@@ -54,14 +54,7 @@ namespace Game.Tests
                 var grid = UnityEngine.Object.FindObjectOfType<EditorGridPanel>();
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/Cell"));
                 Assert.Equal(EChipType.CT_Background, EditorBrush.Current.BrushType);
-                // The view opens far from the level's first cells: a Ctrl-drag on the grid pans them to its top-left.
-                var view = grid.ViewRect;
-                Vector2 step = new Vector2(10, 10), pan = new Vector2(view.xMin + 16, view.yMax - 16) - grid.GetGridRect(0, 0).position;
-                Input.Press(KeyCode.LeftControl);
-                Headless.Step();
-                Drag(grid, view.center, view.center + step, view.center + step + pan);
-                Input.Release(KeyCode.LeftControl);
-                Headless.Step();
+                Pan(grid);
                 Assert.Empty(mgr.ListCells);
                 for (int y = -3; y < 0; y++)
                     Paint(grid, (0, y), (1, y), (2, y), (3, y));
@@ -80,9 +73,8 @@ namespace Game.Tests
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/Wall"));
                 Drag(grid, grid.GetGridRect(1, -2).position + Vector2.Scale(grid.ZoomedOriginGridSize, new Vector2(0.97f, 0.5f)));
                 Assert.Equal(0, mgr.GetBoardCell(1, -2).cell_layers.Single(l => l.chip_id == 65).sides[(int)ECellwallDir.right].grade);
-                // The placed wall became a goal too; this level keeps only its reds.
+                // The placed wall became a goal too, one the check counts from the board.
                 Assert.Equal(1u, mgr.ListCollections.Single(c => c.chip_id == 65).number);
-                mgr.ListCollections.RemoveAll(c => c.chip_id == 65);
                 PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/Gravity"));
                 Paint(grid, (2, -2));
                 Paint(grid, (2, -2));
@@ -147,11 +139,7 @@ namespace Game.Tests
                 Assert.True(Host.Program.Run(() => FSMManager.Inst.GameStateMachine.GetCurrentStateType() == GameStateMachine.eStateType.Wait, 600));
                 Assert.All(LevelController.Inst.Level.ChessBoard.TotalCells, c => Assert.True(c.HasMatchChip));
                 // Back through the level's pause screen: its exit returns to the editor in editor mode.
-                PointerInput.Click(GameObject.Find("Match3Game/GamePanel/btnSetting0"));
-                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas2/LevelPause/back/exit_btn") != null, 100));
-                PointerInput.Click(GameObject.Find("Canvas/Canvas2/LevelPause/back/exit_btn"));
-                Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 100));
-                Headless.Step(30);
+                BackFromPause();
                 Assert.Equal("42", mgr.CurrentLevel.LevelId);
                 Assert.Equal(12, mgr.ListCells.Count);
                 Assert.True(mgr.CheckLevelDataRunable(out err, out runable));
@@ -189,20 +177,113 @@ namespace Game.Tests
             }
         }
 
+        // The palette's other brushes on the grid: a portal pair dragged from entry to exit, two conveyor belts
+        // dragged cell by cell and a link dragged from one to the other, a cell copied with C held and pasted
+        // with V held; saved, opened again from the list and test-played.
+        [Fact]
+        public void PaletteBrushesPaintPortalsBeltsLinksAndCopiedCells()
+        {
+            var data = Enter(out var state);
+            string dir = EditorLevelManager.GetInstance().GetFullPath("default") + "/";
+            try
+            {
+                var mgr = EditorLevelDataMgr.GetInstance();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
+                Headless.Step();
+                var ask = GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"); // on a board still painted
+                if (ask != null) PointerInput.Click(ask);
+                var grid = UnityEngine.Object.FindObjectOfType<EditorGridPanel>();
+                Pan(grid);
+                void Brush(string name) => PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/" + name));
+                Brush("Cell");
+                for (int y = -4; y < 0; y++)
+                    Paint(grid, (0, y), (1, y), (2, y), (3, y));
+                Headless.Step(30);
+                Brush("BirthPoint");
+                Paint(grid, (0, -1), (1, -1), (2, -1), (3, -1));
+                Brush("Portal");
+                Paint(grid, (0, -4), (1, -4), (2, -4));
+                Assert.Equal((2, -4), (mgr.GetBoardCell(0, -4).teleporter.x, mgr.GetBoardCell(0, -4).teleporter.y));
+                Brush("Belt");
+                Paint(grid, (1, -2), (1, -3));
+                Paint(grid, (2, -3), (2, -2));
+                Assert.Equal(new[] { 0, 0, 1, 1 }, new[] { (1, -2), (1, -3), (2, -3), (2, -2) }.Select(c => mgr.GetBoardCell(c.Item1, c.Item2).cell_layers.Single(l => l.chip_id == 40).group_info.group));
+                Brush("Link");
+                Paint(grid, (1, -3), (2, -3));
+                Assert.Equal((2, -3), (mgr.GetBoardCell(1, -3).BeltTranslatePos.x, mgr.GetBoardCell(1, -3).BeltTranslatePos.y));
+                Brush("Box");
+                Paint(grid, (0, -2));
+                // Copy: a click with C held takes the cell, one with V held puts it on another; a click with neither does nothing.
+                Brush("Copy");
+                Paint(grid, (3, -3));
+                Assert.Empty(mgr.GetBoardCell(3, -3).cell_layers);
+                foreach (var (key, cell) in new[] { (KeyCode.C, (0, -2)), (KeyCode.V, (3, -3)) })
+                {
+                    Input.Press(key);
+                    Headless.Step();
+                    Paint(grid, cell);
+                    Input.Release(key);
+                    Headless.Step();
+                }
+                Assert.Equal(20u, mgr.GetBoardCell(3, -3).cell_layers.Single().chip_id);
+                Headless.Step(30);
+
+                File.Delete(dir + "brushes_43.xml");
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/SaveAs"));
+                Assert.True(Host.Program.Run(() => UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>() != null, 30));
+                var dialog = UnityEngine.Object.FindObjectOfType<EditorUISaveLevel>();
+                Type(dialog.InputField_Name, "brushes");
+                Type(dialog.InputField_Id, "43");
+                PointerInput.Click(dialog.transform.Find("Ok").gameObject);
+                Headless.Step(2);
+                Assert.True(File.Exists(dir + "brushes_43.xml"));
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
+                Headless.Step();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"));
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Open"));
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UILoadLevel/Files").transform.Cast<Transform>()
+                    .Single(t => t.GetComponentInChildren<UnityEngine.UI.Text>().text == "brushes_43").gameObject);
+                Headless.Step(30);
+                Assert.Equal((2, -4), (mgr.GetBoardCell(0, -4).teleporter.x, mgr.GetBoardCell(0, -4).teleporter.y));
+                Assert.Equal((2, -3), (mgr.GetBoardCell(1, -3).BeltTranslatePos.x, mgr.GetBoardCell(1, -3).BeltTranslatePos.y));
+                Assert.Equal(20u, mgr.GetBoardCell(3, -3).cell_layers.Single().chip_id);
+                Assert.True(mgr.CheckLevelDataRunable(out var err, out var runable), err);
+
+                // Test-played: the game's board has the portal and the belts' link.
+                bool loaded = false;
+                Match3Game.LoadEnd = () => loaded = true;
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Run"));
+                Assert.True(Host.Program.Run(() => loaded, 700));
+                Assert.True(Host.Program.Run(() => FSMManager.Inst.GameStateMachine.GetCurrentStateType() == GameStateMachine.eStateType.Wait, 600));
+                var board = LevelController.Inst.Level.ChessBoard;
+                Assert.Single(board.TotalCells, c => c.Portal != null);
+                Assert.Single(board.TotalCells, c => c.Data.BeltTranslatePos != null);
+                BackFromPause();
+                // A blank board: the next test's New asks nothing.
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
+                Headless.Step();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"));
+            }
+            finally
+            {
+                Match3Game.LoadEnd = null;
+                Leave(data, state);
+                File.Delete(dir + "brushes_43.xml");
+                File.Delete(dir + "brushes_43.xml.bak");
+            }
+        }
+
         // A level test-played and won from the editor leaves a replay; the replay panel lists it and its button plays it back.
         [Fact]
         public void ReplayOfATestPlayListedAndPlayedBack()
         {
             var data = Enter(out var state);
             string replays = AssetPathDefine.ArchivesPath + "/replays";
-            // Level 1 in the editor's library.
-            string level = EditorLevelManager.GetInstance().GetFullPath("default") + "/level_1_level_1.xml";
+            string level = Level1;
             try
             {
-                File.Copy(Path.Combine(Headless.dataPath, "Resources/xml/level_1.xml"), level, true);
+                OpenLevel1();
                 if (Directory.Exists(replays)) Directory.Delete(replays, true);
-                EditorLevelDataMgr.GetInstance().LoadFileFromLocal(level);
-                Headless.Step(30);
                 int score = 0;
                 for (int run = 0; run < 2; run++)
                 {
@@ -241,6 +322,53 @@ namespace Game.Tests
                 if (Directory.Exists(replays)) Directory.Delete(replays, true);
                 File.Delete(level);
                 File.Delete(level + ".bak");
+            }
+        }
+
+        // The cheats of a test-play: E shows their panel; a chip's button puts that chip on the selected cell, and the
+        // panel's editor button ends the test-play.
+        [Fact]
+        public void CheatsPanelOfATestPlayPutsAChipOnTheSelectedCellAndGoesBack()
+        {
+            var data = Enter(out var state);
+            try
+            {
+                OpenLevel1();
+                bool loaded = false;
+                Match3Game.LoadEnd = () => loaded = true;
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Run"));
+                Assert.True(Host.Program.Run(() => loaded, 700));
+                Match3PlayTests.Settle();
+                Input.Press(KeyCode.E);
+                Headless.Step();
+                Input.Release(KeyCode.E);
+                Headless.Step();
+                var panel = GameObject.Find("UICheatsPanel(Clone)");
+                Assert.Equal("default/level_1-level_1", panel.transform.Find("level").GetComponent<UnityEngine.UI.Text>().text);
+                // A tap selects a cell; the bomb's button puts a bomb there.
+                var board = LevelController.Inst.Level.ChessBoard;
+                var pos = board.TotalCells.First(c => c.HasMatchChip).Pos;
+                Match3PlayTests.Drag(pos, pos);
+                Assert.Equal(pos, board.SelectedPos1);
+                PointerInput.Click(panel.transform.Find("chips/Bomb").gameObject);
+                Assert.Equal(13u, board.GetCell(pos).GetToppestChip().ChipId);
+                Assert.Null(board.SelectedPos1);
+                PointerInput.Click(panel.transform.Find("editor").gameObject);
+                Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 100));
+                Assert.False(panel.activeSelf);
+                Headless.Step(30);
+                Assert.Equal("level_1", EditorLevelDataMgr.GetInstance().CurrentLevel.LevelId);
+                // A blank board: the next test's New asks nothing.
+                PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/New"));
+                Headless.Step();
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UINewLevelPanel/Background/enter"));
+            }
+            finally
+            {
+                Match3Game.LoadEnd = null;
+                Leave(data, state);
+                File.Delete(Level1);
+                File.Delete(Level1 + ".bak");
             }
         }
 
@@ -350,6 +478,36 @@ namespace Game.Tests
             // The expansion file's download tries count per process: the next start gets its own.
             typeof(DownloadOBB).GetField("s_retryTimes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
             Directory.Delete(data, true);
+        }
+
+        static void BackFromPause()
+        {
+            PointerInput.Click(GameObject.Find("Match3Game/GamePanel/btnSetting0"));
+            Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas2/LevelPause/back/exit_btn") != null, 100));
+            PointerInput.Click(GameObject.Find("Canvas/Canvas2/LevelPause/back/exit_btn"));
+            Assert.True(Host.Program.Run(() => EditorMainWindow.Inst != null, 100));
+            Headless.Step(30);
+        }
+
+        // Level 1 of the game in the editor's library, opened.
+        static string Level1 => EditorLevelManager.GetInstance().GetFullPath("default") + "/level_1_level_1.xml";
+        static void OpenLevel1()
+        {
+            File.Copy(Path.Combine(Headless.dataPath, "Resources/xml/level_1.xml"), Level1, true);
+            EditorLevelDataMgr.GetInstance().LoadFileFromLocal(Level1);
+            Headless.Step(30);
+        }
+
+        // The view opens far from the level's first cells: a Ctrl-drag on the grid pans them to its top-left.
+        static void Pan(EditorGridPanel grid)
+        {
+            var view = grid.ViewRect;
+            Vector2 step = new Vector2(10, 10), pan = new Vector2(view.xMin + 16, view.yMax - 16) - grid.GetGridRect(0, 0).position;
+            Input.Press(KeyCode.LeftControl);
+            Headless.Step();
+            Drag(grid, view.center, view.center + step, view.center + step + pan);
+            Input.Release(KeyCode.LeftControl);
+            Headless.Step();
         }
 
         // A mouse press on the grid at the first point, moved over the others a frame each, released.

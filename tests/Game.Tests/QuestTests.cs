@@ -286,6 +286,11 @@ namespace Game.Tests
                 SuperScrollView.ClickEventListener.Get(GameObject.Find("Canvas/Canvas3/UIMilestoneComplete/tap")).OnPointerClick(null);
                 Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas2/p_bluePrintPanel/close"), 300));
                 Assert.Equal("Square", Text("Canvas/Canvas2/p_bluePrintPanel/scroll/content/area(Clone)/title"));
+                // A piece of the area (one per item of its config, shown once its quest is done) opens its details.
+                UnityEngine.EventSystems.PointerInput.Click(GameObject.Find("Canvas/Canvas2/p_bluePrintPanel/scroll/content/area(Clone)/mask/1(Clone)/item2"));
+                Assert.True(Host.Program.Run(() => Text("Canvas/Canvas2/p_bluePrintPanel/details/title") == "Shop", 30));
+                Click("Canvas/Canvas2/p_bluePrintPanel/details/close");
+                Assert.True(Host.Program.Run(() => !Shown("Canvas/Canvas2/p_bluePrintPanel/details"), 30));
                 Click("Canvas/Canvas2/p_bluePrintPanel/close");
                 Assert.True(Host.Program.Run(() => Text(Row + "desc") == "Furnish the park", 300));
                 Assert.Equal("Open the park", Text(Panel + "panel_Task/milestone/title"));
@@ -342,13 +347,13 @@ namespace Game.Tests
                 const string name = "Canvas/Canvas2/p_namePanel/panel/";
                 Assert.True(Host.Program.Run(() => Shown(name + "confirm"), 600));
                 Assert.Empty(Object.FindObjectsOfType<Cloud>());
+                Assert.False(GameObject.Find(name + "confirm").GetComponent<Button>().interactable);
                 GameObject.Find(name + "input").GetComponent<InputField>().text = "Alice";
-                Click(name + "confirm");
+                UnityEngine.EventSystems.PointerInput.Click(GameObject.Find(name + "confirm"));
                 const string sign = "Canvas/Canvas2/p_permitPanel/sign/", permit = "Canvas/Canvas2/p_permitPanel/permit/";
-                // The permit panel, opened when the town loaded, takes the story's permit once the name is in.
-                Assert.True(Host.Program.Run(() => !UIManager.instance.IsShow("p_namePanel"), 120));
-                Headless.Step(10);
-                UIManager.instance.GetUI<UIPermit>("p_permitPanel").openSign.onClick.Invoke();
+                // The permit panel, opened when the town loaded, takes the story's permit once the name is in: its reel comes in.
+                Assert.True(Host.Program.Run(() => !UIManager.instance.IsShow("p_namePanel") && Shown("Canvas/Canvas2/p_permitPanel/reel/open"), 120));
+                UnityEngine.EventSystems.PointerInput.Click(GameObject.Find("Canvas/Canvas2/p_permitPanel/reel/open"));
                 Assert.True(Host.Program.Run(() => Shown(sign + "scroll/content/pad"), 30));
                 SignPermit();
                 Click(sign + "confirm");
