@@ -198,6 +198,11 @@ namespace Game.Tests
                 Assert.Equal((2, -3), (mgr.GetBoardCell(1, -3).BeltTranslatePos.x, mgr.GetBoardCell(1, -3).BeltTranslatePos.y));
                 Brush("Box");
                 Paint(grid, (0, -2));
+                // The mailbox brush shows its door choice, which the painted mailbox takes.
+                Brush("Mailbox");
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UIMailBoxPanel/bg/door"));
+                Paint(grid, (3, -2));
+                Assert.True(mgr.GetBoardCell(3, -2).cell_layers.Single(l => l.chip_id == 35).havedoor);
                 // Copy: a click with C held takes the cell, one with V held puts it on another; a click with neither does nothing.
                 Brush("Copy");
                 Paint(grid, (3, -3));

@@ -21,6 +21,11 @@ namespace SelbeRix.Match3.Editor
         public override void OnSelected()
         {
             _chip = Chip_Tool;
+            // A mailbox brush shows its door choice; OnUnSelected hides it.
+            if(_chip.chip_type==EChipType.CT_Mailbox)
+            {
+                SelbeRix.Common.MonoBehaviourSingleton<EditorUIMgr>.GetInstance().ShowUI("UIMailBoxPanel");
+            }
         }
 
         public override void OnUnSelected()
