@@ -118,6 +118,8 @@ namespace Host
         }
 
         // The UI canvases, kept across scenes: UIManager opens its views under Canvas0..Canvas3 of the root Canvas, seen by GuiCamera.
+        // The root is screen-space, sized as Unity sizes it: the screen over the scale, 1 where the screen is the 1080x1920 design;
+        // CanvasScale keeps that size for the views placed over the town (tips, bubbles, the ringing phone, the signature).
         public static void Canvases()
         {
             Root("GuiCamera", go => { go.AddComponent<Camera>(); go.AddComponent<DontDestroy>(); });
@@ -126,6 +128,8 @@ namespace Host
                 go.AddComponent<DontDestroy>();
                 go.AddComponent<Canvas>();
                 go.AddComponent<CanvasScaler>();
+                ((RectTransform)go.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+                go.AddComponent<CanvasScale>();
                 for (int i = 0; i < 4; i++) Add<Canvas>("Canvas" + i, go.transform);
             });
         }
