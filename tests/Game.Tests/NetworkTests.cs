@@ -79,12 +79,14 @@ namespace Game.Tests
                 Login("mailplayer");
                 uint now = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                 server.SendMail("mailplayer", new PBMailData { mail_ID = "life", type = EMailType.MT_EnergySend, user_name = "Ann", end_time = now + 7200 });
+                // A life past its end time, ahead of the gift: its cell drops it from the list, the gift still shows.
+                server.SendMail("mailplayer", new PBMailData { mail_ID = "gone", type = EMailType.MT_EnergySend, user_name = "Bo", end_time = now - 10 });
                 server.SendMail("mailplayer", new PBMailData { mail_ID = "gift", type = EMailType.MT_System, short_des = "coins", item = { new PBMailItem { item_ID = 33, item_count = 50 } } });
                 server.SendMail("mailplayer", new PBMailData { mail_ID = "old", type = EMailType.MT_System, short_des = "late", end_time = now - 10 });
 
                 TownTests.EnterTown(p => { p.account.user_id = "mailplayer"; p.current_level_no = 3; p.balance.heart = 1; p.balance.gold_coin = 100; });
                 var count = Until(() => GameObject.Find("Canvas/Canvas0/GameView/Anchor_MiddleRight/Mail_Button/Count_RawImage"));
-                Assert.Equal("5", count.GetComponentInChildren<Text>().text);
+                Assert.Equal("6", count.GetComponentInChildren<Text>().text);
                 var button = count.transform.parent.gameObject;
                 PointerInput.Click(button);
                 Assert.True(Headless.RunUntil(() => UIManager.instance.GetUI<UIMail>("UIMail")?.State == eUIState.Opened, 300));

@@ -91,9 +91,12 @@ public class UIMail :  UIBase
             _contentRectTrans.anchoredPosition = Vector2.zero;
             GameObject go = null;
             UIMailCell cell = null;
+            // A copy of the list: a cell whose mail has expired deletes it from the logic's cache,
+            // which is this list.
+            List<PBMailData> mails = new List<PBMailData>(mailData.mail_data);
             // The index moves only inside the Init call, so a failed Instantiate or missing
             // UIMailCell retries the same mail.
-            for (int i = 0; i < mailData.mail_data.Count;)
+            for (int i = 0; i < mails.Count;)
             {
                 go = GameObject.Instantiate(_mailCellPrefab, _contentRectTrans) as GameObject;
                 if (go == null)
@@ -108,7 +111,7 @@ public class UIMail :  UIBase
                     continue;
 
                 }
-                PBMailData data = mailData.mail_data[i];
+                PBMailData data = mails[i];
                 // Init may reject a mail; the cell is then destroyed and the next mail is tried.
                 if (!cell.Init(i++, _verticalLayoutGroup, _elementLayoutParam , data ,this))
                 {
