@@ -97,7 +97,7 @@ namespace Servers
         }
 
         // A mail a user puts in dataDir/mail/ (a PBMailData as XML, e.g. <PBMailData type="MT_System" short_des="..." />),
-        // posted to every account at the next message, as a GM tool posts one; the file goes.
+        // posted to every account at the next message, as a GM tool posts one; the file goes (one that doesn't parse is named and skipped).
         void PostDroppedMails()
         {
             if (!Directory.Exists(MailDir)) return;
@@ -105,7 +105,9 @@ namespace Servers
             {
                 var xml = File.ReadAllText(f);
                 File.Delete(f);
-                var mail = (PBMailData)new System.Xml.Serialization.XmlSerializer(typeof(PBMailData)).Deserialize(new StringReader(xml));
+                PBMailData mail;
+                try { mail = (PBMailData)new System.Xml.Serialization.XmlSerializer(typeof(PBMailData)).Deserialize(new StringReader(xml)); }
+                catch (InvalidOperationException e) { Console.WriteLine("servers: mail/" + Path.GetFileName(f) + " skipped, not a PBMailData: " + (e.InnerException ?? e).Message); continue; }
                 if (mail.send_time == 0) mail.send_time = (uint)Now;
                 foreach (var a in accounts.Values)
                 {
