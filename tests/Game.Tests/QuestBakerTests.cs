@@ -77,6 +77,8 @@ namespace Game.Tests
                 Assert.Single(Object.FindObjectsOfType<CarAnimation>());
                 Assert.Single(BuildingManager.instance.GetNormalBuilding(1005));
                 TalkOn();
+                Click(Talk + "options/option1");
+                TalkOn();
                 Assert.True(Host.Program.Run(() => Text("Canvas/Canvas1/p_previewTipsPanel/tips(Clone)/Text") == "Rosa's bakery: coming soon", 600));
                 Assert.Empty(Object.FindObjectsOfType<CarAnimation>());
                 Assert.Empty(BuildingManager.instance.GetNormalBuilding(1005));
@@ -85,6 +87,47 @@ namespace Game.Tests
                 Assert.True(Host.Program.Run(() => Record(2006).current_step.step_state == ETaskStepState.Step_ConfirmReward, 120));
                 Application.Quit();
                 Assert.Contains(PlayerDataManager.GetPlayerProfile().map_status, m => m.grid_idx == TownMapTests.I(16, 10) && m.status_id == "7" && m.step_idx == 1);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
+        // Rosa's conversation in story 106: the box found in the shed and her key come in, then the chest shows; a tap opens it
+        // (the quest's boosters, then a map piece) and another closes it. Her question with options sends you off the stage until
+        // you choose.
+        [Fact]
+        public void PlotConversationOpensTheChestAndAsksWithYouOffStage()
+        {
+            try
+            {
+                Quest(2006, 2005);
+                Assert.True(Host.Program.Run(() => Shown(Talk + "next"), 300));
+                void NextUntil(string path)
+                {
+                    for (int i = 0; i < 10 && !Shown(path); i++) { Click(Talk + "next"); Headless.Step(40); }
+                    Assert.True(Shown(path));
+                }
+                NextUntil(Talk + "box");
+                NextUntil(Talk + "key");
+                NextUntil(Talk + "chest/closed");
+                Assert.False(Shown(Talk + "box") || Shown(Talk + "key"));
+                var chest = GameObject.Find(Talk + "chest");
+                UnityEngine.EventSystems.PointerInput.Click(chest);
+                Assert.True(Host.Program.Run(() => Text(Talk + "chest/panel/content/booster1/count") == "2", 90));
+                Assert.Equal("1", Text(Talk + "chest/panel/content/booster2/count"));
+                Assert.True(Host.Program.Run(() => Shown(Talk + "chest/map_piece"), 90));
+                Headless.Step(70);
+                UnityEngine.EventSystems.PointerInput.Click(chest);
+                Assert.False(chest.activeSelf);
+
+                var you = GameObject.Find(Talk + "actors/actor1/anim").transform;
+                NextUntil(Talk + "options");
+                Assert.Equal("Her old plans! Will you clear the lot?", Text(Talk + "actors/actor0/optionbox/words"));
+                Assert.True(Host.Program.Run(() => you.localPosition.x == 1200, 30));
+                Click(Talk + "options/option2");
+                Assert.True(Host.Program.Run(() => you.localPosition.x == 0 && Text(Talk + "actors/actor0/box/words") == "Deal! A pie fresh from the oven.", 60));
             }
             finally
             {

@@ -17,7 +17,7 @@ namespace Game.Tests
 
         internal const string Talk = "Canvas/Canvas3/p_conversationPanel(Clone)/";
 
-        static bool Shown(string path) => GameObject.Find(path) != null;
+        internal static bool Shown(string path) => GameObject.Find(path) != null;
 
         // Clicks through the conversation's lines until its options show or it ends.
         internal static void TalkOn()
