@@ -254,6 +254,64 @@ namespace Game.Tests
             }
         }
 
+        // A soil with its vine, and a flowerbed with its run of pipes, each side clicked twice (grade 1, whole): the goals
+        // they add are the ones the game collects. Test-played, three reds matched beside them break them, the water
+        // reaches the soil (the flowerbed) and the level is won.
+        [Fact]
+        public void VineToSoilAndPipesToFlowerbedTestPlayedToTheirGoals()
+        {
+            var data = Enter(out var state);
+            string dir = EditorLevelManager.GetInstance().GetFullPath("default") + "/";
+            try
+            {
+                var mgr = EditorLevelDataMgr.GetInstance();
+                void Brush(string name) => PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/" + name));
+                foreach (var (end, wall, walls, goals) in new[] { ("Soil", "Wall", new[] { 2 }, new[] { 1u, 34u, 65u }), ("Flowerbed1x2", "Pipe", new[] { 1, 2 }, new[] { 1u, 50u }) })
+                {
+                    NewBoard();
+                    var grid = UnityEngine.Object.FindObjectOfType<EditorGridPanel>();
+                    Pan(grid);
+                    Brush("Cell");
+                    for (int y = -3; y < 0; y++)
+                        Paint(grid, (0, y), (1, y), (2, y), (3, y));
+                    Headless.Step(30);
+                    Brush("BirthPoint");
+                    Paint(grid, (0, -1), (1, -1), (2, -1), (3, -1));
+                    Brush(end);
+                    Paint(grid, (3, -3));
+                    Brush(wall);
+                    foreach (var x in walls)
+                        for (int i = 0; i < 2; i++)
+                            Drag(grid, grid.GetGridRect(x, -3).position + Vector2.Scale(grid.ZoomedOriginGridSize, new Vector2(0.5f, 0.97f)));
+                    Brush("Red");
+                    Paint(grid, (0, -2), (1, -2));
+                    Paint(grid, (2, -1));
+                    Headless.Step(30);
+                    Assert.Equal(goals, mgr.ListCollections.Select(c => c.chip_id).OrderBy(id => id));
+                    mgr.ListCollections.Single(c => c.chip_id == 1).number = 3;
+                    File.Delete(dir + wall + "_46.xml");
+                    SaveDialog("Save", wall, "46");
+
+                    bool loaded = false;
+                    Match3Game.LoadEnd = () => loaded = true;
+                    PointerInput.Click(GameObject.Find("Canvas_Editor/EditorOpLeftPanel/Run"));
+                    Assert.True(Host.Program.Run(() => loaded, 700));
+                    Match3PlayTests.Settle();
+                    var board = LevelController.Inst.Level.ChessBoard;
+                    Assert.All(walls, x => Assert.Equal(1, board.GetCell(x, 0).PipesUp.Grade));
+                    Match3PlayTests.Drag(new Position(2, 2), new Position(2, 1));
+                    Assert.True(Host.Program.Run(() => Match3PlayTests.State == GameStateMachine.eStateType.GameSuccess, 3000));
+                    BackFromFinished();
+                    File.Delete(dir + wall + "_46.xml");
+                }
+            }
+            finally
+            {
+                Match3Game.LoadEnd = null;
+                Leave(data, state);
+            }
+        }
+
         // A level test-played and won from the editor leaves a replay; the replay panel lists it and its button plays it back.
         [Fact]
         public void ReplayOfATestPlayListedAndPlayedBack()

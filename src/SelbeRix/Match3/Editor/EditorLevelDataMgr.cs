@@ -1729,7 +1729,7 @@ namespace SelbeRix.Match3.Editor
                 return;
             }
 
-            OnPlaceWall(p_chip, cell.cell_pos, (ECellwallDir)p_dir, p_level, true);
+            OnPlaceWall(p_chip, cell.cell_pos, (ECellwallDir)p_dir, p_level, SingletonBase<EditorChipResourceMgr>.GetInstance().IsAutoTarget(p_chip.chip_id));
 
         }
 
