@@ -33,6 +33,16 @@ namespace Game.Tests
             Assert.True(Tasks.OpenTaskSubMission(id));
         }
 
+        // Rosa as a resident: she lives in the town from its start.
+        static void Resident(PBPlayerProfile p)
+        {
+            var rosa = new PBCharacterData { character_id = 103 };
+            rosa.contain_character.Add(new PBCharacterUnlockData { character_id = 103, unlock = true });
+            p.character_datas.Add(rosa);
+        }
+
+        static void TapRosa() { Vector2 at = TownMapTests.OnScreen(Baker.gameObject); TownMapTests.Finger(at, at, 1, Baker.gameObject); }
+
         // Story 105: the chapter's intro pages, a transition, Rosa led in from nav point 4 to 3 while 101 watches her, a turn to
         // the square, her greeting (which tips the next quest), a pause.
         [Fact]
@@ -126,12 +136,9 @@ namespace Game.Tests
         {
             try
             {
-                var rosa = new PBCharacterData { character_id = 103 };
-                rosa.contain_character.Add(new PBCharacterUnlockData { character_id = 103, unlock = true });
-                Town(p => p.character_datas.Add(rosa));
+                Town(Resident);
                 Assert.True(Host.Program.Run(() => Baker != null && Baker.gameObject.activeInHierarchy, 300));
                 var animator = Baker.GetComponentInChildren<Animator>();
-                void TapRosa() { Vector2 at = TownMapTests.OnScreen(Baker.gameObject); TownMapTests.Finger(at, at, 1, Baker.gameObject); }
                 TapRosa();
                 Assert.True(Host.Program.Run(() => animator.GetCurrentAnimatorStateInfo(0).IsName("Hello"), 60));
                 Headless.Step(120);
@@ -149,6 +156,67 @@ namespace Game.Tests
             {
                 Leave();
             }
+        }
+
+        // A quit in the middle of a story, then a start on the same device: the story goes on as its saved steps imply.
+        [Fact]
+        public void StoriesResumeAfterAQuit()
+        {
+            const string blueprint = "Canvas/Canvas2/p_bluePrintPanel/close";
+            void Case(System.Action play) { try { play(); } finally { Leave(); } }
+            bool Waves() => Host.Program.Run(() => Baker?.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Hello") == true, 60);
+            // Story 101 quit in the mayor's call: its phone rings again through the call and is hung up. Quit then at the
+            // letter: it goes on there, the phone neither ringing nor up.
+            Case(() =>
+            {
+                const string ringing = "Canvas/Canvas2/p_ringingPanel";
+                StartFirstQuest();
+                TalkOn();
+                Click(Talk + "options/option1");
+                TalkOn();
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas3/p_celebratePanel/bg/continue")?.GetComponent<Button>().interactable == true, 600));
+                Click("Canvas/Canvas3/p_celebratePanel/bg/continue");
+                Assert.True(Host.Program.Run(() => GameObject.Find(ringing + "/screen") != null, 300));
+                Restart(Town);
+                OpenTasks();
+                Click(Row + "btn_start");
+                Call();
+                Restart(Town);
+                OpenTasks();
+                Click(Row + "btn_start");
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas2/p_offerPanel/envelope/open") != null, 300));
+                Headless.Step(30);
+                Assert.Null(GameObject.Find(ringing));
+                Assert.Null(GameObject.Find(Talk));
+            });
+            // Rosa's tap tree 9103 runs on (NeverEnd) at the quit: a tap after the start plays it whole, her wave first.
+            Case(() =>
+            {
+                Town(Resident);
+                Assert.True(Host.Program.Run(() => Baker != null && Baker.gameObject.activeInHierarchy, 300));
+                TapRosa();
+                Assert.True(Waves());
+                Headless.Step(120);
+                Restart(Town);
+                Assert.True(Host.Program.Run(() => Baker != null && Baker.gameObject.activeInHierarchy, 300));
+                TapRosa();
+                Assert.True(Waves());
+            });
+            // Story 107 quit while the ladybug flies (Rosa gone): its blueprint and Rosa's words again, then she leaves again.
+            Case(() =>
+            {
+                Quest(2007, 2006, p => p.completed_actions.Add(105));
+                Assert.True(Host.Program.Run(() => GameObject.Find(blueprint) != null, 300));
+                Click(blueprint);
+                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas0/Ladybug(Clone)") != null, 600));
+                Restart(Town);
+                Assert.True(Tasks.OpenTaskSubMission(2007));
+                Assert.True(Host.Program.Run(() => GameObject.Find(blueprint) != null, 300));
+                Click(blueprint);
+                Assert.True(Host.Program.Run(() => Bubble == "My bakery, on paper at last!", 300));
+                Assert.True(Host.Program.Run(() => Baker == null, 300));
+                Assert.True(Host.Program.Run(() => Record(2007).current_step.step_state == ETaskStepState.Step_ConfirmReward, 600));
+            });
         }
     }
 }

@@ -84,15 +84,21 @@ namespace Game.Tests
             CallLetterPopupFocus();
         }
 
-        // Story 101's end: the phone rings through the mayor's call, the baker's letter is opened, stamped and closed, a popup
-        // shows the new resident, the community panel closes the tree.
-        internal static void CallLetterPopupFocus()
+        // The mayor's call: the phone rings through it and is hung up when the baker's letter comes.
+        internal static void Call()
         {
-            const string o = "Canvas/Canvas2/p_offerPanel/";
             Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas2/p_ringingPanel/screen")
                 && Text(Talk + "actors/actor0/box/words") == "Hello? A baker wrote to us: she wants to live here!", 300));
             TalkOn();
-            Assert.True(Host.Program.Run(() => Shown(o + "envelope/open") && !Shown("Canvas/Canvas2/p_ringingPanel"), 300));
+            Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas2/p_offerPanel/envelope/open") && !Shown("Canvas/Canvas2/p_ringingPanel"), 300));
+        }
+
+        // Story 101's end: the mayor's call, the baker's letter is opened, stamped and closed, a popup shows the new resident,
+        // the community panel closes the tree.
+        internal static void CallLetterPopupFocus()
+        {
+            const string o = "Canvas/Canvas2/p_offerPanel/";
+            Call();
             foreach (var b in new[] { "envelope/open", "content/start_stamp", "content/close_envelope", "thanks/close" })
             {
                 Assert.True(Host.Program.Run(() => Shown(o + b), 120));
@@ -103,6 +109,15 @@ namespace Game.Tests
             Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas2/p_focusPanel/bg/close"), 300));
             Click("Canvas/Canvas2/p_focusPanel/bg/close");
             Assert.True(Host.Program.Run(() => Record(2001).current_step.step_state == ETaskStepState.Step_ConfirmReward, 300));
+        }
+
+        // Quits (the running stories saved) and starts again on the same device with the profile the quit kept.
+        internal static void Restart(System.Action<System.Action<PBPlayerProfile>> town)
+        {
+            Application.Quit();
+            var saved = ProtoBuf.Serializer.DeepClone(PlayerDataManager.GetPlayerProfile());
+            TownTests.LeaveTown();
+            town(p => { foreach (var f in typeof(PBPlayerProfile).GetFields()) f.SetValue(p, f.GetValue(saved)); });
         }
 
         // Paying the quest's star starts its story tree, which runs its tasks to the end.
@@ -210,42 +225,6 @@ namespace Game.Tests
                 Assert.Equal("Sign for the square", Text(tip + "/desc"));
                 Assert.True(Host.Program.Run(() => GameObject.Find(tip).GetComponent<TaskTipElement>().m_ShowOver, 90));
                 Assert.Equal(-173f, GameObject.Find(tip).transform.localPosition.x, 1);
-            }
-            finally
-            {
-                Leave();
-            }
-        }
-
-        // Quitting at the letter, after the mayor's call: the resumed story goes on at the letter, the phone neither rings
-        // again nor stays up.
-        [Fact]
-        public void QuitAfterTheCallAndResumeAtTheLetter()
-        {
-            try
-            {
-                StartFirstQuest();
-                TalkOn();
-                Click(Talk + "options/option1");
-                TalkOn();
-                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas3/p_celebratePanel/bg/continue")?.GetComponent<Button>().interactable == true, 600));
-                Click("Canvas/Canvas3/p_celebratePanel/bg/continue");
-                Assert.True(Host.Program.Run(() => Text(Talk + "actors/actor0/box/words") == "Hello? A baker wrote to us: she wants to live here!", 300));
-                TalkOn();
-                Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas2/p_offerPanel/envelope/open"), 300));
-                Application.Quit();
-                var saved = ProtoBuf.Serializer.DeepClone(PlayerDataManager.GetPlayerProfile());
-                TownTests.LeaveTown();
-                LogicSingleton<UIPanelManager>.ReleaseInstance();
-
-                TownTests.EnterTown(p => { p.account = saved.account; p.flag = saved.flag; p.task_data = saved.task_data; p.balance = saved.balance; });
-                Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
-                OpenTasks();
-                Click(Row + "btn_start");
-                Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas2/p_offerPanel/envelope/open"), 300));
-                Headless.Step(30);
-                Assert.False(Shown("Canvas/Canvas2/p_ringingPanel"));
-                Assert.Null(GameObject.Find(Talk));
             }
             finally
             {

@@ -10,17 +10,6 @@ namespace BehaviorDesigner.Runtime.Tasks
 		[global::BehaviorDesigner.Runtime.Tasks.Tooltip("角色ID")]
 		public SharedInt _characterId;
 
-		/// <summary>
-		/// Saved as End before the removal runs, so a resume never repeats it.
-		/// </summary>
-		public override bool IsSaveOnStart
-		{
-			get
-			{
-				return true;
-			}
-		}
-
 		public override void OnAwake()
 		{
 		}

@@ -14,14 +14,16 @@ namespace BehaviorDesigner.Runtime.Tasks
 		public SharedInt _characterId;
 
 		/// <summary>
-		/// Saved as End once done, so a resumed story neither rings again nor closes a panel it has not
-		/// opened.
+		/// The ring whose phone is up. It is saved as End by its hang-up, so a call cut off by a quit
+		/// rings, is told and hangs up again on resume, and a finished call is skipped whole.
 		/// </summary>
+		private static Ringing _up;
+
 		public override bool IsSaveOnFinish
 		{
 			get
 			{
-				return true;
+				return !this._start.Value;
 			}
 		}
 
@@ -39,10 +41,12 @@ namespace BehaviorDesigner.Runtime.Tasks
 					this._type,
 					this._characterId.Value
 				});
+				Ringing._up = this;
 			}
 			else
 			{
 				MonoBehaviourSingleton<UIManager>.GetInstance().GetUI<UIRinging>("p_ringingPanel").CloseRinging();
+				Ringing._up.SavedStatus = IxneLix.MetaGame.eNodeSavedStatus.End;
 			}
 		}
 
