@@ -222,7 +222,7 @@ namespace Game.Tests
                 TalkOn();
                 Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas3/p_celebratePanel/bg/continue")?.GetComponent<Button>().interactable == true, 600));
                 Click("Canvas/Canvas3/p_celebratePanel/bg/continue");
-                Assert.True(Host.Program.Run(() => GameObject.Find(ringing + "/screen") != null, 300));
+                Assert.True(Host.Program.Run(() => Shown(ringing + "/screen"), 300));
                 Restart(Town);
                 OpenTasks();
                 Click(Row + "btn_start");
@@ -230,7 +230,7 @@ namespace Game.Tests
                 Restart(Town);
                 OpenTasks();
                 Click(Row + "btn_start");
-                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas2/p_offerPanel/envelope/open") != null, 300));
+                Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas2/p_offerPanel/envelope/open"), 300));
                 Headless.Step(30);
                 Assert.Null(GameObject.Find(ringing));
                 Assert.Null(GameObject.Find(Talk));
@@ -252,12 +252,12 @@ namespace Game.Tests
             Case(() =>
             {
                 Quest(2007, 2006, p => p.completed_actions.Add(105));
-                Assert.True(Host.Program.Run(() => GameObject.Find(blueprint) != null, 300));
+                Assert.True(Host.Program.Run(() => Shown(blueprint), 300));
                 Click(blueprint);
-                Assert.True(Host.Program.Run(() => GameObject.Find("Canvas/Canvas0/Ladybug(Clone)") != null, 600));
+                Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas0/Ladybug(Clone)"), 600));
                 Restart(Town);
                 Assert.True(Tasks.OpenTaskSubMission(2007));
-                Assert.True(Host.Program.Run(() => GameObject.Find(blueprint) != null, 300));
+                Assert.True(Host.Program.Run(() => Shown(blueprint), 300));
                 Click(blueprint);
                 Assert.True(Host.Program.Run(() => Bubble == "My bakery, on paper at last!", 300));
                 Assert.True(Host.Program.Run(() => Baker == null, 300));
