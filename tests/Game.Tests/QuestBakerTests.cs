@@ -41,6 +41,17 @@ namespace Game.Tests
             p.character_datas.Add(rosa);
         }
 
+        // Story 105's intro: four pages, three taps turn them, the last one's closes the intro.
+        static void Pages()
+        {
+            Assert.True(Host.Program.Run(() => UIManager.instance.GetUI<UIBase>("UILoadingIntro")?.State == eUIState.Opened, 300));
+            for (int page = 0; page < 4; page++)
+            {
+                TownMapTests.Finger(new Vector2(540, 960), new Vector2(540, 960));
+                Headless.Step(40);
+            }
+        }
+
         static void TapRosa() { Vector2 at = TownMapTests.OnScreen(Baker.gameObject); TownMapTests.Finger(at, at, 1, Baker.gameObject); }
 
         // Story 105: the chapter's intro pages, a transition, Rosa led in from nav point 4 to 3 while 101 watches her, a turn to
@@ -51,18 +62,14 @@ namespace Game.Tests
             try
             {
                 Quest(2005, 1002);
-                // Four pages: three taps turn them, the last one's closes the intro.
-                Assert.True(Host.Program.Run(() => UIManager.instance.GetUI<UIBase>("UILoadingIntro")?.State == eUIState.Opened, 300));
-                for (int page = 0; page < 4; page++)
-                {
-                    TownMapTests.Finger(new Vector2(540, 960), new Vector2(540, 960));
-                    Headless.Step(40);
-                }
+                Pages();
                 Assert.True(Host.Program.Run(() => Text("Canvas/Canvas3/p_transitionPanel/tips") == "The next morning...", 120));
-                Assert.True(Host.Program.Run(() => Baker != null && Baker.IsNavgation, 120));
+                Assert.True(Host.Program.Run(() => Baker != null && Baker.IsNavgation, 300));
                 Assert.True(Host.Program.Run(() => Bubble == "Good morning! I'm Rosa, your baker.", 900));
                 Assert.Equal(TownMapTests.I(13, 9), TownMapTests.Grid.GetGridDataByPos(Baker.transform.position).elementID);
                 Assert.Equal(5, CameraController.instance.CameraSize, 1);
+                // The camera brought to her walk's end (nav point 3): the scene in view.
+                Assert.Equal((Vector2)NavigationPointManager.GetInstance().GetNavPoint(3).position, (Vector2)CameraController.camera.transform.position);
                 const string tip = "Canvas/Canvas3/TaskTipUIPanel(Clone)/tips/TaskTipElement(Clone)";
                 Assert.True(Host.Program.Run(() => GameObject.Find(tip) != null, 120));
                 Assert.Equal("Clear the bakery's plot", Text(tip + "/desc"));
@@ -247,6 +254,20 @@ namespace Game.Tests
                 Assert.True(Host.Program.Run(() => Baker != null && Baker.gameObject.activeInHierarchy, 300));
                 TapRosa();
                 Assert.True(Waves());
+            });
+            // Story 105 quit while Rosa greets, her walk saved (she lives in town, as quest 2001's story leaves her): she greets
+            // again and the story ends, she still in town.
+            Case(() =>
+            {
+                const string hello = "Good morning! I'm Rosa, your baker.";
+                Quest(2005, 1002, Resident);
+                Pages();
+                Assert.True(Host.Program.Run(() => Bubble == hello, 900));
+                Restart(Town);
+                Assert.True(Tasks.OpenTaskSubMission(2005));
+                Assert.True(Host.Program.Run(() => Bubble == hello, 300));
+                Assert.True(Host.Program.Run(() => Record(2005).current_step.step_state == ETaskStepState.Step_ConfirmReward, 300));
+                Assert.NotNull(Baker);
             });
             // Story 107 quit while the ladybug flies (Rosa gone): its blueprint and Rosa's words again, then she leaves again.
             Case(() =>
