@@ -36,6 +36,15 @@ public class TownHall : NormalBuilding
         }
     }
 
+    /// <summary>
+    /// The element is loaded after Start, and OnLoad comes once it is placed under this proxy, so its TipPos is taken here.
+    /// </summary>
+    public override void OnLoad()
+    {
+        base.OnLoad();
+        tipPos = element.transform.Find("TipPos");
+    }
+
     public void HandleEvent(ClientEvent evt)
     {
         if (PlayerDataProxy.HasNewCharacter())
