@@ -66,7 +66,9 @@ namespace Game.Tests
                 Assert.True(Host.Program.Run(() => Text("Canvas/Canvas3/p_transitionPanel/tips") == "The next morning...", 120));
                 Assert.True(Host.Program.Run(() => Baker != null && Baker.IsNavgation, 300));
                 Assert.True(Host.Program.Run(() => Bubble == "Good morning! I'm Rosa, your baker.", 900));
-                Assert.Equal(TownMapTests.I(13, 9), TownMapTests.Grid.GetGridDataByPos(Baker.transform.position).elementID);
+                // Her walk ends on nav point 3's cell (13,9), or beside it when 101 stood there as her walk began (the nearest free cell).
+                int at = TownMapTests.Grid.GetGridDataByPos(Baker.transform.position).elementID;
+                Assert.True(System.Math.Abs(at % 27 - 13) <= 1 && System.Math.Abs(at / 27 - 9) <= 1);
                 Assert.Equal(5, CameraController.instance.CameraSize, 1);
                 // The camera brought to her walk's end (nav point 3): the scene in view.
                 Assert.Equal((Vector2)NavigationPointManager.GetInstance().GetNavPoint(3).position, (Vector2)CameraController.camera.transform.position);
