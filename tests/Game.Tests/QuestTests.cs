@@ -301,36 +301,6 @@ namespace Game.Tests
             }
         }
 
-        // A finished public area, rewarded as PublicAreaElement does it: UIMilestoneComplete's tap opens the ribbon cutting, the
-        // transition names the park, a swipe across the ribbon cuts it, the fireworks lead to the park's conversation, whose end
-        // closes the panel.
-        [Fact]
-        public void RibbonCuttingOpensTheFinishedPark()
-        {
-            try
-            {
-                Town();
-                UIManager.GetInstance().OpenUI("UIMilestoneComplete", new UIMilestoneComplete.UIMilestoneCompleteData(
-                    UIMilestoneComplete.EContinueType.RibbonCutting, EItemType.Item_Coin, 100, string.Empty, 1, 0));
-                Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas3/UIMilestoneComplete/reward"), 300));
-                SuperScrollView.ClickEventListener.Get(GameObject.Find("Canvas/Canvas3/UIMilestoneComplete/tap")).OnPointerClick(null);
-                Assert.True(Host.Program.Run(() => Text("Canvas/Canvas3/p_transitionPanel/tips") == "Park is finished !", 120));
-                const string ribbon = "Canvas/Canvas2/p_ribbonCuttingPanel/";
-                Assert.True(Host.Program.Run(() => Shown(ribbon + "touch/left"), 300));
-                UnityEngine.EventSystems.PointerInput.Down(GameObject.Find(ribbon + "touch/left"));
-                UnityEngine.EventSystems.PointerInput.Enter(GameObject.Find(ribbon + "touch/right"));
-                UnityEngine.EventSystems.PointerInput.Up();
-                Assert.True(Host.Program.Run(() => Text(Talk + "actors/actor0/box/words") == "The park is open! Everyone will love it.", 300));
-                Assert.NotNull(GameObject.Find(ribbon + "firework"));
-                TalkOn();
-                Assert.True(Host.Program.Run(() => !UIManager.instance.IsShow("p_ribbonCuttingPanel"), 120));
-            }
-            finally
-            {
-                Leave();
-            }
-        }
-
         // The second quest's story (TaskEvents/102): a conversation, the clouds over the square cleared, the player's name
         // entered, the square's permit signed, the shop 1003 built on its timer, a celebration.
         [Fact]

@@ -103,6 +103,46 @@ namespace Game.Tests
             }, p => p.balance.dye = 30);
         }
 
+        // The bench in, the park at 50%: the bubble 2002 it unlocked, at (9,11), puts the fountain 1006 at (10,10); its 50 finish the park,
+        // the milestone screen pays its 100 coins, its tap names the park and opens the ribbon, whose cut (a swipe from one side across
+        // to the other) leads to the park's closing conversation; its end closes the ribbon.
+        [Fact]
+        public void ParkFountainTakesTheParkTo100AndItsRibbonCut()
+        {
+            Town(() =>
+            {
+                PointerInput.Click(GameObject.Find("Canvas/Canvas0/GameView/Anchor_BottomLeft/btn_public"));
+                var bubble = BuildingManager.instance.GetPublicTrigger(2002);
+                Assert.True(Host.Program.Run(() => MapManager.InPublicEdit && bubble.gameObject.activeInHierarchy && bubble.transform.localScale == Vector3.one, 300));
+                Headless.Step(60);
+                Finger(OnScreen(bubble.element.gameObject), OnScreen(bubble.element.gameObject), 1, bubble.element.gameObject);
+                var edit = UIManager.GetInstance().GetUI<UISelectAppearance>("p_editModePanel");
+                Assert.True(Host.Program.Run(() => BuildingManager.instance.GetNormalBuilding(1006).Count == 1 && edit.items[1].gameObject.activeSelf, 120));
+                Assert.Same(BuildingManager.instance.GetNormalBuilding(1006)[0].gameObject, Grid[I(10, 10)].GetProxy(EMapGridLayer.ML_Building).gameObject);
+                int coins = LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Coin);
+                PointerInput.Click(edit.btn_Confirm.gameObject);
+                Assert.True(Host.Program.Run(() => QuestTests.Text("Canvas/Canvas3/UIMilestoneComplete/reward/count") == "100", 300));
+                Assert.True(LogicSingleton<PlayerLogic>.GetInstance().MapLogic.GetPublicAreaDatas().Single().done);
+                Assert.Equal(coins + 100, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Coin));
+                SuperScrollView.ClickEventListener.Get(GameObject.Find("Canvas/Canvas3/UIMilestoneComplete/tap")).OnPointerClick(null);
+                Assert.True(Host.Program.Run(() => QuestTests.Text("Canvas/Canvas3/p_transitionPanel/tips") == "Park is finished !", 120));
+                const string ribbon = "Canvas/Canvas2/p_ribbonCuttingPanel/touch/";
+                Assert.True(Host.Program.Run(() => GameObject.Find(ribbon + "left") != null, 400));
+                PointerInput.Down(GameObject.Find(ribbon + "left"));
+                PointerInput.Enter(GameObject.Find(ribbon + "right"));
+                PointerInput.Up();
+                Assert.True(Host.Program.Run(() => QuestTests.Text(QuestTests.Talk + "actors/actor0/box/words") == "The park is open! Everyone will love it.", 300));
+                QuestTests.TalkOn();
+                Assert.True(Host.Program.Run(() => !UIManager.instance.IsShow("p_ribbonCuttingPanel"), 120));
+            }, p =>
+            {
+                p.public_datas[0].milestone = 50;
+                p.public_datas[0].unlockedTriggers[0] = 2002;
+                p.map_status.Add(new PBMapGridStatusData { grid_idx = I(12, 10), status_id = "2", step_idx = 1 });
+                p.building_datas.Add(new PBBuildingData { building_id = 1002, building_state = EBuildingState.BS_Done });
+            });
+        }
+
         // The bench 1002 once in the park: a tap sends 101 to nav point 3 speaking (NavNDialogue), where it turns and waves.
         [Fact]
         public void TappingTheBenchSendsTheCharacterOverSpeaking()
