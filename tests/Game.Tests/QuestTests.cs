@@ -134,6 +134,8 @@ namespace Game.Tests
                 Assert.Equal("Mayor", Text(Talk + "actors/actor1/box/name"));
                 FinishFirstStory();
                 Assert.False(Shown("Canvas/Canvas3/p_celebratePanel"));
+                // The story's last step frees the camera the task panel locked.
+                Assert.False(CameraController.IsLock);
                 // The letter's resident is new: the town hall's tip shows until the resident list has shown her.
                 Assert.True(LuaFramework.PlayerDataProxy.JudgeCharacterState(103) && Shown("Canvas/Canvas1/p_townHallPanel/tips"));
                 // It stands at the screen point of the town hall's TipPos.
