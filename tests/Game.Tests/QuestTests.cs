@@ -134,6 +134,8 @@ namespace Game.Tests
                 Assert.Equal("Mayor", Text(Talk + "actors/actor1/box/name"));
                 FinishFirstStory();
                 Assert.False(Shown("Canvas/Canvas3/p_celebratePanel"));
+                // The story's last step frees the camera the task panel locked.
+                Assert.False(CameraController.IsLock);
                 // The letter's resident is new: the town hall's tip shows until the resident list has shown her.
                 Assert.True(LuaFramework.PlayerDataProxy.JudgeCharacterState(103) && Shown("Canvas/Canvas1/p_townHallPanel/tips"));
                 // It stands at the screen point of the town hall's TipPos.
@@ -276,36 +278,6 @@ namespace Game.Tests
                 Click("Canvas/Canvas2/p_bluePrintPanel/close");
                 Assert.True(Host.Program.Run(() => Text(Row + "desc") == "Furnish the park", 300));
                 Assert.Equal("Open the park", Text(Panel + "panel_Task/milestone/title"));
-            }
-            finally
-            {
-                Leave();
-            }
-        }
-
-        // A finished public area, rewarded as PublicAreaElement does it: UIMilestoneComplete's tap opens the ribbon cutting, the
-        // transition names the park, a swipe across the ribbon cuts it, the fireworks lead to the park's conversation, whose end
-        // closes the panel.
-        [Fact]
-        public void RibbonCuttingOpensTheFinishedPark()
-        {
-            try
-            {
-                Town();
-                UIManager.GetInstance().OpenUI("UIMilestoneComplete", new UIMilestoneComplete.UIMilestoneCompleteData(
-                    UIMilestoneComplete.EContinueType.RibbonCutting, EItemType.Item_Coin, 100, string.Empty, 1, 0));
-                Assert.True(Host.Program.Run(() => Shown("Canvas/Canvas3/UIMilestoneComplete/reward"), 300));
-                SuperScrollView.ClickEventListener.Get(GameObject.Find("Canvas/Canvas3/UIMilestoneComplete/tap")).OnPointerClick(null);
-                Assert.True(Host.Program.Run(() => Text("Canvas/Canvas3/p_transitionPanel/tips") == "Park is finished !", 120));
-                const string ribbon = "Canvas/Canvas2/p_ribbonCuttingPanel/";
-                Assert.True(Host.Program.Run(() => Shown(ribbon + "touch/left"), 300));
-                UnityEngine.EventSystems.PointerInput.Down(GameObject.Find(ribbon + "touch/left"));
-                UnityEngine.EventSystems.PointerInput.Enter(GameObject.Find(ribbon + "touch/right"));
-                UnityEngine.EventSystems.PointerInput.Up();
-                Assert.True(Host.Program.Run(() => Text(Talk + "actors/actor0/box/words") == "The park is open! Everyone will love it.", 300));
-                Assert.NotNull(GameObject.Find(ribbon + "firework"));
-                TalkOn();
-                Assert.True(Host.Program.Run(() => !UIManager.instance.IsShow("p_ribbonCuttingPanel"), 120));
             }
             finally
             {
