@@ -176,16 +176,7 @@ namespace Game.Tests
             try
             {
                 var mgr = EditorLevelDataMgr.GetInstance();
-                NewBoard();
-                var grid = UnityEngine.Object.FindObjectOfType<EditorGridPanel>();
-                Pan(grid);
-                void Brush(string name) => PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/" + name));
-                Brush("Cell");
-                for (int y = -4; y < 0; y++)
-                    Paint(grid, (0, y), (1, y), (2, y), (3, y));
-                Headless.Step(30);
-                Brush("BirthPoint");
-                Paint(grid, (0, -1), (1, -1), (2, -1), (3, -1));
+                var grid = Board(4);
                 Brush("Portal");
                 Paint(grid, (0, -4), (1, -4), (2, -4));
                 Assert.Equal((2, -4), (mgr.GetBoardCell(0, -4).teleporter.x, mgr.GetBoardCell(0, -4).teleporter.y));
@@ -265,18 +256,9 @@ namespace Game.Tests
             try
             {
                 var mgr = EditorLevelDataMgr.GetInstance();
-                void Brush(string name) => PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/" + name));
                 foreach (var (end, wall, walls, goals) in new[] { ("Soil", "Wall", new[] { 2 }, new[] { 1u, 34u, 65u }), ("Flowerbed1x2", "Pipe", new[] { 1, 2 }, new[] { 1u, 50u }) })
                 {
-                    NewBoard();
-                    var grid = UnityEngine.Object.FindObjectOfType<EditorGridPanel>();
-                    Pan(grid);
-                    Brush("Cell");
-                    for (int y = -3; y < 0; y++)
-                        Paint(grid, (0, y), (1, y), (2, y), (3, y));
-                    Headless.Step(30);
-                    Brush("BirthPoint");
-                    Paint(grid, (0, -1), (1, -1), (2, -1), (3, -1));
+                    var grid = Board(3);
                     Brush(end);
                     Paint(grid, (3, -3));
                     Brush(wall);
@@ -595,6 +577,23 @@ namespace Game.Tests
         }
 
         // The view opens far from the level's first cells: a Ctrl-drag on the grid pans them to its top-left.
+        static void Brush(string name) => PointerInput.Click(GameObject.Find("Canvas_Editor/EditorChipMenuPanel/Content/" + name));
+
+        // A new board of four columns and the given rows, painted under the panned view, its first row birth points.
+        static EditorGridPanel Board(int rows)
+        {
+            NewBoard();
+            var grid = UnityEngine.Object.FindObjectOfType<EditorGridPanel>();
+            Pan(grid);
+            Brush("Cell");
+            for (int y = -rows; y < 0; y++)
+                Paint(grid, (0, y), (1, y), (2, y), (3, y));
+            Headless.Step(30);
+            Brush("BirthPoint");
+            Paint(grid, (0, -1), (1, -1), (2, -1), (3, -1));
+            return grid;
+        }
+
         static void Pan(EditorGridPanel grid)
         {
             var view = grid.ViewRect;

@@ -73,21 +73,31 @@ namespace Game.Tests
             }, p => p.balance.dye = 50);
         }
 
+        // Public edit opened by its button, the park's bubble tapped once shown: its building put on the map, the looks to choose.
+        static UISelectAppearance TapParkBubble(int trigger, int building, System.Action shown = null)
+        {
+            PointerInput.Click(GameObject.Find("Canvas/Canvas0/GameView/Anchor_BottomLeft/btn_public"));
+            var bubble = BuildingManager.instance.GetPublicTrigger(trigger);
+            Assert.True(Host.Program.Run(() => MapManager.InPublicEdit && bubble.gameObject.activeInHierarchy && bubble.transform.localScale == Vector3.one, 300));
+            shown?.Invoke();
+            Headless.Step(60);
+            Finger(OnScreen(bubble.element.gameObject), OnScreen(bubble.element.gameObject), 1, bubble.element.gameObject);
+            var edit = UIManager.GetInstance().GetUI<UISelectAppearance>("p_editModePanel");
+            Assert.True(Host.Program.Run(() => BuildingManager.instance.GetNormalBuilding(building).Count == 1 && edit.items[1].gameObject.activeSelf, 120));
+            return edit;
+        }
+
         // The park (public area 1, open to the new player): its bubble 2001 at (11,11) puts the bench 1002 (looks: 10 and 20 dye) at (12,10).
         [Fact]
         public void ParkBubbleInPublicEditPutsTheChosenBenchOnTheMap()
         {
             Town(() =>
             {
-                PointerInput.Click(GameObject.Find("Canvas/Canvas0/GameView/Anchor_BottomLeft/btn_public"));
-                var bubble = BuildingManager.instance.GetPublicTrigger(2001);
-                Assert.True(Host.Program.Run(() => MapManager.InPublicEdit && bubble.gameObject.activeInHierarchy && bubble.transform.localScale == Vector3.one, 300));
-                var area = Object.FindObjectsOfType<PublicAreaElement>().Single();
-                Assert.Equal(("Park", "0%"), (area.area_Text.text, area.progress_Text.text));
-                Headless.Step(60);
-                Finger(OnScreen(bubble.element.gameObject), OnScreen(bubble.element.gameObject), 1, bubble.element.gameObject);
-                var edit = UIManager.GetInstance().GetUI<UISelectAppearance>("p_editModePanel");
-                Assert.True(Host.Program.Run(() => BuildingManager.instance.GetNormalBuilding(1002).Count == 1 && edit.items[1].gameObject.activeSelf, 120));
+                var edit = TapParkBubble(2001, 1002, () =>
+                {
+                    var area = Object.FindObjectsOfType<PublicAreaElement>().Single();
+                    Assert.Equal(("Park", "0%"), (area.area_Text.text, area.progress_Text.text));
+                });
                 Assert.Same(BuildingManager.instance.GetNormalBuilding(1002)[0].gameObject, Grid[I(12, 10)].GetProxy(EMapGridLayer.ML_Building).gameObject);
                 PointerInput.Click(edit.items[1].gameObject);
                 PointerInput.Click(edit.btn_Confirm.gameObject);
@@ -111,13 +121,7 @@ namespace Game.Tests
         {
             Town(() =>
             {
-                PointerInput.Click(GameObject.Find("Canvas/Canvas0/GameView/Anchor_BottomLeft/btn_public"));
-                var bubble = BuildingManager.instance.GetPublicTrigger(2002);
-                Assert.True(Host.Program.Run(() => MapManager.InPublicEdit && bubble.gameObject.activeInHierarchy && bubble.transform.localScale == Vector3.one, 300));
-                Headless.Step(60);
-                Finger(OnScreen(bubble.element.gameObject), OnScreen(bubble.element.gameObject), 1, bubble.element.gameObject);
-                var edit = UIManager.GetInstance().GetUI<UISelectAppearance>("p_editModePanel");
-                Assert.True(Host.Program.Run(() => BuildingManager.instance.GetNormalBuilding(1006).Count == 1 && edit.items[1].gameObject.activeSelf, 120));
+                var edit = TapParkBubble(2002, 1006);
                 Assert.Same(BuildingManager.instance.GetNormalBuilding(1006)[0].gameObject, Grid[I(10, 10)].GetProxy(EMapGridLayer.ML_Building).gameObject);
                 int coins = LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Coin);
                 PointerInput.Click(edit.btn_Confirm.gameObject);
