@@ -103,9 +103,11 @@ namespace Game.Tests
                 Assert.Empty(BuildingManager.instance.GetNormalBuilding(1005));
                 Assert.Empty(Object.FindObjectsOfType<Weed>());
                 Assert.Single(Object.FindObjectsOfType<Preview>());
-                // The tip follows the preview, at its screen point (the root canvas's CanvasScale gives the canvas's size).
+                // The tip follows the preview's point above it, at its screen point (the root canvas's CanvasScale gives the canvas's size).
                 var tip = GameObject.Find("Canvas/Canvas1/p_previewTipsPanel/tips(Clone)").transform;
-                Assert.True(Host.Program.Run(() => Vector2.Distance(Camera.main.WorldToScreenPoint(Object.FindObjectOfType<Preview>().transform.position), tip.position) < 1, 2));
+                var point = Object.FindObjectOfType<PreviewPoint>().transform;
+                Assert.True(point.position.y > Object.FindObjectOfType<Preview>().transform.position.y);
+                Assert.True(Host.Program.Run(() => Vector2.Distance(Camera.main.WorldToScreenPoint(point.position), tip.position) < 1, 2));
                 Assert.True(Host.Program.Run(() => Record(2006).current_step.step_state == ETaskStepState.Step_ConfirmReward, 120));
                 Application.Quit();
                 Assert.Contains(PlayerDataManager.GetPlayerProfile().map_status, m => m.grid_idx == TownMapTests.I(16, 10) && m.status_id == "7" && m.step_idx == 1);

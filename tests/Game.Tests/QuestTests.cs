@@ -138,8 +138,10 @@ namespace Game.Tests
                 Assert.False(CameraController.IsLock);
                 // The letter's resident is new: the town hall's tip shows until the resident list has shown her.
                 Assert.True(LuaFramework.PlayerDataProxy.JudgeCharacterState(103) && Shown("Canvas/Canvas1/p_townHallPanel/tips"));
-                // It stands at the screen point of the town hall's TipPos.
-                Assert.True(Host.Program.Run(() => Vector2.Distance(Camera.main.WorldToScreenPoint(Object.FindObjectOfType<TownHall>().element.transform.Find("TipPos").position),
+                // It stands at the screen point of the town hall's TipPos, above the building.
+                var hall = Object.FindObjectOfType<TownHall>().element.transform;
+                Assert.True(hall.Find("TipPos").position.y > hall.position.y);
+                Assert.True(Host.Program.Run(() => Vector2.Distance(Camera.main.WorldToScreenPoint(hall.Find("TipPos").position),
                     GameObject.Find("Canvas/Canvas1/p_townHallPanel/tips").transform.position) < 1, 2));
             }
             finally
