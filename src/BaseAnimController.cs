@@ -73,7 +73,7 @@ public class BaseAnimController : MonoBehaviour
         // pass.
         if (m_Anim == null) return true;
         cur_state = m_Anim.GetCurrentAnimatorStateInfo(0);
-        if (cur_state.normalizedTime > 1f)
+        if (cur_state.IsName(m_AnimName) && cur_state.normalizedTime > 1f)
         {
             return true;
         }
