@@ -60,6 +60,7 @@ namespace BehaviorDesigner.Runtime.Tasks
             // the calling assembly; if nothing matches, _type is null and the type filters below
             // drop every element.
             _type = Type.GetType(_elementType.ToString());
+            _end = false;
             
             UIManager.GetInstance().OpenUI("p_previewTipsPanel");
             
@@ -98,9 +99,8 @@ namespace BehaviorDesigner.Runtime.Tasks
 
                     elements = loader.Data;
 
-                    // Every old element is removed, so only elements new to this step and of _type
-                    // are left. The type check still runs on old elements, which can only affect
-                    // new ones if old and new compare equal.
+                    // Every old element is removed, then every element not of _type, so only
+                    // elements new to this step and of _type are left.
                     if (oldElements != null && oldElements.Count > 0)
                     {
                         for (var i = 0; i < oldElements.Count; i++)
@@ -117,6 +117,8 @@ namespace BehaviorDesigner.Runtime.Tasks
                             }
                         }
                     }
+
+                    elements.RemoveAll(e => e.GetType() != _type);
 
                     if (elements.Count > 0)
                     {
