@@ -151,6 +151,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			}
             if (roads.Count == 0)
             {
+                _end = true;
                 yield break;
             }
             roads.Sort((Road a, Road b) =>
