@@ -59,13 +59,24 @@ namespace BehaviorDesigner.Runtime.Tasks
 			if (flag2)
 			{
 				// Marks every child End so they are skipped; each child is cast to
-				// PersistentAction, and a child of any other type fails here.
+				// PersistentAction, and a child of any other type is left as it is.
 				foreach (global::BehaviorDesigner.Runtime.Tasks.Task task in base.Children)
 				{
 					PersistentAction persistentAction = task as PersistentAction;
-					persistentAction.SavedStatus = eNodeSavedStatus.End;
+					if (persistentAction != null)
+					{
+						persistentAction.SavedStatus = eNodeSavedStatus.End;
+					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// With prerequisites missing no child starts, a composite one included.
+		/// </summary>
+		public override bool CanExecute()
+		{
+			return this.complete && base.CanExecute();
 		}
 
 		public override void OnChildStarted(int childIndex)
