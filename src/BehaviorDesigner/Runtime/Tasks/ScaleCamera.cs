@@ -44,7 +44,7 @@ namespace BehaviorDesigner.Runtime.Tasks
             // target.
             if (Mathf.Abs(CameraController.instance.CameraSize - _cameraSize.Value) >= 0.05f)
             {
-                CameraController.instance.CameraSize -= scaleDelta* Time.deltaTime;
+                CameraController.instance.CameraSize = Mathf.MoveTowards(CameraController.instance.CameraSize, _cameraSize.Value, Mathf.Abs(scaleDelta) * Time.deltaTime);
 				return TaskStatus.Running;
             }
             else
