@@ -20,6 +20,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         public override void OnStartAction()
         {
             _time = 0;
+            _end = false;
             StartCoroutine(OpenUI());
         }
 
