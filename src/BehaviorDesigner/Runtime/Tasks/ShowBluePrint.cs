@@ -18,6 +18,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         /// </summary>
         public override void OnStartAction()
         {
+            _end = false;
             MonoBehaviourSingleton<UIManager>.GetInstance().OpenUI("p_bluePrintPanel", UIBluePrint.EOpenType.NewArea);
             MonoBehaviourSingleton<ClientEventManager>.GetInstance().RegisterEvent(CloseBluePrintEventId, CloseBluePrint);
         }
