@@ -70,7 +70,11 @@ namespace BehaviorDesigner.Runtime.Tasks
                         _gameView.ActiveLadybugInGameView(true);
                     }
                     PlaySpineAnimation(0, "fly_loop");
-                    if (_ladybugTrans != null)
+                    if (_tweenPath == null)
+                    {
+                        _isFlyFinish = true;
+                    }
+                    else if (_ladybugTrans != null)
                     {
                         // Linear Catmull-Rom flight through the waypoints over _duration seconds;
                         // completion only sets a flag, and cleanup waits for the next update.
