@@ -372,6 +372,7 @@ public class BuildingManager : MonoBehaviourSingleton<BuildingManager>
 		if (_publicTriggers.TryGetValue(id, out value))
 		{
 			_publicTriggers.Remove(id);
+			_buildingTriggerDic.Remove(value.publicTrigger.buildingId);
 		}
 	}
 
