@@ -271,6 +271,7 @@ public class CameraController : MonoBehaviour
                     // differs from the last drag point. The offset absorbs that gap so the camera
                     // does not jump when single-finger dragging resumes.
                     offset = TransPos(touch.position) - mouseLastPos;
+                    deltaPos = Vector3.zero;
                 }
                 break;
         }
@@ -313,6 +314,10 @@ public class CameraController : MonoBehaviour
                     mouseLastPos = Vector3.zero;
                     beginJudgeMoveSpring = true;
                     offset = Vector3.zero;
+                    break;
+
+                case TouchPhase.Stationary:
+                    deltaPos = Vector3.zero;
                     break;
 
                 case TouchPhase.Moved:
@@ -550,8 +555,8 @@ public class CameraController : MonoBehaviour
             float y = MapManager.gridContainer.TopTile.top.y - b * tangent;
             // Above the tangent point the camera is held inside a rectangle in world space; below
             // it, the clamp is done in grid space so the edges follow the diamond-shaped map. The
-            // branch depends on the current transform position, not on the target pos.
-            if (this.transform.position.y >= y)
+            // branch depends on the target pos.
+            if (pos.y >= y)
             {
                 pos2 = pos;
                 if (pos2.y > a - springRang)
