@@ -158,9 +158,12 @@ public class CharacterManager : MonoBehaviourSingleton<CharacterManager> {
     public void CharacterConversationAnim(ClientEvent evt) {
         var dialogStep = evt.GetParameter<PBDialogStep>(0);
         if (dialogStep.m_AnimChar != null) {
-            // GetCharacter returns null for an id that is not registered, and the calls below use
-            // the result without a null check.
+            // GetCharacter returns null for an id that is not registered, and such a step is
+            // skipped.
             var character = GetCharacter(dialogStep.m_AnimChar.m_TmpCharId);
+            if (character == null) {
+                return;
+            }
             if (!string.IsNullOrEmpty(dialogStep.m_AnimName)) {
                 character.PlayAnim(dialogStep.m_AnimName, null);
             }
