@@ -11,6 +11,10 @@ public class FXElement : SpecialElement
     {
         LoadFXObj();
         LoadSpineObj("appear");
+        if (callback != null)
+        {
+            callback();
+        }
     }
 
     void LoadFXObj()
@@ -106,5 +110,9 @@ public class FXElement : SpecialElement
     {
         LoadFXObj();
         LoadSpineObj("disappear");
+        if (callback != null)
+        {
+            callback();
+        }
     }
 }
