@@ -22,6 +22,7 @@ public class Grass : SpecialElement
         colorTweener.OnComplete(() =>
         {
             obj.GetComponent<SpriteRenderer>().sortingOrder = element.renderer.sortingOrder;
+            if (callback != null) callback();
         });
     }
 
@@ -53,6 +54,7 @@ public class Grass : SpecialElement
     public override void OnUnLoad()
     {
         // Restores the faded colour and removes the spawned object so the next load starts clean.
+        GetComponent<SpriteRenderer>().DOKill();
         element.renderer.color = Color.white;
         Destroy(obj);
     }
