@@ -210,6 +210,7 @@ namespace IxneLix.Login
             form.AddField("client_secret", m_ClientSecret);
             m_HttpHandle = new WWW(m_AuthTokenAddr, form);
             yield return m_HttpHandle;
+            m_GoogleToken = null;
             try
             {
                 m_GoogleToken = JsonUtility.FromJson<GoogleToken>(m_HttpHandle.text);
@@ -217,6 +218,11 @@ namespace IxneLix.Login
             catch (Exception ex)
             {
                 DebugWrapper.GetInstance().Log(ex);
+            }
+            if (m_GoogleToken == null || string.IsNullOrEmpty(m_GoogleToken.access_token))
+            {
+                m_HttpHandle.Dispose();
+                yield break;
             }
             m_GoogleToken.device_id = SystemInfo.deviceUniqueIdentifier;
 
