@@ -121,6 +121,12 @@ namespace IxneLix.MetaGame
 				yield return QuestNodeData.Load(actionId, pnode);
 			}
 
+			if (_behaviors.ContainsKey(actionId))
+			{
+				Destroy(bt.gameObject);
+				yield break;
+			}
+
 			bt.EnableBehavior();
 
 			if (start != null)
@@ -133,7 +139,7 @@ namespace IxneLix.MetaGame
 				bt.OnBehaviorEnd += end;
 			}
 
-			// Added only after loading completes; Add throws if the same actionId is already held.
+			// Added only after loading completes; a tree for an actionId already held is destroyed above.
 			_behaviors.Add(actionId, bt);
 		}
 
