@@ -69,7 +69,7 @@ namespace LuaFramework
 		{
 			int value = LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Public);
 			bool result = value >= dye;
-			if (reduce)
+			if (reduce && result)
 			{
 				AddDye(-dye);
 			}
@@ -81,7 +81,7 @@ namespace LuaFramework
 		{
 			int value = LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Task);
 			bool result = value >= star;
-			if (reduce)
+			if (reduce && result)
 			{
 				AddStar(-star);
 			}
@@ -90,13 +90,13 @@ namespace LuaFramework
 		}
 
 		/// <summary>
-		/// Same check-then-spend order as JudgeGold, applied to hearts.
+		/// Same check as JudgeGold, applied to hearts; nothing is spent when the check fails.
 		/// </summary>
 		public static bool JudgePower(int power, bool reduce = false)
 		{
 			int value = LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Heart);
 			bool result = value >= power;
-			if (reduce)
+			if (reduce && result)
 			{
 				AddPower(-power);
 			}
