@@ -1280,6 +1280,7 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
         yield return www.SendWebRequest();
         if (!www.isDone || !string.IsNullOrEmpty(www.error))
         {
+            _loadingStatus.Remove(statusId);
             loader._keepWaiting = false;
             OnLoadMapStatusFinished(statusId, null);
             yield break;
