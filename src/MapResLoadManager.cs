@@ -300,7 +300,8 @@ public class MapResLoadManager : SelbeRix.Common.MonoBehaviourSingleton<MapResLo
         while (_mapResLoadRequest.Count < 10 && _pendingRequest.Count > 0)
         {
             var mapLoadRequest = _pendingRequest.Dequeue();
-            if (_pendingRequestByGrid.ContainsKey(mapLoadRequest.Key))
+            MapResLoadRequest tracked;
+            if (_pendingRequestByGrid.TryGetValue(mapLoadRequest.Key, out tracked) && tracked == mapLoadRequest)
             {
                 _pendingRequestByGrid.Remove(mapLoadRequest.Key);
             }
