@@ -478,6 +478,10 @@ public class MapUtility
 		}
 
 		MapDataWithQuest mapData = new MapDataWithQuest();
+		if (!Directory.Exists(GameDefines.DIRECTORY_SAVEDATA_QUEST + "/" + mapId))
+		{
+			return mapData;
+		}
 		string file = string.Format("{0}.*.status", mapId);
 		string[] hashFiles = Directory.GetFiles(GameDefines.DIRECTORY_SAVEDATA_QUEST + "/" + mapId, file);
 		for (int i = 0; i < hashFiles.Length; i++)
