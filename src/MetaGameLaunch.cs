@@ -144,7 +144,10 @@ public class MetaGameLaunch : MonoBehaviour
 						// entry in characterPointId; this point can differ in Login mode.
 						var navPoint = NavigationPointManager.GetInstance().GetNavPoint(_cameraFocusNavId);
 						_greetingChar.gameObject.SetActive(true);
-						_greetingChar.SetPosition(navPoint.position);
+						if (navPoint != null)
+						{
+							_greetingChar.SetPosition(navPoint.position);
+						}
 						_greetingChar.TurnToScreen(true);
 						if (_needGreet)
 						{
@@ -171,7 +174,10 @@ public class MetaGameLaunch : MonoBehaviour
 					if (character != null)
 					{
 						character.gameObject.SetActive(true);
-						character.SetPosition(navPoint.position);
+						if (navPoint != null)
+						{
+							character.SetPosition(navPoint.position);
+						}
 						character.TurnToScreen(true);
 						character.PlayAnim("Hello", null);
 					}
