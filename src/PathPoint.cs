@@ -17,7 +17,7 @@ public class PathPoint
         // Cell coordinates from the row-major index. For example, with col 10 and index 12, x = 3
         // and y = 2.
         int index = layer.GetGridIndexByPos(pos);
-        x = (index + 1) % layer.col;
+        x = index % layer.col + 1;
         y = index / layer.col + 1;
         element = layer.GetGridDataByPos(pos);
         Parent = parent;
@@ -25,7 +25,7 @@ public class PathPoint
     public PathPoint(GridElement data, GridContainer layer, PathPoint parent = null)
     {
         int index = layer.GetGridIndexByPos(data.pivot);
-        x = (index + 1) % layer.col;
+        x = index % layer.col + 1;
         y = index / layer.col + 1;
         element = data;
         Parent = parent;
