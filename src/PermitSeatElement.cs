@@ -25,8 +25,9 @@ public class PermitSeatElement : MonoBehaviour
         });
         coverName.text = permitConf.areaName;
         content.SetActive(true);
-        // The listener is added without removing old ones, so each Init call adds one more
-        // OpenPermit call per click.
+        // The previous listener is removed before adding, so each click calls
+        // OpenPermit once.
+        click.onClick.RemoveListener(OpenPermit);
         click.onClick.AddListener(OpenPermit);
     }
 
