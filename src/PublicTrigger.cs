@@ -70,7 +70,8 @@ public class PublicTrigger : BuildingBase
         {
             return;
         }
-        // Blocks further map taps until OnCancelSelect or OnSelectAppearance clears the flag.
+        // Blocks further map taps until OnCancelSelect, OnSelectAppearance or a change with no
+        // looks to pick clears the flag.
         MapManager.IgnoreOperation = true;
         Util.PlayEffSound("click_round_bubbly_button");
         select = true;
@@ -168,6 +169,9 @@ public class PublicTrigger : BuildingBase
             {
                 SelbeRix.Common.MonoBehaviourSingleton<BuildingManager>.instance.DevideBuildingGroupIndex(publicTrigger.buildingId, null);
                 publicArea.PublicComplete(publicTrigger.id);
+                select = false;
+                ChangeTrigger();
+                MapManager.IgnoreOperation = false;
             }
         }
     }
