@@ -26,6 +26,7 @@ public class RankItem : LoopListViewItem2
     public Action<RankItemData> m_ItemClickHandler;
 
     private RankItemData _Data;
+    private string _IconPath;
 
     void Awake()
     {
@@ -59,9 +60,13 @@ public class RankItem : LoopListViewItem2
     void LoadHeadIconAsync(Image icon, string headName)
     {
         string path = string.Format("arts/ui/Player Profile/{0}.png",headName);
+        _IconPath = path;
         // The previous sprite stays on the row until this callback sets the new one.
         ResourceManagerEx.instance.LoadAsync<Sprite>(path, (sprite, code) => {
-            icon.sprite = sprite;
+            if (_IconPath == path)
+            {
+                icon.sprite = sprite;
+            }
         });
     }
     public void FillItem(RankItemData itemData)
