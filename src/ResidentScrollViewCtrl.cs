@@ -140,9 +140,9 @@ public class ResidentScrollViewCtrl : MonoBehaviour, IEndDragHandler
         //防止出现小数
         currentPage = currentCharacter / (int)characterPerPage + 1;
 
-        // Rounds up, so 9 characters make 3 pages; zero characters make 0 pages and the signs
-        // lookup below then fails.
-        pageCout = (characterCount % characterPerPage) == 0 ? (characterCount / (int)characterPerPage) : (characterCount / (int)characterPerPage) + 1;
+        // Rounds up, so 9 characters make 3 pages; zero characters still make 1 page so the signs
+        // lookup below has a point.
+        pageCout = Mathf.Max(1, (characterCount % characterPerPage) == 0 ? (characterCount / (int)characterPerPage) : (characterCount / (int)characterPerPage) + 1);
 
         SetBtnImage();
 
@@ -197,13 +197,14 @@ public class ResidentScrollViewCtrl : MonoBehaviour, IEndDragHandler
     {
         ChangeBtnInterctable(true);
 
-        // With one page the buttons are hidden and dragging is switched off; they are never shown
-        // again here.
-        if (pageCout == 1)
+        // With one page the buttons are hidden and dragging is switched off; with more they are
+        // shown again.
+        bool multiPage = pageCout != 1;
+        topBtn.gameObject.SetActive(multiPage);
+        bottomBtn.gameObject.SetActive(multiPage);
+        GetComponent<ScrollRect>().enabled = multiPage;
+        if (!multiPage)
         {
-            topBtn.gameObject.SetActive(false);
-            bottomBtn.gameObject.SetActive(false);
-            GetComponent<ScrollRect>().enabled = false;
             return;
         }
         topImage.sprite = topAvailable;
@@ -272,10 +273,10 @@ public class ResidentScrollViewCtrl : MonoBehaviour, IEndDragHandler
     public void OnEndDrag(PointerEventData eventData)
     {
         // Adding two item heights rounds the drop point: past the middle of a page snaps to the
-        // next. No clamp, so dragging past either end gives an index outside signs.
+        // next. The page is clamped, so dragging past either end snaps to the first or last page.
         float cur = (content.localPosition.y + (item.sizeDelta.y * 2f)) / tall;
 
-        currentPage = (int)cur + 1;
+        currentPage = Mathf.Clamp((int)cur + 1, 1, pageCout);
         targetPos = signs[currentPage - 1];
 
         Move();
