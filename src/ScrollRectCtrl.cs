@@ -202,6 +202,8 @@ public class ScrollRectCtrl : ScrollRect
 		_indexCount -= div;
           
         }
+        _indexCount = Mathf.Max(_indexCount, 1);
+        _currentIndex = Mathf.Min(_currentIndex, _indexCount);
         _posSigns = new Vector3[_indexCount];
 
         for (int i = 0; i < _indexCount; i++)
@@ -227,7 +229,7 @@ public class ScrollRectCtrl : ScrollRect
         int _temp = (elementCount / _elementPerPage + (elementCount % _elementPerPage == 0 ? 0 : 1)) * _elementPerPage;
         content.sizeDelta = new Vector2((_direction == EDirectionType.Horizontal ? _temp * (_element.sizeDelta.x + _spacing) - _spacing + _padding : content.sizeDelta.x), (_direction == EDirectionType.Vertical ? _temp * (_element.sizeDelta.y + _spacing) - _spacing + _padding : content.sizeDelta.y));
         
-        // A start element past the last remaining stop gives an index outside _posSigns.
+        // A start element past the last remaining stop was clamped to that stop above.
         _targetPos = _posSigns[_currentIndex - 1];
         content.localPosition = _targetPos;
 
