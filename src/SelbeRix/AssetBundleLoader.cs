@@ -471,6 +471,8 @@ namespace SelbeRix
             assetLoader.Key.Loader = loader;
             assetLoader.Key.AssetName = request.AssetName;
             assetLoader.Request = request;
+            // Each queued request holds a reference on its bundle until its load completes.
+            loader.AddRef();
             _assetLoaderQueue.Enqueue(assetLoader);
             CheckLoadAsset();
         }
@@ -575,6 +577,7 @@ namespace SelbeRix
             {
                 lst[i].Asset = asset;
                 lst[i].OnCompleted(asset);
+                loader.ReleaseRef();
             }
 
             _loadingAssetLoader.Remove(assetLoaderKey);
