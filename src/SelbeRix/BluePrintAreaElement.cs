@@ -62,8 +62,7 @@ namespace SelbeRix
                             _fillItemDic.Add(fillItem._itemId, fillItem);
                         }
                         _title.text = _config.areaName;
-                        // Subscribed once per built prefab and never removed here, so the handler
-                        // stays on the static callback after this object is gone.
+                        // Subscribed once per built prefab and removed again in OnDestroy.
                         UIBluePrint._openCallback += UpdateItem;
                         // Fillers that were already placed show at full colour at once, with no
                         // fade.
@@ -139,6 +138,10 @@ namespace SelbeRix
         {
             _bluePrint.transform.DOLocalMove(Vector3.zero, 0.5f);
             _bluePrint.transform.DOScale(1f, 0.5f);
+        }
+        void OnDestroy()
+        {
+            UIBluePrint._openCallback -= UpdateItem;
         }
         // Update is called once per frame
         void Update()
