@@ -44,7 +44,7 @@ namespace SelbeRix.Common
 
         public string GetFormatedVersion()
         {
-            var rawVersion = m_DataVersionInfo.data_version;
+            var rawVersion = DataVersion;
             return GetFormatedVersion(rawVersion);
         }
 
