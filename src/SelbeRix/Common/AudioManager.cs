@@ -157,12 +157,15 @@ namespace SelbeRix.Common
             audio.Clear();
             audio.transform.parent = rootTran;
             audio.gameObject.SetActive(false);
-            this.mFakeAudioList.Add(audio);
+            if (!this.mFakeAudioList.Contains(audio))
+            {
+                this.mFakeAudioList.Add(audio);
+            }
         }
         /// <summary>
         /// One value sets both sound and music volume. At 0 the AudioListener is paused globally,
-        /// and it is resumed when the volume rises from 0. Calling this also fetches the music
-        /// instance, which starts a fade if one exists.
+        /// and it is resumed when the volume rises from 0. Calling this also sets the volume of the
+        /// current music instance, if one exists.
         /// </summary>
         public void ChangeAudioVolume(float volume)
         {
@@ -175,7 +178,8 @@ namespace SelbeRix.Common
                 volume = 1;
             }
             this.soundVolume = volume;
-            var item = GetAudioInstance(EAudioType.Music_Type, false);
+            var musicList = mAudioList.GetList(EAudioType.Music_Type, false);
+            var item = (null != musicList && musicList.Count > 0) ? musicList[0] : null;
             if (item != null)
             {
                 if (item.volume <= 0f && volume > 0f)
@@ -207,6 +211,14 @@ namespace SelbeRix.Common
             }
             for (int i = 0; i < list.Count; i++)
             {
+                if (EAudioType.Music_Type == type)
+                {
+                    if (null != list[i])
+                    {
+                        list[i].Clear();
+                    }
+                    continue;
+                }
                 AddCache(list[i]);
             }
         }
