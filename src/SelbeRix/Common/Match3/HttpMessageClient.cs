@@ -184,6 +184,11 @@ namespace SelbeRix.Common.Match3
         {
             WWW www = new WWW(m_Url, postForm);
             yield return www;
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                UnityEngine.Debug.LogWarningFormat("MSG[{0}] request error. {1}", www.url, www.error);
+                yield break;
+            }
 
             var header = new PBHttpMessage();
             try
