@@ -137,16 +137,18 @@ namespace SelbeRix.Common
             {
                 req.timeout = DefaultTimeout;
                 yield return req.SendWebRequest();
+                Texture2D texture = null;
                 try
                 {
-                    if (callback != null)
-                    {
-                        callback(DownloadHandlerTexture.GetContent(req));
-                    }
+                    texture = DownloadHandlerTexture.GetContent(req);
                 }
                 catch (Exception e)
                 {
                     DebugWrapper.GetInstance().LogError(e);
+                }
+                if (callback != null)
+                {
+                    callback(texture);
                 }
             }
         }
@@ -156,16 +158,18 @@ namespace SelbeRix.Common
             {
                 req.timeout = DefaultTimeout;
                 yield return req.SendWebRequest();
+                AudioClip clip = null;
                 try
                 {
-                    if (callback != null)
-                    {
-                        callback(DownloadHandlerAudioClip.GetContent(req));
-                    }
+                    clip = DownloadHandlerAudioClip.GetContent(req);
                 }
                 catch (Exception e)
                 {
                     DebugWrapper.GetInstance().LogError(e);
+                }
+                if (callback != null)
+                {
+                    callback(clip);
                 }
             }
         }
@@ -179,6 +183,10 @@ namespace SelbeRix.Common
             yield return req.SendWebRequest();
             if (CheckResponseError(req))
             {
+                if (callback != null)
+                {
+                    callback(null);
+                }
                 yield break;
             }
 
