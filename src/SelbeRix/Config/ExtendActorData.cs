@@ -8,8 +8,10 @@ namespace SelbeRix.Config
     [System.Xml.Serialization.XmlType(TypeName = @"ExtendActorData")]
     public class ExtendActorData
     {   
+        [ProtoMember(1, Name = @"m_PosIndex")]
         public int m_PosIndex = default(int);
 
+        [ProtoMember(2, Name = @"m_ExprAnimName")]
         public string m_ExprAnimName;
     }
 }
