@@ -446,6 +446,7 @@ namespace SelbeRix.Config {
     public  class SCBindAccount
     {
         
+        [XmlIgnore]
         public bool _successed;
         /// <summary>
         /// Required flag, so false is still transmitted, unlike the optional bools elsewhere in
