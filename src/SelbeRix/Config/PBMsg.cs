@@ -199,6 +199,7 @@ namespace SelbeRix.Config
     public class PBGetUserAccountRequest
     {
         public PBGetUserAccountRequest() {}
+        [System.Xml.Serialization.XmlIgnore]
         public string _version;
         [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name=@"version", DataFormat = global::ProtoBuf.DataFormat.Default)]
 		[System.Xml.Serialization.XmlAttributeAttribute("version")]
@@ -217,6 +218,7 @@ namespace SelbeRix.Config
         [System.Xml.Serialization.XmlAttributeAttribute("account_id")]
         public string account_id = "";
 
+        [System.Xml.Serialization.XmlIgnore]
         public PBDeviceInfo _device_info;
         /// <summary>
         /// Required nested message: a null device_info fails serialization.
@@ -228,6 +230,7 @@ namespace SelbeRix.Config
             get { return _device_info; }
             set { _device_info = value; }
         }
+        [System.Xml.Serialization.XmlIgnore]
         public string _channel;
         [global::ProtoBuf.ProtoMember(5, IsRequired = true, Name=@"channel", DataFormat = global::ProtoBuf.DataFormat.Default)]
 		[System.Xml.Serialization.XmlAttributeAttribute("channel")]
