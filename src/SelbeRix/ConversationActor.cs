@@ -377,6 +377,10 @@ namespace SelbeRix
 
         public void ClearCharacterData()
         {
+            if (null != _DelayDialogBox)
+            {
+                _DelayDialogBox.Kill();
+            }
             StopCharAnimation();
             // The skeleton data asset is cleared so the next InitCharacterData can assign another
             // character.
