@@ -178,7 +178,7 @@ namespace SelbeRix.Editor
         public static string GetSpritePackTag(string texAssetPath)
         {
             string tag = null;
-            string dir = Path.GetDirectoryName(texAssetPath);
+            string dir = Path.GetDirectoryName(texAssetPath).Replace('\\', '/');
             //尝试从表中获得
             if (s_spritePackerAliasNames.TryGetValue(dir, out tag))
                 return tag;
