@@ -112,9 +112,12 @@ public class FXSpriteMaskFade : MonoBehaviour
 		if (rend != null)
 		{
 			rend.enabled = true;
+			rend.material = Mat;
 		}
 
 		Mat.SetFloat("_FadeValue", Reverse ? 1 : 0);
+		_pastDuration = 0f;
+		_animing = true;
 		_start = true;
 
 		_callback = callback;
