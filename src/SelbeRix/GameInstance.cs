@@ -189,6 +189,10 @@ namespace SelbeRix
         {
             if (gObj == null)
             {
+                if (_loadState != ELoadState.Loading || false == string.Equals(key, _nameKey))
+                {
+                    return false;
+                }
                 _loadState = ELoadState.LoadError;
                 // A null result moves this instance from the active counter to the failed counter.
                 MonoBehaviourSingleton<GameInstanceManager>.GetInstance().ChangeCounterToFake(this);
@@ -200,7 +204,6 @@ namespace SelbeRix
             // being attached.
             if (string.IsNullOrEmpty(key) || false == string.Equals(key, _nameKey))
             {
-                _loadState = ELoadState.LoadError;
                 MonoBehaviourSingleton<GameObjectCacheInstance>.instance.Cache.Release(key, gObj);
                 return false;
             }
@@ -208,6 +211,12 @@ namespace SelbeRix
             if (gObj == null || RootTransform == null)
             {
                 _loadState = ELoadState.LoadError;
+                return false;
+            }
+
+            if (_firstObject != null)
+            {
+                MonoBehaviourSingleton<GameObjectCacheInstance>.instance.Cache.Release(key, gObj);
                 return false;
             }
 
