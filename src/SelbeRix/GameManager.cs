@@ -206,10 +206,10 @@ namespace SelbeRix
                     PBGetUserAccountResponse accountResp = result2.DeserializeReceiveData<PBGetUserAccountResponse>();
                     if (accountResp != null)
                     {
-                        // Versions compare as ordinal strings, so "1.0.10" sorts below "1.0.9";
-                        // the server copy wins only when its string is greater.
+                        // Versions compare component by component as numbers, so "1.0.10" sorts
+                        // above "1.0.9"; the server copy wins only when its version is greater.
                         string playerdataVersion = PlayerPrefs.GetString("playerdata_version", "1.0.1");
-                        if (string.Compare(accountResp.local_version, playerdataVersion) > 0)
+                        if (CompareVersion(accountResp.local_version, playerdataVersion) > 0)
                         {
                             PlayerPrefs.SetString("playerdata_version", accountResp.local_version);
                             PlayerDataManager.SavePlayerProfile(accountResp.player_data);
@@ -606,6 +606,23 @@ namespace SelbeRix
                 }
             });
             return true;
+        }
+
+        private static int CompareVersion(string a, string b)
+        {
+            string[] pa = (a ?? "").Split('.');
+            string[] pb = (b ?? "").Split('.');
+            int n = Math.Max(pa.Length, pb.Length);
+            for (int i = 0; i < n; i++)
+            {
+                string sa = i < pa.Length ? pa[i] : "0";
+                string sb = i < pb.Length ? pb[i] : "0";
+                int ia, ib;
+                int c = (int.TryParse(sa, out ia) && int.TryParse(sb, out ib)) ? ia.CompareTo(ib) : string.Compare(sa, sb);
+                if (c != 0)
+                    return c;
+            }
+            return 0;
         }
     }
 }
