@@ -122,6 +122,11 @@ namespace SelbeRix.Match3
                             {
                                 var selectCell = selectCells[i];
                                 var chip = selectCell.FirstDestroyableChip;
+                                if (chip == null)
+                                {
+                                    selectCell.RemoveFlag(eCellFlag.FreezeInfect);
+                                    continue;
+                                }
                                 // Targets whose bolt left a bonus are collected for firing; any
                                 // other chip is destroyed directly by the rainbow.
                                 if ( chip.ChipType != EChipType.CT_Bonus)
