@@ -68,9 +68,9 @@ namespace SelbeRix.Match3 {
                                         selectCellAry[i].UnLockSwapBy(originalCell);
                                         selectCellAry[i].RemoveFlag(op);
 
-                                        // With a swap chip, cells whose chip id changed during the
+                                        // With a colour swap chip, cells whose chip id changed during the
                                         // lightning are unlocked but not destroyed.
-                                        if (swapChip != null && !selectCellAry[i].HasChipId(swapChip.ChipId)) {
+                                        if (swapChip != null && swapChip.Data.chip_type == EChipType.CT_Color && !selectCellAry[i].HasChipId(swapChip.ChipId)) {
                                             continue;
                                         }
 
