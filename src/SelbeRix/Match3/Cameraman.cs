@@ -19,6 +19,7 @@ namespace SelbeRix.Match3
         private float clipOffset;
         private Vector2 scale = Vector2.one;
         private Vector3 offset = Vector3.zero;
+        private bool offsetCaptured;
         private Vector4 tempWorldclip = Vector4.zero;
 
         public Cameraman(List<PBCameraInfo> data, PBChessBoard chessBoard, float clipOffset, Anchor anchor = Anchor.LeftBottom) : base(data)
@@ -251,11 +252,11 @@ namespace SelbeRix.Match3
                 pos.y += ((float)entireRect.center.y) * scale.y;
             }
 
-            // The first call records the board's starting position as the fixed screen point. If
-            // that position is exactly zero, it is captured again on a later call.
-            if (offset == Vector3.zero)
+            // The first call records the board's starting position as the fixed screen point.
+            if (!offsetCaptured)
             {
                 offset = target.position;
+                offsetCaptured = true;
             }
 
             pos += offset;
