@@ -185,7 +185,7 @@ namespace SelbeRix.Match3
 
                     if (!destroy)
                     {
-                        var nextDestroyChip = GetNextDestroyChip(needDestroyNextChip);
+                        var nextDestroyChip = needDestroyNextChip;
 
                         // 往上继续遍历，并通知砖块曝光
                         while (nextDestroyChip != null)
