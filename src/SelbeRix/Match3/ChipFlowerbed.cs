@@ -415,6 +415,8 @@ namespace SelbeRix.Match3
                     {
                         if (nextPos.X < curPos.X)
                             return 0;
+                        else if (nextPos.X > curPos.X)
+                            return 90;
                         else
                         {
                             if (nextPipes.Side == 3)
