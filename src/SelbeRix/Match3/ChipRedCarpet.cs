@@ -179,7 +179,7 @@ namespace SelbeRix.Match3
         {
             var cb = LevelController.Inst.Level.ChessBoard;
             var iCell = cb.GetCell(cellPos, false);
-            // curCarpet may be null; the portal branch then dereferences it.
+            // curCarpet may be null; the portal branch is then skipped.
             var curCarpet = GetCarpet(cellPos) as ChipRedCarpetPath;
 
             //传送带
@@ -188,7 +188,7 @@ namespace SelbeRix.Match3
                 var destCarpet = GetCarpet(iCell.Portal.DestPos) as ChipRedCarpetPath;
                 // Through a portal, the next carpet must be in the same group with an index one
                 // higher.
-                if (destCarpet != null && destCarpet.GroupInfo.group == curCarpet.GroupInfo.group &&
+                if (destCarpet != null && curCarpet != null && destCarpet.GroupInfo.group == curCarpet.GroupInfo.group &&
                     destCarpet.GroupInfo.index - curCarpet.GroupInfo.index == 1)
                     return destCarpet;
             }
@@ -225,7 +225,7 @@ namespace SelbeRix.Match3
             {
                 var destCarpet = GetCarpet(iCell.Portal.DestPos) as ChipRedCarpetPath;
                 // Mirror of GetNextCarpet, looking for index one lower.
-                if (destCarpet != null && destCarpet.GroupInfo.group == curCarpet.GroupInfo.group &&
+                if (destCarpet != null && curCarpet != null && destCarpet.GroupInfo.group == curCarpet.GroupInfo.group &&
                     destCarpet.GroupInfo.index - curCarpet.GroupInfo.index == -1)
                     return destCarpet;
             }
