@@ -105,12 +105,12 @@ namespace SelbeRix.Match3.Display {
         }
 
         /// <summary>
-        /// With nothing running, the new action starts immediately and becomes current only if it
+        /// With nothing running or queued, the new action starts immediately and becomes current only if it
         /// is a DueAction. An instant action pushed while a DueAction runs waits in the queue until
         /// it ends.
         /// </summary>
         protected void AddAction(Action action) {
-            if (this._action == null) {
+            if (this._action == null && this._queuedActions.Count == 0) {
                 action.Start();
                 if (action is DueAction) {
                     this._action = action;
