@@ -49,7 +49,7 @@ namespace SelbeRix.Match3.Display {
                 });
             }
             else {
-                // Without a chip, _loaded stays false, so Finished reports false.
+                // Without a chip, _loaded stays false until DoAnim binds one, so Finished reports false.
                 if (this._gameInstance == null || this._gameInstance.MyDisplayChip == null) {
                     return;
                 }
@@ -119,6 +119,12 @@ namespace SelbeRix.Match3.Display {
                 if (this._gameInstance.MyDisplayChip == null) {
                     return;
                 }
+                var ss = this._gameInstance.MyDisplayChip.SpineAnimationState;
+                if (ss != null) {
+                    ss.Event -= this.HandleEvent;
+                    ss.Event += this.HandleEvent;
+                }
+                this._loaded = true;
                 this._gameInstance.MyDisplayChip.StopSpineAnimation();
                 // A null or empty name stops the current animation without playing another. The
                 // previous event handler stays in place.
