@@ -112,6 +112,11 @@ namespace SelbeRix.Match3.Display
                         gameInst.SetPostion((p1 + p2) / 2);
                         gameInst.SetParent(Spawner.Inst.Root);
                         gameInst.SetScale(Vector3.one);
+
+                        var cornerPos = new Position();
+                        cornerPos.X = x;
+                        cornerPos.Y = y;
+                        _carpetCorner[cornerPos] = gameInst;
                     }
                 }
             }
