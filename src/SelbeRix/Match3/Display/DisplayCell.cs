@@ -141,6 +141,7 @@ namespace SelbeRix.Match3.Display
             {
                 GameInstanceManager.GetInstance().AddCache(kv.Value);
             }
+            _cells.Clear();
 
             if (BorderMap != null)
             {
@@ -151,6 +152,7 @@ namespace SelbeRix.Match3.Display
                         GameInstanceManager.GetInstance().AddCache(BorderMap[x, y]);
                     }
                 }
+                BorderMap = null;
             }
         }
     }
