@@ -132,7 +132,10 @@ namespace SelbeRix.Match3.Display
         {
             if (_cachedAnimBeforeLoaded.Valid)
             {
-                PlaySpineAnimation(_cachedAnimBeforeLoaded.TrackIndex, _cachedAnimBeforeLoaded.AnimName, _cachedAnimBeforeLoaded.Loop);
+                if (_cachedAnimBeforeLoaded.AnimName == null)
+                    PlaySpineAnimation(_cachedAnimBeforeLoaded.Loop);
+                else
+                    PlaySpineAnimation(_cachedAnimBeforeLoaded.TrackIndex, _cachedAnimBeforeLoaded.AnimName, _cachedAnimBeforeLoaded.Loop);
                 ClearCachedAnimBeforeLoaded();
             }
         }
