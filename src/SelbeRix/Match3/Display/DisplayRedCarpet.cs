@@ -120,7 +120,7 @@ namespace SelbeRix.Match3.Display
                 int oldCount = wps.Length - idx;
                 for (int i = idx; i < wps.Length; i++)
                 {
-                    vectors.Insert(i - idx, wps[i]);
+                    vectors.Insert(i - idx + 1, wps[i]);
                 }
                 tweener.ChangeEndValue(new Path(PathType.CatmullRom, vectors.ToArray(), 5, Color.white));
 
