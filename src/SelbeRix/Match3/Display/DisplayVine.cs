@@ -54,13 +54,13 @@ namespace SelbeRix.Match3.Display
                         // The leaf bone is counter-rotated by the chip's rotation so the old
                         // leaves keep their own orientation whatever way the vine tile is turned.
                         Bone bone = v.Skeleton.FindBone("root_leaf");
-                        // This is the raw quaternion z component, not an angle in degrees; both
-                        // the mirrored quaternion and the bone offset use that same value.
+                        // This is the raw quaternion z component, not an angle in degrees; it
+                        // mirrors the quaternion, while the bone offset takes the angle in degrees.
                         float z = transform.rotation.z;
                         Quaternion q = transform.rotation;
                         q.z = -z;
                         v.transform.rotation = q;
-                        bone.Rotation += z;
+                        bone.Rotation += transform.rotation.eulerAngles.z;
                     }
                     foreach (var v in vine.newLeaves)
                     {
