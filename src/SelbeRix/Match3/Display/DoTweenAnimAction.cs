@@ -11,6 +11,7 @@ namespace SelbeRix.Match3.Display
         Vector3 _destPos;
         Ease _ease;
         AnimationCurve _animationCurve;
+        bool _nothingPlayed;
 
         public DoTweenAnimAction(Vector3 destPos, int dueFrame, Ease ease)
         {
@@ -36,8 +37,9 @@ namespace SelbeRix.Match3.Display
         public override void Start()
         {
             Owner.DoTweenAnimController.DoKillTweenAnim();
-            // When the ease is Unset and the curve is null, nothing plays; completion then depends
-            // on the controller's previous state.
+            // When the ease is Unset and the curve is null, nothing plays; the action then ends
+            // at once.
+            _nothingPlayed = _ease == Ease.Unset && _animationCurve == null;
             if (_ease != Ease.Unset)
             {
                 Owner.DoTweenAnimController.PlayDoTweenAnim(_destPos, _dueFrame, _ease);
@@ -51,7 +53,7 @@ namespace SelbeRix.Match3.Display
 
         public override bool CheckEndEveryFrame()
         {
-            return Owner.DoTweenAnimController.IsComplete;
+            return _nothingPlayed || Owner.DoTweenAnimController.IsComplete;
         }
 
         public override void Terminate()
