@@ -227,6 +227,7 @@ namespace UnityEngine
         static readonly List<string> names = new List<string> { "Default" };
         public static int NameToID(string name) { if (!names.Contains(name)) names.Add(name); return names.IndexOf(name); }
         public static int GetLayerValueFromName(string name) => NameToID(name);
+        public static int GetLayerValueFromID(int id) => id;
         public static string IDToName(int id) => id >= 0 && id < names.Count ? names[id] : "";
     }
 }

@@ -62,7 +62,7 @@ public class GeneralInput : MonoBehaviour
         {
             // Only UI on a sorting layer above the board layer blocks input; hits on the board
             // layer or below pass through.
-            if (results[i].sortingLayer > _chessBoardLayer)
+            if (SortingLayer.GetLayerValueFromID(results[i].sortingLayer) > _chessBoardLayer)
             {
                 return true;
             }
