@@ -197,6 +197,7 @@ namespace SelbeRix.Match3.Display
             }
             else
             {
+                Cached.Inst.AnimIndex.Remove(pos);
                 ins = GameInstanceManager.Instance.GetGameInstance (Match3Config.KiteFlyingPrefab, GameInstance.EType.Bonus, startPos, LayerMask.NameToLayer ("MatchEffect"));
                 ins.SetScale(Vector3.one);
                 ins.SetParent (SingletonDestroyOnLoad<Spawner>.Inst.Root);
