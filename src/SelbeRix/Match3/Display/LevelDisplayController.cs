@@ -105,6 +105,10 @@ namespace SelbeRix.Match3.Display
             List<SpriteRenderer> spriteRenderList = new List<SpriteRenderer>();
             List<Spine.Unity.SkeletonAnimation> skeletonAnimList = new List<Spine.Unity.SkeletonAnimation>();
             List<ParticleCache> particleList = new List<ParticleCache>();
+            if (isShow)
+            {
+                Spawner.Inst.Root.gameObject.SetActive(true);
+            }
             Transform[] transforms = Spawner.Inst.Root.GetComponentsInChildren<Transform>();
             foreach (var c in transforms)
             {
@@ -1375,7 +1379,7 @@ namespace SelbeRix.Match3.Display
         }
 
         /// <summary>
-        /// Chip set controllers are destroyed but stay in the dictionary.
+        /// Chip set controllers are destroyed and removed from the dictionary.
         /// </summary>
         public void Clear()
         {
@@ -1387,6 +1391,7 @@ namespace SelbeRix.Match3.Display
             {
                 kv.Value.Destroy();
             }
+            _chipSetControllers.Clear();
             if (redCarpetSet != null)
             {
                 redCarpetSet.Clear();
