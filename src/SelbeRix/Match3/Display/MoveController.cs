@@ -76,7 +76,7 @@ namespace SelbeRix.Match3.Display {
                 float dueTime = DueFrame * Time.fixedDeltaTime;
                 float p = pastTime/dueTime;
                 // Clamps at the destination and pauses so later Ticks leave the position alone.
-                if(p > 1) {
+                if(DueFrame <= 0 || p > 1) {
                     _paused = true;
                     p = 1;
                 }
