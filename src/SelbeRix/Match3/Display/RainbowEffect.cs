@@ -198,14 +198,14 @@ namespace SelbeRix.Match3.Display
                 Cached.Inst.AddChipEffect(chip, d);
             }
             // After animFrame frames the rainbow's display is destroyed, while its end particles
-            // stay visible for 2 more seconds before pooling. This dereferences chipScript, so it
-            // relies on the rainbow still having a display.
+            // stay visible for 2 more seconds before pooling.
             FrameSchedule.Inst.RegisterDelayAction(eFrameActionPriority.Other, () =>
             {
                 vp_Timer.In(2f, (x) => {
                     Cached.Inst.ClearChipEffect(chip);
                 });
-                chipScript.Destroy(0);
+                if(chipScript != null)
+                    chipScript.Destroy(0);
                 SingletonDestroyOnLoad<DisplayContent>.Inst.RemoveChipObj(chip);
             }, animFrame);
         }
@@ -229,7 +229,8 @@ namespace SelbeRix.Match3.Display
             FrameSchedule.Inst.RegisterDelayAction(eFrameActionPriority.Other, () =>
             {
                 Cached.Inst.ClearChipEffect(chip);
-                chipScript.Destroy(0);
+                if(chipScript != null)
+                    chipScript.Destroy(0);
                 SingletonDestroyOnLoad<DisplayContent>.Inst.RemoveChipObj(chip);
             }, animFrame);
         }
