@@ -106,24 +106,28 @@ namespace SelbeRix.Match3.Display {
         /// </summary>
         public static void OnRocketRocketEffect(Position pos, ICellChip chip1, ICellChip chip2, 
             Position posLeft, Position posRight, Position posTop, Position posBottom) {
-            // Unlike the single-rocket paths, a missing display chip is not checked here.
+            // A missing display chip only skips its own animation; the combined effect still plays.
             DisplayChip chipScript1 =
                 SingletonDestroyOnLoad<DisplayContent>.Inst.GetChipObj(chip1);
-            //播放爆炸的动效
-            DisplayObjectActionQueue queue1 = chipScript1.AccquireActionQueue(false);
-            queue1.RunAnim("fire", false);
-            queue1.PushAction(() => {
-                chipScript1.Destroy();
-            });
+            if (chipScript1 != null) {
+                //播放爆炸的动效
+                DisplayObjectActionQueue queue1 = chipScript1.AccquireActionQueue(false);
+                queue1.RunAnim("fire", false);
+                queue1.PushAction(() => {
+                    chipScript1.Destroy();
+                });
+            }
             
             DisplayChip chipScript2 =
                 SingletonDestroyOnLoad<DisplayContent>.Inst.GetChipObj(chip2);
-            //播放爆炸的动效
-            DisplayObjectActionQueue queue2 = chipScript2.AccquireActionQueue(false);
-            queue2.RunAnim("fire", false);
-            queue2.PushAction(() => {
-                chipScript2.Destroy();
-            });
+            if (chipScript2 != null) {
+                //播放爆炸的动效
+                DisplayObjectActionQueue queue2 = chipScript2.AccquireActionQueue(false);
+                queue2.RunAnim("fire", false);
+                queue2.PushAction(() => {
+                    chipScript2.Destroy();
+                });
+            }
 
             //播放组合爆炸
             ParticleInstance pi = SelbeRix.Common.MonoBehaviourSingleton<ParticleManager>.GetInstance()
