@@ -93,6 +93,10 @@ namespace SelbeRix.Match3.Display
             // below.
             DOTween.Kill("swapTip", false);
 
+            if (_state == eState.Processing || _state == eState.WaitProcessingComplete)
+            {
+                RaiseLadybugs(false);
+            }
             _state = eState.InActive;
 
             if (_chips.Count > 0)
