@@ -136,10 +136,9 @@ namespace SelbeRix.Match3.Display
             //生成阴影
             if (vine.IsHorizontal) targetPos.y -= shadowOffset;
             else targetPos.x += shadowOffset;
-            // The shadow reads the rotation of display even when display is null, so a failed
-            // spawn throws here.
+            // The shadow takes the vine's own rotation, so it is placed even when display is null.
             var shadow = Spawner.Inst.SpawnToChessBoard("vine_shadow_1", targetPos, (int)vine.soil.Data.show_layer - 20);
-            shadow.SetRotation(display.transform.localRotation);
+            shadow.SetRotation(Quaternion.Euler(0, 0, vine.Euler));
             AddShadow(vine.soil, shadow);
 
         }
@@ -197,10 +196,11 @@ namespace SelbeRix.Match3.Display
             AddCorners(soils, startCorner2);
 
             var startCorner3 = Spawner.Inst.SpawnToChessBoard("vine_corner_1", LevelDisplayController.Inst.GetPos(startPos.x, startPos.y), (int) soils.Data.show_layer - 10);
-            // Uses nextPipes without a null check, so a start vine in a direction other than its
-            // soil's needs a following piece.
+            // Uses the following piece's direction, or the vine's own when there is no following
+            // piece.
+            var outDir = vine.nextPipes != null ? (Vector2)vine.nextPipes.Direction : (Vector2)vine.Direction;
             startCorner3.transform.rotation =
-                Quaternion.Euler(0, 0, Vector2.SignedAngle(Vector2.up, -vine.nextPipes.Direction));
+                Quaternion.Euler(0, 0, Vector2.SignedAngle(Vector2.up, -outDir));
             AddCorners(soils, startCorner3);
         }
         private void SpawnEnd(ChipVine vine, ChipSoil soil)
