@@ -169,8 +169,11 @@ namespace SelbeRix.Match3.Editor
 				
 			}
 			int t_selected_index = SingletonBase<EditorBrithPointMgr>.GetInstance()._select_index;
-			// The manager's _select_index must be inside the list just built or this throws.
-			_currentSelect = m_chip_menu[t_selected_index].gameObject;
+			// The manager's _select_index is only used when it is inside the list just built.
+			if (t_selected_index >= 0 && t_selected_index < m_chip_menu.Count)
+			{
+				_currentSelect = m_chip_menu[t_selected_index].gameObject;
+			}
 		}
 
 		private void MouseEvent(eEditorSimulateMouseButton mouse, Image menu)
