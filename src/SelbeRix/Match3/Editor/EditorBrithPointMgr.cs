@@ -178,6 +178,7 @@ namespace SelbeRix.Match3.Editor
                     // other two groups.
                     m_selectgroup = SingletonBase<EditorLevelDataMgr>.GetInstance().CurrentLevel.GetHenhouseBirthPatternList();
                 }
+                current_selectgroup = (m_selectgroup != null && _select_index >= 0 && _select_index < m_selectgroup.Count) ? m_selectgroup[_select_index] : null;
             }
         }
 
@@ -197,7 +198,16 @@ namespace SelbeRix.Match3.Editor
         public void DeleteWeightPoint(int index)
         {
             // Removes by value at that index; an index out of range throws before the event fires.
-            m_selectgroup.Remove(m_selectgroup[index]);
+            PBBirthPattern removed = m_selectgroup[index];
+            m_selectgroup.Remove(removed);
+            if (removed == current_selectgroup)
+            {
+                current_selectgroup = null;
+            }
+            else if (index < _select_index)
+            {
+                _select_index--;
+            }
             OnDeletePointWeight(index, _currentBrushType);
         }
 
