@@ -28,15 +28,15 @@ namespace SelbeRix.Match3.Editor
             m_chipdefinition = GameConfigManager.instance.GetXmlByName<PBChipDefinition>("chips_definition");
             m_chip_editordefin = GameConfigManager.instance.GetXmlByName<PBEditorConfig>("editor_config");
             m_hero_define = GameConfigManager.instance.GetXmlByName<PBHeroPowerConfig>("hero_config");
-            // Attaches properties only when the entries at the same index share a chip id, and the
-            // break stops after the first match. Nothing is attached when chips is shorter than
-            // properties and the ids line up.
+            // Attaches each properties entry to every chip that shares its chip id.
             for (int i = 0; i < m_chipdefinition.properties.Count; i++)
             {
-                if (m_chipdefinition.chips[i].chip_id == m_chipdefinition.properties[i].chip_id)
+                foreach (PBChip def_chip in m_chipdefinition.chips)
                 {
-                    m_chipdefinition.chips[i].properties = m_chipdefinition.properties[i];
-                    break;
+                    if (def_chip.chip_id == m_chipdefinition.properties[i].chip_id)
+                    {
+                        def_chip.properties = m_chipdefinition.properties[i];
+                    }
                 }
             }
             foreach (PBChip chip in m_chipdefinition.chips)
