@@ -97,6 +97,10 @@ namespace SelbeRix.Match3.Editor
                     levelcells[cell_pos].grid_chips[chip.chip_id].SetLevel(p_level,last_sprite);
                     GameObject.Destroy(levelcells[cell_pos].grid_chips[chip.chip_id].gameObject);
                     levelcells[cell_pos].grid_chips.Remove(chip.chip_id);
+                    if (chip.chip_type != EChipType.CT_Mailbox)
+                    {
+                        SelbeRix.Common.MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent4ChipId((uint)chip.chip_id, true, 0f, chip.chip_id, false);
+                    }
                 }
                 // A background re-placed on an existing cell stops here, so the cell object and
                 // every chip parented to it survive; only the first placement creates the cell.
