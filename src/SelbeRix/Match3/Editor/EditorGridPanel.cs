@@ -398,7 +398,7 @@ namespace SelbeRix.Match3.Editor
 
                     _gridRect.size = new Vector2(_screenSize.x * _screenScale, _screenSize.y * _screenScale);
 
-                    Vector2 content_anchor = ContentRTF.anchoredPosition;
+                    Vector2 content_anchor = RectTransformUtility.WorldToScreenPoint(EditorUIConfig.Inst.Camera, _rectTransform.TransformPoint(ContentRTF.anchoredPosition));
                     _startOffset = ContentRTF.anchoredPosition;
 
                     // Splits the Content offset into whole cells and a fraction. A negative
