@@ -192,14 +192,14 @@ namespace SelbeRix.Match3.Editor
                     if (chip.chip_type == EChipType.CT_BirthPoint || chip.chip_type == EChipType.CT_BirthPointWeight || chip.chip_type == EChipType.CT_BirthPointLoop)
                     {
                         PBBirthPattern birthpoint = new PBBirthPattern();
-                        birthpoint.pattern_id = (uint)SingletonBase<EditorBrithPointMgr>.GetInstance()._select_index;
+                        birthpoint.pattern_id = (uint)(p_level >= 0 ? p_level : SingletonBase<EditorBrithPointMgr>.GetInstance()._select_index);
                         birthpoint.pattern_type = chip.chip_type;
                         cell.birth_point = birthpoint;
                         placed = true;
 
-                        // The index is forwarded to OnPlaceChip. A positive p_level, as from a
+                        // The index is forwarded to OnPlaceChip. A p_level of 0 or more, as from a
                         // paste, wins over the current selection.
-                        if (p_level > 0)
+                        if (p_level >= 0)
                         {
                             BrithPointindex = p_level;
                         }
@@ -533,6 +533,16 @@ namespace SelbeRix.Match3.Editor
             if (chip.chip_type == EChipType.CT_Background)
             {
                 //方块也要移除
+                // The cases share one group index, so a 2x2 is told apart by its master's layer.
+                PBChip p_case2x2 = SingletonBase<EditorChipResourceMgr>.GetInstance().GetChipByType(EChipType.CT_Case2x2);
+                if (p_case2x2 != null)
+                {
+                    Cell p_master = cell.mastercell != null ? cell.mastercell : cell;
+                    if (cell.filled_layers_id.Contains((int)p_case2x2.group_index) && p_master.cell_layers.Exists(l => l.chip_id == p_case2x2.chip_id))
+                    {
+                        RemoveCase(x, y, 2, 2, p_case2x2);
+                    }
+                }
                 PBChip p_case1x2 = SingletonBase<EditorChipResourceMgr>.GetInstance().GetChipByType(EChipType.CT_Case1x2);
                 if (p_case1x2 != null)
                 {
@@ -955,8 +965,8 @@ namespace SelbeRix.Match3.Editor
         }
 
         /// <summary>
-        /// ishead starts a new group. Later cells join while tempCount &lt;= 1. tempCount is |dx −
-        /// dy| from the last cell; for example, last (2,3) and new (3,3) give |−1 − 0| = 1. Any
+        /// ishead starts a new group. Later cells join while tempCount &lt;= 1. tempCount is |dx| +
+        /// |dy| from the last cell; for example, last (2,3) and new (3,3) give |−1| + |0| = 1. Any
         /// other step removes the whole group being edited.
         /// </summary>
         public void PlaceGnomes(int x, int y, PBChip chip, bool ishead)
@@ -993,8 +1003,8 @@ namespace SelbeRix.Match3.Editor
                 {
                     return;
                 }
-                int tempCount = Mathf.Abs(m_gnomesgroup.cells[m_gnomesgroup.cells.Count - 1].cell_pos.x - cell.cell_pos.x -
-    (m_gnomesgroup.cells[m_gnomesgroup.cells.Count - 1].cell_pos.y - cell.cell_pos.y));
+                int tempCount = Mathf.Abs(m_gnomesgroup.cells[m_gnomesgroup.cells.Count - 1].cell_pos.x - cell.cell_pos.x) +
+    Mathf.Abs(m_gnomesgroup.cells[m_gnomesgroup.cells.Count - 1].cell_pos.y - cell.cell_pos.y);
                 if (tempCount <= 1)
                 {
                     ret = Place(x, y, chip);
@@ -1020,6 +1030,7 @@ namespace SelbeRix.Match3.Editor
                         Remove(item.cell_pos.x, item.cell_pos.y, chip);
                     }
                     gnomesGroups.Remove(m_gnomesgroup);
+                    m_gnomesgroup = null;
                 }
             }
         }
@@ -1152,8 +1163,8 @@ namespace SelbeRix.Match3.Editor
                 {
                     return;
                 }
-                int tempCount = Mathf.Abs(m_beltgroup.cells[m_beltgroup.cells.Count - 1].cell_pos.x - cell.cell_pos.x -
-    (m_beltgroup.cells[m_beltgroup.cells.Count - 1].cell_pos.y - cell.cell_pos.y));
+                int tempCount = Mathf.Abs(m_beltgroup.cells[m_beltgroup.cells.Count - 1].cell_pos.x - cell.cell_pos.x) +
+    Mathf.Abs(m_beltgroup.cells[m_beltgroup.cells.Count - 1].cell_pos.y - cell.cell_pos.y);
                 if (tempCount <= 1)
                 {
                     ret = Place(x, y, chip);
@@ -1415,8 +1426,8 @@ namespace SelbeRix.Match3.Editor
                 {
                     return false;
                 }
-                int tempCount = Mathf.Abs(m_redpathgroup.cells[m_redpathgroup.cells.Count - 1].cell_pos.x - cell.cell_pos.x -
-    (m_redpathgroup.cells[m_redpathgroup.cells.Count - 1].cell_pos.y - cell.cell_pos.y));
+                int tempCount = Mathf.Abs(m_redpathgroup.cells[m_redpathgroup.cells.Count - 1].cell_pos.x - cell.cell_pos.x) +
+    Mathf.Abs(m_redpathgroup.cells[m_redpathgroup.cells.Count - 1].cell_pos.y - cell.cell_pos.y);
                 if (tempCount <= 1)
                 {
                     ret = Place(x, y, chip);
@@ -1904,6 +1915,11 @@ namespace SelbeRix.Match3.Editor
                 Place(x, y, collchip);
             }
             SetGravity(x, y, false, m_TempCell.gravity_side);
+            var pastedCell = GetBoardCell(x, y);
+            if (pastedCell != null)
+            {
+                pastedCell.gravity_side = m_TempCell.gravity_side;
+            }
         }
 
         /// <summary>
@@ -2152,8 +2168,10 @@ namespace SelbeRix.Match3.Editor
                 MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent(GameEventID.E_Editor_RefushData, true);
                 MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent(GameEventID.E_Editor_InitFalling, true);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Debug.LogException(e);
+                EditorUIMgr.GetInstance().ShowTip("Load level failed!");
             }
         }
 
