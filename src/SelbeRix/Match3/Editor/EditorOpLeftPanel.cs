@@ -309,6 +309,7 @@ namespace SelbeRix.Match3.Editor
                             byte[] checksumAfter = checkAlg2.ComputeHash(fileReader2);
                             if (checksumAfter != null && !checkSumBefore.SequenceEqual(checksumAfter))
                             {
+                                needNew = false;
                             }
                         }
                         if (needNew)
@@ -532,15 +533,15 @@ namespace SelbeRix.Match3.Editor
             }
             if (type == ESaveType.ESave_Save)
             {
-                // A level without a server id goes to the save dialog, and one with an id is
-                // synced.
-                if (string.IsNullOrEmpty(levelInfo.LevelId))
+                // A level without a name goes to the save dialog, and one with a name is
+                // saved locally.
+                if (string.IsNullOrEmpty(levelInfo.level_name))
                 {
                     StartCoroutine(SaveCurrentToNewLevel());
                 }
                 else
                 {
-                    StartCoroutine(SyncLevel());
+                    StartCoroutine(SaveLevelLocal());
                 }
                 return;
             }
@@ -573,8 +574,8 @@ namespace SelbeRix.Match3.Editor
             // right before the capture and the write.
             UtilLayer.GetInstance().SetCellsFromBirthPoint(EditorLevelDataMgr.GetInstance().ListCells, EditorLevelDataMgr.GetInstance().DefaultBirthPattern, false);
             yield return CaptureLevelScreenshot();
-            // The thumbnail reuses the texture from the last capture. If the crop failed, the
-            // previous texture is encoded. The quality is the JPG range 1 to 100.
+            // The thumbnail uses the texture from the last capture. If the crop failed, the
+            // full screenshot is encoded. The quality is the JPG range 1 to 100.
             EditorLevelDataMgr.GetInstance().thumbnail = m_LevelScreenShot.EncodeToJPG(m_JpgEncodeQuality);
         }
 
@@ -883,7 +884,7 @@ namespace SelbeRix.Match3.Editor
                 var offset = m_CaptureOffset;
                 var size = m_CaptureSize;
                 // GetPixels counts from the bottom-left corner. Offset plus size must fit inside
-                // the screen, or the call throws and m_LevelScreenShot keeps its previous value.
+                // the screen, or the call throws and the full screenshot is used instead.
                 var colors = fullScreenshot.GetPixels(offset.x, offset.y, size.x, size.y);
                 // A new texture is made for each capture at exactly the crop size, so SetPixels
                 // gets a matching array.
@@ -893,6 +894,7 @@ namespace SelbeRix.Match3.Editor
             }
             catch (Exception)
             {
+                m_LevelScreenShot = fullScreenshot;
             }
         }
 
