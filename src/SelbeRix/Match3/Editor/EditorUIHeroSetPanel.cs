@@ -129,10 +129,14 @@ namespace SelbeRix.Match3.Editor
             for (int i = 0; i < m_heroData.Count; i++)
             {
                 var t_data = m_heroData[i];
-                // Null entries stay in the list but get no button. This shifts the index match
-                // with _headInfos for every hero after them.
+                // Null entries are taken out of the list, so every index still matches
+                // _headInfos.
                 if (t_data == null)
+                {
+                    m_heroData.RemoveAt(i);
+                    i--;
                     continue;
+                }
                 CreatHero(t_data);
 
             }
@@ -209,18 +213,18 @@ namespace SelbeRix.Match3.Editor
                         _chip_num.text = m_heroData[m_selectIndex].skill.init_item.number.ToString();
                         _skill_num.text = m_heroData[m_selectIndex].skill.create_item.number.ToString();
 
+                        foreach (var t in _init_heros) t.isOn = false;
                         for (int j = 0; j < EditorChipResourceMgr.GetInstance().m_hero_define.heroes.Count; j++)
                         {
                             if (m_heroData[m_selectIndex].hero_id == EditorChipResourceMgr.GetInstance().m_hero_define.heroes[j].hero_id)
                             {
-                                // Only switches the match on. Without a ToggleGroup the earlier
-                                // picker stays on too, and the handlers below then apply every
-                                // toggle that is on, in order, so the one with the highest index
-                                // wins.
+                                // All pickers are switched off first, so only the match is on
+                                // and the handlers below apply just that toggle.
                                 _init_heros[j].isOn = true;
                                 break;
                             }
                         }
+                        foreach (var t in _init_chips) t.isOn = false;
                         for (int j = 0; j < EditorChipResourceMgr.GetInstance().m_hero_define.init_chip_id.Count; j++)
                         {
                             if (m_heroData[m_selectIndex].skill.init_item.chip_id == EditorChipResourceMgr.GetInstance().m_hero_define.init_chip_id[j])
@@ -229,6 +233,7 @@ namespace SelbeRix.Match3.Editor
                                 break;
                             }
                         }
+                        foreach (var t in _init_skills) t.isOn = false;
                         for (int j = 0; j < EditorChipResourceMgr.GetInstance().m_hero_define.final_chip_id.Count; j++)
                         {
                             if (m_heroData[m_selectIndex].skill.create_item.chip_id == EditorChipResourceMgr.GetInstance().m_hero_define.final_chip_id[j])
@@ -324,20 +329,23 @@ namespace SelbeRix.Match3.Editor
             }
         }
         /// <summary>
-        /// Convert.ToInt32 throws on text that is not a number; an empty field converts through
-        /// null to 0. Either way the head text is copied from the field as typed.
+        /// Text that is not a number, including an empty field, is saved as 0. The head text
+        /// shows the saved number.
         /// </summary>
         void OnInputEnd(bool ischip)
         {
+            int t_num;
             if (ischip)
             {
-                m_heroData[m_selectIndex].skill.init_item.number = Convert.ToInt32(_chip_num.text);
-                _headInfos[m_selectIndex].chip_num.text = _chip_num.text;
+                int.TryParse(_chip_num.text, out t_num);
+                m_heroData[m_selectIndex].skill.init_item.number = t_num;
+                _headInfos[m_selectIndex].chip_num.text = t_num.ToString();
             }
             else
             {
-                m_heroData[m_selectIndex].skill.create_item.number = Convert.ToInt32(_skill_num.text);
-                _headInfos[m_selectIndex].skill_num.text = _skill_num.text;
+                int.TryParse(_skill_num.text, out t_num);
+                m_heroData[m_selectIndex].skill.create_item.number = t_num;
+                _headInfos[m_selectIndex].skill_num.text = t_num.ToString();
             }
 
         }
