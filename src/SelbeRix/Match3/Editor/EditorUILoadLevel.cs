@@ -66,6 +66,12 @@ namespace SelbeRix.Match3.Editor
         {
 
             _toggleGroup = FoldersRectTransform.GetComponent<ToggleGroup>();
+            foreach (Transform oldChild in FoldersRectTransform)
+            {
+                oldChild.gameObject.SetActive(false);
+                Destroy(oldChild.gameObject);
+            }
+            FoldersRectTransform.DetachChildren();
             var toggleT = Resources.Load("Extension/LevelFolderToggle") as GameObject;
             _pool = new EditorGameObjectPool(toggleT);
 
