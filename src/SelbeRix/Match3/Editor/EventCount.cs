@@ -106,9 +106,9 @@ namespace SelbeRix.Match3.Editor
                 }
                 else
                 {
-                    // A decrement happens whenever the count is not negative, so removing from
-                    // zero leaves -1. The next removal resets it to 0.
-                    if (m_chips_count[p_chip_id] < 0)
+                    // A decrement happens only when the count is positive, so removing from
+                    // zero keeps it at 0.
+                    if (m_chips_count[p_chip_id] <= 0)
                     {
                         m_chips_count[p_chip_id] = 0;
                     }
@@ -235,6 +235,19 @@ namespace SelbeRix.Match3.Editor
                     {
                         objects[0] = chip.collapsed_chip_id;
                         objects[1] = ins;
+                    }
+                    else if (chip.chip_type == EChipType.CT_Carpet)
+                    {
+                        objects[0] = m_chips[i].chip_id;
+                        if (ins == 0)
+                        {
+                            objects[1] = 0;
+                        }
+                        else
+                        {
+                            int k = SingletonBase<EditorLevelDataMgr>.GetInstance().CellsCount;
+                            objects[1] = k - ins;
+                        }
                     }
                     else
                     {
