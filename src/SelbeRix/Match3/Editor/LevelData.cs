@@ -361,8 +361,10 @@ namespace SelbeRix.Match3.Editor
                 PBCell cell1 = new PBCell();
                 cell1.init_chip_id = cell.init_chip_id;
                 cell1.cell_layer = cell.cell_layers;
-                // right_wall and bottom_wall are not copied to PBCell here, although GetPBCell
+                // right_wall and bottom_wall are copied to PBCell here, and GetPBCell
                 // reads them on load.
+                cell1.right_wall = cell.right_wall;
+                cell1.bottom_wall = cell.bottom_wall;
                 cell1.gravity_side = cell.gravity_side;
                 cell1.pos = cell.cell_pos;
                 cell1.birth_point = cell.birth_point;
