@@ -162,14 +162,14 @@ namespace SelbeRix.Match3.Editor
                 bool is_contain = EventCount.GetInstance().ContainsCollect(chip_id);
                 if (is_contain)
                 {
-                    if (_current_collection.number < count)
+                    if (number < count)
                     {
-                        _current_collection.number = (uint)count;
+                        number = (uint)count;
                     }
                 }
                 else
                 {
-                    _current_collection.number = (uint)count;
+                    number = (uint)count;
                 }
                 _current_collection.weight = weight;
             }
