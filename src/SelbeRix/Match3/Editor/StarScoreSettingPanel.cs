@@ -75,10 +75,11 @@ namespace SelbeRix.Match3.Editor
         }
         private void SetDisplayData()
         {
-            // This expects at least three star scores, otherwise the indexer throws.
-            m_input_1.text = EditorLevelDataMgr.GetInstance().CurrentLevel.level_goal.star_scores[0].ToString();
-            m_input_2.text = EditorLevelDataMgr.GetInstance().CurrentLevel.level_goal.star_scores[1].ToString();
-            m_input_3.text = EditorLevelDataMgr.GetInstance().CurrentLevel.level_goal.star_scores[2].ToString();
+            // Missing star scores are shown as zero.
+            var star_scores = EditorLevelDataMgr.GetInstance().CurrentLevel.level_goal.star_scores;
+            m_input_1.text = star_scores.Count > 0 ? star_scores[0].ToString() : "0";
+            m_input_2.text = star_scores.Count > 1 ? star_scores[1].ToString() : "0";
+            m_input_3.text = star_scores.Count > 2 ? star_scores[2].ToString() : "0";
         }
 
         private void OnClose()
