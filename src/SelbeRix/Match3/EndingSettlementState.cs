@@ -98,7 +98,7 @@ namespace SelbeRix.Match3
 
             _totalCellCount = _selectedCells.Count;
             // Guarded so an empty selection never divides by zero; _generateDeltaFrameF then stays
-            // at its old value and only paces the step countdown.
+            // at its old value and is not used.
             if (_totalCellCount > 0)
             {
                 int totalFrame = settlementFrame * leftSteps;
@@ -137,9 +137,9 @@ namespace SelbeRix.Match3
             //step进dobouble之前的结算
             if (_leftStepIndex < _leftSteps)
             {
-                // One move is spent per tick at most, on the same spacing as the cell conversions,
-                // so the counter and the flying effects stay in step.
-                int needFrame = Mathf.FloorToInt(_generateDeltaFrameF * _leftStepIndex);
+                // One move is spent per tick at most, every settlementFrame frames, so the counter
+                // spans the same total time as the cell conversions.
+                int needFrame = settlementFrame * _leftStepIndex;
                 if (nowFrame >= needFrame)
                 {
                     SingletonDestroyOnLoad<LevelController>.Inst.Level.LevelGoal.UseSteps(1);
