@@ -309,7 +309,7 @@ namespace SelbeRix.Match3
             ChooseCellType chooseCellType = ChooseCellType.None;
             if (collectCells.Count > 0 && chooseCells.Count > 0)
             {
-                int collectIndex = 0;
+                int collectIndex = -1;
                 // Finds the highest index whose base priority is below the collect priority; the
                 // entries above it tie or beat collection.
                 for (int i = chooseCells.Count - 1; i > -1; --i)
