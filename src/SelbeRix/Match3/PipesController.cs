@@ -42,8 +42,10 @@ namespace SelbeRix.Match3
 
         public GameInstance GetJoint(Vector2 point)
         {
+            // dictJoints is created lazily, so it stays null until a joint is added.
+            if (dictJoints == null)
+                return null;
             GameInstance result = null;
-            // Throws if no joint was ever added, since dictJoints is created lazily.
             dictJoints.TryGetValue(point, out result);
             return result;
         }
