@@ -131,6 +131,7 @@ namespace SelbeRix.Match3
             foreach (var pipes in linkedPipes)
             {
                 if (pipes == prePipes) continue;
+                if (curPipes.prePipes.Contains(pipes)) continue;
                 if (!curPipes.prePipes.Contains(pipes))
                 {
                     curPipes.prePipes.Add(pipes);
@@ -152,6 +153,7 @@ namespace SelbeRix.Match3
         {
             if (curPipes == null) return;
 
+            if (curPipes.flowerbeds.Contains(flowerbed)) return;
             if (!curPipes.flowerbeds.Contains(flowerbed))
             {
                 curPipes.flowerbeds.Add(flowerbed);
