@@ -62,7 +62,7 @@ namespace SelbeRix.Match3
                     () =>
                     {
                         // Match results reach FSMManager only from the animation callback.
-                        if (swapMatchResultList.Count > 0)
+                        if (swapMatchResultList != null && swapMatchResultList.Count > 0)
                         {
                             FSMManager.Inst.SwapMatchResultList.AddRange(swapMatchResultList);
                         }
