@@ -31,6 +31,8 @@ namespace SelbeRix.Match3.Tutorial
         private List<GameInstance> _cellSpritesInst = new List<GameInstance>();
 
         private SelbeRix.Tutorial.TutorialView _view;
+
+        private Coroutine _arrowCoroutine;
         
         public Match3TutorialProcessor()
         {
@@ -127,6 +129,7 @@ namespace SelbeRix.Match3.Tutorial
 
         public void OnFinish()
         {
+            StopArrowCoroutine();
             this._view = null;
             if (SingletonDestroyOnLoad<LevelController>.IsNull)
             {
@@ -199,7 +202,8 @@ namespace SelbeRix.Match3.Tutorial
 
             // Set per step; OnClearStep restores it to true.
             SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.TapOnBonus = stepData.tap_on_bonus;
-            MonoBehaviourSingleton<Match3TutorialManager>.instance.StartCoroutine(this.DelayShowArrows(stepData.arrows));
+            StopArrowCoroutine();
+            this._arrowCoroutine = MonoBehaviourSingleton<Match3TutorialManager>.instance.StartCoroutine(this.DelayShowArrows(stepData.arrows));
             ChessBoard chessBoard = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard;
             chessBoard.PushAssignedKiteFlyTarget(stepData.kiteflys);
             SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.UseOnlyEnableInputCell = true;
@@ -377,6 +381,7 @@ namespace SelbeRix.Match3.Tutorial
         /// </summary>
         public void OnClearStep()
         {
+            StopArrowCoroutine();
             if (!SingletonDestroyOnLoad<LevelController>.IsNull &&
                 SingletonDestroyOnLoad<LevelController>.Inst.SwapTips != null)
             {
@@ -412,6 +417,15 @@ namespace SelbeRix.Match3.Tutorial
             _cellSpritesInst.Clear();
         }
         
+        private void StopArrowCoroutine()
+        {
+            if (this._arrowCoroutine != null)
+            {
+                MonoBehaviourSingleton<Match3TutorialManager>.instance.StopCoroutine(this._arrowCoroutine);
+                this._arrowCoroutine = null;
+            }
+        }
+
         /// <summary>
         /// Board position plus neighbour bitmask for one highlighted tutorial cell.
         /// </summary>
