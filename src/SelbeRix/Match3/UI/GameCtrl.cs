@@ -637,9 +637,8 @@ namespace SelbeRix.Match3.UI
                         canvas.overrideSorting = false;
                     }
                 });
-                // The cell masks are returned to the cache once faded out. The list is never
-                // cleared, so a later deselect made before new masks load fades those same
-                // instances again.
+                // The cell masks are returned to the cache once faded out, and the list is then
+                // cleared so those instances are not faded and cached again.
                 if (this.listBoosterMask != null)
                 {
                     foreach (var item in this.listBoosterMask)
@@ -655,6 +654,7 @@ namespace SelbeRix.Match3.UI
                             MonoBehaviourSingleton<GameInstanceManager>.instance.AddCache(item);
                         });
                     }
+                    this.listBoosterMask = null;
                 }
             }
         }
