@@ -158,8 +158,16 @@ namespace SelbeRix.Network
 		public static byte[] Object2Bytes(object obj)
         {
             byte[] buff = new byte[Marshal.SizeOf(obj)];
-            IntPtr bufferIntPtr = Marshal.UnsafeAddrOfPinnedArrayElement(buff, 0);
-            Marshal.StructureToPtr(obj, bufferIntPtr, true);
+            GCHandle handle = GCHandle.Alloc(buff, GCHandleType.Pinned);
+            try
+            {
+                IntPtr bufferIntPtr = Marshal.UnsafeAddrOfPinnedArrayElement(buff, 0);
+                Marshal.StructureToPtr(obj, bufferIntPtr, true);
+            }
+            finally
+            {
+                handle.Free();
+            }
             return buff;
         }
 
