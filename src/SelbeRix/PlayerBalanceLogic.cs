@@ -189,9 +189,12 @@ namespace SelbeRix
                     //日志
                     if (livesToAdd > 0)
                     {
-                        // The countdown restarts from the next call rather than keeping the
-                        // leftover seconds, so a part-used cooldown is lost.
-                        m_Balance.lives_cd_timepoint = 0;
+                        // The countdown moves forward by the cooldowns used, so the leftover
+                        // seconds of a part-used cooldown are kept.
+                        if (m_Balance.lives_cd_timepoint != 0)
+                        {
+                            m_Balance.lives_cd_timepoint += livesToAdd * livesCdSeconds;
+                        }
                         BIManager.instance.LogCostLives(livesToAdd, 1, 1, 0);
                     }
                     int leftSeconds = (int)(timeDif % livesCdSeconds);

@@ -292,10 +292,10 @@ namespace Game.Tests
 
         // ---- the rules they rest on
 
-        // Lives refill one per lives_cd_seconds since lives_cd_timepoint, up to max_lives; a refill restarts the countdown.
+        // Lives refill one per lives_cd_seconds since lives_cd_timepoint, up to max_lives; a refill keeps the leftover seconds.
         [Theory]
         [InlineData(1, 600, 1, 1200)]
-        [InlineData(2, 2 * 1800 + 600, 4, 1800)]
+        [InlineData(2, 2 * 1800 + 600, 4, 1200)]
         [InlineData(4, 3 * 1800, 5, 0)]
         public void LivesRefillOnTheirTimerUpToMaxLives(int hearts, int secondsAgo, int expected, int secondsLeft)
         {
