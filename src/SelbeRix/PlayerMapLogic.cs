@@ -223,6 +223,12 @@ namespace SelbeRix
                 if (!_unsavedMapStatusData.TryGetValue(item.Key, out gridStatusData))
                 {
                     gridStatusData = new PBMapGridStatusData();
+                    PBMapGridStatusData savedData;
+                    if (_mapStatusData.TryGetValue(item.Key, out savedData))
+                    {
+                        gridStatusData.status_id = savedData.status_id;
+                        gridStatusData.step_idx = savedData.step_idx;
+                    }
                     _unsavedMapStatusData.Add(item.Key, gridStatusData);
                 }
 
@@ -280,15 +286,16 @@ namespace SelbeRix
         }
 
         /// <summary>
-        /// Stages a change in the pending layer. When the request equals the saved state exactly,
+        /// Stages a change in the pending layer. When the request equals the confirmed state
+        /// (unsaved if present, else saved) exactly,
         /// any pending entry is dropped instead, which undoes an earlier change. The simulate event
         /// is raised in both cases.
         /// </summary>
         public void SetMapStatusStepIdx(int gridIdx, string statusId, int stepIdx, bool available, bool justAvailable, MapManager.ChangeStatusFlag ChangeFlag)
         {
             PBMapGridStatusData realMapData;
-            if (_mapStatusData.TryGetValue(gridIdx, out realMapData) &&
-                realMapData.status_id.Equals(statusId) &&
+            if ((_unsavedMapStatusData.TryGetValue(gridIdx, out realMapData) || _mapStatusData.TryGetValue(gridIdx, out realMapData)) &&
+                string.Equals(realMapData.status_id, statusId) &&
                 realMapData.step_idx == stepIdx &&
                 realMapData.available == available)
             {
