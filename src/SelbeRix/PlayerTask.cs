@@ -101,6 +101,7 @@ namespace SelbeRix
                     LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.AddMoney(type, 
                         step_record.spent_money, eBITokenActionSource.BeginQuest);
                     step_record.spent_money = 0;                                
+                    step_record.event_count = 0;
                 }
                 step_record.step_state = ETaskStepState.Step_Began;
 
@@ -263,9 +264,9 @@ namespace SelbeRix
                     //积累数量达到当前任务执行内容数量，但超过需求数量
                     if (excessNum > 0)
                     {
-                        // The re-push goes through the dispatcher, which can reach other tasks too
-                        // when relate_id is 0.
-                        PushTriggerEvent(trigger.event_code, trigger.relate_id, excessNum);
+                        // The re-push is addressed to this task only, so other tasks that already
+                        // received the event do not count it again.
+                        PushTriggerEvent(trigger.event_code, m_Data.task_id, excessNum);
                     }
                 }
             }
@@ -457,6 +458,7 @@ namespace SelbeRix
         public bool ReactivateFollowTask()
         {
             if(m_TaskSheet == null)  return false;
+            if(m_TaskSheet.open_task_id != null)
             foreach (int id in m_TaskSheet.open_task_id)
             {
                 LogicSingleton<PlayerLogic>.GetInstance().TaskLogic.AvtiveTask(id, m_Data.task_id);
