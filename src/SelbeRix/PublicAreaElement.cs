@@ -29,6 +29,9 @@ namespace SelbeRix
         public Transform focus;
         public bool selected;
         private int currentMilestone;
+        private int targetMilestone;
+        private Coroutine sliderRoutine;
+        private bool countingUp;
         private PBPublicAreaConfig config;
         public PBPublicAreaData data;
         // Use this for initialization
@@ -43,6 +46,7 @@ namespace SelbeRix
             this.config = MonoBehaviourSingleton<GameConfigManager>.instance.GetISheetById<PBPublicAreaConfig>(id);
             area_Text.text = config.name;
             currentMilestone = LogicSingleton<PlayerLogic>.GetInstance().MapLogic.GetPublicAreaMilestone(id);
+            targetMilestone = currentMilestone;
             InitMilestone();
             focus = MonoBehaviourSingleton<NavigationPointManager>.instance.GetNavPoint(config.focusPoint);
 
@@ -75,8 +79,8 @@ namespace SelbeRix
             // The slider is set to the raw percentage, so its max value is taken to be 100.
             progress.value = (float)currentMilestone;
             progress_Text.text = string.Format("{0}%", currentMilestone.ToString());
-            // Runs on every call at 100 or more, including Init for an area already at 100.
-            if (currentMilestone >= 100)
+            // Runs only when the count-up reaches 100, not when Init loads an area already at 100.
+            if (countingUp && currentMilestone == 100)
             {
                 GetReward();
             }
@@ -116,7 +120,11 @@ namespace SelbeRix
 
         public void UpdateMilestone(int value)
         {
-            StartCoroutine(UpdateSlider(value));
+            if (sliderRoutine != null)
+            {
+                StopCoroutine(sliderRoutine);
+            }
+            sliderRoutine = StartCoroutine(UpdateSlider(value));
         }
 
         /// <summary>
@@ -128,7 +136,9 @@ namespace SelbeRix
             while (currentMilestone < value)
             {
                 currentMilestone++;
+                countingUp = true;
                 InitMilestone();
+                countingUp = false;
                 yield return new WaitForSeconds(0.05f);
             }
         }
@@ -145,9 +155,10 @@ namespace SelbeRix
         {
             PBPublicTrigger config = MonoBehaviourSingleton<GameConfigManager>.instance.GetISheetById<PBPublicTrigger>(triggerId);
             int addValue = config.milestone;
-            // The new target is the current value plus the trigger's milestone; while a count-up
-            // is still running, currentMilestone is lower than the true total.
-            UpdateMilestone(currentMilestone + addValue);
+            // The new target adds the trigger's milestone to the highest target so far, so a
+            // count-up that is still running keeps its progress.
+            targetMilestone = Math.Max(targetMilestone, currentMilestone) + addValue;
+            UpdateMilestone(targetMilestone);
             LogicSingleton<PlayerLogic>.GetInstance().MapLogic.CompletePublicAreaTrigger(this.config.id, config.id);
 
             LogicSingleton<PlayerLogic>.GetInstance().MapLogic.ConfirmMapStatus();
