@@ -53,10 +53,15 @@ namespace SelbeRix.Tutorial
 
         private ITutorialProcessor _stepProcessor;
         private Action _handleFinished;
+        private bool _nextEventRegistered;
 
         public void StartTutorial(PBTutorial data, Action handleFinished = null, ITutorialProcessor stepProcessor = null)
         {
-            MonoBehaviourSingleton<ClientEventManager>.GetInstance().RegisterEvent(1103, (ClientEvent) => { NextTutorial(); });
+            if (!_nextEventRegistered)
+            {
+                _nextEventRegistered = true;
+                MonoBehaviourSingleton<ClientEventManager>.GetInstance().RegisterEvent(1103, (ClientEvent) => { NextTutorial(); });
+            }
             if (data == null) { return; }
 
             // The view prefab loads lazily on the first start. If loading fails, InnerStart
@@ -113,6 +118,9 @@ namespace SelbeRix.Tutorial
                     _tutorialView.gameObject.SetActive(false);
                 });
             }
+            Action finished = _handleFinished;
+            _handleFinished = null;
+            if (finished != null) { finished(); }
         }
 
         void BILog(int step, int action)
