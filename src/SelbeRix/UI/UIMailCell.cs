@@ -399,7 +399,7 @@ namespace SelbeRix.UI
                     }
                     else
                     {
-                        vp_Timer.In(0, OnTimerPerMinute, -1, 10.0f);
+                        vp_Timer.In(0, OnTimerPerMinute, -1, 60.0f);
                     }
 
                     // The time label moves to a different x depending on whether an action button
@@ -879,6 +879,11 @@ namespace SelbeRix.UI
         }
 
         void Destroy()
+        {
+            CancelAllTimer();
+        }
+
+        void OnDestroy()
         {
             CancelAllTimer();
         }
