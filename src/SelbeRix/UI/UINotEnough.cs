@@ -35,8 +35,8 @@ namespace SelbeRix.UI
 
         public override void OnShow(params object[] param)
         {
-            // The callback is kept only when one is passed. Otherwise the one from an earlier show
-            // is kept and runs again on close.
+            // The callback is kept only when one is passed. Otherwise no callback runs on close.
+            _action = null;
             if (param != null && param.Length > 0)
             {
                 _action = (Action)param[0];
