@@ -90,6 +90,7 @@ namespace SelbeRix
 
 			_icon.gameObject.SetActive (true);
 			_boosterCount.gameObject.SetActive (true);
+			_numBg.SetActive (true);
 			_icon.sprite = request.Tex;
 			_boosterCount.text = product.bind_count.ToString();
 			_descText.text = product.description;
@@ -108,6 +109,7 @@ namespace SelbeRix
 			_product = null;
 			_icon.gameObject.SetActive (false);
 			_boosterCount.gameObject.SetActive (false);
+			_numBg.SetActive (false);
 		}
 
 		/// <summary>
