@@ -101,14 +101,16 @@ namespace SelbeRix
 
             if (state)
             {
-                // Listeners are added each time a panel is opened and none are ever removed, so a
-                // reused panel fires every handler it has collected.
+                // Earlier listeners are cleared each time a panel is opened, so a reused panel
+                // fires only its current handler.
+                _timerItems[index]._complete.onClick.RemoveAllListeners();
                 _timerItems[index]._complete.onClick.AddListener(
                     () => { CompleteBuilding(index); }
                     );
             }
             else
             {
+                _timerItems[index]._skip.onClick.RemoveAllListeners();
                 _timerItems[index]._skip.onClick.AddListener(() => { SkipWait(index); });
             }
         }
