@@ -187,7 +187,7 @@ namespace SelbeRix
         public override void OnClose()
         {
             // Sorts children back into their pools by the same "icon" test used when they were
-            // added. The plus icon stays, while DetachChildren below also unparents it.
+            // added. The plus icon stays and is put back under the root after DetachChildren below.
             Transform[] children = _boosterRoot.GetChildren();
             for (int i = 0; i < children.Length; ++i)
             {
@@ -205,6 +205,7 @@ namespace SelbeRix
                 }
             }
             _boosterRoot.DetachChildren();
+            _addIcon.transform.SetParent(_boosterRoot);
 
             children = _targetRoot.GetChildren();
             for (int i = 0; i < children.Length; ++i)
