@@ -292,7 +292,8 @@ namespace SelbeRix
             }
 
             // 染料奖励
-            _awardBadgeNum.text = "0";
+            _awardBadgeNum.text = (Match3PlayData.GetInstance().GameState == Match3PlayData.PlayState.E_Game
+                && LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic != null) ? "1" : "0";
             _awardGoldNum.text = rewardGold.ToString();
         }
         public override void OnClose()
