@@ -74,10 +74,21 @@ namespace SelbeRix
                 return _loadEnd;
             }
 
+            private void FailLoad(UIManager manager)
+            {
+                manager._loadingUI.Remove(UIName);
+                if (this.OpenYield != null)
+                    this.OpenYield.notLoad = false;
+                _loadEnd = true;
+            }
+
             private void EndLoad(GameObject prefab, UIManager manager)
             {
                 if (prefab == null)
+                {
+                    FailLoad(manager);
                     return;
+                }
                 // The prefab is instantiated under the root canvas first, then moved to the canvas
                 // slot its UIBase asks for.
                 var obj = GameObject.Instantiate(prefab, manager._rootCanvas.transform);
@@ -88,6 +99,7 @@ namespace SelbeRix
                 if (ui == null)
                 {
                     GameObject.Destroy(obj);
+                    FailLoad(manager);
                     return;
                 }
                 // ui.Canvas must be 0 to 3. The slot is null if that canvas was absent at startup.
@@ -138,6 +150,8 @@ namespace SelbeRix
                 _yield = _ui.OpenAnim();
                 if (_yield == null)
                 {
+                    _ui.State = eUIState.Opened;
+                    _ui.OnShowAnimFinished();
                     this.OpenYield.notOpen = false;
                     return;
                 }
@@ -182,6 +196,14 @@ namespace SelbeRix
                 _yield = _ui.CloseAnim();
                 if (_yield == null)
                 {
+                    _ui.OnClose();
+                    _ui.gameObject.SetActive(false);
+                    _ui.State = eUIState.Closed;
+                    if (manager._openedUI.Contains(UIName))
+                    {
+                        manager._openedUI.Remove(UIName);
+                    }
+                    manager.TryEndDialogUIIfExist(UIName);
                     EndClose(manager);
                     return;
                 }
@@ -335,7 +357,7 @@ namespace SelbeRix
 
         /// <summary>
         /// One yield per UI name, shared by repeated calls. It ends only when a close for that name
-        /// completes its close animation.
+        /// completes on the loaded UI.
         /// </summary>
         public DialogYield OpenDialogUI(string uiName, params object[] param)
         {
@@ -459,8 +481,8 @@ namespace SelbeRix
 
         public bool IsUIOpened(string uiName)
         {
-            // The name is added when an open command starts and removed only after an animated
-            // close.
+            // The name is added when an open command starts and removed only after a close of the
+            // loaded UI.
             return _openedUI.Contains(uiName);
         }
 
