@@ -96,6 +96,7 @@ namespace SelbeRix
             if (_currentCharData != null)
             {
                 LogicSingleton<PlayerLogic>.GetInstance().CharacterLogic.AddCharacterData(_currentCharData);
+                _currentCharData = null;
                 ClientEventManager.GetInstance().PushEvent(6002);
             }
             // The finish-offer event is pushed on every close, even when no character data was
