@@ -18,6 +18,7 @@ namespace SelbeRix
             return m_DataParam;
         }
         Dictionary<string, UIPanelBase> _panels = new Dictionary<string, UIPanelBase>();
+        HashSet<string> _loadingPanels = new HashSet<string>();
         public void PreLoadUIPanel(string panelName)
         {
            LoadAndShowPanel(panelName);
@@ -48,10 +49,13 @@ namespace SelbeRix
                     path = string.Format("arts/ui/panel/{0}.prefab", panelName);
                 else
                     path = string.Format("arts/ui/panel/{0}Panel.prefab", panelName);
-                // A second request for the same name before this load finishes starts another
-                // load, and Dictionary.Add then throws on the duplicate key.
+                // A second request for the same name before this load finishes is ignored;
+                // the pending load shows the panel when it completes.
+                if (!_loadingPanels.Add(panelName))
+                    return;
                 MonoBehaviourSingleton<ResourceManagerEx>.instance.LoadAsync<GameObject>(path, (prefab, code) =>
                 {
+                    _loadingPanels.Remove(panelName);
                     GameObject obj = Object.Instantiate<GameObject>(prefab);
                        panel = obj.GetComponent<UIPanelBase>();
                     if (panel != null)
