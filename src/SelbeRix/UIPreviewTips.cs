@@ -53,9 +53,10 @@ namespace SelbeRix
                         break;
                 }
                 // A second ShowTips call for the same id replaces the tracked bubble. The earlier
-                // instance is no longer tracked, so CloseTips cannot remove it.
+                // instance is destroyed.
                 if (_tipsDic.ContainsKey(configId))
                 {
+                    Destroy(_tipsDic[configId]);
                     _tipsDic[configId] = tips;
                 }
                 else
@@ -74,6 +75,7 @@ namespace SelbeRix
                 };
                 if (_moveCallbackDic.ContainsKey(configId))
                 {
+                    _moveCallback -= _moveCallbackDic[configId];
                     _moveCallbackDic[configId] = moveCallback;
                 }
                 else
@@ -92,12 +94,15 @@ namespace SelbeRix
         {
             if (_tipsDic.ContainsKey(configId))
             {
-                // The dictionary entry is read again when the shrink finishes, so a bubble shown
-                // for the same id during those 0.2 seconds is destroyed instead.
-                _tipsDic[configId].transform.DOScale(0f, 0.2f).OnComplete(() =>
+                // The closing bubble is captured, so a bubble shown for the same id during those
+                // 0.2 seconds stays tracked.
+                GameObject closing = _tipsDic[configId];
+                closing.transform.DOScale(0f, 0.2f).OnComplete(() =>
                 {
-                    Destroy(_tipsDic[configId]);
-                    _tipsDic.Remove(configId);
+                    Destroy(closing);
+                    GameObject current;
+                    if (_tipsDic.TryGetValue(configId, out current) && current == closing)
+                        _tipsDic.Remove(configId);
                 });
             }
             // The move callback is detached immediately, not after the shrink, so a closing bubble
