@@ -229,10 +229,12 @@ namespace SelbeRix
             CharacterManager.instance.ShowAllCharacters(false);
             
             //关触发区
-            SelectArea(areaDic.First().Value);
+            if (areaDic.Count > 0)
+                SelectArea(areaDic.First().Value);
             // Depends on SelectArea having just set currentArea; if the panel opens with no
-            // unfinished areas, First() throws because areaDic is empty.
-            MapManager.instance.ChangeTriggerState(currentArea.areaId, true);
+            // unfinished areas, nothing is selected and no trigger is changed.
+            if (currentArea != null)
+                MapManager.instance.ChangeTriggerState(currentArea.areaId, true);
 
             UIManager.instance.GetUI<UIGameView>("GameView").PlayAllCloseAnim(true);
             UIManager.instance.GetUI<UISelectAppearance>("p_editModePanel").OpenStar();
@@ -259,7 +261,8 @@ namespace SelbeRix
 
             CharacterManager.instance.ShowAllCharacters(true);
             //开区域触发
-            MapManager.instance.ChangeTriggerState(currentArea.areaId, false);
+            if (currentArea != null)
+                MapManager.instance.ChangeTriggerState(currentArea.areaId, false);
 
             if (GameManager.TutorialState != eTutorialState.PublicEdit)
             {
@@ -337,9 +340,9 @@ namespace SelbeRix
             MapManager.InPublicEdit = false;
             MapManager.IgnoreOperation = false;
 
-            // Expects currentArea to be set, which PlayOpenAnim does whenever at least one area
-            // exists.
-            currentArea.SelectPublicArea(false);
+            // currentArea is set by PlayOpenAnim only when at least one area exists.
+            if (currentArea != null)
+                currentArea.SelectPublicArea(false);
             currentArea = null;
 
             // Elements are hidden and pooled, not destroyed, so InitElement can reuse them on the
