@@ -217,6 +217,7 @@ namespace SelbeRix
             PlayFade(true);
             yield return new WaitForSeconds(0.1f);
             InitCharacterDetails(characterId);
+            JudgeIconState(characterId);
             // 调用数据改变新解锁状态
             PlayerDataProxy.ChangeCharacterState(characterId);
             yield return new WaitForSeconds(0.1f);
@@ -274,6 +275,10 @@ namespace SelbeRix
                     pivotalItem._obj.SetActive(true);
                     pivotalItem._description = pivotal.description;
                 }
+            }
+            for (int i = pivotals.Count; i < _pivotals.Count; i++)
+            {
+                _pivotals[i]._obj.SetActive(false);
             }
         }
 
@@ -352,6 +357,7 @@ namespace SelbeRix
 
         public override void OnInit()
         {
+            _reward.onClick.AddListener(OpenReward);
         }
 
         public override void OnShow(params object[] param)
