@@ -101,6 +101,7 @@ namespace SelbeRix
             if (_currentCharacter != null)
             {
                 CameraController.RegisterMoveCallback(SetRingingPos);
+                SetRingingPos();
             }
             _characterRinging.SetActive(true);
 
