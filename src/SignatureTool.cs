@@ -105,6 +105,19 @@ public class SignatureTool : MonoBehaviour , IDragHandler ,IEndDragHandler , IBe
         Graphics.Blit(null, rt, brushMat);	
 	}
 
+    private void OnDestroy()
+    {
+        if (rt != null)
+        {
+            RenderTexture.ReleaseTemporary(rt);
+            rt = null;
+        }
+        if (brushMat != null)
+        {
+            Destroy(brushMat);
+        }
+    }
+
     private void InitBrush()
     {
         brushMat = new Material(brushShader);
@@ -217,7 +230,7 @@ public class SignatureTool : MonoBehaviour , IDragHandler ,IEndDragHandler , IBe
     {
         // Same reset as ClearRT but immediate, without fading; it can also run before Start has
         // built the brush.
-        Destroy(rt);
+        if (rt != null) { RenderTexture.ReleaseTemporary(rt); }
         image.texture = null;
         image.color = Color.white;
         rt = RenderTexture.GetTemporary((int)image.rectTransform.sizeDelta.x, (int)image.rectTransform.sizeDelta.y, 24);
@@ -238,7 +251,7 @@ public class SignatureTool : MonoBehaviour , IDragHandler ,IEndDragHandler , IBe
     {
         image.DOColor(Color.clear, 0.2f);
         yield return new WaitForSeconds(0.2f);
-        Destroy(rt);
+        if (rt != null) { RenderTexture.ReleaseTemporary(rt); rt = null; }
         image.texture = null;
         yield return new WaitForSeconds(0.1f);
         image.color = Color.white;
