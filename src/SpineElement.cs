@@ -24,8 +24,10 @@ public class SpineElement : SpecialElement {
             if (obj != null)
             {
                 element.renderer.enabled = false;
-                // An empty animation name is passed as it stands.
-                obj.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationState.SetAnimation(0, string.Empty, false);
+                // The first animation of the skeleton is played.
+                Spine.Unity.SkeletonAnimation skeletonAnimation = obj.GetComponent<Spine.Unity.SkeletonAnimation>();
+                if (skeletonAnimation.Skeleton.Data.Animations.Count > 0)
+                    skeletonAnimation.AnimationState.SetAnimation(0, skeletonAnimation.Skeleton.Data.Animations.Items[0], false);
             }
         }
     }
