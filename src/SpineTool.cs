@@ -7,9 +7,9 @@ using SelbeRix;
 /// </summary>
 public class SpineTool : MonoBehaviour
 {
-    private string m_pos_x;
-    private string m_pos_y;
-    private string m_pos_z;
+    private string m_pos_x = string.Empty;
+    private string m_pos_y = string.Empty;
+    private string m_pos_z = string.Empty;
 
     private GameInstance _gameInstance;
     private string m_entity_id = "blue";
@@ -32,7 +32,7 @@ public class SpineTool : MonoBehaviour
         GUILayout.BeginHorizontal();
         GUILayout.Label("AnimatorName: ");
         this.m_anima_name = GUILayout.TextField(this.m_anima_name, GUILayout.Width(100), GUILayout.Height(20));
-        if (GUILayout.Button("播动画", GUILayout.Width(100), GUILayout.Height(30)))
+        if (GUILayout.Button("播动画", GUILayout.Width(100), GUILayout.Height(30)) && this._gameInstance != null)
         {
             // Passing true also searches inactive children, so the skeleton is found even while
             // its object is disabled.
@@ -53,10 +53,14 @@ public class SpineTool : MonoBehaviour
         this.m_pos_y = GUILayout.TextField(this.m_pos_y, GUILayout.Width(30), GUILayout.Height(20));
 
         this.m_pos_z = GUILayout.TextField(this.m_pos_z, GUILayout.Width(30), GUILayout.Height(20));
-        if (GUILayout.Button("设置位置", GUILayout.Width(100), GUILayout.Height(30)))
+        if (GUILayout.Button("设置位置", GUILayout.Width(100), GUILayout.Height(30)) && this._gameInstance != null)
         {
-            Vector3 _position = new Vector3(float.Parse(this.m_pos_x), float.Parse(this.m_pos_y), float.Parse(this.m_pos_z));
-            this._gameInstance.SetPostion(_position);
+            float _x, _y, _z;
+            if (float.TryParse(this.m_pos_x, out _x) && float.TryParse(this.m_pos_y, out _y) && float.TryParse(this.m_pos_z, out _z))
+            {
+                Vector3 _position = new Vector3(_x, _y, _z);
+                this._gameInstance.SetPostion(_position);
+            }
         }
         GUILayout.EndHorizontal();
         GUILayout.Space(10);
