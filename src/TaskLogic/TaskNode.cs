@@ -249,7 +249,19 @@ namespace TaskLogic
                     var sub = m_Data.sub_steps[i];
                     if (sub.step_title == from.fieldName)
                     {
-                        // The target must yield a numeric string; int.Parse throws otherwise.
+                        TaskNode subNode = to.node as TaskNode;
+                        BehaviorNode btNode = to.node as BehaviorNode;
+                        if (null != subNode)
+                        {
+                            sub.sub_task_id = subNode.GetTaskId();
+                            continue;
+                        }
+                        if (null != btNode)
+                        {
+                            sub.sub_task_id = btNode.GetTreeId();
+                            continue;
+                        }
+                        // Other targets must yield a numeric string; int.Parse throws otherwise.
                         string subTaskId = to.node.GetValue(to) as string;
                         sub.sub_task_id = int.Parse(subTaskId);
                     }
