@@ -12,12 +12,12 @@ public class Weed : SpecialElement
 
     public override void ChangeTile(Action callback = null)
     {
-        transform.DOScale(0f, 1.2f).SetEase(Ease.InBack).OnComplete(OnChanged);
+        transform.DOScale(0f, 1.2f).SetEase(Ease.InBack).OnComplete(() => { OnChanged(); callback?.Invoke(); });
     }
 
     public override void RevertTile(Action callback = null)
     {
-        transform.DOScale(0f, 1.2f).SetEase(Ease.InBack).OnComplete(OnChanged);
+        transform.DOScale(0f, 1.2f).SetEase(Ease.InBack).OnComplete(() => { OnChanged(); callback?.Invoke(); });
     }
 
     public override void InitTile()
