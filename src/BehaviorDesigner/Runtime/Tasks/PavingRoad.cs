@@ -29,6 +29,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 
         public override void OnStartAction()
         {
+            _end = false;
 			MapManager.instance.StartCoroutine(StartActionAsync());
         }
 
