@@ -130,6 +130,8 @@ namespace Game.Tests
                 Assert.InRange(Frames(bt), 1, 2);
                 Assert.True(actions.HasActionIdData(107));
                 Assert.Equal(new[] { 2 }, Saved(bt).evt_node_state);
+                // A composite child (no step itself) is not started either.
+                Assert.InRange(Frames(Story("{\"type\":\"PersistentPostCondition\",\"preActionId\":[105],\"children\":[{\"type\":\"PersistentSequence\",\"children\":[{\"type\":\"Delay\",\"_time\":0.5}]}]}", 107)), 1, 2);
                 actions.AddActionIdData(105);
                 Assert.InRange(Frames(Story(story, 107)), 15, 17);
             }

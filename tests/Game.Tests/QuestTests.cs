@@ -127,6 +127,10 @@ namespace Game.Tests
             try
             {
                 StartFirstQuest();
+                // Its start again while it runs (the step's E_Task_StartAction once more) starts no second story.
+                SelbeRix.Common.MonoBehaviourSingleton<IxneLix.MetaGame.TaskEventManager>.instance.StartAction(2001, 101);
+                Headless.Step(5);
+                Assert.Single(Object.FindObjectsOfType<BehaviorDesigner.Runtime.BehaviorTree>(), b => b.GetVariable("actionId")?.GetValue() is 101);
                 SelbeRix.ResourcePreloadManager.instance.PreloadOnGameInitialize();
                 Assert.Equal(0, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Task));
                 Assert.Equal(ETaskStepState.Step_WaitSubTask, Record(2001).current_step.step_state);
@@ -200,6 +204,7 @@ namespace Game.Tests
                 TownTests.EnterTown(p => { p.account = saved.account; p.flag = saved.flag; p.task_data = saved.task_data; p.balance = saved.balance; });
                 Assert.True(Host.Program.Run(Host.Scenes.AtTown, 600));
                 Assert.Equal(ETaskStepState.Step_Began, Record(2001).current_step.step_state);
+                Assert.Equal(0, Record(2001).current_step.event_count);
                 Assert.Equal(1, LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Task));
                 OpenTasks();
                 Click(Row + "btn_start");

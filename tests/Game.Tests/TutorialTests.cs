@@ -43,6 +43,34 @@ namespace Game.Tests
             }
         }
 
+        // A tutorial started again in the session (as the town's after level 1's) takes one step per step event (1103), and its
+        // end calls the finish callback.
+        [Fact]
+        public void TutorialStartedAgainTakesOneStepPerEventAndReportsItsEnd()
+        {
+            try
+            {
+                QuestTests.Town(1);
+                var tutorials = MonoBehaviourSingleton<TutorialManager>.instance;
+                var teach = MonoBehaviourSingleton<GameConfigManager>.instance.GetSSheetById<SelbeRix.Config.PBTutorial>("TeachTask");
+                tutorials.StartTutorial(teach);
+                Assert.True(Host.Program.Run(() => QuestTests.Text(Dialog) == "You earned a star! Tap the task book.", 300));
+                bool finished = false;
+                tutorials.StartTutorial(teach, () => finished = true);
+                Assert.True(Host.Program.Run(() => QuestTests.Text(Dialog) == "You earned a star! Tap the task book.", 300));
+                MonoBehaviourSingleton<SelbeRix.Common.ClientEvents.ClientEventManager>.instance.PushEvent(1103);
+                Assert.True(Host.Program.Run(() => QuestTests.Text(Dialog) == "Spend the star to help the mayor.", 300));
+                Assert.False(finished);
+                MonoBehaviourSingleton<SelbeRix.Common.ClientEvents.ClientEventManager>.instance.PushEvent(1103);
+                Assert.True(Host.Program.Run(() => finished, 60));
+                Assert.Null(tutorials.Data);
+            }
+            finally
+            {
+                QuestTests.Leave();
+            }
+        }
+
         // The third quest's story (TaskEvents/103) teaches the park (PrepareTutorial with PBTutorial PublicEdit): the park
         // button, the bench's bubble, a look; the tutorial's end lets the story end (FinishTutorial).
         [Fact]
