@@ -40,6 +40,8 @@ namespace Game.Tests
                 // Won, LevelFinished's exit goes back to the town with the next level on the button.
                 Match3PlayTests.Play(20);
                 Assert.True(Host.Program.Run(() => UIManager.instance.IsShow("LevelFinished") && GameObject.Find("Canvas/Canvas2/LevelFinished/exit_btn") != null, 3000));
+                // Its award shows the one badge the win adds.
+                Assert.Equal("1", QuestTests.Text("Canvas/Canvas2/LevelFinished/badge_num"));
                 Btn("Canvas/Canvas2/LevelFinished/exit_btn").onClick.Invoke();
                 Vector2? staged = null;
                 Assert.True(Host.Program.Run(() =>
@@ -51,6 +53,10 @@ namespace Game.Tests
                 Assert.Equal("2", GameObject.Find("Canvas/Canvas0/GameView/Anchor_BottomRight/btn_match3/Level").GetComponent<Text>().text);
                 // Back from a level, the town stages its characters by PBInitCharacterConfig's back config: 101 at nav point 2.
                 Assert.Equal((Vector2)NavigationPointManager.GetInstance().GetNavPoint(2).position, staged);
+                // The level button then first shows the booster the win unlocked, with its count.
+                Btn("Canvas/Canvas0/GameView/Anchor_BottomRight/btn_match3").onClick.Invoke();
+                Assert.True(Host.Program.Run(() => QuestTests.Shown("Canvas/Canvas2/AwardBoosters/bg/icon"), 300));
+                Assert.Equal("1", QuestTests.Text("Canvas/Canvas2/AwardBoosters/bg/num_bg/count"));
             }
             finally
             {
