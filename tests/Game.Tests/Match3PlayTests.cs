@@ -152,6 +152,24 @@ namespace Game.Tests
             });
         }
 
+        [Fact]
+        public void AChipsDisplayRunsItsActionsInTheOrderPushed()
+        {
+            Run(1, () =>
+            {
+                Settle();
+                var chip = DisplayContent.Inst.GetChipObj(LevelController.Inst.Level.ChessBoard.GetCell(0, 0).FirstMatchChipNode.Value);
+                var order = new System.Collections.Generic.List<int>();
+                var queue = chip.AccquireActionQueue(false, false);
+                queue.PushEmpty(1);
+                queue.PushAction(() => order.Add(1));
+                // Another queue, ticking after it, pushes the next action in the frame its wait ends.
+                chip.AccquireActionQueue(false, false).PushAction(1, (past, due) => queue.PushAction(() => order.Add(2)));
+                Headless.Step(10);
+                Assert.Equal(new[] { 1, 2 }, order);
+            });
+        }
+
         internal static uint Chip(ChessBoard board, int x, int y)
         {
             var c = board.GetCell(x, y);
