@@ -191,24 +191,27 @@ namespace Game.Tests
             });
         }
 
-        [Fact]
-        public void AVineBrokenByTheHammerWatersItsSoil()
+        [Theory]
+        // Soil facing right at (3, 3); a vine of grade 1 on the top of (4, 3), on from the soil's corner.
+        [InlineData(4, 3, 0, 4, 4)]
+        // The same soil; a single vine up the left of (4, 4), across the soil's direction.
+        [InlineData(4, 4, 3, 3, 4)]
+        public void AVineBrokenByTheHammerWatersItsSoil(int x, int y, int side, int besideX, int besideY)
         {
-            // Soil facing right at (3, 3); a vine of grade 1 on the top of (4, 3), on from the soil's corner.
             var level = Put(Board(), 34, 1, false, (3, 3));
             var vine = new PBCellLayer { chip_id = 65 };
-            foreach (var g in new[] { 1, -1, -1, -1 }) vine.sides.Add(new PBLayerSide { grade = g });
-            level.chess_board.cells.First(c => c.pos.x == 4 && c.pos.y == 3).cell_layer.Add(vine);
+            for (int i = 0; i < 4; i++) vine.sides.Add(new PBLayerSide { grade = i == side ? 1 : -1 });
+            level.chess_board.cells.First(c => c.pos.x == x && c.pos.y == y).cell_layer.Add(vine);
             Match3PlayTests.Run(() => level, () =>
             {
                 LogicSingleton<PlayerLogic>.GetInstance().ItemLogic.AddBooster((uint)eBoosterType.Hammer, 1);
                 Match3PlayTests.Settle();
                 Object.FindObjectOfType<SelbeRix.Match3.UI.GamePanel>().btnLightHammer.onClick.Invoke();
                 Headless.Step(30);
-                Match3PlayTests.Drag(new Position(4, 3), new Position(4, 3));
+                Match3PlayTests.Drag(new Position(x, y), new Position(x, y));
                 var board = LevelController.Inst.Level.ChessBoard;
                 Assert.True(Headless.RunUntil(() => board.GetChipCount(EChipType.CT_Soil) == 0, 600));
-                Assert.False(board.IsThereWallBetween(new Position(4, 3), new Position(4, 4)));
+                Assert.False(board.IsThereWallBetween(new Position(x, y), new Position(besideX, besideY)));
             });
         }
 
