@@ -173,7 +173,7 @@ namespace SelbeRix.Match3
             List<JointData> corner, List<JointData> joint, List<JointData> waterSource)
         {
             //空判断
-            if (curPipes == null)
+            if (curPipes == null || curPipes.IsInitialized)
                 return;
 
             //获得下一个横竖交叉水管
