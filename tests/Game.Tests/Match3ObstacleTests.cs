@@ -191,6 +191,21 @@ namespace Game.Tests
             });
         }
 
+        [Fact]
+        public void AClosedLoopOfPipesBesideAFlowerbedLoadsAndPlays()
+        {
+            // The 1x2 flowerbed on (1, 1) and (1, 2); pipes on the top of (0, 1) and the top, right and left of (0, 2): a loop with no source.
+            var level = Put(Board(), 50, 0, false, (1, 1));
+            level.chess_board.cells.First(c => c.pos.x == 1 && c.pos.y == 2).cell_layer.Clear();
+            foreach (var (y, sides) in new[] { (1, new[] { 1, -1, -1, -1 }), (2, new[] { 1, 1, -1, 1 }) })
+            {
+                var pipe = new PBCellLayer { chip_id = 28 };
+                foreach (var g in sides) pipe.sides.Add(new PBLayerSide { grade = g });
+                level.chess_board.cells.First(c => c.pos.x == 0 && c.pos.y == y).cell_layer.Add(pipe);
+            }
+            Swap(level, board => Assert.Equal(2u, board.GetChipCount(EChipType.CT_Case1x2)));
+        }
+
         [Theory]
         // Soil facing right at (3, 3); a vine of grade 1 on the top of (4, 3), on from the soil's corner.
         [InlineData(4, 3, 0, 4, 4)]
