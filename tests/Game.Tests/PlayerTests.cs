@@ -315,6 +315,7 @@ namespace Game.Tests
         [Theory]
         [InlineData("1.0.1.00000004", 500)]
         [InlineData("1.0.1.00000005", 777)]
+        [InlineData("1.0.1.4", 500)]
         public void LoginTakesTheServersCopyOnlyWhenItIsNewer(string localVersion, int coins)
         {
             Servers.GameServers server = null;
