@@ -179,8 +179,16 @@ namespace SelbeRix.Network
 		/// <returns>返回对应的结构</returns>
 		public static object Bytes2Object(byte[] buff, Type typ)
         {
-            IntPtr bufferIntPtr = Marshal.UnsafeAddrOfPinnedArrayElement(buff, 0);
-            return Marshal.PtrToStructure(bufferIntPtr, typ);
+            GCHandle handle = GCHandle.Alloc(buff, GCHandleType.Pinned);
+            try
+            {
+                IntPtr bufferIntPtr = Marshal.UnsafeAddrOfPinnedArrayElement(buff, 0);
+                return Marshal.PtrToStructure(bufferIntPtr, typ);
+            }
+            finally
+            {
+                handle.Free();
+            }
         }
 
 		private byte[] FileContent(string filePath)
