@@ -13,6 +13,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         private bool end;
         public override void OnStartAction()
         {
+            end = false;
             // Registering before opening the panel means a finish event raised while the panel
             // opens is not missed.
             ClientEventManager.GetInstance().RegisterEvent((ushort)SelbeRix.EClientEventID.FinishPermit, FinishSign);

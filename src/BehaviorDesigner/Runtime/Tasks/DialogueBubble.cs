@@ -33,6 +33,9 @@ namespace BehaviorDesigner.Runtime.Tasks
 
         public override void OnStartAction()
         {
+            end = false;
+            closed = false;
+            time = 0;
             // Without words the node succeeds on the next update, and no events are registered.
             if (m_Words == null)
             {

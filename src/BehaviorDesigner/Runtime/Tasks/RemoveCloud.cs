@@ -19,6 +19,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 
 		public override void OnStartAction()
 		{
+			this._end = false;
 			base.StartCoroutine(this.PlayRemoveCloud());
 		}
 

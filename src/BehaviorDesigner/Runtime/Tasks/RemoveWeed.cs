@@ -37,6 +37,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 		/// </summary>
 		public override void OnStartAction()
 		{
+			this.end = false;
 			switch (this.type)
 			{
 			// Mix plays the weed removal and then the trim; the trim sets the map step and end.
