@@ -147,6 +147,26 @@ namespace Game.Tests
             });
         }
 
+        // The bench and at once the fountain it unlocks, each put in while the progress before it still counts up: the park reaches 100%.
+        [Fact]
+        public void ParkBenchThenFountainInQuickSuccessionFinishThePark()
+        {
+            Town(() =>
+            {
+                var edit = TapParkBubble(2001, 1002);
+                PointerInput.Click(edit.items[0].gameObject);
+                PointerInput.Click(edit.btn_Confirm.gameObject);
+                var bubble = BuildingManager.instance.GetPublicTrigger(2002);
+                Assert.True(Host.Program.Run(() => bubble.gameObject.activeInHierarchy && bubble.transform.localScale == Vector3.one, 300));
+                Headless.Step(60);
+                Finger(OnScreen(bubble.element.gameObject), OnScreen(bubble.element.gameObject), 1, bubble.element.gameObject);
+                Assert.True(Host.Program.Run(() => BuildingManager.instance.GetNormalBuilding(1006).Count == 1 && BuildingManager.instance.GetNormalBuilding(1006)[0].enterEdit && edit.btn_Confirm.interactable, 120));
+                PointerInput.Click(edit.btn_Confirm.gameObject);
+                Assert.True(Host.Program.Run(() => QuestTests.Text("Canvas/Canvas3/UIMilestoneComplete/reward/count") == "100", 300));
+                Assert.True(Host.Program.Run(() => !MapManager.InPublicEdit, 120));
+            }, p => p.balance.dye = 30);
+        }
+
         // The bench 1002 once in the park: a tap sends 101 to nav point 3 speaking (NavNDialogue), where it turns and waves.
         [Fact]
         public void TappingTheBenchSendsTheCharacterOverSpeaking()

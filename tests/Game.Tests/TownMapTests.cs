@@ -47,7 +47,7 @@ namespace Game.Tests
         internal static Vector2 OnScreen(GameObject go) => Camera.main.WorldToScreenPoint(go.transform.position);
 
         // A finger pressed at screen point a, moved to b over some frames and lifted, as the host's drag gives it.
-        internal static void Finger(Vector2 a, Vector2 b, int frames = 5, GameObject on = null)
+        internal static void Finger(Vector2 a, Vector2 b, int frames = 5, GameObject on = null, int hold = 0)
         {
             Input.mousePosition = a;
             Input.Press(KeyCode.Mouse0);
@@ -59,6 +59,7 @@ namespace Game.Tests
                 if (on != null) UnityEngine.EventSystems.PointerInput.Drag(Input.mousePosition);
                 Headless.Step();
             }
+            Headless.Step(hold);
             if (on != null) UnityEngine.EventSystems.PointerInput.Up();
             Input.Release(KeyCode.Mouse0);
             Headless.Step();
@@ -111,6 +112,19 @@ namespace Game.Tests
                 Assert.InRange(OnGrid.y, 2 - 0.01f, 2 + 0.5f);
                 Headless.Step(120);
                 Assert.InRange(OnGrid.y, 2 + Cam.springRange - 0.2f, 2 + Cam.springRange + 0.2f);
+            });
+        }
+
+        [Fact]
+        public void CameraStaysWhereAFingerHeldStillIsLifted()
+        {
+            Town(() =>
+            {
+                Vector2 mid = new Vector2(Screen.width / 2, Screen.height / 2);
+                Finger(mid, mid - new Vector2(300, 0), 5, null, 20);
+                var lifted = Cam.transform.position;
+                Headless.Step(30);
+                Assert.Equal(lifted, Cam.transform.position);
             });
         }
 

@@ -29,6 +29,16 @@ namespace Game.Tests
                 Assert.Contains(path[i], grid.GetSurroundingDatas(path[i - 1]));
         }
 
+        // On an open grid a walk takes the straight diagonal, also from or to the last column.
+        [Fact]
+        public void PathCrossesAnOpenGridByTheShortestWay()
+        {
+            var grid = new GridContainer(null, 5, 5, 1f / Mathf.Cos(MapEditor.tileRad), 1f, 0);
+            grid.CreateGrid();
+            Assert.Equal(5, new PathFindingTool(grid[4].pivot, grid[20].pivot, grid).GetPath().Count);
+            Assert.Equal(5, new PathFindingTool(grid[3].pivot, grid[20].pivot, grid).GetPath().Count);
+        }
+
         // From what LaunchGame leaves (bundles installed, manifest, UI canvases, a saved profile) into the town.
         internal static void EnterTown(Action<SelbeRix.Config.PBPlayerProfile> player)
         {
