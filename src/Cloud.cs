@@ -10,13 +10,14 @@ public class Cloud : SpecialElement
 {
     public override void ChangeTile(Action callback = null)
     {
-
+        if (callback != null) callback();
     }
 
     public override void RevertTile(Action callback = null)
     {
         transform.DOScale(0f, 1f).SetEase(Ease.InBack);
         element.renderer.DOFade(0f, 1f);
+        if (callback != null) callback();
     }
 
     protected override IEnumerator OnRevert()

@@ -11,6 +11,7 @@ public class Preview : SpecialElement
     public override void ChangeTile(Action callback = null)
     {
         GetComponent<SpriteRenderer>().DOColor(Color.white, 0.5f);
+        if (callback != null) callback();
     }
 
     public override void InitTile()
@@ -21,6 +22,7 @@ public class Preview : SpecialElement
     public override void RevertTile(Action callback = null)
     {
         GetComponent<SpriteRenderer>().DOFade(0f, 1f);
+        if (callback != null) callback();
     }
 
     protected override IEnumerator OnRevert()

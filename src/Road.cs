@@ -31,7 +31,7 @@ public class Road : SpecialElement
 
     public override void RevertTile(Action callback = null)
     {
-
+        if (callback != null) callback();
     }
 
     public override void OnLoad()
@@ -47,6 +47,7 @@ public class Road : SpecialElement
     public override void ChangeTile(Action callback = null)
     {
         transform.GetComponent<SpriteRenderer>().DOColor(Color.white, 1.2f);
+        if (callback != null) callback();
     }
 
     public override void OnChanged()

@@ -9,6 +9,7 @@ public class Ruin : SpecialElement
 {
     public override void ChangeTile(Action callback = null)
     {
+        if (callback != null) callback();
     }
 
     public override void InitTile()
@@ -29,5 +30,6 @@ public class Ruin : SpecialElement
 
     public override void RevertTile(Action callback = null)
     {
+        if (callback != null) callback();
     }
 }

@@ -10,6 +10,7 @@ public class SpineElement : SpecialElement {
 
 	public override void ChangeTile(Action callback = null)
 	{
+        if (callback != null) callback();
     }
 
     public override void RevertTile(Action callback = null)
@@ -30,6 +31,7 @@ public class SpineElement : SpecialElement {
                     skeletonAnimation.AnimationState.SetAnimation(0, skeletonAnimation.Skeleton.Data.Animations.Items[0], false);
             }
         }
+        if (callback != null) callback();
     }
 
 	public override void InitTile()
