@@ -406,6 +406,52 @@ namespace Game.Tests
             }
         }
 
+        // Obstacles edited on the board keep their goals and footprints: a soil's goal can't be typed below the soils
+        // placed, a stove's cell cleared takes the whole stove, a belt dragged to a diagonal cell is not laid.
+        [Fact]
+        public void ObstacleGoalsTypedCellsClearedAndDiagonalDragsKeepTheBoardRight()
+        {
+            var data = Enter(out var state);
+            try
+            {
+                var mgr = EditorLevelDataMgr.GetInstance();
+                var grid = Board(4);
+                Brush("Soil");
+                Paint(grid, (3, -4));
+                Headless.Step(30);
+                Assert.Equal(1u, mgr.ListCollections.Single(c => c.chip_id == 34).number);
+                PointerInput.Click(GameObject.Find("Canvas_Editor/TargetSetPanel/Scroll_View/Viewport/root").transform.Cast<Transform>().Single(t => t.name.StartsWith("soil")).gameObject);
+                Headless.Step();
+                Type(GameObject.Find("Canvas_Editor/CollectionSettingPanel/bg/InputField").GetComponent<UnityEngine.UI.InputField>(), "0");
+                PointerInput.Click(GameObject.Find("Canvas_Editor/CollectionSettingPanel/bg/enter_btn"));
+                PointerInput.Click(GameObject.Find("Canvas_Editor/CollectionSettingPanel/bg/cancel_btn"));
+                Assert.Equal(1u, mgr.ListCollections.Single(c => c.chip_id == 34).number);
+
+                // The stove covers (1,-4) to (2,-3); its first cell removed by a right click, the others take a box.
+                Brush("Stove");
+                Paint(grid, (1, -4));
+                Brush("Cell");
+                Input.Press(KeyCode.Mouse1);
+                Headless.Step();
+                Paint(grid, (1, -4));
+                Input.Release(KeyCode.Mouse1);
+                Headless.Step(30);
+                Assert.DoesNotContain(mgr.ListCollections, c => c.chip_id == 44 && c.number > 0);
+                Brush("Box");
+                Paint(grid, (2, -3));
+                Assert.Contains(mgr.GetBoardCell(2, -3).cell_layers, l => l.chip_id == 20);
+
+                Brush("Belt");
+                Paint(grid, (0, -3), (1, -2));
+                Headless.Step(30);
+                Assert.DoesNotContain(mgr.GetBoardCell(1, -2).cell_layers, l => l.chip_id == 40);
+            }
+            finally
+            {
+                Leave(data, state);
+            }
+        }
+
         // The check before save and test-play, rule by rule: errors, warnings (runable false) and a pass with a note.
         [Fact]
         public void CheckRulesOfALevel()
