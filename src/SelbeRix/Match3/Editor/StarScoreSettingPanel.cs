@@ -48,9 +48,8 @@ namespace SelbeRix.Match3.Editor
             {
                 temp = 2;
             }
-            // Convert.ToInt32 throws on text that isn't a number, and an empty string is not
-            // treated as zero.
-            score = Convert.ToInt32(input.text);
+            // Text that is not a number, including an empty field, is saved as 0.
+            int.TryParse(input.text, out score);
 
             SetScoreData(temp, score);
         }
