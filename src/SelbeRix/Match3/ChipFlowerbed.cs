@@ -102,7 +102,7 @@ namespace SelbeRix.Match3
             // Pipes are unlinked from this bed before the bed itself is destroyed, because the
             // walk reads this bed's Cell position.
             foreach (ChipPipes pipes in pipesList)
-                RecusiveDestroyPipes(pipes, null);
+                RecusiveDestroyPipes(pipes, null, new HashSet<ChipPipes>());
 
             //销毁自己
             Destroy(new CellDestroyParam(eCellDestroyType.Collect, Match3Config.FlowerbedLockFrame));
@@ -263,7 +263,8 @@ namespace SelbeRix.Match3
         private void RecursiveFillPipes(ChipPipes curPipes, ChipPipes prePipes, List<ChipPipes> prePipesList)
         {
             //空判断
-            if (curPipes == null)
+            // A pipe already filled is not walked again, so a closed loop of pipes ends.
+            if (curPipes == null || curPipes.Filled)
                 return;
 
             //如果正在加载数字则不往下执行了
@@ -291,9 +292,8 @@ namespace SelbeRix.Match3
             if (curPipes == null)
                 return;
 
-            // Only stops a pipe from calling itself; loops longer than two pipes are not cut off
-            // here.
-            if (curPipes == prePipes)
+            // Stops at a pipe already in the list, so a closed loop ends here.
+            if (curPipes == prePipes || list.Contains(curPipes))
                 return;
             list.Add(curPipes);
             foreach (ChipPipes next in curPipes.prePipes)
@@ -306,9 +306,9 @@ namespace SelbeRix.Match3
         /// <summary>
         /// 递归连续销毁水管
         /// </summary>
-        private void RecusiveDestroyPipes(ChipPipes curPipes, ChipPipes prePipes)
+        private void RecusiveDestroyPipes(ChipPipes curPipes, ChipPipes prePipes, HashSet<ChipPipes> walked)
         {
-            if (curPipes == null)
+            if (curPipes == null || !walked.Add(curPipes))
                 return;
 
             //先销毁自己
@@ -322,7 +322,7 @@ namespace SelbeRix.Match3
             {
                 if (next == curPipes || next == prePipes)
                     continue;
-                RecusiveDestroyPipes(next, curPipes);
+                RecusiveDestroyPipes(next, curPipes, walked);
             }
         }
 

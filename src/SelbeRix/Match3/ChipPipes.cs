@@ -400,7 +400,7 @@ namespace SelbeRix.Match3
                             Flow();
                         // A filled neighbour means water reaches this pipe, so the filled chain
                         // behind it is marked as flowing again.
-                        RecusivePrePipes(item, pipes, null);
+                        RecusivePrePipes(item, pipes, null, new HashSet<ChipPipes>());
                         if (Filled)
                         {
                             if (endFlowerBed != null)
@@ -427,7 +427,7 @@ namespace SelbeRix.Match3
                     {
                         // Each step of the forward walk is delayed by PipesWaterFlowFrame, so
                         // water moves one pipe per delay.
-                        RecusiveNextPipes(item, pipes, linkedPipes, 1);
+                        RecusiveNextPipes(item, pipes, linkedPipes, 1, new HashSet<ChipPipes>());
                     }, Match3Config.PipesWaterFlowFrame);
 
                 }
@@ -436,11 +436,11 @@ namespace SelbeRix.Match3
 
         /// <summary>
         /// Walks back through filled pipes only, skipping the pipe it came from and the caller's
-        /// neighbours, which prevents bouncing between two pipes.
+        /// neighbours, which prevents bouncing between two pipes; it stops at a pipe already walked.
         /// </summary>
-        private void RecusivePrePipes(ChipPipes curPipes, ChipPipes prePipes, List<ChipPipes> prePipesList)
+        private void RecusivePrePipes(ChipPipes curPipes, ChipPipes prePipes, List<ChipPipes> prePipesList, HashSet<ChipPipes> walked)
         {
-            if (curPipes == null)
+            if (curPipes == null || !walked.Add(curPipes))
             {
                 return;
             }
@@ -464,13 +464,13 @@ namespace SelbeRix.Match3
                     continue;
                 }
 
-                RecusivePrePipes(item, curPipes, linkedPipes);
+                RecusivePrePipes(item, curPipes, linkedPipes, walked);
             }
         }
 
-        private void RecusiveNextPipes(ChipPipes curPipes, ChipPipes prePipes, List<ChipPipes> prePipesList, int distance)
+        private void RecusiveNextPipes(ChipPipes curPipes, ChipPipes prePipes, List<ChipPipes> prePipesList, int distance, HashSet<ChipPipes> walked)
         {
-            if (curPipes == null)
+            if (curPipes == null || !walked.Add(curPipes))
             {
                 return;
             }
@@ -507,7 +507,7 @@ namespace SelbeRix.Match3
                  {
                      // distance is captured and increased by each scheduled call, so later
                      // branches see the higher value.
-                     RecusiveNextPipes(item, curPipes, pipesLink, ++distance);
+                     RecusiveNextPipes(item, curPipes, pipesLink, ++distance, walked);
                  }, Match3Config.PipesWaterFlowFrame);
             }
         }
@@ -518,14 +518,19 @@ namespace SelbeRix.Match3
         /// </summary>
         public void FindAllPre(Func<ChipPipes, ChipPipes, bool> onResult)//<current,result of pre last>
         {
-            RecusivePrePipes(this, onResult);
+            RecusivePrePipes(this, onResult, new HashSet<ChipPipes>());
         }
 
         /// <summary>
-        /// Has no visited set, so a cycle in prePipes would recurse without end.
+        /// Stops at a pipe already walked, so a cycle in prePipes ends.
         /// </summary>
-        private void RecusivePrePipes(ChipPipes curPipes, Func<ChipPipes, ChipPipes, bool> onResult)
+        private void RecusivePrePipes(ChipPipes curPipes, Func<ChipPipes, ChipPipes, bool> onResult, HashSet<ChipPipes> walked)
         {
+            if (!walked.Add(curPipes))
+            {
+                return;
+            }
+
             foreach (var item in curPipes.prePipes)
             {
                 if (!onResult(item, curPipes))
@@ -533,7 +538,7 @@ namespace SelbeRix.Match3
                     return;
                 }
 
-                RecusivePrePipes(item, onResult);
+                RecusivePrePipes(item, onResult, walked);
             }
         }
 
@@ -541,9 +546,9 @@ namespace SelbeRix.Match3
         /// Follows only links where the neighbour lists the current pipe in its prePipes; the
         /// callback returning false prunes that branch.
         /// </summary>
-        private void RecusiveNextPipes(ChipPipes curPipes, Func<ChipPipes, ChipPipes, bool> onResult)
+        private void RecusiveNextPipes(ChipPipes curPipes, Func<ChipPipes, ChipPipes, bool> onResult, HashSet<ChipPipes> walked)
         {
-            if (curPipes == null)
+            if (curPipes == null || !walked.Add(curPipes))
             {
                 return;
             }
@@ -558,7 +563,7 @@ namespace SelbeRix.Match3
 
                 if (onResult(item, curPipes))
                 {
-                    RecusiveNextPipes(item, onResult);
+                    RecusiveNextPipes(item, onResult, walked);
                 }
             }
         }
