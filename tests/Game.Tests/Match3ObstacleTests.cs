@@ -191,19 +191,26 @@ namespace Game.Tests
             });
         }
 
-        [Fact]
-        public void AClosedLoopOfPipesBesideAFlowerbedLoadsAndPlays()
+        [Theory]
+        // The 1x2 flowerbed on (1, 1) and (1, 2); pipes (by cell: x, y, then the grades of its top, right, bottom and left) on the top of (0, 1)
+        // and the top, right and left of (0, 2): a loop with no source.
+        [InlineData(2u, 0, 1, 1, -1, -1, -1, 0, 2, 1, 1, -1, 1)]
+        // The same loop broken (grade 0), and broken pipes on the left of (0, 3) and (0, 4) up from its corner: a source, whose water fills the loop.
+        [InlineData(2u, 0, 1, 0, -1, -1, -1, 0, 2, 0, 0, -1, 0, 0, 3, -1, -1, -1, 0, 0, 4, -1, -1, -1, 0)]
+        // The loop, and broken pipes on the top and right of (2, 1) down to a source on the right of (2, 0): the match breaks the source, and
+        // its water waters the bed beside the loop.
+        [InlineData(0u, 0, 1, 1, -1, -1, -1, 0, 2, 1, 1, -1, 1, 2, 1, 0, 0, -1, -1, 2, 0, -1, 1, -1, -1)]
+        public void AClosedLoopOfPipesBesideAFlowerbedLoadsAndPlays(uint beds, params int[] pipes)
         {
-            // The 1x2 flowerbed on (1, 1) and (1, 2); pipes on the top of (0, 1) and the top, right and left of (0, 2): a loop with no source.
             var level = Put(Board(), 50, 0, false, (1, 1));
             level.chess_board.cells.First(c => c.pos.x == 1 && c.pos.y == 2).cell_layer.Clear();
-            foreach (var (y, sides) in new[] { (1, new[] { 1, -1, -1, -1 }), (2, new[] { 1, 1, -1, 1 }) })
+            for (int i = 0; i < pipes.Length; i += 6)
             {
                 var pipe = new PBCellLayer { chip_id = 28 };
-                foreach (var g in sides) pipe.sides.Add(new PBLayerSide { grade = g });
-                level.chess_board.cells.First(c => c.pos.x == 0 && c.pos.y == y).cell_layer.Add(pipe);
+                foreach (var g in pipes.Skip(i + 2).Take(4)) pipe.sides.Add(new PBLayerSide { grade = g });
+                level.chess_board.cells.First(c => c.pos.x == pipes[i] && c.pos.y == pipes[i + 1]).cell_layer.Add(pipe);
             }
-            Swap(level, board => Assert.Equal(2u, board.GetChipCount(EChipType.CT_Case1x2)));
+            Swap(level, board => Assert.Equal(beds, board.GetChipCount(EChipType.CT_Case1x2)));
         }
 
         [Theory]
