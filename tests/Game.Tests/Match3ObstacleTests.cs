@@ -191,24 +191,49 @@ namespace Game.Tests
             });
         }
 
-        [Fact]
-        public void AVineBrokenByTheHammerWatersItsSoil()
+        [Theory]
+        // The 1x2 flowerbed on (1, 1) and (1, 2); pipes (by cell: x, y, then the grades of its top, right, bottom and left) on the top of (0, 1)
+        // and the top, right and left of (0, 2): a loop with no source.
+        [InlineData(2u, 0, 1, 1, -1, -1, -1, 0, 2, 1, 1, -1, 1)]
+        // The same loop broken (grade 0), and broken pipes on the left of (0, 3) and (0, 4) up from its corner: a source, whose water fills the loop.
+        [InlineData(2u, 0, 1, 0, -1, -1, -1, 0, 2, 0, 0, -1, 0, 0, 3, -1, -1, -1, 0, 0, 4, -1, -1, -1, 0)]
+        // The loop, and broken pipes on the top and right of (2, 1) down to a source on the right of (2, 0): the match breaks the source, and
+        // its water waters the bed beside the loop.
+        [InlineData(0u, 0, 1, 1, -1, -1, -1, 0, 2, 1, 1, -1, 1, 2, 1, 0, 0, -1, -1, 2, 0, -1, 1, -1, -1)]
+        public void AClosedLoopOfPipesBesideAFlowerbedLoadsAndPlays(uint beds, params int[] pipes)
         {
-            // Soil facing right at (3, 3); a vine of grade 1 on the top of (4, 3), on from the soil's corner.
+            var level = Put(Board(), 50, 0, false, (1, 1));
+            level.chess_board.cells.First(c => c.pos.x == 1 && c.pos.y == 2).cell_layer.Clear();
+            for (int i = 0; i < pipes.Length; i += 6)
+            {
+                var pipe = new PBCellLayer { chip_id = 28 };
+                foreach (var g in pipes.Skip(i + 2).Take(4)) pipe.sides.Add(new PBLayerSide { grade = g });
+                level.chess_board.cells.First(c => c.pos.x == pipes[i] && c.pos.y == pipes[i + 1]).cell_layer.Add(pipe);
+            }
+            Swap(level, board => Assert.Equal(beds, board.GetChipCount(EChipType.CT_Case1x2)));
+        }
+
+        [Theory]
+        // Soil facing right at (3, 3); a vine of grade 1 on the top of (4, 3), on from the soil's corner.
+        [InlineData(4, 3, 0, 4, 4)]
+        // The same soil; a single vine up the left of (4, 4), across the soil's direction.
+        [InlineData(4, 4, 3, 3, 4)]
+        public void AVineBrokenByTheHammerWatersItsSoil(int x, int y, int side, int besideX, int besideY)
+        {
             var level = Put(Board(), 34, 1, false, (3, 3));
             var vine = new PBCellLayer { chip_id = 65 };
-            foreach (var g in new[] { 1, -1, -1, -1 }) vine.sides.Add(new PBLayerSide { grade = g });
-            level.chess_board.cells.First(c => c.pos.x == 4 && c.pos.y == 3).cell_layer.Add(vine);
+            for (int i = 0; i < 4; i++) vine.sides.Add(new PBLayerSide { grade = i == side ? 1 : -1 });
+            level.chess_board.cells.First(c => c.pos.x == x && c.pos.y == y).cell_layer.Add(vine);
             Match3PlayTests.Run(() => level, () =>
             {
                 LogicSingleton<PlayerLogic>.GetInstance().ItemLogic.AddBooster((uint)eBoosterType.Hammer, 1);
                 Match3PlayTests.Settle();
                 Object.FindObjectOfType<SelbeRix.Match3.UI.GamePanel>().btnLightHammer.onClick.Invoke();
                 Headless.Step(30);
-                Match3PlayTests.Drag(new Position(4, 3), new Position(4, 3));
+                Match3PlayTests.Drag(new Position(x, y), new Position(x, y));
                 var board = LevelController.Inst.Level.ChessBoard;
                 Assert.True(Headless.RunUntil(() => board.GetChipCount(EChipType.CT_Soil) == 0, 600));
-                Assert.False(board.IsThereWallBetween(new Position(4, 3), new Position(4, 4)));
+                Assert.False(board.IsThereWallBetween(new Position(x, y), new Position(besideX, besideY)));
             });
         }
 

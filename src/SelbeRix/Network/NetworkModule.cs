@@ -158,8 +158,16 @@ namespace SelbeRix.Network
 		public static byte[] Object2Bytes(object obj)
         {
             byte[] buff = new byte[Marshal.SizeOf(obj)];
-            IntPtr bufferIntPtr = Marshal.UnsafeAddrOfPinnedArrayElement(buff, 0);
-            Marshal.StructureToPtr(obj, bufferIntPtr, true);
+            GCHandle handle = GCHandle.Alloc(buff, GCHandleType.Pinned);
+            try
+            {
+                IntPtr bufferIntPtr = Marshal.UnsafeAddrOfPinnedArrayElement(buff, 0);
+                Marshal.StructureToPtr(obj, bufferIntPtr, true);
+            }
+            finally
+            {
+                handle.Free();
+            }
             return buff;
         }
 
@@ -171,8 +179,16 @@ namespace SelbeRix.Network
 		/// <returns>返回对应的结构</returns>
 		public static object Bytes2Object(byte[] buff, Type typ)
         {
-            IntPtr bufferIntPtr = Marshal.UnsafeAddrOfPinnedArrayElement(buff, 0);
-            return Marshal.PtrToStructure(bufferIntPtr, typ);
+            GCHandle handle = GCHandle.Alloc(buff, GCHandleType.Pinned);
+            try
+            {
+                IntPtr bufferIntPtr = Marshal.UnsafeAddrOfPinnedArrayElement(buff, 0);
+                return Marshal.PtrToStructure(bufferIntPtr, typ);
+            }
+            finally
+            {
+                handle.Free();
+            }
         }
 
 		private byte[] FileContent(string filePath)

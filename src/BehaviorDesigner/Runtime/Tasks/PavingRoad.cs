@@ -29,6 +29,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 
         public override void OnStartAction()
         {
+            _end = false;
 			MapManager.instance.StartCoroutine(StartActionAsync());
         }
 
@@ -151,6 +152,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			}
             if (roads.Count == 0)
             {
+                _end = true;
                 yield break;
             }
             roads.Sort((Road a, Road b) =>

@@ -48,9 +48,8 @@ namespace SelbeRix.Match3.Editor
             {
                 temp = 2;
             }
-            // Convert.ToInt32 throws on text that isn't a number, and an empty string is not
-            // treated as zero.
-            score = Convert.ToInt32(input.text);
+            // Text that is not a number, including an empty field, is saved as 0.
+            int.TryParse(input.text, out score);
 
             SetScoreData(temp, score);
         }
@@ -75,10 +74,11 @@ namespace SelbeRix.Match3.Editor
         }
         private void SetDisplayData()
         {
-            // This expects at least three star scores, otherwise the indexer throws.
-            m_input_1.text = EditorLevelDataMgr.GetInstance().CurrentLevel.level_goal.star_scores[0].ToString();
-            m_input_2.text = EditorLevelDataMgr.GetInstance().CurrentLevel.level_goal.star_scores[1].ToString();
-            m_input_3.text = EditorLevelDataMgr.GetInstance().CurrentLevel.level_goal.star_scores[2].ToString();
+            // Missing star scores are shown as zero.
+            var star_scores = EditorLevelDataMgr.GetInstance().CurrentLevel.level_goal.star_scores;
+            m_input_1.text = star_scores.Count > 0 ? star_scores[0].ToString() : "0";
+            m_input_2.text = star_scores.Count > 1 ? star_scores[1].ToString() : "0";
+            m_input_3.text = star_scores.Count > 2 ? star_scores[2].ToString() : "0";
         }
 
         private void OnClose()
