@@ -160,8 +160,7 @@ namespace LuaFramework
 
 		public static bool HasNewCharacter()
 		{
-			bool result = LogicSingleton<PlayerLogic>.GetInstance().EventLogic.HasPlayerEventType(EPlayerEventType.PE_NewCharacter);
-			if (result)
+			if (LogicSingleton<PlayerLogic>.GetInstance().EventLogic.HasPlayerEventType(EPlayerEventType.PE_NewCharacter))
 			{
 				return true;
 			}

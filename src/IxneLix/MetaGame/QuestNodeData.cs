@@ -17,8 +17,7 @@ namespace IxneLix.MetaGame
 		{
 			PBTaskEventRecord pBTaskEventRecord = new PBTaskEventRecord();
 			node.Serialize(pBTaskEventRecord);
-			bool flag = !Directory.Exists(AssetPathDefine.ArchivesPath + "/task");
-			if (flag)
+			if (!Directory.Exists(AssetPathDefine.ArchivesPath + "/task"))
 			{
 				Directory.CreateDirectory(AssetPathDefine.ArchivesPath + "/task");
 			}
@@ -35,14 +34,12 @@ namespace IxneLix.MetaGame
 		public static IEnumerator Load(int actionId, IPersistentNode node)
 		{
 			string path = string.Format("{0}/task/{1}", AssetPathDefine.ArchivesPath, actionId);
-			bool flag = File.Exists(path);
-			if (flag)
+			if (File.Exists(path))
 			{
 				using (Stream stream = File.OpenRead(path))
 				{
 					PBTaskEventRecord pBTaskEventRecord = Serializer.Deserialize<PBTaskEventRecord>(stream);
-					bool flag2 = pBTaskEventRecord == null;
-					if (flag2)
+					if (pBTaskEventRecord == null)
 					{
 						yield break;
 					}

@@ -57,8 +57,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 		{
 			// Each action consumes one int from the front of the shared list, so nodes must be
 			// read in the same order Serialize wrote them.
-			bool flag = record.evt_node_state.Count > 0;
-			if (flag)
+			if (record.evt_node_state.Count > 0)
 			{
 				this._savedStatus = (eNodeSavedStatus)record.evt_node_state[0];
 				record.evt_node_state.RemoveAt(0);
@@ -74,27 +73,23 @@ namespace BehaviorDesigner.Runtime.Tasks
 
 		public override void OnStart()
 		{
-			bool flag = this._savedStatus == eNodeSavedStatus.End;
-			if (!flag)
+			if (this._savedStatus != eNodeSavedStatus.End)
 			{
 				// Marking End before the work runs means a save taken mid-step still skips this
 				// step on resume.
-				bool isSaveOnStart = this.IsSaveOnStart;
-				if (isSaveOnStart)
+				if (this.IsSaveOnStart)
 				{
 					this.SavedStatus = eNodeSavedStatus.End;
 				}
 				// The ids come from tree variables; if a variable is missing, the previous value
 				// is kept.
 				SharedInt sharedInt = (SharedInt)base.Owner.GetVariable("taskId");
-				bool flag2 = sharedInt != null;
-				if (flag2)
+				if (sharedInt != null)
 				{
 					this.TaskId = sharedInt.Value;
 				}
 				SharedInt sharedInt2 = (SharedInt)base.Owner.GetVariable("actionId");
-				bool flag3 = sharedInt2 != null;
-				if (flag3)
+				if (sharedInt2 != null)
 				{
 					this.ActionId = sharedInt2.Value;
 				}
@@ -114,13 +109,11 @@ namespace BehaviorDesigner.Runtime.Tasks
 			}
 			else
 			{
-				bool flag2 = this.OnUpdateAction() == global::BehaviorDesigner.Runtime.Tasks.TaskStatus.Success;
-				if (flag2)
+				if (this.OnUpdateAction() == global::BehaviorDesigner.Runtime.Tasks.TaskStatus.Success)
 				{
 					// Only steps that opt in are saved as End; other steps run again on resume
 					// even after succeeding.
-					bool isSaveOnFinish = this.IsSaveOnFinish;
-					if (isSaveOnFinish)
+					if (this.IsSaveOnFinish)
 					{
 						this.SavedStatus = eNodeSavedStatus.End;
 					}

@@ -18,12 +18,10 @@ namespace BehaviorDesigner.Runtime.Tasks
 		/// </summary>
 		public void OnDestroy()
 		{
-			bool flag = base.ExternalBehavior != null;
-			if (flag)
+			if (base.ExternalBehavior != null)
 			{
 				global::BehaviorDesigner.Runtime.Tasks.Task rootTask = base.ExternalBehavior.GetBehaviorSource().RootTask;
-				bool flag2 = rootTask != null;
-				if (flag2)
+				if (rootTask != null)
 				{
 					QuestNodeData.Save(this.ActionId, rootTask as IPersistentNode);
 				}
@@ -50,12 +48,10 @@ namespace BehaviorDesigner.Runtime.Tasks
 		/// </summary>
 		public void NotifyEvent(ClientEvent evt)
 		{
-			bool flag = base.ExternalBehavior != null;
-			if (flag)
+			if (base.ExternalBehavior != null)
 			{
 				global::BehaviorDesigner.Runtime.Tasks.Task rootTask = base.ExternalBehavior.GetBehaviorSource().RootTask;
-				bool flag2 = rootTask != null && rootTask is IPersistentNode;
-				if (flag2)
+				if (rootTask != null && rootTask is IPersistentNode)
 				{
 					(rootTask as IPersistentNode).NotifyEvent(evt);
 				}

@@ -28,8 +28,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			for (int i = 0; i < this.Children.Count; i++)
 			{
 				IPersistentNode persistentNode = this.Children[i] as IPersistentNode;
-				bool flag = persistentNode != null;
-				if (flag)
+				if (persistentNode != null)
 				{
 					persistentNode.DeSerialize(record);
 				}
@@ -41,8 +40,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			for (int i = 0; i < this.Children.Count; i++)
 			{
 				IPersistentNode persistentNode = this.Children[i] as IPersistentNode;
-				bool flag = persistentNode != null;
-				if (flag)
+				if (persistentNode != null)
 				{
 					persistentNode.Serialize(record);
 				}
@@ -54,8 +52,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			for (int i = 0; i < this.Children.Count; i++)
 			{
 				IPersistentNode persistentNode = this.Children[i] as IPersistentNode;
-				bool flag = persistentNode != null;
-				if (flag)
+				if (persistentNode != null)
 				{
 					persistentNode.PreExport();
 				}

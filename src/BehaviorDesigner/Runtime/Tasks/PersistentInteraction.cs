@@ -34,8 +34,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 		private void EndBehaviourTree(ClientEvent evt)
 		{
 			int parameter = evt.GetParameter<int>(0);
-			bool flag = parameter == this.ActionId;
-			if (flag)
+			if (parameter == this.ActionId)
 			{
 				this._end = true;
 				this.HandleComposite(this);
@@ -50,15 +49,13 @@ namespace BehaviorDesigner.Runtime.Tasks
 		{
 			foreach (Task task in com.Children)
 			{
-				bool flag = task is PersistentAction;
-				if (flag)
+				if (task is PersistentAction)
 				{
 					(task as PersistentAction).SavedStatus = IxneLix.MetaGame.eNodeSavedStatus.End;
 				}
 				else
 				{
-					bool flag2 = task is Composite;
-					if (flag2)
+					if (task is Composite)
 					{
 						this.HandleComposite(task as Composite);
 					}

@@ -70,15 +70,13 @@ namespace BehaviorDesigner.Runtime.Tasks
 			bool flag = true;
 			for (int i = 0; i < this._executionStatus.Length; i++)
 			{
-				bool flag2 = this._executionStatus[i] == global::BehaviorDesigner.Runtime.Tasks.TaskStatus.Running;
-				if (flag2)
+				if (this._executionStatus[i] == global::BehaviorDesigner.Runtime.Tasks.TaskStatus.Running)
 				{
 					flag = false;
 				}
 				else
 				{
-					bool flag3 = this._executionStatus[i] == global::BehaviorDesigner.Runtime.Tasks.TaskStatus.Failure;
-					if (flag3)
+					if (this._executionStatus[i] == global::BehaviorDesigner.Runtime.Tasks.TaskStatus.Failure)
 					{
 						return global::BehaviorDesigner.Runtime.Tasks.TaskStatus.Success;
 					}
@@ -114,8 +112,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			for (int i = 0; i < base.Children.Count; i++)
 			{
 				IPersistentNode persistentNode = base.Children[i] as IPersistentNode;
-				bool flag = persistentNode != null;
-				if (flag)
+				if (persistentNode != null)
 				{
 					persistentNode.DeSerialize(record);
 				}
@@ -127,8 +124,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			for (int i = 0; i < base.Children.Count; i++)
 			{
 				IPersistentNode persistentNode = base.Children[i] as IPersistentNode;
-				bool flag = persistentNode != null;
-				if (flag)
+				if (persistentNode != null)
 				{
 					persistentNode.Serialize(record);
 				}
@@ -140,8 +136,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			for (int i = 0; i < base.Children.Count; i++)
 			{
 				IPersistentNode persistentNode = base.Children[i] as IPersistentNode;
-				bool flag = persistentNode != null;
-				if (flag)
+				if (persistentNode != null)
 				{
 					persistentNode.PreImport();
 				}
@@ -153,8 +148,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			for (int i = 0; i < base.Children.Count; i++)
 			{
 				IPersistentNode persistentNode = base.Children[i] as IPersistentNode;
-				bool flag = persistentNode != null;
-				if (flag)
+				if (persistentNode != null)
 				{
 					persistentNode.PreExport();
 				}

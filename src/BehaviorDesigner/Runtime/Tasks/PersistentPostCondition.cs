@@ -55,8 +55,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 				bool flag = LogicSingleton<PlayerLogic>.GetInstance().CharacterLogic.HasActionIdData(sharedInt.Value);
 				this.complete = (this.complete && flag);
 			}
-			bool flag2 = !this.complete;
-			if (flag2)
+			if (!this.complete)
 			{
 				// Marks every child End so they are skipped; each child is cast to
 				// PersistentAction, and a child of any other type is left as it is.
@@ -102,15 +101,13 @@ namespace BehaviorDesigner.Runtime.Tasks
 				bool flag2 = true;
 				for (int i = 0; i < this.executionStatus.Length; i++)
 				{
-					bool flag3 = this.executionStatus[i] == global::BehaviorDesigner.Runtime.Tasks.TaskStatus.Running;
-					if (flag3)
+					if (this.executionStatus[i] == global::BehaviorDesigner.Runtime.Tasks.TaskStatus.Running)
 					{
 						flag2 = false;
 					}
 					else
 					{
-						bool flag4 = this.executionStatus[i] == global::BehaviorDesigner.Runtime.Tasks.TaskStatus.Failure;
-						if (flag4)
+						if (this.executionStatus[i] == global::BehaviorDesigner.Runtime.Tasks.TaskStatus.Failure)
 						{
 							return global::BehaviorDesigner.Runtime.Tasks.TaskStatus.Success;
 						}
@@ -129,8 +126,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			for (int i = 0; i < base.Children.Count; i++)
 			{
 				IPersistentNode persistentNode = base.Children[i] as IPersistentNode;
-				bool flag = persistentNode != null;
-				if (flag)
+				if (persistentNode != null)
 				{
 					persistentNode.DeSerialize(record);
 				}
@@ -142,8 +138,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			for (int i = 0; i < base.Children.Count; i++)
 			{
 				IPersistentNode persistentNode = base.Children[i] as IPersistentNode;
-				bool flag = persistentNode != null;
-				if (flag)
+				if (persistentNode != null)
 				{
 					persistentNode.Serialize(record);
 				}
@@ -155,8 +150,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			for (int i = 0; i < base.Children.Count; i++)
 			{
 				IPersistentNode persistentNode = base.Children[i] as IPersistentNode;
-				bool flag = persistentNode != null;
-				if (flag)
+				if (persistentNode != null)
 				{
 					persistentNode.PreImport();
 				}
@@ -168,8 +162,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			for (int i = 0; i < base.Children.Count; i++)
 			{
 				IPersistentNode persistentNode = base.Children[i] as IPersistentNode;
-				bool flag = persistentNode != null;
-				if (flag)
+				if (persistentNode != null)
 				{
 					persistentNode.PreExport();
 				}

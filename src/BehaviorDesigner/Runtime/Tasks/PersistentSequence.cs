@@ -62,8 +62,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			for (int i = 0; i < base.Children.Count; i++)
 			{
 				IPersistentNode persistentNode = base.Children[i] as IPersistentNode;
-				bool flag = persistentNode != null;
-				if (flag)
+				if (persistentNode != null)
 				{
 					persistentNode.DeSerialize(record);
 				}
@@ -75,8 +74,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			for (int i = 0; i < base.Children.Count; i++)
 			{
 				IPersistentNode persistentNode = base.Children[i] as IPersistentNode;
-				bool flag = persistentNode != null;
-				if (flag)
+				if (persistentNode != null)
 				{
 					persistentNode.Serialize(record);
 				}
@@ -88,8 +86,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			for (int i = 0; i < base.Children.Count; i++)
 			{
 				IPersistentNode persistentNode = base.Children[i] as IPersistentNode;
-				bool flag = persistentNode != null;
-				if (flag)
+				if (persistentNode != null)
 				{
 					persistentNode.PreImport();
 				}
@@ -101,8 +98,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			for (int i = 0; i < base.Children.Count; i++)
 			{
 				IPersistentNode persistentNode = base.Children[i] as IPersistentNode;
-				bool flag = persistentNode != null;
-				if (flag)
+				if (persistentNode != null)
 				{
 					persistentNode.PreExport();
 				}

@@ -46,14 +46,12 @@ namespace BehaviorDesigner.Runtime.Tasks
 			{
 				this.select = true;
 				PBTutorial sSheetById = MonoBehaviourSingleton<GameConfigManager>.GetInstance().GetSSheetById<PBTutorial>(this.tutorialType.ToString());
-				bool flag = sSheetById != null;
-				if (flag)
+				if (sSheetById != null)
 				{
 					MonoBehaviourSingleton<TutorialManager>.GetInstance().StartTutorial(sSheetById, null, null);
 				}
 			}
-			bool flag2 = this.activeTask.Value != 0;
-			if (flag2)
+			if (this.activeTask.Value != 0)
 			{
 				MonoBehaviourSingleton<ClientEventManager>.GetInstance().RegisterEvent(ClientEventType.TUTORIAL_PLAY_START_DIALOG, new ClientEventManager.EventDelegate(this.WaitActiveChild));
 			}
@@ -69,12 +67,10 @@ namespace BehaviorDesigner.Runtime.Tasks
 			// Only option 1 plays the tutorial; any other value skips it and clears the tutorial
 			// state.
 			this.skip = (parameter != 1);
-			bool flag = !this.skip;
-			if (flag)
+			if (!this.skip)
 			{
 				PBTutorial sSheetById = MonoBehaviourSingleton<GameConfigManager>.GetInstance().GetSSheetById<PBTutorial>(this.tutorialType.ToString());
-				bool flag2 = sSheetById != null;
-				if (flag2)
+				if (sSheetById != null)
 				{
 					MonoBehaviourSingleton<TutorialManager>.GetInstance().StartTutorial(sSheetById, null, null);
 				}

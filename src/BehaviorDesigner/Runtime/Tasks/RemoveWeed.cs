@@ -59,8 +59,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			yield return loader;
 			List<Weed> weeds = loader.Data;
 			// A null weed list skips the animation but still advances the step.
-			bool flag = weeds != null;
-			if (flag)
+			if (weeds != null)
 			{
 				yield return MonoBehaviourSingleton<MapManager>.instance.StartCoroutine(MonoBehaviourSingleton<BuildingManager>.instance.RandomChangeSpecialCoroutine<Weed>(weeds, 1f, true));
 			}
@@ -84,8 +83,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 			List<Grass> grasses = MonoBehaviourSingleton<MapManager>.instance.GetElementComponents<Grass>(this.areaId.Value);
 			// Sorted by x, left to right, before the horizontal paving change.
 			grasses.Sort((Grass a, Grass b) => a.transform.position.x.CompareTo(b.transform.position.x));
-			bool flag = grasses.Count > 0;
-			if (flag)
+			if (grasses.Count > 0)
 			{
 				yield return MonoBehaviourSingleton<MapManager>.instance.StartCoroutine(MonoBehaviourSingleton<BuildingManager>.instance.RegularChangeSpecialCoroutine<Grass>(grasses, BuildingManager.PavingType.Horizontal, 1f, true));
 			}
@@ -105,17 +103,14 @@ namespace BehaviorDesigner.Runtime.Tasks
 			for (int i = 0; i < 7; i++)
 			{
 				MapElement mapElement = element.Elements[i];
-				bool flag = mapElement != null;
-				if (flag)
+				if (mapElement != null)
 				{
 					WeedBase component = mapElement.transform.parent.GetComponent<WeedBase>();
-					bool flag2 = component != null;
-					if (flag2)
+					if (component != null)
 					{
 						component.PreRemoveElement(delegate(WeedBase a)
 						{
-							bool flag3 = a.element != null;
-							if (flag3)
+							if (a.element != null)
 							{
 								a.element.gameObject.SetActive(false);
 							}

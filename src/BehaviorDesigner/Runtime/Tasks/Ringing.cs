@@ -33,8 +33,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 		/// </summary>
 		public override void OnStartAction()
 		{
-			bool value = this._start.Value;
-			if (value)
+			if (this._start.Value)
 			{
 				MonoBehaviourSingleton<UIManager>.GetInstance().OpenUI("p_ringingPanel", new object[]
 				{

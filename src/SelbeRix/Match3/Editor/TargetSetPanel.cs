@@ -178,8 +178,7 @@ namespace SelbeRix.Match3.Editor
 
         void OnChipMenuClick(PBCollection collection)
         {
-            bool flag = LevelTargetDataManager.GetInstance().SelectCollection(collection);
-            if (flag)
+            if (LevelTargetDataManager.GetInstance().SelectCollection(collection))
             {
                 this.ShowTargetSetting();
             }
