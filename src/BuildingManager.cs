@@ -424,25 +424,25 @@ public class BuildingManager : MonoBehaviourSingleton<BuildingManager>
 	/// </summary>
 	public void SetConstructState(ClientEvent param)
 	{
-		int parameter = param.GetParameter<int>(0);
-		int parameter2 = param.GetParameter<int>(1);
-		int parameter3 = param.GetParameter<int>(2);
+		int taskId = param.GetParameter<int>(0);
+		int buildingId = param.GetParameter<int>(1);
+		int startTime = param.GetParameter<int>(2);
 		// Only the first task id per building is kept. Repeat events do not overwrite it.
-		if (!taskIdDic.ContainsKey(parameter2))
+		if (!taskIdDic.ContainsKey(buildingId))
 		{
-			taskIdDic.Add(parameter2, parameter);
+			taskIdDic.Add(buildingId, taskId);
 		}
-		PBBuildingConfig buildingConfig = GetBuildingConfig(parameter2);
+		PBBuildingConfig buildingConfig = GetBuildingConfig(buildingId);
 		if (buildingConfig != null)
 		{
 			if (currentConstructingBuildings == null)
 			{
 				currentConstructingBuildings = new List<BuildingBase>();
 			}
-			List<NormalBuilding> normalBuilding = GetNormalBuilding(parameter2);
+			List<NormalBuilding> normalBuilding = GetNormalBuilding(buildingId);
 			foreach (NormalBuilding item in normalBuilding)
 			{
-				item.StartTimer(parameter3, buildingConfig.build_time);
+				item.StartTimer(startTime, buildingConfig.build_time);
 				currentConstructingBuildings.Add(item);
 			}
 		}

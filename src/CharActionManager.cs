@@ -32,118 +32,118 @@ public class CharActionManager : ActionManager
 		this.actionNode = node.m_actionNode;
 		this.waitTime = this.actionNode.m_randomGap;
 		this._tapGap = this.actionNode.m_tapGap;
-		foreach (TaskLogic.AvailableDialogue current in this.actionNode.m_loginGreets)
+		foreach (TaskLogic.AvailableDialogue greet in this.actionNode.m_loginGreets)
 		{
-			foreach (TaskLogic.Condition current2 in current.m_Conditions)
+			foreach (TaskLogic.Condition condition in greet.m_Conditions)
 			{
-				IActionCondition action = this.CreateActionCondition(current2.m_Type, new int[]
+				IActionCondition action = this.CreateActionCondition(condition.m_Type, new int[]
 				{
-					current2.m_Param1,
-					current2.m_Param2
+					condition.m_Param1,
+					condition.m_Param2
 				});
 				// The same item object appearing in more than one list shares one condition list,
 				// gathering conditions from each occurrence.
-				if (!this.actionConditionDic.ContainsKey(current))
+				if (!this.actionConditionDic.ContainsKey(greet))
 				{
-					this.actionConditionDic.Add(current, new System.Collections.Generic.List<IActionCondition>());
+					this.actionConditionDic.Add(greet, new System.Collections.Generic.List<IActionCondition>());
 				}
-				this.actionConditionDic[current].Add(action);
+				this.actionConditionDic[greet].Add(action);
 			}
 		}
-		foreach (TaskLogic.AvailableDialogue current3 in this.actionNode.m_backGreets)
+		foreach (TaskLogic.AvailableDialogue greet in this.actionNode.m_backGreets)
 		{
-			foreach (TaskLogic.Condition current4 in current3.m_Conditions)
+			foreach (TaskLogic.Condition condition in greet.m_Conditions)
 			{
-				IActionCondition action2 = this.CreateActionCondition(current4.m_Type, new int[]
+				IActionCondition action = this.CreateActionCondition(condition.m_Type, new int[]
 				{
-					current4.m_Param1,
-					current4.m_Param2
+					condition.m_Param1,
+					condition.m_Param2
 				});
-				if (!this.actionConditionDic.ContainsKey(current3))
+				if (!this.actionConditionDic.ContainsKey(greet))
 				{
-					this.actionConditionDic.Add(current3, new System.Collections.Generic.List<IActionCondition>());
+					this.actionConditionDic.Add(greet, new System.Collections.Generic.List<IActionCondition>());
 				}
-				this.actionConditionDic[current3].Add(action2);
+				this.actionConditionDic[greet].Add(action);
 			}
 		}
-		foreach (TaskLogic.AvailableDialogue current5 in this.actionNode.m_normalGreets)
+		foreach (TaskLogic.AvailableDialogue greet in this.actionNode.m_normalGreets)
 		{
-			foreach (TaskLogic.Condition current6 in current5.m_Conditions)
+			foreach (TaskLogic.Condition condition in greet.m_Conditions)
 			{
-				IActionCondition action3 = this.CreateActionCondition(current6.m_Type, new int[]
+				IActionCondition action = this.CreateActionCondition(condition.m_Type, new int[]
 				{
-					current6.m_Param1,
-					current6.m_Param2
+					condition.m_Param1,
+					condition.m_Param2
 				});
-				if (!this.actionConditionDic.ContainsKey(current5))
+				if (!this.actionConditionDic.ContainsKey(greet))
 				{
-					this.actionConditionDic.Add(current5, new System.Collections.Generic.List<IActionCondition>());
+					this.actionConditionDic.Add(greet, new System.Collections.Generic.List<IActionCondition>());
 				}
-				this.actionConditionDic[current5].Add(action3);
+				this.actionConditionDic[greet].Add(action);
 			}
 		}
-		foreach (TaskLogic.AvailableAnim current7 in this.actionNode.m_animations)
+		foreach (TaskLogic.AvailableAnim anim in this.actionNode.m_animations)
 		{
-			foreach (TaskLogic.Condition current8 in current7.m_Conditions)
+			foreach (TaskLogic.Condition condition in anim.m_Conditions)
 			{
-				IActionCondition action4 = this.CreateActionCondition(current8.m_Type, new int[]
+				IActionCondition action = this.CreateActionCondition(condition.m_Type, new int[]
 				{
-					current8.m_Param1,
-					current8.m_Param2
+					condition.m_Param1,
+					condition.m_Param2
 				});
-				if (!this.actionConditionDic.ContainsKey(current7))
+				if (!this.actionConditionDic.ContainsKey(anim))
 				{
-					this.actionConditionDic.Add(current7, new System.Collections.Generic.List<IActionCondition>());
+					this.actionConditionDic.Add(anim, new System.Collections.Generic.List<IActionCondition>());
 				}
-				this.actionConditionDic[current7].Add(action4);
+				this.actionConditionDic[anim].Add(action);
 			}
 		}
-		foreach (TaskLogic.AvailablePoint current9 in this.actionNode.m_navigationPoints)
+		foreach (TaskLogic.AvailablePoint point in this.actionNode.m_navigationPoints)
 		{
-			foreach (TaskLogic.Condition current10 in current9.m_Conditions)
+			foreach (TaskLogic.Condition condition in point.m_Conditions)
 			{
-				IActionCondition action5 = this.CreateActionCondition(current10.m_Type, new int[]
+				IActionCondition action = this.CreateActionCondition(condition.m_Type, new int[]
 				{
-					current10.m_Param1,
-					current10.m_Param2
+					condition.m_Param1,
+					condition.m_Param2
 				});
-				if (!this.actionConditionDic.ContainsKey(current9))
+				if (!this.actionConditionDic.ContainsKey(point))
 				{
-					this.actionConditionDic.Add(current9, new System.Collections.Generic.List<IActionCondition>());
+					this.actionConditionDic.Add(point, new System.Collections.Generic.List<IActionCondition>());
 				}
-				this.actionConditionDic[current9].Add(action5);
+				this.actionConditionDic[point].Add(action);
 			}
 		}
-		foreach (TaskLogic.AvailableDialogue current11 in this.actionNode.m_tapGreets)
+		foreach (TaskLogic.AvailableDialogue greet in this.actionNode.m_tapGreets)
 		{
-			foreach (TaskLogic.Condition current12 in current11.m_Conditions)
+			foreach (TaskLogic.Condition condition in greet.m_Conditions)
 			{
-				IActionCondition action6 = this.CreateActionCondition(current12.m_Type, new int[]
+				IActionCondition action = this.CreateActionCondition(condition.m_Type, new int[]
 				{
-					current12.m_Param1,
-					current12.m_Param2
+					condition.m_Param1,
+					condition.m_Param2
 				});
-				if (!this.actionConditionDic.ContainsKey(current11))
+				if (!this.actionConditionDic.ContainsKey(greet))
 				{
-					this.actionConditionDic.Add(current11, new System.Collections.Generic.List<IActionCondition>());
+					this.actionConditionDic.Add(greet, new System.Collections.Generic.List<IActionCondition>());
 				}
-				this.actionConditionDic[current11].Add(action6);
+				this.actionConditionDic[greet].Add(action);
 			}
 		}
-		foreach (TaskLogic.AvailableBT current13 in this.actionNode.m_tapBT)
+		foreach (TaskLogic.AvailableBT bt in this.actionNode.m_tapBT)
 		{
-			foreach (TaskLogic.Condition current14 in current13.m_Conditions)
+			foreach (TaskLogic.Condition condition in bt.m_Conditions)
 			{
-				IActionCondition action7 = this.CreateActionCondition(current14.m_Type, new int[]
+				IActionCondition action = this.CreateActionCondition(condition.m_Type, new int[]
 				{
-					current14.m_Param1,
-					current14.m_Param2
+					condition.m_Param1,
+					condition.m_Param2
 				});
-				if (!this.actionConditionDic.ContainsKey(current13))
+				if (!this.actionConditionDic.ContainsKey(bt))
 				{
-					this.actionConditionDic.Add(current13, new System.Collections.Generic.List<IActionCondition>());
+					this.actionConditionDic.Add(bt, new System.Collections.Generic.List<IActionCondition>());
 				}
-				this.actionConditionDic[current13].Add(action7);
+				this.actionConditionDic[bt].Add(action);
 			}
 		}
 	}
@@ -295,11 +295,11 @@ public class CharActionManager : ActionManager
 			else
 			{
 				bool flag = true;
-				foreach (IActionCondition current2 in list)
+				foreach (IActionCondition condition in list)
 				{
 					// Every condition is read even after one fails, since &= does not
 					// short-circuit.
-					flag &= current2.IsAvailable;
+					flag &= condition.IsAvailable;
 				}
 				if (flag)
 				{

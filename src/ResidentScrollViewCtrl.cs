@@ -158,12 +158,12 @@ public class ResidentScrollViewCtrl : MonoBehaviour, IEndDragHandler
         content.localPosition = targetPos;
 
         //这个18是为了当最大页码展示满4个的时候能多留出一点空间
-        int do3 = (characterCount / (int)characterPerPage) + (characterCount % characterPerPage == 0 ? 0 : 1);
-        int do4 = do3 * (int)characterPerPage; 
+        int fullPageCount = (characterCount / (int)characterPerPage) + (characterCount % characterPerPage == 0 ? 0 : 1);
+        int slotCount = fullPageCount * (int)characterPerPage; 
        
         // Height covers full pages: 9 characters count as 12 items, so 12 * (item + spacing) -
         // spacing + 18.
-        content.sizeDelta = new Vector2(content.sizeDelta.x, (do4 * (item.sizeDelta.y + spacing)) - spacing + 18);
+        content.sizeDelta = new Vector2(content.sizeDelta.x, (slotCount * (item.sizeDelta.y + spacing)) - spacing + 18);
     }
 
     /// <summary>

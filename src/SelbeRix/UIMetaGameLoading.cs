@@ -37,8 +37,8 @@ namespace SelbeRix
 
         public string GetPrecent(int value)
         {
-            string sss = string.Format("{0}%", value.ToString());
-            return sss;
+            string percent = string.Format("{0}%", value.ToString());
+            return percent;
         }
 
         public override void OnInit()
