@@ -187,9 +187,9 @@ namespace SelbeRix
             }
             try
             {
-                bool revoke = handleCompleted(key, obj);
-                // 回收
-                if (revoke)
+                bool kept = handleCompleted(key, obj);
+                // A kept object stays with its caller.
+                if (kept)
                 {
                     return;
                 }
