@@ -182,7 +182,7 @@ public class BuildingManager : MonoBehaviourSingleton<BuildingManager>
 		{
 			int key = _buildingTriggerDic[currentSelectBuildingId];
 			PublicTrigger publicTrigger = GetPublicTrigger(key);
-			if ((UnityEngine.Object)publicTrigger != (UnityEngine.Object)null)
+			if (publicTrigger != null)
 			{
 				publicTrigger.OnSelectAppearance();
 			}
@@ -220,7 +220,7 @@ public class BuildingManager : MonoBehaviourSingleton<BuildingManager>
 		{
 			int key = _buildingTriggerDic[currentSelectBuildingId];
 			PublicTrigger publicTrigger = GetPublicTrigger(key);
-			if ((UnityEngine.Object)publicTrigger != (UnityEngine.Object)null)
+			if (publicTrigger != null)
 			{
 				publicTrigger.OnCancelSelect();
 			}

@@ -27,7 +27,7 @@ public class FXElement : SpecialElement
             {
                 // The plain sprite hides only when a prefab actually loads.
                 element.renderer.enabled = false;
-                GameObject fxObj = GameObject.Instantiate(prefab, transform) as GameObject;
+                GameObject fxObj = GameObject.Instantiate(prefab, transform);
                 var fxMaskFade = fxObj.GetComponentInChildren<FXSpriteMaskFade>();
                 if (fxMaskFade != null)
                 {
@@ -48,7 +48,7 @@ public class FXElement : SpecialElement
             if (spinePrefab != null)
             {
                 element.renderer.enabled = false;
-                GameObject spineObj = GameObject.Instantiate(spinePrefab, transform) as GameObject;
+                GameObject spineObj = GameObject.Instantiate(spinePrefab, transform);
                 Spine.Unity.SkeletonAnimation spineAnim = spineObj.GetComponent<Spine.Unity.SkeletonAnimation>();
                 if (spineAnim != null)
                 {

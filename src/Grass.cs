@@ -14,7 +14,7 @@ public class Grass : SpecialElement
 
     public override void ChangeTile(Action callback = null)
     {
-        obj = GameObject.Instantiate(spine, transform) as GameObject;
+        obj = GameObject.Instantiate(spine, transform);
         // The spawned object sits one order below the tile until the fade ends, then takes the
         // tile's order.
         obj.GetComponent<SpriteRenderer>().sortingOrder = element.renderer.sortingOrder - 1;

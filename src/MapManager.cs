@@ -939,7 +939,7 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
             MapResBase proxy = gridElement.GetProxy(layer);
             if (proxy != null)
             {
-                MapResBase mrb = (MapResBase)proxy;
+                MapResBase mrb = proxy;
                 if (mrb != null)
                 {
                     mrb.OnUnLoad();
@@ -1982,7 +1982,7 @@ public partial class MapManager : SelbeRix.Common.MonoBehaviourSingleton<MapMana
 
             if (proxy != null)
             {
-                MapResBase mrb = (MapResBase)proxy;
+                MapResBase mrb = proxy;
                 if (mrb != null)
                 {
                     if (mrb is BuildingBase)

@@ -36,8 +36,8 @@ public class NavNDialogue : ICharacterAction
 		this._navPos = (UnityEngine.Vector3)param[0];
 		this._navPoint = (int)param[1];
 		this._lookPoint = (int)param[2];
-		this._dialogue = ((object)((System.Collections.Generic.List<string>)param[3])[0]).ToString();
-		this._anim = ((object)((System.Collections.Generic.List<string>)param[3])[1]).ToString();
+		this._dialogue = ((System.Collections.Generic.List<string>)param[3])[0].ToString();
+		this._anim = ((System.Collections.Generic.List<string>)param[3])[1].ToString();
 	}
 	public System.Collections.IEnumerator DoAction(System.Action callback = null)
 	{

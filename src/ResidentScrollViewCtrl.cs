@@ -109,7 +109,7 @@ public class ResidentScrollViewCtrl : MonoBehaviour, IEndDragHandler
 
     public void HandleEvent(ClientEvent evt)
     {
-        Init((int)evt.GetParameter<int>(0), (int)evt.GetParameter<int>(1));
+        Init(evt.GetParameter<int>(0), evt.GetParameter<int>(1));
     }
 
     public void Start()
@@ -138,11 +138,11 @@ public class ResidentScrollViewCtrl : MonoBehaviour, IEndDragHandler
     public void Init(int currentCharacter, int characterCount)
     {
         //防止出现小数
-        currentPage = currentCharacter / (int)characterPerPage + 1;
+        currentPage = currentCharacter / characterPerPage + 1;
 
         // Rounds up, so 9 characters make 3 pages; zero characters still make 1 page so the signs
         // lookup below has a point.
-        pageCout = Mathf.Max(1, (characterCount % characterPerPage) == 0 ? (characterCount / (int)characterPerPage) : (characterCount / (int)characterPerPage) + 1);
+        pageCout = Mathf.Max(1, (characterCount % characterPerPage) == 0 ? (characterCount / characterPerPage) : (characterCount / characterPerPage) + 1);
 
         SetBtnImage();
 
@@ -158,8 +158,8 @@ public class ResidentScrollViewCtrl : MonoBehaviour, IEndDragHandler
         content.localPosition = targetPos;
 
         //这个18是为了当最大页码展示满4个的时候能多留出一点空间
-        int fullPageCount = (characterCount / (int)characterPerPage) + (characterCount % characterPerPage == 0 ? 0 : 1);
-        int slotCount = fullPageCount * (int)characterPerPage; 
+        int fullPageCount = (characterCount / characterPerPage) + (characterCount % characterPerPage == 0 ? 0 : 1);
+        int slotCount = fullPageCount * characterPerPage; 
        
         // Height covers full pages: 9 characters count as 12 items, so 12 * (item + spacing) -
         // spacing + 18.

@@ -23,7 +23,7 @@ public class Road : SpecialElement
         
         if (oldObj != null)
         {
-            GameObject obj = Instantiate(oldObj, transform) as GameObject;
+            GameObject obj = Instantiate(oldObj, transform);
             // The old road copy draws two orders below the tile, so the fading new road covers it.
             obj.GetComponent<Renderer>().sortingOrder = element.renderer.sortingOrder - 2;
         }

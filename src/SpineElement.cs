@@ -21,7 +21,7 @@ public class SpineElement : SpecialElement {
         }
         if (element != null)
         {
-            GameObject obj = GameObject.Instantiate(_spineObj, transform) as GameObject;
+            GameObject obj = GameObject.Instantiate(_spineObj, transform);
             if (obj != null)
             {
                 element.renderer.enabled = false;

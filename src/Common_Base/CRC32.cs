@@ -30,7 +30,7 @@ namespace Common_Base
                 {
                     if ((c & 1) != 0) 
                     {
-                        c = ((uint)(0xedb88320)) ^ (c >> 1); 
+                        c = 0xedb88320 ^ (c >> 1); 
                     }
                     else
                     {

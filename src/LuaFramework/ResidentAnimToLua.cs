@@ -44,7 +44,7 @@ namespace LuaFramework
 
         public void HandlePlayEvent(ClientEvent evt)
         {
-            string anim = (string)evt.GetParameter<string>(0);
+            string anim = evt.GetParameter<string>(0);
             // A null or empty name is ignored, so an event without a name leaves the current
             // animation running.
             if (!string.IsNullOrEmpty(anim))

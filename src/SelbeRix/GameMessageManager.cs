@@ -85,7 +85,7 @@ namespace SelbeRix
         {
             // Reply ids sit 0x1000 above request ids; the reply handler is registered before
             // sending, so a synchronous reply is not missed.
-            EMessageId recvId = (EMessageId)sendId + 0x1000;
+            EMessageId recvId = sendId + 0x1000;
             this.RegisterHandler<TRecv>(recvId, callback);
             SendMessage<TSend>(sendId, request, EMessageCode.CODE_Success);
         }

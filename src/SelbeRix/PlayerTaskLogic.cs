@@ -152,7 +152,7 @@ namespace SelbeRix
 
         public void SubTaskCompleted(ClientEvent eve)
         {
-            int id = (int)eve.GetParameter<int>(0);
+            int id = eve.GetParameter<int>(0);
 
             PBEventTrigger trigger = new PBEventTrigger();
             trigger.relate_id = id;

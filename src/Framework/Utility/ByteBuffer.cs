@@ -159,7 +159,7 @@ namespace Framework.Utility
 
         public byte[] ReadBytes()
         {
-            int len = (int)ReadInt();
+            int len = ReadInt();
             return reader.ReadBytes(len);
         }
 

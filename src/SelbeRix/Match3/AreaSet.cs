@@ -36,7 +36,7 @@ namespace SelbeRix.Match3
             foreach (var sender in areaList)
             {
                 var cell1 = sender as Cell;
-                var cell2 = areaList[(int)SingletonDestroyOnLoad<LevelController>.Inst.Random.NextInt(count)] as Cell;
+                var cell2 = areaList[(int)SingletonDestroyOnLoad<LevelController>.Inst.Random.NextInt(count)];
                 _chipLst1.Clear();
                 _chipLst2.Clear();
                 var first1 = cell1.FirstCouldSwapChipNode;

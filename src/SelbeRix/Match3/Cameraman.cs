@@ -248,8 +248,8 @@ namespace SelbeRix.Match3
             Vector3 pos = new Vector3(-rect.center.x * scale.x + scale.x / 2f, -rect.center.y * scale.y + scale.y / 2f, target.position.z);
             if (anchor == Anchor.center)
             {
-                pos.x += ((float)entireRect.center.x) * scale.x;
-                pos.y += ((float)entireRect.center.y) * scale.y;
+                pos.x += entireRect.center.x * scale.x;
+                pos.y += entireRect.center.y * scale.y;
             }
 
             // The first call records the board's starting position as the fixed screen point.
@@ -288,8 +288,8 @@ namespace SelbeRix.Match3
         /// </summary>
         private void SetWorldClip(RectInt rect, Vector2 offset, float during = 0)
         {
-            float halfWidth = ((float)rect.width) / 2f * scale.x;
-            float halfHeight = ((float)rect.height) / 2f * scale.y;
+            float halfWidth = rect.width / 2f * scale.x;
+            float halfHeight = rect.height / 2f * scale.y;
             Vector2 center = new Vector2(offset.x, offset.y);
 
             Vector4 target = new Vector4(center.x - halfWidth - clipOffset,

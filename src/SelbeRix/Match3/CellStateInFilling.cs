@@ -41,7 +41,7 @@ namespace SelbeRix.Match3
                 speed = Match3Config.ChipFallingMaxSpeed;
             OwnerCell.FallingProcess.Speed = speed;
 
-            int incDist = (int) speed;
+            int incDist = speed;
 
             // On arrival, the extra distance is stored as the overshoot; for example, a distance
             // of 90, a speed of 20 and a length of 100 leave 10 for the next cell.

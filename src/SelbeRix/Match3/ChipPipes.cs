@@ -205,40 +205,40 @@ namespace SelbeRix.Match3
             {
                 case 0:
                     var curCell = srcCell;
-                    var upCell = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Up, true) as Cell;
-                    var leftCell = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Left, true) as Cell;
-                    var leftUpCell = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Left.Up, true) as Cell;
-                    var rightCell = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Right, true) as Cell;
-                    var rightUpCell = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Right.Up, true) as Cell;
+                    var upCell = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Up, true);
+                    var leftCell = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Left, true);
+                    var leftUpCell = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Left.Up, true);
+                    var rightCell = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Right, true);
+                    var rightUpCell = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Right.Up, true);
                     AddHorizonToList(linkedPipes, curCell, upCell, leftCell, leftUpCell, rightCell, rightUpCell);
                     break;
                 case 1:
                     curCell = srcCell;
-                    var rightCell2 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Right, true) as Cell;
-                    var downCell = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Down, true) as Cell;
-                    var rightDownCell = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Down.Right, true) as Cell;
-                    var upCell2 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Up, true) as Cell;
-                    var rightUpCell2 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Up.Right, true) as Cell;
+                    var rightCell2 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Right, true);
+                    var downCell = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Down, true);
+                    var rightDownCell = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Down.Right, true);
+                    var upCell2 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Up, true);
+                    var rightUpCell2 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Up.Right, true);
                     AddVerticalToList(linkedPipes, curCell, rightCell2, downCell, rightDownCell, upCell2, rightUpCell2);
                     break;
                 case 2:
                     curCell = srcCell;
-                    var downCell2 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Down, true) as Cell;
-                    var leftDownCell = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Left.Down, true) as Cell;
-                    var leftCell3 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Left, true) as Cell;
-                    var rightDownCell2 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Right.Down, true) as Cell;
-                    var rightCell3 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Right, true) as Cell;
+                    var downCell2 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Down, true);
+                    var leftDownCell = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Left.Down, true);
+                    var leftCell3 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Left, true);
+                    var rightDownCell2 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Right.Down, true);
+                    var rightCell3 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Right, true);
                     // For side 2 the cell below takes the current cell's place, so both sides
                     // describe the same cell edge from either cell.
                     AddHorizonToList(linkedPipes, downCell2, curCell, leftDownCell, leftCell3, rightDownCell2, rightCell3);
                     break;
                 case 3:
                     curCell = srcCell;
-                    var leftCell4 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Left, true) as Cell;
-                    var leftDownCell2 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Down.Left, true) as Cell;
-                    var downCell3 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Down, true) as Cell;
-                    var leftUpCell2 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Up.Left, true) as Cell;
-                    var upCell3 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Up, true) as Cell;
+                    var leftCell4 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Left, true);
+                    var leftDownCell2 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Down.Left, true);
+                    var downCell3 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Down, true);
+                    var leftUpCell2 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Up.Left, true);
+                    var upCell3 = SingletonDestroyOnLoad<LevelController>.Inst.Level.ChessBoard.GetCell(srcCellPos.Up, true);
                     AddVerticalToList(linkedPipes, leftCell4, curCell, leftDownCell2, downCell3, leftUpCell2, upCell3);
                     break;
             }

@@ -101,7 +101,7 @@ namespace SelbeRix.Match3
                     PBChipCollect collectTypeData = MonoBehaviourSingleton<LevelManager>.instance.GetCollectType(collectId);
                     // Without a collect entry the default is anim-then-fly, which with no anim_frame waits
                     // CollectFlyFrame frames.
-                    ECollectDisplayType collectDisplayType = collectTypeData != null ? (ECollectDisplayType)collectTypeData.collect_type : ECollectDisplayType.Collect_AnimThenFly;
+                    ECollectDisplayType collectDisplayType = collectTypeData != null ? collectTypeData.collect_type : ECollectDisplayType.Collect_AnimThenFly;
                     if (collectDisplayType == ECollectDisplayType.Collect_NoAnim)
                     {
                         this._finalAnimEndFrame = FrameSchedule.Inst.FrameCount;

@@ -32,7 +32,7 @@ namespace SelbeRix.Match3
             int currentLevelNo = LogicSingleton<PlayerLogic>.GetInstance().PlayerData.current_level_no;
             // current_level_no is passed as the index as it is, so the level being played is what
             // gets preloaded.
-            PBLevelSetup levelSetup = LevelManager.GetInstance().GetLevelSetup((int)(currentLevelNo));
+            PBLevelSetup levelSetup = LevelManager.GetInstance().GetLevelSetup(currentLevelNo);
             if (levelSetup != null)
             {
                 // The result is thrown away; the call is made only so that the config manager

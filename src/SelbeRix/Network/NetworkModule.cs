@@ -410,7 +410,7 @@ namespace SelbeRix.Network
                 {
                     // 强行反序列化失败请求数据
                     var request = Util.ProtoDeserializeWithLength<SelbeRix.Config.PBMsgRequest>(result.PostBytes);
-                    OnErrorResponse((int)(-1), result.Error, request.msg_id);
+                    OnErrorResponse(-1, result.Error, request.msg_id);
                     return;
                 }
                 //反序列化收到的数据
@@ -419,7 +419,7 @@ namespace SelbeRix.Network
                 {
                     // 强行反序列化失败请求数据
                     var request = Util.ProtoDeserializeWithLength<SelbeRix.Config.PBMsgRequest>(result.PostBytes);
-                    OnErrorResponse((int)(-1), result.Error, request.msg_id);
+                    OnErrorResponse(-1, result.Error, request.msg_id);
                     return;
                 }
                 var error = answer.error;

@@ -98,7 +98,7 @@ public class UIMail :  UIBase
             // UIMailCell retries the same mail.
             for (int i = 0; i < mails.Count;)
             {
-                go = GameObject.Instantiate(_mailCellPrefab, _contentRectTrans) as GameObject;
+                go = GameObject.Instantiate(_mailCellPrefab, _contentRectTrans);
                 if (go == null)
                 {
                     Object.Destroy(go);

@@ -40,7 +40,7 @@ namespace SelbeRix.Common.Resource
                             ActionLoadCompleteDel(fun, key, null);
 							return;
 						}
-						var obj = GameObject.Instantiate(prefab) as AudioClip;
+						var obj = GameObject.Instantiate(prefab);
                         obj.name = string.Format("_t_{0}", key);
 						AddTemplete(key, obj);
                         clip =  GetAudioClip(key);
@@ -85,7 +85,7 @@ namespace SelbeRix.Common.Resource
 			{
 				return null;
 			}
-			return GameObject.Instantiate(ret) as AudioClip;
+			return GameObject.Instantiate(ret);
 		}
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace SelbeRix.Match3.Display
 
         public override void Start() {
             // Records the schedule frame so elapsed time can be measured from here.
-            _beginFrame = (int)FrameSchedule.Inst.FrameCount;
+            _beginFrame = FrameSchedule.Inst.FrameCount;
         }
 
         public override bool RunInUpdate()

@@ -82,7 +82,7 @@ namespace SelbeRix.Match3.Display
                                     particle.particle.startColor = Color.Lerp(particle.particle.main.startColor.color, particle.startColor, value);
                                 }
                             },
-                            1f, (e.Animation as Spine.Animation).Duration);
+                            1f, e.Animation.Duration);
                     }
                 });
                 effectIdle = particleIdle;

@@ -363,10 +363,10 @@ namespace SelbeRix.Match3.Display
                                 {
                                     resource = chipGnomesList[j].Data.grade_resource[2];                                 
                                 }
-                                DisplayChip chip = Spawner.Inst.SpawnChip((ChipBase)chipGnomesList[j], EBirthType.FromInitialFilling, resource);
+                                DisplayChip chip = Spawner.Inst.SpawnChip(chipGnomesList[j], EBirthType.FromInitialFilling, resource);
                                 if (chip != null)
                                 {
-                                    DisplayContent.Inst.AddChipObj((ChipBase)chipGnomesList[j], chip);
+                                    DisplayContent.Inst.AddChipObj(chipGnomesList[j], chip);
                                     chip.MoveController.ImmediatelyMoveTo(GetPos(chipGnomesList[j].Cell));
                                 }
                             }
@@ -1423,7 +1423,7 @@ namespace SelbeRix.Match3.Display
                 return;
             }
             PBChipCollect collectInfo = LevelManager.instance.GetCollectType(chipInfo.chip_id);
-            ECollectDisplayType collectDisplayType = collectInfo == null ? ECollectDisplayType.Collect_NoAnim:(ECollectDisplayType)collectInfo.collect_type;
+            ECollectDisplayType collectDisplayType = collectInfo == null ? ECollectDisplayType.Collect_NoAnim:collectInfo.collect_type;
             if (collectDisplayType == ECollectDisplayType.Collect_NoAnim)
             {
                 LuaFramework.Util.PlayEffSound("level_collect_goal");
@@ -1459,7 +1459,7 @@ namespace SelbeRix.Match3.Display
 		public void PlayCollectAnim(Vector3 from, Vector3 to, uint chipId)
 		{
 			PBChipCollect collectInfo = LevelManager.instance.GetCollectType(chipId);
-            ECollectDisplayType collectDisplayType = collectInfo == null ? ECollectDisplayType.Collect_NoAnim : (ECollectDisplayType)collectInfo.collect_type;
+            ECollectDisplayType collectDisplayType = collectInfo == null ? ECollectDisplayType.Collect_NoAnim : collectInfo.collect_type;
             if (collectDisplayType == ECollectDisplayType.Collect_NoAnim)
             {
                 return;

@@ -52,7 +52,7 @@ namespace SelbeRix.Match3.Editor
             // Random.Range with int arguments excludes the maximum, so it picks an index from 0 to
             // Count-1. A level with no backgrounds falls back to the first configured one, which
             // requires b_g to be non-empty.
-            string back_name = backs.Count > 0 ? backs[(int)UnityEngine.Random.Range(0, backs.Count)] : b_g[0].name;
+            string back_name = backs.Count > 0 ? backs[UnityEngine.Random.Range(0, backs.Count)] : b_g[0].name;
             SetBackGround(back_name);
         }
 

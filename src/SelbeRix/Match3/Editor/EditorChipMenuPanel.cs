@@ -55,7 +55,7 @@ namespace SelbeRix.Match3.Editor
 				// Chips marked not visible never get a palette entry.
 				if (!chip.visable)
 					continue;
-				var chipInst = (GameObject)Instantiate(gridchip);
+				var chipInst = Instantiate(gridchip);
 				var menu = chipInst.GetComponent<UIChipMenu>();
 				if (menu == null)
 				{

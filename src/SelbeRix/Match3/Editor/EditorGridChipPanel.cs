@@ -99,7 +99,7 @@ namespace SelbeRix.Match3.Editor
                     levelcells[cell_pos].grid_chips.Remove(chip.chip_id);
                     if (chip.chip_type != EChipType.CT_Mailbox)
                     {
-                        SelbeRix.Common.MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent4ChipId((uint)chip.chip_id, true, 0f, chip.chip_id, false);
+                        SelbeRix.Common.MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent4ChipId(chip.chip_id, true, 0f, chip.chip_id, false);
                     }
                 }
                 // A background re-placed on an existing cell stops here, so the cell object and
@@ -147,7 +147,7 @@ namespace SelbeRix.Match3.Editor
                 // count is raised once per position.
                 if (!levelcells.ContainsKey(cell_pos))
                 {
-                    SelbeRix.Common.MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent4ChipId((uint)chip.chip_id, true, 0f, chip.chip_id, true);
+                    SelbeRix.Common.MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent4ChipId(chip.chip_id, true, 0f, chip.chip_id, true);
                     levelcells.Add(cell_pos, ecell);
                 }
             }
@@ -211,7 +211,7 @@ namespace SelbeRix.Match3.Editor
                 // stay balanced.
                 if (chip.chip_type != EChipType.CT_Mailbox)
                 {
-                    SelbeRix.Common.MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent4ChipId((uint)chip.chip_id, true, 0f, chip.chip_id, true);
+                    SelbeRix.Common.MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent4ChipId(chip.chip_id, true, 0f, chip.chip_id, true);
                 }
 
                 b.chip = chip;
@@ -311,7 +311,7 @@ namespace SelbeRix.Match3.Editor
                 {
                     GameObject.DestroyImmediate(editor_Cell.gameObject);
                     levelcells.Remove(cell_pos);
-                    SelbeRix.Common.MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent4ChipId((uint)chip.chip_id, true, 0f, chip.chip_id, false);
+                    SelbeRix.Common.MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent4ChipId(chip.chip_id, true, 0f, chip.chip_id, false);
                     return;
                 }
                 else
@@ -339,7 +339,7 @@ namespace SelbeRix.Match3.Editor
                             return;
                         }
                         editor_Cell.grid_chips.Remove(editor_chip.chip.chip_id);
-                        SelbeRix.Common.MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent4ChipId((uint)editor_chip.chip.chip_id, true, 0f, editor_chip.chip.chip_id, false);
+                        SelbeRix.Common.MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent4ChipId(editor_chip.chip.chip_id, true, 0f, editor_chip.chip.chip_id, false);
                         GameObject.DestroyImmediate(editor_chip.gameObject);
                     }
                     else
@@ -353,7 +353,7 @@ namespace SelbeRix.Match3.Editor
                         editor_Cell.grid_chips.Remove(chip.chip_id);
                         if (chip.chip_type != EChipType.CT_Mailbox)
                         {
-                            SelbeRix.Common.MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent4ChipId((uint)chip.chip_id, true, 0f, chip.chip_id, false);
+                            SelbeRix.Common.MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent4ChipId(chip.chip_id, true, 0f, chip.chip_id, false);
                         }
                         // Runs after the removal so the scale is restored against the remaining
                         // chips.
@@ -523,7 +523,7 @@ namespace SelbeRix.Match3.Editor
             {
                 PBChip p_chip = SingletonBase<EditorChipResourceMgr>.GetInstance().GetChipByType(EChipType.CT_Portal);
                 placed_protal.Add(cell_a, cell_b);
-                SelbeRix.Common.MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent4ChipId((uint)p_chip.chip_id, true, 0f, p_chip.chip_id, true);
+                SelbeRix.Common.MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent4ChipId(p_chip.chip_id, true, 0f, p_chip.chip_id, true);
             }
         }
         /// <summary>
@@ -549,7 +549,7 @@ namespace SelbeRix.Match3.Editor
                 protal_arrows.Remove(cell_a);
                
             }
-            SelbeRix.Common.MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent4ChipId((uint)p_chip.chip_id, true, 0f, p_chip.chip_id, false);
+            SelbeRix.Common.MonoBehaviourSingleton<ClientEventManager>.instance.PushEvent4ChipId(p_chip.chip_id, true, 0f, p_chip.chip_id, false);
         }
 
         /// <summary>

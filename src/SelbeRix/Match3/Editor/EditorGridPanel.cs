@@ -336,7 +336,7 @@ namespace SelbeRix.Match3.Editor
                     _needCenterView = false;
                     // Unlike SetGrid, this uses the zoomed cell size so that the recentre stays
                     // correct at any zoom.
-                    ContentRTF.anchoredPosition = new Vector2(-HALF_MAX_GRID_INDEX_COUNT * (float)ZoomedOriginGridSize.x, HALF_MAX_GRID_INDEX_COUNT * ZoomedOriginGridSize.y);
+                    ContentRTF.anchoredPosition = new Vector2(-HALF_MAX_GRID_INDEX_COUNT * ZoomedOriginGridSize.x, HALF_MAX_GRID_INDEX_COUNT * ZoomedOriginGridSize.y);
                     _needUpdateRuler = true;
                 }
 

@@ -2621,7 +2621,7 @@ namespace SelbeRix.Match3.Editor
                 return true;
             }
             // Skipped when camera data exists.
-            if ((int)this.m_currentlevel.level_chessboard.width > GameViewUtils.DisplayColumn || (int)this.m_currentlevel.level_chessboard.height > GameViewUtils.DisplayRow)
+            if (this.m_currentlevel.level_chessboard.width > GameViewUtils.DisplayColumn || this.m_currentlevel.level_chessboard.height > GameViewUtils.DisplayRow)
             {
                 return false;
             }
@@ -2703,7 +2703,7 @@ namespace SelbeRix.Match3.Editor
                 int offsetX = SingletonBase<EditorLevelDataMgr>.GetInstance().CurrentLevel.level_chessboard.offset_x;
                 int offsetY = SingletonBase<EditorLevelDataMgr>.GetInstance().CurrentLevel.level_chessboard.offset_y;
                 EditorGridChipPanel p_grid = _rectTransform.GetComponent<EditorGridChipPanel>();
-                Vector3 vec = p_grid.Grid.ChipPosition((int)offsetX, (int)offsetY);
+                Vector3 vec = p_grid.Grid.ChipPosition(offsetX, offsetY);
                 temp.transform.localPosition = new Vector3(vec.x + 5,vec.y + 5, 1);
 
                 for (int i = 0; i < row + 1; i++)
@@ -2711,19 +2711,19 @@ namespace SelbeRix.Match3.Editor
                     for (int j = 0; j < line + 1; j++)
                     {
                         int TYPE = 0;
-                        if (SingletonBase<EditorLevelDataMgr>.GetInstance().GetBoardCell(i + (int)offsetX - 1, j + (int)offsetY) != null)
+                        if (SingletonBase<EditorLevelDataMgr>.GetInstance().GetBoardCell(i + offsetX - 1, j + offsetY) != null)
                         {
                             TYPE |= 1;
                         }
-                        if (SingletonBase<EditorLevelDataMgr>.GetInstance().GetBoardCell(i + (int)offsetX, j + (int)offsetY) != null)
+                        if (SingletonBase<EditorLevelDataMgr>.GetInstance().GetBoardCell(i + offsetX, j + offsetY) != null)
                         {
                             TYPE |= 2;
                         }
-                        if (SingletonBase<EditorLevelDataMgr>.GetInstance().GetBoardCell(i + (int)offsetX, j + (int)offsetY - 1) != null)
+                        if (SingletonBase<EditorLevelDataMgr>.GetInstance().GetBoardCell(i + offsetX, j + offsetY - 1) != null)
                         {
                             TYPE |= 4;
                         }
-                        if (SingletonBase<EditorLevelDataMgr>.GetInstance().GetBoardCell(i + (int)offsetX - 1, j + (int)offsetY - 1) != null)
+                        if (SingletonBase<EditorLevelDataMgr>.GetInstance().GetBoardCell(i + offsetX - 1, j + offsetY - 1) != null)
                         {
                             TYPE |= 8;
                         }
@@ -2755,29 +2755,29 @@ namespace SelbeRix.Match3.Editor
                 int offsetX = SingletonBase<EditorLevelDataMgr>.GetInstance().CurrentLevel.level_chessboard.offset_x;
                 int offsetY = SingletonBase<EditorLevelDataMgr>.GetInstance().CurrentLevel.level_chessboard.offset_y;
                 EditorGridChipPanel p_grid = _rectTransform.GetComponent<EditorGridChipPanel>();
-                Vector3 vec = p_grid.Grid.ChipPosition((int)offsetX, (int)offsetY);
+                Vector3 vec = p_grid.Grid.ChipPosition(offsetX, offsetY);
                 temp.transform.localPosition = new Vector3(vec.x, vec.y, 1);
                 for (int i = 0; i < row + 1; i++)
                 {
                     for (int j = 0; j < line + 1; j++)
                     {
                         int TYPE = 0;
-                        Cell _cell = SingletonBase<EditorLevelDataMgr>.GetInstance().GetBoardCell(i + (int)offsetX - 1, j + (int)offsetY);
+                        Cell _cell = SingletonBase<EditorLevelDataMgr>.GetInstance().GetBoardCell(i + offsetX - 1, j + offsetY);
                         if (_cell != null && _cell.cell_layers.Find(c => { return c.chip_id == chipId; }) != null)
                         {
                             TYPE |= 1;
                         }
-                        _cell = SingletonBase<EditorLevelDataMgr>.GetInstance().GetBoardCell(i + (int)offsetX, j + (int)offsetY);
+                        _cell = SingletonBase<EditorLevelDataMgr>.GetInstance().GetBoardCell(i + offsetX, j + offsetY);
                         if (_cell != null && _cell.cell_layers.Find(c => { return c.chip_id == chipId; }) != null)
                         {
                             TYPE |= 2;
                         }
-                        _cell = SingletonBase<EditorLevelDataMgr>.GetInstance().GetBoardCell(i + (int)offsetX, j + (int)offsetY - 1);
+                        _cell = SingletonBase<EditorLevelDataMgr>.GetInstance().GetBoardCell(i + offsetX, j + offsetY - 1);
                         if (_cell != null && _cell.cell_layers.Find(c => { return c.chip_id == chipId; }) != null)
                         {
                             TYPE |= 4;
                         }
-                        _cell = SingletonBase<EditorLevelDataMgr>.GetInstance().GetBoardCell(i + (int)offsetX - 1, j + (int)offsetY - 1);
+                        _cell = SingletonBase<EditorLevelDataMgr>.GetInstance().GetBoardCell(i + offsetX - 1, j + offsetY - 1);
                         if (_cell != null && _cell.cell_layers.Find(c => { return c.chip_id == chipId; }) != null)
                         {
                             TYPE |= 8;

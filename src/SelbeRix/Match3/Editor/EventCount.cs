@@ -290,7 +290,7 @@ namespace SelbeRix.Match3.Editor
             }
             else if (chip.chip_type == EChipType.CT_Gnomes)
             {
-                objects[0] =(uint)chip.chip_id ;
+                objects[0] =chip.chip_id ;
                 if (ins <= 0)
                 {
                     objects[1] = 0;

@@ -289,7 +289,7 @@ namespace SelbeRix.Match3.Tutorial
                 int mask = cellSprite.Mask;
                 // The prefab name is chosen by neighbour mask, for example "cellmask_5" for a cell
                 // with neighbours on both left and right.
-                string str = string.Format("cellmask_{0}", (object) mask);
+                string str = string.Format("cellmask_{0}", mask);
                 
                 GameInstance instance = GameInstanceManager.GetInstance().GetGameInstance(str,
                     GameInstance.EType.Cell, DisplayLayerHelper.DisplayLayer);
@@ -330,7 +330,7 @@ namespace SelbeRix.Match3.Tutorial
             if (s_arrowPrefab == null)
             {
                 string path = "panel/TutorialArrow";
-                ResourceRequest request = (ResourceRequest) Resources.LoadAsync<GameObject>(path);
+                ResourceRequest request = Resources.LoadAsync<GameObject>(path);
                 yield return request;
                 s_arrowPrefab = request.asset as GameObject;
             }
