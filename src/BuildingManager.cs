@@ -62,7 +62,7 @@ public class BuildingManager : MonoBehaviourSingleton<BuildingManager>
 	protected override void OnSingletonCreate()
 	{
 		base.OnSingletonCreate();
-		MonoBehaviourSingleton<ClientEventManager>.instance.RegisterEvent(4004, SetConstructState);
+		MonoBehaviourSingleton<ClientEventManager>.instance.RegisterEvent(GameEventID.E_Task_Building, SetConstructState);
 		MonoBehaviourSingleton<ClientEventManager>.instance.RegisterEvent(4005, SetSelectAppearance);
 		InitActionNode();
 	}
@@ -75,7 +75,7 @@ public class BuildingManager : MonoBehaviourSingleton<BuildingManager>
 	{
 		// Only event 4004 is unregistered. The 4005 handler stays registered with
 		// ClientEventManager.
-		MonoBehaviourSingleton<ClientEventManager>.instance.UnRegisterEvent(4004, SetConstructState, true);
+		MonoBehaviourSingleton<ClientEventManager>.instance.UnRegisterEvent(GameEventID.E_Task_Building, SetConstructState, true);
 	}
 
 	private void InitActionNode()

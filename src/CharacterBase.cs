@@ -498,11 +498,11 @@ public abstract class CharacterBase : MonoBehaviour
                     underBT = true;
                     currentBt = bt;
                     MonoBehaviourSingleton<TaskEventManager>.GetInstance()
-                        .StartAction(0, bt, null, b => EndBehaviourTree(new ClientEvent(4001, new object[] { 0, bt })));
+                        .StartAction(0, bt, null, b => EndBehaviourTree(new ClientEvent((int)NetManagertoLua.GameEventID.E_Task_Finish, new object[] { 0, bt })));
                     // Event 4001 carries the finished tree id as parameter 1. EndBehaviourTree
                     // checks it against currentBt.
                     MonoBehaviourSingleton<ClientEventManager>.GetInstance().RegisterEvent(
-                        4001, EndBehaviourTree);
+                        NetManagertoLua.GameEventID.E_Task_Finish, EndBehaviourTree);
                 };
 
                 if( MonoBehaviourSingleton<CharacterManager>.instance.CurrentBTCharacter != null )
@@ -631,7 +631,7 @@ public abstract class CharacterBase : MonoBehaviour
                 }
                 PlayAnim("Idle");
                 MonoBehaviourSingleton<ClientEventManager>.GetInstance().UnRegisterEvent(
-                    4001, EndBehaviourTree);
+                    NetManagertoLua.GameEventID.E_Task_Finish, EndBehaviourTree);
             }
             if( callback != null )
             {

@@ -141,7 +141,7 @@ public class MapResLoadManager : SelbeRix.Common.MonoBehaviourSingleton<MapResLo
         public bool NextGenerations()
         {
             _generations += 1;
-            if (_generations > 2)
+            if (_generations > MaxGenerations)
             {
                 for (int i = 0; i < Cached.Count; i++)
                 {

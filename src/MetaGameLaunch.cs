@@ -35,7 +35,7 @@ public class MetaGameLaunch : MonoBehaviour
 		_yield = new LoginYield();
 		// The handler is registered before the map loads so an enter event sent during loading is
 		// still caught.
-		ClientEventManager.instance.RegisterEvent(4103, HandleEnter);
+		ClientEventManager.instance.RegisterEvent(NetManagertoLua.GameEventID.E_Map_EnterGame, HandleEnter);
 		yield return MapManager.instance.LoadMap();
 		DebugWrapper.GetInstance().Log("MetaGameLaunch LoadMap end!");
 
@@ -104,7 +104,7 @@ public class MetaGameLaunch : MonoBehaviour
 	{
 		// This must match the registration in Start so the destroyed object is no longer called
 		// back.
-		ClientEventManager.instance.UnRegisterEvent(4103, HandleEnter, true);
+		ClientEventManager.instance.UnRegisterEvent(NetManagertoLua.GameEventID.E_Map_EnterGame, HandleEnter, true);
 	}
 
 	void HandleEnter(ClientEvent evt)

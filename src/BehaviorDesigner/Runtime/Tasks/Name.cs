@@ -14,7 +14,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         {
             // The handler is registered before the panel opens, so a quick confirmation cannot be
             // missed.
-            ClientEventManager.GetInstance().RegisterEvent(1110, CompleteName);
+            ClientEventManager.GetInstance().RegisterEvent(NetManagertoLua.GameEventID.E_Name_Complete, CompleteName);
             UIManager.GetInstance().OpenUI("p_namePanel", _type);
         }
 

@@ -34,9 +34,9 @@ namespace BehaviorDesigner.Runtime.Tasks
 			// The under-construction flag is set here and cleared in OnEnd. Both steps happen even
 			// when the config lookup fails.
 			PlayerLogic.GetInstance().CharacterLogic.SetFlag(EPlayerFlag.PF_UnderConstruction);
-			ClientEventManager.instance.RegisterEvent(4006, CancelBuildingAppearanceEvent);
-			ClientEventManager.instance.RegisterEvent(4007, FinishBuildingAppearanceEvent);
-			ClientEventManager.instance.RegisterEvent(4008, CompleteConstruct);
+			ClientEventManager.instance.RegisterEvent(NetManagertoLua.GameEventID.E_Task_Building_Cancel_Appearance, CancelBuildingAppearanceEvent);
+			ClientEventManager.instance.RegisterEvent(NetManagertoLua.GameEventID.E_Task_Building_Finish_Appearance, FinishBuildingAppearanceEvent);
+			ClientEventManager.instance.RegisterEvent(NetManagertoLua.GameEventID.E_Task_FinishBuilding, CompleteConstruct);
 			PBBuildingConfig buildingData = BuildingManager.instance.GetBuildingConfig(_buildId.Value);
 			if(buildingData == null){
 				yield break;
@@ -90,9 +90,9 @@ namespace BehaviorDesigner.Runtime.Tasks
 
 		public override void OnEnd(){
 			PlayerLogic.GetInstance().CharacterLogic.RemoveFlag(EPlayerFlag.PF_UnderConstruction);
-			ClientEventManager.instance.UnRegisterEvent(4006, CancelBuildingAppearanceEvent, true);
-			ClientEventManager.instance.UnRegisterEvent(4007, FinishBuildingAppearanceEvent, true);
-			ClientEventManager.instance.UnRegisterEvent(4008, CompleteConstruct, true);
+			ClientEventManager.instance.UnRegisterEvent(NetManagertoLua.GameEventID.E_Task_Building_Cancel_Appearance, CancelBuildingAppearanceEvent, true);
+			ClientEventManager.instance.UnRegisterEvent(NetManagertoLua.GameEventID.E_Task_Building_Finish_Appearance, FinishBuildingAppearanceEvent, true);
+			ClientEventManager.instance.UnRegisterEvent(NetManagertoLua.GameEventID.E_Task_FinishBuilding, CompleteConstruct, true);
 		}
 
         public override void PreExport() {

@@ -34,7 +34,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         }
 
 		private System.Collections.IEnumerator StartActionAsync(){
-			ClientEventManager.GetInstance().RegisterEvent(9001, ConfirmName);
+			ClientEventManager.GetInstance().RegisterEvent(NetManagertoLua.GameEventID.E_Road_Complete, ConfirmName);
 			config = GameConfigManager.instance.GetISheetById<PBRoadConfig>(id.Value);
 			if(config != null){
 				triggers = new LinkedList<RoadTrigger>();

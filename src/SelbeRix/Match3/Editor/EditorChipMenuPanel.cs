@@ -27,7 +27,7 @@ namespace SelbeRix.Match3.Editor
 
 		private void Awake()
 		{
-			MonoBehaviourSingleton<ClientEventManager>.instance.RegisterEvent(1003, ClearSelect);
+			MonoBehaviourSingleton<ClientEventManager>.instance.RegisterEvent(NetManagertoLua.GameEventID.E_Editor_ClearBrush, ClearSelect);
 			// Scale relative to a 1920-pixel-wide screen; on a 960-wide screen it is 0.5.
 			_screenScale = (float)Screen.width / 1920;
 		}
@@ -100,13 +100,13 @@ namespace SelbeRix.Match3.Editor
 
 		void OnDestroy()
 		{
-			MonoBehaviourSingleton<ClientEventManager>.instance.UnRegisterEvent(1003, ClearSelect, true);
+			MonoBehaviourSingleton<ClientEventManager>.instance.UnRegisterEvent(NetManagertoLua.GameEventID.E_Editor_ClearBrush, ClearSelect, true);
 		}
 
 		public void HandleMouse(eEditorSimulateMouseButton evt, UIChipMenu chip)
 		{
 			// Value 0 is handled as the left button here.
-			if ((int)evt == 0)
+			if (evt == eEditorSimulateMouseButton.Left)
 			{
 				if (CurrentChipMenu != chip) {
 					if (CurrentChipMenu != null)

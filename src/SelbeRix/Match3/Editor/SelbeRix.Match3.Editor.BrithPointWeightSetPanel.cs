@@ -41,7 +41,7 @@ namespace SelbeRix.Match3.Editor
 		{
 			// Event 1004 refreshes the shown weights of the selected group; it is unregistered in
 			// OnDestroy.
-			MonoBehaviourSingleton<ClientEventManager>.instance.RegisterEvent(1004, OnRefreshWeight);
+			MonoBehaviourSingleton<ClientEventManager>.instance.RegisterEvent(NetManagertoLua.GameEventID.E_Editor_EndWeightSetting, OnRefreshWeight);
 			m_AddBtn = base.transform.Find("loop/pattern/Viewport/Content/Button").GetComponent<Button>();
 			m_closeBtn = base.transform.Find("loop/close_btn").GetComponent<Button>();
 			m_template = base.transform.Find("loop/pattern/Viewport/Content/pattern_prefab").gameObject;
@@ -294,7 +294,7 @@ namespace SelbeRix.Match3.Editor
 
 		private void OnDestroy()
 		{
-			MonoBehaviourSingleton<ClientEventManager>.instance.UnRegisterEvent(1004, OnRefreshWeight, true);
+			MonoBehaviourSingleton<ClientEventManager>.instance.UnRegisterEvent(NetManagertoLua.GameEventID.E_Editor_EndWeightSetting, OnRefreshWeight, true);
 			SingletonBase<EditorBrithPointMgr>.GetInstance().OnCreatPointWeight -= OnCreatBrithPointWeight;
 			SingletonBase<EditorBrithPointMgr>.GetInstance().OnDeletePointWeight -= OnDeletePointWeight;
 			SingletonBase<EditorBrithPointMgr>.GetInstance().OnSelectChanege -= OnSelectChanege;
