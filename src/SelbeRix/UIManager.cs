@@ -196,17 +196,24 @@ namespace SelbeRix
                 _yield = _ui.CloseAnim();
                 if (_yield == null)
                 {
-                    _ui.OnClose();
-                    _ui.gameObject.SetActive(false);
-                    _ui.State = eUIState.Closed;
-                    if (manager._openedUI.Contains(UIName))
-                    {
-                        manager._openedUI.Remove(UIName);
-                    }
-                    manager.TryEndDialogUIIfExist(UIName);
-                    EndClose(manager);
+                    EndCloseLoaded(manager);
                     return;
                 }
+            }
+
+            private void EndCloseLoaded(UIManager manager)
+            {
+                // Teardown order: OnClose, deactivate, mark Closed, drop from the opened set,
+                // release any dialog yield, then signal callers.
+                _ui.OnClose();
+                _ui.gameObject.SetActive(false);
+                _ui.State = eUIState.Closed;
+                if (manager._openedUI.Contains(UIName))
+                {
+                    manager._openedUI.Remove(UIName);
+                }
+                manager.TryEndDialogUIIfExist(UIName);
+                EndClose(manager);
             }
 
             public bool Update(UIManager manager)
@@ -222,17 +229,7 @@ namespace SelbeRix
                     return true;
                 if (!_yield._keepWating)
                 {
-                    // Teardown order: OnClose, deactivate, mark Closed, drop from the opened set,
-                    // release any dialog yield, then signal callers.
-                    _ui.OnClose();
-                    _ui.gameObject.SetActive(false);
-                    _ui.State = eUIState.Closed;
-                    if (manager._openedUI.Contains(UIName))
-                    {
-                        manager._openedUI.Remove(UIName);
-                    }
-                    manager.TryEndDialogUIIfExist(UIName);
-                    EndClose(manager);
+                    EndCloseLoaded(manager);
                     return true;
                 }
 
