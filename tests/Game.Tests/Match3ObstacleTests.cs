@@ -200,6 +200,9 @@ namespace Game.Tests
         // The loop, and broken pipes on the top and right of (2, 1) down to a source on the right of (2, 0): the match breaks the source, and
         // its water waters the bed beside the loop.
         [InlineData(0u, 0, 1, 1, -1, -1, -1, 0, 2, 1, 1, -1, 1, 2, 1, 0, 0, -1, -1, 2, 0, -1, 1, -1, -1)]
+        // The loop broken, a broken pipe on the left of (0, 1) from its corner and a source on the top of (0, 0): the match breaks the source,
+        // and its water runs round the loop once and stops.
+        [InlineData(2u, 0, 0, 1, -1, -1, -1, 0, 1, 0, -1, -1, 0, 0, 2, 0, 0, -1, 0)]
         public void AClosedLoopOfPipesBesideAFlowerbedLoadsAndPlays(uint beds, params int[] pipes)
         {
             var level = Put(Board(), 50, 0, false, (1, 1));
