@@ -203,6 +203,9 @@ namespace Game.Tests
         // The loop broken, a broken pipe on the left of (0, 1) from its corner and a source on the top of (0, 0): the match breaks the source,
         // and its water runs round the loop once and stops.
         [InlineData(2u, 0, 0, 1, -1, -1, -1, 0, 1, 0, -1, -1, 0, 0, 2, 0, 0, -1, 0)]
+        // The second loop filled, a broken pipe on the left of (0, 1) and (0, 0) and one on the top of (0, 0): the match hits that one, and
+        // the walk back through the filled pipes goes round the loop once.
+        [InlineData(2u, 0, 0, 1, -1, -1, 0, 0, 1, 0, -1, -1, 0, 0, 2, 0, 0, -1, 0, 0, 3, -1, -1, -1, 0, 0, 4, -1, -1, -1, 0)]
         public void AClosedLoopOfPipesBesideAFlowerbedLoadsAndPlays(uint beds, params int[] pipes)
         {
             var level = Put(Board(), 50, 0, false, (1, 1));
