@@ -194,6 +194,13 @@ namespace Game.Tests
                 PointerInput.Click(GameObject.Find("Canvas_Editor/UIMailBoxPanel/bg/door"));
                 Paint(grid, (3, -2));
                 Assert.True(mgr.GetBoardCell(3, -2).cell_layers.Single(l => l.chip_id == 35).havedoor);
+                // Its "no", then the brush taken again: the choice opens as it was left.
+                PointerInput.Click(GameObject.Find("Canvas_Editor/UIMailBoxPanel/bg/no"));
+                Brush("Box");
+                Brush("Mailbox");
+                Headless.Step();
+                Paint(grid, (3, -4));
+                Assert.False(mgr.GetBoardCell(3, -4).cell_layers.Single(l => l.chip_id == 35).havedoor);
                 // Copy: a click with C held takes the cell, one with V held puts it on another; a click with neither does nothing.
                 Brush("Copy");
                 Paint(grid, (3, -3));

@@ -32,17 +32,17 @@ namespace SelbeRix.Match3.Editor
         }
         private void Start()
         {
-            // Each toggle is set one way and then flipped, so onValueChanged fires even when the
-            // value is unchanged.
+            // The door toggle is turned off first and the stored choice's toggle on last, so
+            // onValueChanged fires even when the value is unchanged.
             if (SingletonBase<EditorLevelDataMgr>.GetInstance().m_havedoor)
             {
-                have_toggle.isOn = true;
                 have_toggle.isOn = false;
+                have_toggle.isOn = true;
             }
             else
             {
                 have_toggle.isOn = false;
-                have_toggle.isOn = true;
+                no_toggle.isOn = true;
             }
             // Syncs m_havedoor from have_toggle once the initial state has been set.
             OnToggleValueChange(true);
