@@ -192,6 +192,14 @@ namespace Game.Tests
         }
 
         [Theory]
+        // A 1x2 flowerbed on the top row, with no cell above it.
+        [InlineData(50u, 1, 5)]
+        public void AFlowerbedOnTheBoardsEdgeLoadsAndPlaysOnItsOneCell(uint bed, int x, int y)
+        {
+            Swap(Put(Board(), bed, 0, false, (x, y)), board => Assert.Empty(board.GetCell(x, y).GetToppestChip().AdditionalCells));
+        }
+
+        [Theory]
         // The 1x2 flowerbed on (1, 1) and (1, 2); pipes (by cell: x, y, then the grades of its top, right, bottom and left) on the top of (0, 1)
         // and the top, right and left of (0, 2): a loop with no source.
         [InlineData(2u, 0, 1, 1, -1, -1, -1, 0, 2, 1, 1, -1, 1)]

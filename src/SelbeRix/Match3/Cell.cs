@@ -438,7 +438,7 @@ namespace SelbeRix.Match3
 
                                 var targetCell = Container.GetCell(Pos.Up, true);
                                 targetCell?.AddOccupiedChip(chip);
-                                chip.AdditionalCells = new ICell[] { targetCell };
+                                chip.AdditionalCells = targetCell != null ? new ICell[] { targetCell } : new ICell[0];
                             }
                         }
                         break;
