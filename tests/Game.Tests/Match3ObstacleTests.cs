@@ -192,8 +192,9 @@ namespace Game.Tests
         }
 
         [Theory]
-        // A 1x2 flowerbed on the top row, with no cell above it.
+        // A 1x2 flowerbed on the top row, with no cell above it; a 2x1 on the right column, with no cell to its right.
         [InlineData(50u, 1, 5)]
+        [InlineData(51u, 5, 1)]
         public void AFlowerbedOnTheBoardsEdgeLoadsAndPlaysOnItsOneCell(uint bed, int x, int y)
         {
             Swap(Put(Board(), bed, 0, false, (x, y)), board => Assert.Empty(board.GetCell(x, y).GetToppestChip().AdditionalCells));

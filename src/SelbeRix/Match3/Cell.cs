@@ -455,7 +455,7 @@ namespace SelbeRix.Match3
                                 // The 2x1 case extends to the cell on the right.
                                 var targetCell = Container.GetCell(Pos.Right, true);
                                 targetCell?.AddOccupiedChip(chip);
-                                chip.AdditionalCells = new ICell[] { targetCell };
+                                chip.AdditionalCells = targetCell != null ? new ICell[] { targetCell } : new ICell[0];
                             }
                         }
                         break;
