@@ -634,7 +634,7 @@ public class Match3Config
     /// <summary>
     /// [钻石] - 偏移角度
     /// </summary>
-    public static float KiteOffsetAngle { get { return data.kiteGroup.initAngle; } }
+    public static float KiteOffsetAngle { get { return data.kiteGroup.offsetAngle; } }
 
     /// <summary>
     /// [钻石] - 受到振动波影响的持续时间
