@@ -49,15 +49,14 @@ namespace LuaFramework
 		}
 
 		/// <summary>
-		/// The result is the check made before spending; with reduce set the amount is taken even
-		/// when the balance is short, so callers must test the result first or the balance can go
-		/// below the cost.
+		/// The result is the check made before spending; with reduce set the amount is taken only
+		/// when the balance covers it.
 		/// </summary>
 		public static bool JudgeGold(int gold, bool reduce = false)
 		{
 			int value = LogicSingleton<PlayerLogic>.GetInstance().BalanceLogic.GetMoney(ECurrencyXType.Currency_Coin);
 			bool result = value >= gold;
-			if (reduce)
+			if (reduce && result)
 			{
 				AddGold(-gold);
 			}

@@ -121,6 +121,7 @@ namespace Game.Tests
                 Click(Hud + "image_power/add", () => UIManager.instance.IsShow("BuyLives"));
                 Assert.Equal(config.buy_lives_cost.ToString(), Text("Canvas/Canvas2/BuyLives/bg/btn/text/gold"));
                 Click("Canvas/Canvas2/BuyLives/bg/btn", () => !UIManager.instance.IsShow("BuyLives"));
+                Assert.False(LuaFramework.PlayerDataProxy.JudgeGold(1000, true));
                 Assert.Equal(1000 - (int)config.buy_lives_cost, Balance.GetMoney(ECurrencyXType.Currency_Coin));
                 Assert.Equal((int)config.buy_lives_once, Balance.GetMoney(ECurrencyXType.Currency_Heart));
                 Assert.Equal(config.buy_lives_once.ToString(), Text(Hud + "image_power/Num"));
