@@ -203,6 +203,7 @@ namespace Game.Tests
                 Click("Canvas/Canvas2/Setting/bg/music_toggle", () => !music.isPlaying);
                 Assert.True(LuaFramework.Util.IsBgMusicPaused());
                 Click("Canvas/Canvas2/Setting/bg/sound_toggle", () => LuaFramework.Util.IsEffAudioPaused());
+                EffAudioManager.GetInstance().CreateEffAudio("panel_close");
                 Click("Canvas/Canvas2/Setting/bg/close_btn", () => !UIManager.instance.IsShow("Setting"));
                 Assert.Null(Playing("panel_close"));
                 LuaFramework.Util.UnPauseBgAudio();

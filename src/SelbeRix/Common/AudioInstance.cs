@@ -15,8 +15,8 @@ namespace SelbeRix.Common
 		string mAudioName = string.Empty;
 
 		/// <summary>
-		/// mPlayed records that Play was requested, so a clip that finishes loading later still
-		/// starts. mIsPlayed records that the source was actually started, and Update watches it
+		/// mPlayed records that Play was requested with IsPlay on, so a clip that finishes loading
+		/// later still starts. mIsPlayed records that the source was actually started, and Update watches it
 		/// for the end of playback.
 		/// </summary>
 		bool mPlayed = false;
@@ -274,7 +274,7 @@ namespace SelbeRix.Common
 		/// </summary>
 		public bool Play()
 		{
-			mPlayed = true;
+			mPlayed = m_IsPlay;
 			if (mbAutoStop || !m_IsPlay)
 			{
 				return false;
