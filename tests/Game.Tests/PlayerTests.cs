@@ -209,6 +209,8 @@ namespace Game.Tests
                 LuaFramework.Util.UnPauseBgAudio();
                 LuaFramework.Util.UnPauseEffAudio();
                 Assert.True(music.isPlaying);
+                BgAudioManager.GetInstance().GradualStopBgAudio();
+                Assert.True(Host.Program.Run(() => !music.isPlaying, 300));
             });
         }
 

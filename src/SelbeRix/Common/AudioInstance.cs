@@ -372,7 +372,8 @@ namespace SelbeRix.Common
 		private float mPreGradualVolume = 0;
 		/// <summary>
 		/// Fades from the current volume to 0 over the given time, stepping every 0.03 s. It then
-		/// loads the queued clip and fades it in from 0 up to mVolume.
+		/// stops the faded clip, returns it to the cache, and loads the queued clip and fades it in
+		/// from 0 up to mVolume.
 		/// </summary>
 		public bool AutoStop(float time)
 		{
@@ -385,6 +386,8 @@ namespace SelbeRix.Common
 		void OnAudioStopEnd()
 		{
 			mbAutoStop = false;
+			Stop();
+			ClearAudioClip();
 			Create();
 			mPreGradualVolume = 0;
 			vp_Timer.In(0f, OnAudioStartChanged,OnAudioStartEnd,mGradualTime,0.03f);
