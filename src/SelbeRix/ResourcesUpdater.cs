@@ -313,6 +313,7 @@ namespace SelbeRix
 
             if (errDownload == 0)
             {
+                FileUtility.TryDelete(GetLocalTempPath(ReadyList));
                 System.IO.File.Move(GetLocalTempPath(DownloadList), GetLocalTempPath(ReadyList));
                 m_UpdateControl = null;
                 DebugWrapper.GetInstance().Log("-------------- Download success!");

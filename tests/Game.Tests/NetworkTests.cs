@@ -171,6 +171,11 @@ namespace Game.Tests
                 // The next start finds it and goes on; the patch downloads meanwhile.
                 server = Host.Program.Start(dir, true, port);
                 Assert.True(Host.Program.Run(() => Host.Scenes.AtTown() && File.Exists(AssetPathDefine.CachedBundlePath + "/update/patch.ready"), 3000));
+                // A later check, the patch not yet put in place, downloads it again: its list takes the ready one's place.
+                var ready = AssetPathDefine.CachedBundlePath + "/update/patch.ready";
+                var readyTime = File.GetLastWriteTimeUtc(ready);
+                ResourcesUpdater.GetInstance().DownloadControlList();
+                Assert.True(Host.Program.Run(() => File.GetLastWriteTimeUtc(ready) != readyTime && !File.Exists(AssetPathDefine.CachedBundlePath + "/update/patch.dlist"), 3000));
                 server.Stop();
                 TownTests.LeaveTown();
                 // The one after puts the patch in place before the game loads.
