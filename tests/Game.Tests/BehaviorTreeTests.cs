@@ -116,6 +116,36 @@ namespace Game.Tests
             Assert.Equal(new[] { 2, 2 }, Saved(bt).evt_node_state);
         }
 
+        // Image bubble: while it runs, a speaker a conversation names shows a bubble (out of view too, where the town shows none);
+        // FinishConversation ends it, and then none does.
+        [Fact]
+        public void ImageBubbleShowsTheNamedSpeakersUntilItsConversationEnds()
+        {
+            try
+            {
+                QuestTests.Town();
+                var events = SelbeRix.Common.MonoBehaviourSingleton<SelbeRix.Common.ClientEvents.ClientEventManager>.instance;
+                var mayor = CharacterManager.instance.GetCharacter(101);
+                CameraController.camera.transform.position += new Vector3(100, 0, 0);
+                Headless.Step(2);
+                Assert.False(mayor.IsRendering);
+                var bt = Story("{\"type\":\"DialogueBubble\",\"_bubbleType\":1,\"_duration\":2,\"m_Words\":\"bubble/baker_thanks\"}");
+                Headless.Step(2);
+                events.PushEvent(NetManagertoLua.GameEventID.E_Task_SetConversionBubble, true, 0, 101);
+                Assert.True(mayor.IsBubble);
+                mayor.CloseBubble();
+                events.PushEvent(NetManagertoLua.GameEventID.E_Task_FinishConversation, true, 0, 0);
+                Headless.Step(2);
+                Assert.Equal(TaskStatus.Success, bt.ExecutionStatus);
+                events.PushEvent(NetManagertoLua.GameEventID.E_Task_SetConversionBubble, true, 0, 101);
+                Assert.False(mayor.IsBubble);
+            }
+            finally
+            {
+                QuestTests.Leave();
+            }
+        }
+
         // Post condition: it records its tree's action id as it starts; with a prerequisite unrecorded its children are marked
         // done and never start (saved so, they stay skipped on resume); once recorded they run.
         [Fact]

@@ -53,7 +53,7 @@ namespace BehaviorDesigner.Runtime.Tasks
                         !forbidTalkingAnim.Value);
                 }
 
-                // None of the handlers registered here are unregistered in this class.
+                // The handlers registered here are unregistered in OnEnd.
                 MonoBehaviourSingleton<ClientEventManager>.instance.RegisterEvent(
                     (ushort) EClientEventID.gameviewnextbubble, NextBubble);
             }
@@ -94,6 +94,17 @@ namespace BehaviorDesigner.Runtime.Tasks
             }
 
             return TaskStatus.Running;
+        }
+
+        public override void OnEnd()
+        {
+            // Unregistering in OnEnd covers both a normal finish and an aborted node.
+            MonoBehaviourSingleton<ClientEventManager>.instance.UnRegisterEvent(
+                (ushort) EClientEventID.gameviewnextbubble, NextBubble);
+            MonoBehaviourSingleton<ClientEventManager>.instance.UnRegisterEvent(
+                (ushort) EClientEventID.showbubble, ShowImageBubble);
+            MonoBehaviourSingleton<ClientEventManager>.instance.UnRegisterEvent(
+                (ushort) EClientEventID.FinishConversation, FinishConversation);
         }
 
         private void CheckTaskTip()
