@@ -114,6 +114,12 @@ namespace Game.Tests
             Headless.Step(2);
             Assert.Equal(TaskStatus.Success, bt.ExecutionStatus);
             Assert.Equal(new[] { 2, 2 }, Saved(bt).evt_node_state);
+            // A tree stopped before its event hears it no more.
+            bt = Story(story, 9103);
+            Headless.Step(30);
+            bt.DisableBehavior();
+            events.PushEvent(NetManagertoLua.GameEventID.E_Task_Interrupt, true, 0, 9103);
+            Assert.Equal(new[] { 2, 0 }, Saved(bt).evt_node_state);
         }
 
         // Image bubble: while it runs, a speaker a conversation names shows a bubble (out of view too, where the town shows none);

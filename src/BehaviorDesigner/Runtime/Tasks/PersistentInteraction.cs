@@ -28,6 +28,15 @@ namespace BehaviorDesigner.Runtime.Tasks
 		}
 
 		/// <summary>
+		/// The tree has ended or stopped (a pause keeps it): its node hears no more COMPLETE_TASK events.
+		/// </summary>
+		public override void OnBehaviorComplete()
+		{
+			base.OnBehaviorComplete();
+			MonoBehaviourSingleton<ClientEventManager>.GetInstance().UnRegisterEvent(ClientEventType.COMPLETE_TASK, new ClientEventManager.EventDelegate(this.EndBehaviourTree));
+		}
+
+		/// <summary>
 		/// Every tree with this node receives every COMPLETE_TASK event; only a matching id ends
 		/// this one.
 		/// </summary>
