@@ -545,7 +545,7 @@ public class NormalBuilding : BuildingBase
         if (_config.has_appearance)
         {
             //外形
-            int appearance = LogicSingleton<PlayerLogic>.GetInstance().BuildingLogic.GetBuildingAppearenceId(_config.id);
+            int appearance = MonoBehaviourSingleton<BuildingManager>.instance.GetAppearanceIndexById(_config.appearance_config_id, LogicSingleton<PlayerLogic>.GetInstance().BuildingLogic.GetBuildingAppearenceId(_config.id));
 
             if (_appearConfig == null)
             {
@@ -553,8 +553,8 @@ public class NormalBuilding : BuildingBase
             }
             if (_appearConfig != null)
             {
-                // Path is "Appearance/<element name without prefix>/<look id>"; the look id from
-                // player data also becomes the dictionary key.
+                // Path is "Appearance/<element name without prefix>/<look index>"; the index of the
+                // player's look id also becomes the dictionary key.
                 string path = "Appearance/" + (GetElementName(element.name.Replace("(Clone)", string.Empty))) + "/" + appearance;
                 GameObject image = Resources.Load<GameObject>(path);
                 if (image != null)

@@ -73,6 +73,26 @@ namespace Game.Tests
             }, p => p.balance.dye = 50);
         }
 
+        // A look's id need not be its place in the list: the house's look 7, second in its list, loads as that look.
+        [Fact]
+        public void TheHousesLookLoadsByItsPlaceInTheList()
+        {
+            PBAppearanceConfig looks = null;
+            try
+            {
+                Town(() => Assert.Equal(new[] { "1(Clone)" }, House.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name)), p =>
+                {
+                    looks = GameConfigManager.instance.GetISheetById<PBAppearanceConfig>(1001);
+                    looks.appearances[1].appearance_id = 7;
+                    p.building_datas[0].cur_appearance_id = 7;
+                });
+            }
+            finally
+            {
+                if (looks != null) looks.appearances[1].appearance_id = 1;
+            }
+        }
+
         // Public edit opened by its button, the park's bubble tapped once shown: its building put on the map, the looks to choose.
         static UISelectAppearance TapParkBubble(int trigger, int building, System.Action shown = null)
         {
