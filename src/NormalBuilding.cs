@@ -653,7 +653,7 @@ public class NormalBuilding : BuildingBase
         _currentAppearanceIndex = index;
         // The index is recorded even when the object is missing or the building is unloaded, so it
         // is applied the next time looks are checked.
-        if (index >= _appearanceObjDic.Count || _appearanceObjDic.Count == 0)
+        if (!_appearanceObjDic.ContainsKey(index))
         {
             return;
         }
@@ -662,7 +662,11 @@ public class NormalBuilding : BuildingBase
         {
             return;
         }
-        _currentAppearance.SetActive(false);
+        // Null when the current look's prefab is missing.
+        if (_currentAppearance != null)
+        {
+            _currentAppearance.SetActive(false);
+        }
         _currentAppearance = _appearanceObjDic[_currentAppearanceIndex];
         _currentAppearance.SetActive(true);
 

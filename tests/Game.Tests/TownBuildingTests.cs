@@ -93,6 +93,33 @@ namespace Game.Tests
             }
         }
 
+        // The player's look has no prefab (a third look, none made for it): the house shows none until another is chosen in edit mode.
+        [Fact]
+        public void ALookWithoutItsPrefabGivesWayToTheChosenOne()
+        {
+            PBAppearanceConfig looks = null;
+            try
+            {
+                Town(() =>
+                {
+                    // Not in public edit (an earlier test's is left set in this process).
+                    MapManager.InPublicEdit = false;
+                    BuildingManager.instance.GetNormalBuilding(1001)[0].EnterEdit(false);
+                    PointerInput.Click(UIManager.GetInstance().GetUI<UISelectAppearance>("p_editModePanel").items[1].gameObject);
+                    Assert.Equal(new[] { "1(Clone)" }, House.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name));
+                }, p =>
+                {
+                    looks = GameConfigManager.instance.GetISheetById<PBAppearanceConfig>(1001);
+                    looks.appearances.Add(new PBBuildingAppearance { appearance_id = 2, icon = "house_1", cost = 30, name = "Green roof" });
+                    p.building_datas[0].cur_appearance_id = 2;
+                });
+            }
+            finally
+            {
+                looks?.appearances.RemoveAt(2);
+            }
+        }
+
         // Public edit opened by its button, the park's bubble tapped once shown: its building put on the map, the looks to choose.
         static UISelectAppearance TapParkBubble(int trigger, int building, System.Action shown = null)
         {
