@@ -191,7 +191,11 @@ namespace TaskLogic
                 {
                     var port = next.GetConnection(i);
                     TaskNode taskNode = port.node as TaskNode;
-                    // Assumes every NextTasks target is a TaskNode.
+                    // Non-task targets are skipped, as for the open tasks above.
+                    if (null == taskNode)
+                    {
+                        continue;
+                    }
                     m_Data.next_task_id.Add(taskNode.GetTaskId());
                 }
             }

@@ -110,6 +110,20 @@ namespace Game.Tests
 
         // Skip runs to the option step and stops there; the second option's line follows, the first option's is passed over,
         // and the shared last line ends the conversation, which ends the story's Conversation step.
+        // A quest's export: the ids its NextTasks lead to; a link to a node that is no task (an option selector) is skipped.
+        [Fact]
+        public void QuestExportSkipsNextLinksToOtherNodes()
+        {
+            var graph = ScriptableObject.CreateInstance<TaskLogic.DialogRefGraph>();
+            var quest = graph.AddNode<TaskLogic.QuestNode>();
+            quest.CreateDataNode(2001);
+            var next = graph.AddNode<TaskLogic.QuestNode>();
+            next.CreateDataNode(2002);
+            quest.GetOutputPort("NextTasks").Connect(graph.AddNode<TaskLogic.OptionSelectNode>().GetInputPort("m_ActivePoint"));
+            quest.GetOutputPort("NextTasks").Connect(next.GetInputPort(TaskLogic.TaskNode.ACTIVE_POINT_NAME));
+            Assert.Equal(new[] { 2002 }, quest.SaveToPB().next_task_id);
+        }
+
         [Fact]
         public void ConversationFollowsTheChosenOption()
         {
