@@ -108,8 +108,6 @@ namespace Game.Tests
             }
         }
 
-        // Skip runs to the option step and stops there; the second option's line follows, the first option's is passed over,
-        // and the shared last line ends the conversation, which ends the story's Conversation step.
         // A quest's export: the ids its NextTasks lead to; a link to a node that is no task (an option selector) is skipped.
         [Fact]
         public void QuestExportSkipsNextLinksToOtherNodes()
@@ -124,6 +122,8 @@ namespace Game.Tests
             Assert.Equal(new[] { 2002 }, quest.SaveToPB().next_task_id);
         }
 
+        // Skip runs to the option step and stops there; the second option's line follows, the first option's is passed over,
+        // and the shared last line ends the conversation, which ends the story's Conversation step.
         [Fact]
         public void ConversationFollowsTheChosenOption()
         {
