@@ -96,7 +96,15 @@ namespace SelbeRix
                 }
                 else
                 {
-                    m_UpdateControl = JsonUtility.FromJson<PBUpdateControl>(s);
+                    try
+                    {
+                        m_UpdateControl = JsonUtility.FromJson<PBUpdateControl>(s);
+                    }
+                    catch (System.Exception e)
+                    {
+                        DebugWrapper.GetInstance().LogWarning(e);
+                        m_UpdateControl = null;
+                    }
                     CheckControlList();
                 }
 

@@ -183,6 +183,13 @@ namespace Game.Tests
                 Assert.True(Host.Program.Run(Host.Scenes.AtTown, 3000));
                 Assert.Equal("patched", File.ReadAllText(AssetPathDefine.CachedBundlePath + "/arts/news.txt"));
                 Assert.Contains("100002002", File.ReadAllText(AssetPathDefine.CachedBundlePath + "/res_version.json"));
+                // A control address that answers with a page, not JSON, still ends the check.
+                File.WriteAllText(Path.Combine(cdn, "error.html"), "<html>Bad gateway</html>");
+                var servers = AppManifest.GetInstance().AppRoot.server_list;
+                servers.update_control = servers.update_control.Replace("/update", "/cdn/error.html");
+                bool checkedOnce = false;
+                ResourcesUpdater.GetInstance().CheckOnce(() => checkedOnce = true);
+                Assert.True(Host.Program.Run(() => checkedOnce, 300));
             }
             finally
             {
