@@ -120,6 +120,8 @@ namespace Game.Tests
             var level = Put(Board(), 45, 0, false, (0, 1));
             level.chess_board.cells.First(c => c.pos.x == 0 && c.pos.y == 0).collection_point = true;
             Assert.Contains((0, 0, EChipType.CT_Collection), Swap(level, board => { }));
+            // Carpet under the point: the hammer stays barred there after the donut has gone.
+            Swap(Put(level, 52, 0, true, (0, 0)), board => Assert.True(board.GetCell(0, 0).HasFlag(eCellFlag.BlockHammer)));
             // A purple ladybug matches with purples (the board's setup may move it along the row).
             Assert.Contains(Swap(Put(Board(), 36, 0, false, (0, 0)), board => { }), d => d.Item2 == 0 && d.Item3 == EChipType.CT_Recycle);
         }

@@ -851,7 +851,7 @@ namespace SelbeRix.Match3
                 }
             }
 
-            if (!chip.CouldDestroyByHammer)
+            if (!chip.CouldDestroyByHammer && !_chips.Any(c => c != chip && !c.CouldDestroyByHammer))
             {
                 RemoveFlag((int)eCellFlag.BlockHammer);
             }
