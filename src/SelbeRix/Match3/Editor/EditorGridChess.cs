@@ -474,9 +474,8 @@ namespace SelbeRix.Match3.Editor
                 render.sprite = sprites[index];
             }
 
-            // The angles are world-space. Side_Right falls through every branch and keeps the
-            // previous rotation.
-            if (side == ESide.Side_None)
+            // The angles are world-space.
+            if (side == ESide.Side_None || side == ESide.Side_Right)
             {
                 this.transform.eulerAngles = new Vector3(0, 0, 0);
             }
