@@ -39,8 +39,8 @@ namespace SelbeRix.Common
 			if(null != m_EffAudio)
 			{
 				m_EffAudio.IsPlay = false;
-				m_Play_Sound = false;
 			}
+			m_Play_Sound = false;
 		}
 
 		public void UnPauseEffAudio()
@@ -48,8 +48,8 @@ namespace SelbeRix.Common
 			if(null != m_EffAudio)
 			{
 				m_EffAudio.IsPlay = true;
-				m_Play_Sound = true;
 			}
+			m_Play_Sound = true;
 		}
 		
 		public void PlayEndEffAudio()
