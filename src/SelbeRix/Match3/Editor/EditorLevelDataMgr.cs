@@ -2185,7 +2185,7 @@ namespace SelbeRix.Match3.Editor
             }
             MemoryStream ms = new MemoryStream();
             Serializer.Serialize(ms, m_LevelSummary);
-            PlayerPrefs.SetString("level", System.Text.Encoding.UTF8.GetString(ms.GetBuffer()));
+            PlayerPrefs.SetString("level", Convert.ToBase64String(ms.ToArray()));
         }
 
         public void LoadLastEditorLevel()
